@@ -1,0 +1,20 @@
+using GeneralFunctions;
+using Lanbedex.Dralelix.Common.PlatformIndependent;
+using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
+using Lanbedex.Dralelix.GeneralServices.Interfaces;
+
+
+using System.Collections.Generic;
+
+namespace Lanbedex.Dralelix.EventPacketFactory.Interfaces
+{
+    /// <summary>
+    /// Exposes only initialisation and data-element queries; no comment events are created through
+    /// this contract.
+    /// </summary>
+    public interface ICommentsEventFactory
+    {
+        void Initialise(IGeneralServicesManager IgeneralServicesManager, string shiftId, EventIdDelegate eventIdDelegate);
+        bool GetRequiredDataElements(EventType eventType, ref List<string> requiredDataElements);
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Resources;
+
+
+namespace Lanbedex.Dralelix.Common.Resources.ResourceInterface
+{
+    public class ResourceInterface : IResourceInterface
+    {
+        public string GetResourceModuleId()
+        {
+            return "GSS";
+        }
+
+        public string GetResourceAssemblyResource()
+        {
+            return "Lanbedex.Dralelix.Common.Resources.GeneralServicesService.GeneralServicesServiceResources";
+        }
+
+        /// <summary>
+        /// The culture argument is never read; lookup uses the current UI culture.
+        /// </summary>
+        public static string GetString(string messageCode, string[] messageParams, string culture)
+        {
+            string result = "";
+            try {
+                result = Lanbedex.Dralelix.Common.Resources.GeneralServicesService.GeneralServicesServiceResources.ResourceManager.GetString(messageCode);
+                // A missing or empty resource falls back to the code itself.
+                if (string.IsNullOrEmpty(result)) {
+                    result = messageCode;
+                }
+
+                if (messageParams != null) {
+
+                    result = string.Format(result, messageParams);
+                }
+              
+            } catch (Exception ) {
+                // Any lookup or formatting failure, such as a placeholder index beyond the
+                // supplied parameters, returns the bare code instead of throwing.
+                result = messageCode;
+            }
+            return result;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+
+using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
+using Lanbedex.Dralelix.BusinessObjectModel.Interfaces.BusinessModelCoreObjects;
+using Lanbedex.Dralelix.BusinessObjectModel.Interfaces.EventObjects;
+
+namespace Lanbedex.Dralelix.BusinessObjectModel
+{
+    [Serializable]
+    public class BusinessObjectQueryMeasureOnEquipmentBeingLoaded : BusinessObjectQuery
+    {
+
+        public BusinessObjectQueryMeasureOnEquipmentBeingLoaded()
+            : base()
+        {
+            m_queryType = BusinessObjectQueryType.GetMeasureOnEquipmentBeingLoaded;
+            m_queryResultDataType = BusinessModelDataTypeEnum.TypeCharData;
+        }
+
+        protected override void SetDefaultValues()
+        {
+            SetParameter(BusinessObjectQueryParameters.ShiftStart, DateTime.MinValue);
+            SetParameter(BusinessObjectQueryParameters.ShiftEnd, DateTime.MaxValue);
+            SetParameter(BusinessObjectQueryParameters.DataReturnFormat, BusinessObjectQueryReturnFormat.decimalData);
+            SetParameter(BusinessObjectQueryParameters.MeasureCode, "");
+        }
+
+        public override void SetResult(object result)
+        {
+            m_queryResult = result;
+        }
+
+        /// <summary>
+        /// A null result still goes through the conversion below, which gives 0 for null. Values
+        /// that cannot be converted throw InvalidQueryResultType.
+        /// </summary>
+        public override void GetResult(ref double result)
+        {
+            if (m_queryResult == null)
+            {
+                result = 0;
+            }
+            try
+            {
+                result = Convert.ToDouble(m_queryResult);
+            }
+            catch (Exception)
+            {
+                throw new InvalidQueryResultType();
+            }
+        }
+
+        /// <summary>
+        /// Empty when the parameter is not set.
+        /// </summary>
+        public string MeasureCode
+        {
+            get
+            {
+                string val = "";
+                if (GetParameter(BusinessObjectQueryParameters.MeasureCode, ref val))
+                    return val;
+                return "";
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Lanbedex.Dralelix.BusinessObjectModel
+{
+  /// <summary>
+  /// Marker exception with no extra data.
+  /// </summary>
+  public class NotSupportedByLightweightBusinessModel : Exception
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Lanbedex.Dralelix.Common.Communications
+{
+    public class EventServerConstants
+    {
+        public EventServerConstants()
+        {
+        }
+    }
+}

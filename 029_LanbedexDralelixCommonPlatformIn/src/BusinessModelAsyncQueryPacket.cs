@@ -1,0 +1,5 @@
+using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
+
+namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
+{
+}

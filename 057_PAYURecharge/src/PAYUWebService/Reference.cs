@@ -1,0 +1,133 @@
+namespace PAYURecharge.PAYUWebService {
+    using System.Diagnostics;
+    using System.Xml.Serialization;
+    using System;
+    using System.Web.Services.Protocols;
+    using System.Web.Services;
+    using System.ComponentModel;
+    using System.Data;
+    
+    
+    /// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3053")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://tempuri.org/")]
+    public partial class DOMEUserCredentials {
+        
+        private string usernameField;
+        
+        private string domainField;
+        
+        private string passwordField;
+        
+        /// <remarks/>
+        public string Username {
+            get {
+                return this.usernameField;
+            }
+            set {
+                this.usernameField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Domain {
+            get {
+                return this.domainField;
+            }
+            set {
+                this.domainField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Password {
+            get {
+                return this.passwordField;
+            }
+            set {
+                this.passwordField = value;
+            }
+        }
+    }
+    
+    /// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3053")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://tempuri.org/")]
+    public partial class ConnectionPoint {
+        
+        private string siteField;
+        
+        private string applicationField;
+        
+        /// <remarks/>
+        public string Site {
+            get {
+                return this.siteField;
+            }
+            set {
+                this.siteField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Application {
+            get {
+                return this.applicationField;
+            }
+            set {
+                this.applicationField = value;
+            }
+        }
+    }
+    
+    /// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3053")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://tempuri.org/")]
+    public partial class CommandProfile {
+        
+        private ConnectionPoint[] connectionPointsField;
+        
+        private string commandNameField;
+        
+        private System.Data.DataSet commandParamsField;
+        
+        /// <remarks/>
+        public ConnectionPoint[] ConnectionPoints {
+            get {
+                return this.connectionPointsField;
+            }
+            set {
+                this.connectionPointsField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string CommandName {
+            get {
+                return this.commandNameField;
+            }
+            set {
+                this.commandNameField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public System.Data.DataSet CommandParams {
+            get {
+                return this.commandParamsField;
+            }
+            set {
+                this.commandParamsField = value;
+            }
+        }
+    }
+}

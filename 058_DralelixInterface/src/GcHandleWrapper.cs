@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct GcHandleWrapper
+{
+    private int m_handle;
+
+    /// <summary>
+    /// Allocates a second, independent handle to the same object; source and target must each be
+    /// released separately.
+    /// </summary>
+    public static unsafe void CopyHandle(GcHandleWrapper* pTarget, GcHandleWrapper* pSource)
+    {
+        GCHandle source = GCHandle.FromIntPtr(new IntPtr(pSource->m_handle));
+        IntPtr copy = GCHandle.ToIntPtr(GCHandle.Alloc(source.Target));
+        pTarget->m_handle = copy.ToInt32();
+    }
+
+    /// <summary>
+    /// Frees the handle and zeroes the slot.
+    /// </summary>
+    public static unsafe void ReleaseHandle(GcHandleWrapper* pHandle)
+    {
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(pHandle->m_handle));
+        handle.Free();
+        pHandle->m_handle = 0;
+    }
+}
