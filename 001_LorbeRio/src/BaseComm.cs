@@ -70,7 +70,7 @@ namespace LorbeRio
 				// not by this check.
 				if(nSerializerIndex==-1)
 				{
-					this.AddStatusMessage(StatusMessage.status.Error,"BaseCommunication.SerializeObject: serializer index = -1","method SerializeObject");
+					this.AddStatusMessage(status.error,"BaseCommunication.SerializeObject: serializer index = -1","method SerializeObject");
 					return null;
 				}
 				MemoryStream after;
@@ -96,7 +96,7 @@ namespace LorbeRio
 			{
 				// On any failure the error becomes a status message and the method returns null
 				// instead of throwing.
-				this.AddStatusMessage(StatusMessage.status.Error,"SerializeObject: "+Exc.Message,"SerializeObject");
+				this.AddStatusMessage(status.error,"SerializeObject: "+Exc.Message,"SerializeObject");
 			}
 			
 			return FullArray;
@@ -114,25 +114,25 @@ namespace LorbeRio
 		/// </summary>
 		public void AddStatusMessage(int SockId,string Message)
 		{
-			AddStatusMessage(SockId,StatusMessage.status.General,Message,null);
+			AddStatusMessage(SockId,status.info,Message,null);
 		}
 
 		public void AddStatusMessage(int SockId,string Message,string CodeMessage)
 		{
-			AddStatusMessage(SockId,StatusMessage.status.General,Message,CodeMessage);
+			AddStatusMessage(SockId,status.info,Message,CodeMessage);
 		}
 
 		public void AddStatusMessage(string Message,string CodeMessage)
 		{
-			AddStatusMessage(-1,StatusMessage.status.General,Message,CodeMessage);
+			AddStatusMessage(-1,status.info,Message,CodeMessage);
 		}
 
-		public void AddStatusMessage(StatusMessage.status Stat,string Message,string CodeMessage)
+		public void AddStatusMessage(status Stat,string Message,string CodeMessage)
 		{
 			AddStatusMessage(-1,Stat,Message,CodeMessage);
 		}
 
-		public void AddStatusMessage(int SockId,StatusMessage.status Stat,string Message,string CodeMessage)
+		public void AddStatusMessage(int SockId,status Stat,string Message,string CodeMessage)
 		{
 			try
 			{

@@ -7,8 +7,6 @@ namespace LorbeRio
 	/// </summary>
 	public class StatusMessage
 	{
-		public enum status {General,Debug,Warning,Error};
-
 		public status Status;
 		public int ID;
 		public DateTime TimeStamp;
@@ -23,17 +21,17 @@ namespace LorbeRio
 			this.Mess=Mess;
 			this.CodeMessage=CodeMessage;
 		}
-		public StatusMessage(int ID,string Mess):this(ID,status.General,Mess,null)
+		public StatusMessage(int ID,string Mess):this(ID,status.info,Mess,null)
 		{
 		}
 		/// <summary>
 		/// The parameter order here is (ID, CodeMessage, Mess), the reverse of the four-argument
 		/// constructor.
 		/// </summary>
-		public StatusMessage(int ID,string CodeMessage,string Mess):this(ID,status.General,Mess,CodeMessage)
+		public StatusMessage(int ID,string CodeMessage,string Mess):this(ID,status.info,Mess,CodeMessage)
 		{
 		}
-		public StatusMessage(string Mess):this(-1,Mess,null)
+		public StatusMessage(string Mess):this(-1,Mess)
 		{
 		}
 	}

@@ -127,7 +127,7 @@ namespace LorbeRio {
                 System.Threading.Thread.Sleep(100);
 
                 if (!_Socket.Connected)
-                    AddStatusMessage(status.disconnected, "AsyncSockClient.Disconnect:", "Disconnect");
+                    AddStatusMessage(status.disconnect, "AsyncSockClient.Disconnect:", "Disconnect");
 
             }
             catch (Exception e) {
@@ -162,7 +162,7 @@ namespace LorbeRio {
                 AsyncCallback ar = new AsyncCallback(OnConnect);
 
                 _Socket.BeginConnect(ipep, ar, _Socket);
-                AddStatusMessage(status.generic, "AsyncSockClient.Connect: trying to connect", "method_Connect");
+                AddStatusMessage(status.info, "AsyncSockClient.Connect: trying to connect", "method_Connect");
             }
             catch (Exception e) {
                 AddStatusMessage(status.error, "AsyncSockClient.Connect:" + e.Message, "method_Connect");
@@ -176,7 +176,7 @@ namespace LorbeRio {
 
                 if (sock.Connected) {
                     SetupRecieveCallback(sock);
-                    AddStatusMessage(status.connected, "AsyncSockClient.OnConnect: connected", "method_OnConnect");
+                    AddStatusMessage(status.connect, "AsyncSockClient.OnConnect: connected", "method_OnConnect");
                     SerializerSetObject sso = new SerializerSetObject();
                     sso.SerializersNames = _SerializerHolder.GetSerializersNames();
                     sso.SerializersIndexes = _SerializerHolder.GetSerializersIndexes();
@@ -193,12 +193,12 @@ namespace LorbeRio {
                     AddStatusMessage(status.info, "AsyncSockClient: serializerset ", "method_Connect");
                 }
                 else {
-                    AddStatusMessage(status.disconnected, "unable to connect to remote machine ", "method_OnConnect");
+                    AddStatusMessage(status.disconnect, "unable to connect to remote machine ", "method_OnConnect");
                 }
 
             }
             catch (Exception e) {
-                AddStatusMessage(status.disconnected, "AsyncSockClient.OnConnect:unable to connect to remote machine "+e.Message, "method_OnConnect");
+                AddStatusMessage(status.disconnect, "AsyncSockClient.OnConnect:unable to connect to remote machine "+e.Message, "method_OnConnect");
                 return;
             };
         }
@@ -247,6 +247,7 @@ namespace LorbeRio {
                         RecieveMemStream.Write(_Buffer, 0, BytesReceivedNow);
 
                     this.TotalBytesReceived += BytesReceivedNow;
+                    _SessionBytesReceived += BytesReceivedNow;
 
                     if (ExpectedStreamLength == RecieveMemStream.Position) {
                         RecieveMemStream.Position = 0;
@@ -263,6 +264,8 @@ namespace LorbeRio {
                         ProcessReceivedData(this.CurrReceivedObject);
                     }
 
+                    if (this.TotalBytesReceived != 0)
+                        bytes_to_read = Math.Min(ExpectedStreamLength - (int)RecieveMemStream.Position, BUFFER_SIZE);
                     SetupRecieveCallback(sock);
                 }
 
@@ -274,9 +277,9 @@ namespace LorbeRio {
                         _Socket.Shutdown(SocketShutdown.Both);
                         System.Threading.Thread.Sleep(100);
                         _Socket.Close();
-                        AddStatusMessage(status.disconnected, "AsyncSockClient.OnReceivedData:" + se.Message, "method_OnReceivedData");
+                        AddStatusMessage(status.disconnect, "AsyncSockClient.OnReceivedData:" + se.Message, "method_OnReceivedData");
                     }
-                    catch (Exception ex) { AddStatusMessage(status.disconnected, "AsyncSockClient.OnReceivedData:" + ex.Message, "method_OnReceivedData"); }
+                    catch (Exception ex) { AddStatusMessage(status.disconnect, "AsyncSockClient.OnReceivedData:" + ex.Message, "method_OnReceivedData"); }
                 }
                 else
                     AddStatusMessage(status.error, "AsyncSockClient.OnReceivedData:" + se.Message, "method_OnReceivedData");
@@ -343,7 +346,6 @@ namespace LorbeRio {
                 int tmp1 = _Socket.EndSend(ar);
                 this.SentBytesCounter += tmp1;
 
-                _SessionBytesReceived += tmp1;
                 string ll = "False";
                 if (ar.IsCompleted)
                     ll = "True";

@@ -41,7 +41,7 @@ namespace Lanbedex.Dralelix.NotificationPacketFactory
             // the other arguments and just before the constructor runs. Each call uses up one id
             // from the provider even if a later step throws, which can leave gaps in the sequence.
             NotificationPacket packet =new NotificationPacket(
-                        NotificationType.YESNOMESSAGE,
+                        NotificationType.displayMessageYesNo,
                         submittingClient,
                         notificationTime,
                         targetEquipmentCode,
@@ -73,7 +73,7 @@ namespace Lanbedex.Dralelix.NotificationPacketFactory
                              string          message)        
         {
             NotificationPacket packet = new NotificationPacket(
-                        NotificationType.OKMESSAGE,
+                        NotificationType.displayMessageOK,
                         submittingClient,
                         notificationTime,
                         targetEquipmentCode,
@@ -105,7 +105,7 @@ namespace Lanbedex.Dralelix.NotificationPacketFactory
                              string          message)
         {
             NotificationPacket packet = new NotificationPacket(
-                        NotificationType.READONLYMESSAGE,
+                        NotificationType.displayMessage,
                         submittingClient,
                         notificationTime,
                         targetEquipmentCode,
@@ -138,7 +138,7 @@ namespace Lanbedex.Dralelix.NotificationPacketFactory
             // The expiry date and the reboot delay are separate values. The expiry date limits how
             // long the packet is valid; the delay is only carried in the data elements.
             NotificationPacket packet = new NotificationPacket(
-                        NotificationType.REBOOTPCCOMMAND,
+                        NotificationType.rebootPC,
                         submittingClient,
                         notificationTime,
                         targetEquipmentCode,
@@ -169,7 +169,7 @@ namespace Lanbedex.Dralelix.NotificationPacketFactory
             // A clear-events packet carries no additional data elements. The notification type
             // alone is the command.
             NotificationPacket packet = new NotificationPacket(
-                        NotificationType.CLEAREVENTS,
+                        NotificationType.emptyEventStore,
                         submittingClient,
                         notificationTime,
                         targetEquipmentCode,
@@ -198,7 +198,7 @@ namespace Lanbedex.Dralelix.NotificationPacketFactory
             // A ping carries no payload. It still takes a sequence id, so pings advance the same
             // counter as the message packets.
             NotificationPacket packet = new NotificationPacket(
-                        NotificationType.PING,
+                        NotificationType.pingGPS,
                         submittingClient,
                         notificationTime,
                         targetEquipmentCode,

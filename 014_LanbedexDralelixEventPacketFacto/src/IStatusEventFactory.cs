@@ -1,4 +1,3 @@
-using GeneralFunctions;
 using Lanbedex.Dralelix.Common.PlatformIndependent;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;

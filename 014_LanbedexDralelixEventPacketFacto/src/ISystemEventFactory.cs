@@ -1,5 +1,4 @@
-using GeneralFunctions;
-using Lanbedex.Dralelix.Common.DistanceConverter;
+using static Lanbedex.Dralelix.Common.DistanceConverter;
 using Lanbedex.Dralelix.Common.PlatformIndependent;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;

@@ -89,7 +89,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             m_enquiryObject = enquiryObject;
             m_submissionTime = submissionDateTime;
             // New enquiries always start in the not-started state.
-            m_currentProcessState = AsyncQueryProcessState.aqpsNotStarted;
+            m_currentProcessState = AsyncQueryProcessState.unProcessed;
         }
 
         private static int GetNextRequestHashCode()

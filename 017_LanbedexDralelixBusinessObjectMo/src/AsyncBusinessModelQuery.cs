@@ -79,7 +79,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             m_queryIdentifier = queryId;
             m_queryObject = queryObject;
             m_submissionTime = submissionDateTime;
-            m_currentProcessState = AsyncQueryProcessState.Submitted;
+            m_currentProcessState = AsyncQueryProcessState.unProcessed;
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         public virtual AsyncQueryType AsyncQueryType
         {
-            get { return AsyncQueryType.Default; }
+            get { return AsyncQueryType.businessModelQuery; }
         }
 
         public virtual BusinessObjectType ObjectType

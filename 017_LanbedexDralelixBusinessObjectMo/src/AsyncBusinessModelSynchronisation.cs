@@ -68,7 +68,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             m_submissionTime = submissionDateTime;
 
-			m_currentProcessState = AsyncQueryProcessState.NOT_STARTED;
+			m_currentProcessState = AsyncQueryProcessState.unProcessed;
 		}
 
 		/// <summary>

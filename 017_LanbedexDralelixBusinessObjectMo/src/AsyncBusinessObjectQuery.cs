@@ -86,7 +86,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		{ 
 			get
 			{
-				return AsyncQueryType.BusinessObjectAsync;
+				return AsyncQueryType.businessObjectQuery;
 			}
 		}
 

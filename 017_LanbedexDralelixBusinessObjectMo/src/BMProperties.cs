@@ -90,19 +90,19 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             // Type.GetType needs a namespace-qualified name such as "System.String", so short
             // names like "string" here give a null Type.
-            newProperty = new BMProperty(m_attachedBusinessObject, "CODE", BusinessObjectResources.String_BusinessModelCode, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+            newProperty = new BMProperty(m_attachedBusinessObject, "CODE", BusinessObjectResources.String_BusinessModelCode, typeof(string), BMPropertyCategory.general, 0);
             if (!m_supportedProperties.Contains(newProperty))
             {
                 m_supportedProperties.Add(newProperty);
             }
 
-            newProperty = new BMProperty(m_attachedBusinessObject, "DESCRIPTION", BusinessObjectResources.String_BusinessModelDescription, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+            newProperty = new BMProperty(m_attachedBusinessObject, "DESCRIPTION", BusinessObjectResources.String_BusinessModelDescription, typeof(string), BMPropertyCategory.general, 0);
             if (!m_supportedProperties.Contains(newProperty))
             {
                 m_supportedProperties.Add(newProperty);
             }
 
-            newProperty = new BMProperty(m_attachedBusinessObject, "ABBREVIATION", BusinessObjectResources.String_BusinessModelAbbreviation, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+            newProperty = new BMProperty(m_attachedBusinessObject, "ABBREVIATION", BusinessObjectResources.String_BusinessModelAbbreviation, typeof(string), BMPropertyCategory.general, 0);
             if (!m_supportedProperties.Contains(newProperty))
             {
                 m_supportedProperties.Add(newProperty);
@@ -112,7 +112,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // PRIMARYSTATUS and MATERIAL instead.
             if ((m_attachedBusinessObject is BusinessObjectEquipment) || (m_attachedBusinessObject is BusinessObjectPerson))
             {
-                newProperty = new BMProperty(m_attachedBusinessObject, "LOCATION", BusinessObjectResources.String_BusinessModelLocation, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+                newProperty = new BMProperty(m_attachedBusinessObject, "LOCATION", BusinessObjectResources.String_BusinessModelLocation, typeof(string), BMPropertyCategory.general, 0);
                 if (!m_supportedProperties.Contains(newProperty))
                 {
                     m_supportedProperties.Add(newProperty);
@@ -121,7 +121,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_attachedBusinessObject is BusinessObjectEquipment)
             {
-                newProperty = new BMProperty(m_attachedBusinessObject, "PRIMARYOPERATOR", BusinessObjectResources.String_BusinessModelPrimaryOperator, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+                newProperty = new BMProperty(m_attachedBusinessObject, "PRIMARYOPERATOR", BusinessObjectResources.String_BusinessModelPrimaryOperator, typeof(string), BMPropertyCategory.general, 0);
                 if (!m_supportedProperties.Contains(newProperty))
                 {
                     m_supportedProperties.Add(newProperty);
@@ -131,7 +131,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // unit.
                 if (((IBusinessObjectEquipment)m_attachedBusinessObject).IsHaulingUnit())
                 {
-                    newProperty = new BMProperty(m_attachedBusinessObject, "CYCLESTATUS", BusinessObjectResources.String_BusinessModelCycleStatus, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+                    newProperty = new BMProperty(m_attachedBusinessObject, "CYCLESTATUS", BusinessObjectResources.String_BusinessModelCycleStatus, typeof(string), BMPropertyCategory.general, 0);
                     if (!m_supportedProperties.Contains(newProperty))
                     {
                         m_supportedProperties.Add(newProperty);
@@ -141,7 +141,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if ((m_attachedBusinessObject is BusinessObjectEquipment) || (m_attachedBusinessObject is BusinessObjectLocation))
             {
-                newProperty = new BMProperty(m_attachedBusinessObject, "OPERATORS", BusinessObjectResources.String_BusinessModelOperators, Type.GetType("Dictionary"), BMPropertyCategory.FIXED_PROPERTY, 0);
+                newProperty = new BMProperty(m_attachedBusinessObject, "OPERATORS", BusinessObjectResources.String_BusinessModelOperators, typeof(Dictionary<CodeDescriptionPair, CodeDescriptionPair>), BMPropertyCategory.general, 0);
                 if (!m_supportedProperties.Contains(newProperty))
                 {
                     m_supportedProperties.Add(newProperty);
@@ -152,7 +152,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // plain type tests with no side effects.
             if ((m_attachedBusinessObject is BusinessObjectEquipment) | (m_attachedBusinessObject is BusinessObjectLocation))
             {
-                newProperty = new BMProperty(m_attachedBusinessObject, "PRIMARYSTATUS", BusinessObjectResources.String_BusinessModelPrimaryStatus, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+                newProperty = new BMProperty(m_attachedBusinessObject, "PRIMARYSTATUS", BusinessObjectResources.String_BusinessModelPrimaryStatus, typeof(string), BMPropertyCategory.general, 0);
                 if (!m_supportedProperties.Contains(newProperty))
                 {
                     m_supportedProperties.Add(newProperty);
@@ -161,7 +161,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_attachedBusinessObject is BusinessObjectEquipment)
             {
-                newProperty = new BMProperty(m_attachedBusinessObject, "PRIMARYSTATUSTYPE", BusinessObjectResources.String_BusinessModelPrimaryStatusType, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+                newProperty = new BMProperty(m_attachedBusinessObject, "PRIMARYSTATUSTYPE", BusinessObjectResources.String_BusinessModelPrimaryStatusType, typeof(string), BMPropertyCategory.general, 0);
                 if (!m_supportedProperties.Contains(newProperty))
                 {
                     m_supportedProperties.Add(newProperty);
@@ -170,7 +170,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_attachedBusinessObject is BusinessObjectEquipment)
             {
-                newProperty = new BMProperty(m_attachedBusinessObject, "PRIMARYSTATUSGROUP", BusinessObjectResources.String_BusinessModelPrimaryStatusGroup, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+                newProperty = new BMProperty(m_attachedBusinessObject, "PRIMARYSTATUSGROUP", BusinessObjectResources.String_BusinessModelPrimaryStatusGroup, typeof(string), BMPropertyCategory.general, 0);
                 if (!m_supportedProperties.Contains(newProperty))
                 {
                     m_supportedProperties.Add(newProperty);
@@ -179,7 +179,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_attachedBusinessObject is BusinessObjectEquipment)
             {
-                newProperty = new BMProperty(m_attachedBusinessObject, "PRIMARYSTATUSCATEGORY", BusinessObjectResources.String_BusinessModelPrimaryStatusCategory, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+                newProperty = new BMProperty(m_attachedBusinessObject, "PRIMARYSTATUSCATEGORY", BusinessObjectResources.String_BusinessModelPrimaryStatusCategory, typeof(string), BMPropertyCategory.general, 0);
                 if (!m_supportedProperties.Contains(newProperty))
                 {
                     m_supportedProperties.Add(newProperty);
@@ -188,7 +188,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if ((m_attachedBusinessObject is BusinessObjectEquipment) | (m_attachedBusinessObject is BusinessObjectLocation))
             {
-                newProperty = new BMProperty(m_attachedBusinessObject, "MATERIAL", BusinessObjectResources.String_BusinessModelMaterial, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+                newProperty = new BMProperty(m_attachedBusinessObject, "MATERIAL", BusinessObjectResources.String_BusinessModelMaterial, typeof(string), BMPropertyCategory.general, 0);
                 if (!m_supportedProperties.Contains(newProperty))
                 {
                     m_supportedProperties.Add(newProperty);
@@ -197,12 +197,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_attachedBusinessObject is BusinessObjectPerson)
             {
-                newProperty = new BMProperty(m_attachedBusinessObject, "ROLE", BusinessObjectResources.String_BusinessModelRole, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+                newProperty = new BMProperty(m_attachedBusinessObject, "ROLE", BusinessObjectResources.String_BusinessModelRole, typeof(string), BMPropertyCategory.general, 0);
                 if (!m_supportedProperties.Contains(newProperty))
                 {
                     m_supportedProperties.Add(newProperty);
                 }
-                newProperty = new BMProperty(m_attachedBusinessObject, "ALLOCATEDEQUIPMENT", BusinessObjectResources.String_BusinessModelAllocatedEquipment, Type.GetType("string"), BMPropertyCategory.FIXED_PROPERTY, 0);
+                newProperty = new BMProperty(m_attachedBusinessObject, "ALLOCATEDEQUIPMENT", BusinessObjectResources.String_BusinessModelAllocatedEquipment, typeof(string), BMPropertyCategory.general, 0);
                 if (!m_supportedProperties.Contains(newProperty))
                 {
                     m_supportedProperties.Add(newProperty);
@@ -232,7 +232,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     // The position system name is used as both the code and the display name of
                     // the property.
-                    newProperty = new BMProperty(m_attachedBusinessObject, positionSystem, positionSystem, Type.GetType("PositionReading"), BMPropertyCategory.POSITION_PROPERTY, 0);
+                    newProperty = new BMProperty(m_attachedBusinessObject, positionSystem, positionSystem, typeof(PositionReading), BMPropertyCategory.position, 0);
                     if (!m_supportedProperties.Contains(newProperty))
                     {
                         m_supportedProperties.Add(newProperty);
@@ -249,7 +249,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             List<BMMeasureDefinition> availableMeasures = null;
             m_attachedBusinessObject.GetValidMeasureDefinitions(out availableMeasures);
 
-            BMPropertyCategory propertyCategory = BMPropertyCategory.MEASURE_DOUBLE_PROPERTY;
+            BMPropertyCategory propertyCategory = BMPropertyCategory.summedMeasure;
             BMProperty newProperty = null;
 
             foreach (BMMeasureDefinition measureDef in availableMeasures)
@@ -258,16 +258,16 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // is placed in the ordinary double category.
                 if (measureDef.MeasureType == "SMU")
                 {
-                    propertyCategory = BMPropertyCategory.MEASURE_STATIC_DOUBLE_PROPERTY;
+                    propertyCategory = BMPropertyCategory.smuMeasure;
                 }
                 else
                 {
-                    propertyCategory = BMPropertyCategory.MEASURE_DOUBLE_PROPERTY;
+                    propertyCategory = BMPropertyCategory.summedMeasure;
                 }
 
                 // The measure's decimal places are carried into the property so that values
                 // display with the configured precision.
-                newProperty = new BMProperty(m_attachedBusinessObject, measureDef.MeasureCode.Code, measureDef.MeasureCode.Description, Type.GetType("double"), propertyCategory, measureDef.DecimalPlaces);
+                newProperty = new BMProperty(m_attachedBusinessObject, measureDef.MeasureCode.Code, measureDef.MeasureCode.Description, typeof(double), propertyCategory, measureDef.DecimalPlaces);
                 if (!m_supportedProperties.Contains(newProperty))
                 {
                     m_supportedProperties.Add(newProperty);
@@ -305,7 +305,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 // The attribute name serves as both the code and the display name, and the
                 // attribute's own Type is kept.
-                newProperty = new BMProperty(m_attachedBusinessObject, attribute.Key, attribute.Key, attribute.Value, BMPropertyCategory.ATTRIBUTE_PROPERTY, 0);
+                newProperty = new BMProperty(m_attachedBusinessObject, attribute.Key, attribute.Key, attribute.Value, BMPropertyCategory.refDataAttribute, 0);
                 m_supportedProperties.Add(newProperty);
             }
 

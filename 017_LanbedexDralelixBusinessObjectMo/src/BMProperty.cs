@@ -30,28 +30,28 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             switch (m_category)
             {
-                case (BMPropertyCategory.Fixed):
+                case (BMPropertyCategory.general):
                     CheckFixedPropertyChange(changeNotification);
                     break;
-                case (BMPropertyCategory.Position):
+                case (BMPropertyCategory.position):
                     CheckPositionPropertyChange(changeNotification);
                     break;
-                case (BMPropertyCategory.Measure):
+                case (BMPropertyCategory.summedMeasure):
                     CheckMeasurePropertyChange(changeNotification);
                     break;
-                case (BMPropertyCategory.MeasureCumulative):
+                case (BMPropertyCategory.smuMeasure):
                     CheckMeasurePropertyChange(changeNotification);
                     break;
-                case (BMPropertyCategory.Attribute):
+                case (BMPropertyCategory.refDataAttribute):
                     CheckAttributePropertyChange(changeNotification);
                     break;
-                case (BMPropertyCategory.Status):
+                case (BMPropertyCategory.primaryStatus):
                     CheckStatusPropertyChange(changeNotification);
                     break;
-                case (BMPropertyCategory.StatusDuration):
+                case (BMPropertyCategory.secondaryExclusiveStatus):
                     CheckStatusPropertyChange(changeNotification);
                     break;
-                case (BMPropertyCategory.StatusCumulative):
+                case (BMPropertyCategory.secondaryNonExclusiveStatus):
                     CheckStatusPropertyChange(changeNotification);
                     break;
 
@@ -74,7 +74,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         private void CheckFixedPropertyChange(BusinessModelChangeNotification changeNotification)
         {
-            if (m_category != Interfaces.BMPropertyCategory.Fixed)
+            if (m_category != Interfaces.BMPropertyCategory.general)
             {
                 return;
             }
@@ -135,7 +135,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         private void CheckMeasurePropertyChange(BusinessModelChangeNotification changeNotification)
         {
-            if ((m_category != Interfaces.BMPropertyCategory.Measure) && (m_category != Interfaces.BMPropertyCategory.MeasureCumulative))
+            if ((m_category != Interfaces.BMPropertyCategory.summedMeasure) && (m_category != Interfaces.BMPropertyCategory.smuMeasure))
             {
                 return;
             }
@@ -145,7 +145,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             if (changeNotification.HasDataElementChanged(BusinessModelDataElement.Measure))
             {
                 string measureModified = "";
-                changeNotification.GetParameter(BusinessModelChangeNotification.ParameterName.MeasureModified, ref measureModified);
+                changeNotification.GetParameter(BusinessModelChangeNotification.ParameterName.measureCode, ref measureModified);
                 if (measureModified == m_propertyName)
                 {
                     RaisePropertyChangedEvent();
@@ -155,7 +155,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         private void CheckStatusPropertyChange(BusinessModelChangeNotification changeNotification)
         {
-            if ((m_category != Interfaces.BMPropertyCategory.Status) && (m_category != Interfaces.BMPropertyCategory.StatusDuration) && (m_category != Interfaces.BMPropertyCategory.StatusCumulative))
+            if ((m_category != Interfaces.BMPropertyCategory.primaryStatus) && (m_category != Interfaces.BMPropertyCategory.secondaryExclusiveStatus) && (m_category != Interfaces.BMPropertyCategory.secondaryNonExclusiveStatus))
             {
                 return;
             }
@@ -170,7 +170,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         private void CheckAttributePropertyChange(BusinessModelChangeNotification changeNotification)
         {
-            if (m_category != Interfaces.BMPropertyCategory.Attribute)
+            if (m_category != Interfaces.BMPropertyCategory.refDataAttribute)
             {
                 return;
             }
@@ -186,7 +186,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         private void CheckPositionPropertyChange(BusinessModelChangeNotification changeNotification)
         {
-            if (m_category != Interfaces.BMPropertyCategory.Position)
+            if (m_category != Interfaces.BMPropertyCategory.position)
             {
                 return;
             }
@@ -241,28 +241,28 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 switch (m_category)
                 {
-                    case (BMPropertyCategory.Fixed):
+                    case (BMPropertyCategory.general):
                         return "General";
 
-                    case (BMPropertyCategory.Position):
+                    case (BMPropertyCategory.position):
                         return "General";
 
-                    case (BMPropertyCategory.Status):
+                    case (BMPropertyCategory.primaryStatus):
                         return "General";
 
-                    case (BMPropertyCategory.Attribute):
+                    case (BMPropertyCategory.refDataAttribute):
                         return "Attributes";
 
-                    case (BMPropertyCategory.StatusDuration):
+                    case (BMPropertyCategory.secondaryExclusiveStatus):
                         return "States";
 
-                    case (BMPropertyCategory.StatusCumulative):
+                    case (BMPropertyCategory.secondaryNonExclusiveStatus):
                         return "States";
                       
-                    case (BMPropertyCategory.MeasureCumulative):
+                    case (BMPropertyCategory.smuMeasure):
                         return "Measures";
 
-                    case (BMPropertyCategory.Measure):
+                    case (BMPropertyCategory.summedMeasure):
                         return "Measures";
                    
                     default:
@@ -466,17 +466,17 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             propertyValue = null;
             switch (m_category)
             {
-                case (BMPropertyCategory.Fixed):
+                case (BMPropertyCategory.general):
                     GetFixedPropertyValue(queryTime, out propertyValue);
                     break;
-                case (BMPropertyCategory.Position):
+                case (BMPropertyCategory.position):
                     propertyValue = m_businessObject.GetPosition(m_propertyName, queryTime);
                     break;
-                case (BMPropertyCategory.Measure):
+                case (BMPropertyCategory.summedMeasure):
                     // Plain Measure ignores queryTime and always reads the object's current shift.
                     propertyValue = m_businessObject.GetMeasure(m_propertyName, m_businessObject.CurrentShift);
                     break;
-                case (BMPropertyCategory.MeasureCumulative):
+                case (BMPropertyCategory.smuMeasure):
                     // Cumulative measures are read for the shift containing queryTime; when no
                     // shift is found the value is 0.0, not null.
                     string shiftKey = m_businessObject.GetShiftKey(queryTime);
@@ -493,7 +493,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                         break;
                     }
                     
-                case (BMPropertyCategory.Attribute):
+                case (BMPropertyCategory.refDataAttribute):
                     object returnObject = null;
                     m_businessObject.GetAttributeValue(queryTime, m_propertyName, out returnObject);
                     propertyValue = returnObject;

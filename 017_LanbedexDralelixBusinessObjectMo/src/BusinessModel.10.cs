@@ -287,12 +287,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 m_canAcceptEvents = value;
                 if (m_canAcceptEvents)
                 {
-                    if (null != CanAcceptEventsDelegate)
-                        CanAcceptEventsDelegate();
+                    if (null != m_onCanAcceptEvents)
+                        m_onCanAcceptEvents();
                 }
-                // State becomes Available on any assignment, including false. The delegate fires
+                // State becomes processingRealTime on any assignment, including false. The delegate fires
                 // only when the value is true.
-                SetCurrentBusinessModelState(BusinessModelState.Available);
+                SetCurrentBusinessModelState(BusinessModelState.processingRealTime);
             }
         }
 
@@ -780,9 +780,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 if (m_applicationID != "DATAACQUISITION" ||
                     !(shiftStart.EventDateTime.AddHours(14) < DateTime.Now))
                 {
-                    if (null != EventSequenceRecieved)
+                    if (null != m_onShiftInformationChanged)
                     {
-                        foreach (EventVoidDelegate shiftEventDelegate in EventSequenceRecieved.GetInvocationList())
+                        foreach (EventVoidDelegate shiftEventDelegate in m_onShiftInformationChanged.GetInvocationList())
                         {
                             // BeginInvoke runs each handler asynchronously, so a slow or failing
                             // listener does not block or break this call.
@@ -901,7 +901,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // Only notify that shift has changed if the shift has actually changed. If this shift end didn't actually
                 // do anything then don't notify. (In the DA we don't care about new shifts in the server's timezone - we
                 // just care about change of our own shift)
-                if (CurrentShift != pendingShift && null != ShiftChangedDelegate && pendingShift != null)
+                if (CurrentShift != pendingShift && null != m_onCurrentShiftEnded && pendingShift != null)
                 {
                     Shift shift = null;
                     lock (m_shiftRosterManager)
@@ -912,16 +912,16 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     }
                     if (shift != null)
                     {
-                        foreach (OnShiftChangedDelegate shiftEventDelegate in ShiftChangedDelegate.GetInvocationList())
+                        foreach (OnShiftChangedDelegate shiftEventDelegate in m_onCurrentShiftEnded.GetInvocationList())
                         {
                             shiftEventDelegate.BeginInvoke(shift, null, null);
                         }
                     }
                 }
 
-                if (null != EventSequenceRecieved)
+                if (null != m_onShiftInformationChanged)
                 {
-                    foreach (EventVoidDelegate shiftEventDelegate in EventSequenceRecieved.GetInvocationList())
+                    foreach (EventVoidDelegate shiftEventDelegate in m_onShiftInformationChanged.GetInvocationList())
                     {
                         shiftEventDelegate.BeginInvoke(null, null);
                     }

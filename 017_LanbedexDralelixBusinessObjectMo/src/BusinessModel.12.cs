@@ -139,7 +139,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 					m_pulseTimer.Change( -1, -1 );
 				}
 
-				SetCurrentBusinessModelState( BusinessModelState.busnessModelStopped );
+				SetCurrentBusinessModelState( BusinessModelState.closingDown );
 				if( m_TKPHUpdateTimer != null )
 				{
 					m_TKPHUpdateTimer.Change( -1, -1 );

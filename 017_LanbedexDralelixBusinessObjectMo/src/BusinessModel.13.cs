@@ -287,7 +287,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 lock (this.m_supportedSystemAttributes)
                 {
                     this.m_supportedSystemAttributes.Clear();
-                    this.m_supportedSystemAttributes.Add("AmbientTemperature", Type.GetType("double"));
+                    this.m_supportedSystemAttributes.Add("AmbientTemperature", typeof(double));
                 }
             }
             catch (Exception ex)

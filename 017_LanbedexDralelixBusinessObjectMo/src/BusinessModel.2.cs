@@ -175,16 +175,16 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 // If there are subscribers, they receive the new shift. Each one is started with
                 // BeginInvoke, so this method returns before any of them finish.
-                if (s != null && newShift != null)
+                if (m_onCurrentShiftStarted != null && newShift != null)
                 {
-                    foreach (Delegate del in s.GetInvocationList())
+                    foreach (Delegate del in m_onCurrentShiftStarted.GetInvocationList())
                     {
                         OnShiftChangedDelegate cb = (OnShiftChangedDelegate)del;
                         cb.BeginInvoke(newShift, null, null);
                     }
                 }
 
-                if (t != null && prevShift != null)
+                if (m_onCurrentShiftEnded != null && prevShift != null)
                 {
                     Shift prevShiftFromModel = null;
                     lock (m_shiftRosterManager)
@@ -197,7 +197,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                     if (prevShiftFromModel != null)
                     {
-                        foreach (Delegate del in t.GetInvocationList())
+                        foreach (Delegate del in m_onCurrentShiftEnded.GetInvocationList())
                         {
                             OnShiftChangedDelegate cb = (OnShiftChangedDelegate)del;
                             cb.BeginInvoke(prevShiftFromModel, null, null);
@@ -205,9 +205,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     }
                 }
 
-                if (u != null)
+                if (m_onShiftInformationChanged != null)
                 {
-                    foreach (Delegate del in u.GetInvocationList())
+                    foreach (Delegate del in m_onShiftInformationChanged.GetInvocationList())
                     {
                         EventVoidDelegate cb = (EventVoidDelegate)del;
                         cb.BeginInvoke(null, null);
@@ -439,8 +439,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public void SubmitAsyncQueryResult(IAsyncBusinessModelQuery asyncQuery)
         {
             MMTrace.TraceInformation("BMQuery: SubmitAsyncQueryResult called for " + asyncQuery.QueryIdentifier.ToString());
-            if (l != null)
-                l(asyncQuery.SubmissionTime, asyncQuery.QueryIdentifier, asyncQuery.QueryObject);
+            if (m_onQueryResultReturned != null)
+                m_onQueryResultReturned(asyncQuery.SubmissionTime, asyncQuery.QueryIdentifier, asyncQuery.QueryObject);
         }
 
         /// <summary>
@@ -451,19 +451,15 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             switch (asyncEnquiry.EnquiryObject.BusinessModelEnquiryType)
             {
-                case EnquiryType.PlannedPersonAllocations:
+                case EnquiryType.requestPlannedPersonnelAllocation:
                     ProcessPlannedPersonAllocationResult(asyncEnquiry);
-                    break;
-                case EnquiryType.Test:
-                    break;
-                case EnquiryType.OperatorEquipmentWorkingTime:
                     break;
             }
 
             // Every enquiry result is handed to subscribers, including the kinds that do no work
             // in the switch above.
-            if (g != null)
-                foreach (Delegate del in g.GetInvocationList())
+            if (m_onBusinessModelEnquiryResultReturned != null)
+                foreach (Delegate del in m_onBusinessModelEnquiryResultReturned.GetInvocationList())
                 {
                     BusinessModelAsyncEnquiryResultDelegate cb = (BusinessModelAsyncEnquiryResultDelegate)del;
                     cb.BeginInvoke(asyncEnquiry, null, null);
@@ -474,10 +470,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             try
             {
-                if (w != null)
+                if (m_onPlannedPersonAllocationRequestReturn != null)
                 {
                     List<PlannedPersonAllocationTask> lst = null;
-                    asyncEnquiry.EnquiryObject.GetParameter(EnquiryParameters.PersonalDevelopmentAllocations, out lst);
+                    asyncEnquiry.EnquiryObject.GetParameter(EnquiryParameters.allocationList, out lst);
 
                     IDataTokenReferenceGroup eqrg = GetCachedDataTokenGroup("EQUIPMENT");
                     IDataTokenReferenceGroup psrg = GetCachedDataTokenGroup("PERSON");
@@ -535,7 +531,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                     // The listener gets a list even when it is empty, so a waiting caller always
                     // receives an answer.
-                    w(completedAllocations);
+                    m_onPlannedPersonAllocationRequestReturn(completedAllocations);
                 }
             }
             catch (System.Exception ex)
@@ -544,8 +540,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 LogMessage("BUS_0021", ex.ToString(), ErrorConstants.ErrorSeverityLevel.Major);
 
                 // Make sure we are not waiting for this query to post a result
-                if (w != null)
-                    w(null);
+                if (m_onPlannedPersonAllocationRequestReturn != null)
+                    m_onPlannedPersonAllocationRequestReturn(null);
             }
         }
 
@@ -624,8 +620,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     // they will all be picked up and sent off for the processor to update itself
                     // with the reference information from the resultant major version.
                     if (gdResult.RefGroupMajorVersion == highestVersion)
-                        if (r != null)
-                            foreach (Delegate del in r.GetInvocationList())
+                        if (m_onBMReferenceGroupObjectChanged != null)
+                            foreach (Delegate del in m_onBMReferenceGroupObjectChanged.GetInvocationList())
                             {
                                 OnReferenceGroupObjectChangedDelegate cb = (OnReferenceGroupObjectChangedDelegate)del;
                                 // BeginInvoke runs each listener on the thread pool, so this

@@ -753,9 +753,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 RemoveObjectsNotInReferenceData();
                 ReconstructProcessedEventsCollection();
 
-            	if (q != null)
+            	if (m_onBMReferenceGroupMajorVersionPublished != null)
 				{
-					foreach(OnReferenceGroupMajorVersionPublishedDelegate del in q.GetInvocationList())
+					foreach(OnReferenceGroupMajorVersionPublishedDelegate del in m_onBMReferenceGroupMajorVersionPublished.GetInvocationList())
 					{
 						// Each subscriber is started asynchronously with BeginInvoke, so a slow or
 						// failing handler does not hold up the others or this thread. EndInvoke is

@@ -281,7 +281,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                 BusinessObjectQuery query = null;
 
-                if (asyncQuery.AsyncQueryType == AsyncQueryType.Global)
+                if (asyncQuery.AsyncQueryType == AsyncQueryType.businessModelQuery)
                 {
                     query = CreateQueryObject(asyncQueryType);
                 }
@@ -375,7 +375,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     // get an array of the query objects for processing
                     ArrayList queryObjects = null;
 
-                    GetAsyncQueryObjects(AsyncQueryProcessState.Pending,
+                    GetAsyncQueryObjects(AsyncQueryProcessState.unProcessed,
                                          ASYNC_TIMER_INTERVAL, ref queryObjects);
 
                     // then process them all
@@ -391,9 +391,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         private void OnPulse(object state)
         {
             CheckBusinessModelState();
-            if (Pulse != null)
+            if (m_onBMPulse != null)
             {
-                foreach (Delegate d in Pulse.GetInvocationList())
+                foreach (Delegate d in m_onBMPulse.GetInvocationList())
                 {
                     EventVoidDelegate foo = (EventVoidDelegate)d;
                     foo();
@@ -413,7 +413,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                 foreach (IBusinessObjectEquipment equipment in EquipmentBusinessObjects)
                 {
-                    materialQuery = equipment.CreateQueryObject(BusinessObjectQueryType.CacheMaterial);
+                    materialQuery = equipment.CreateQueryObject(BusinessObjectQueryType.material);
                     string queryToken = equipment.Code + "-cache_material";
                     tokenCode = equipment.Code;
                     SubmitQueryAsync(queryToken, tokenCode, BusinessObjectType.Equipment, materialQuery);
@@ -455,16 +455,16 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                         SubmitQuery(query);
                     }
 
-                    if (null != OnBMQueryAboutToBeSubmitted)
+                    if (null != m_onQueryResultReturned)
                     {
-                        OnBMQueryAboutToBeSubmitted(asyncQueryObj.SubmissionTime,
+                        m_onQueryResultReturned(asyncQueryObj.SubmissionTime,
                             asyncQueryObj.QueryIdentifier, query);
                     }
 
                     MMTrace.TraceInformation("BMQuery: ProcessAsyncQueryObjects called for "
                         + asyncQueryObj.QueryIdentifier.ToString());
 
-                    SetAsyncQueryObjectsProcessState(query.GetHashCode(), AsyncQueryProcessState.Sent);
+                    SetAsyncQueryObjectsProcessState(asyncQueryObj.GetHashCode(), AsyncQueryProcessState.processed);
                 }
             }
             catch (Exception ex)
@@ -480,9 +480,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             ErrorConstants.ErrorSeverityLevel severity,
             params string[] messageParams)
         {
-            if (null != LogError)
+            if (null != m_onLogMessage)
             {
-                LogError(this, MODULE_ID, messageCode,
+                m_onLogMessage(this, MODULE_ID, messageCode,
                     messageDetails, severity, messageParams);
             }
         }
@@ -586,7 +586,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         public BusinessModelState GetCurrentBusinessModelState()
         {
-            BusinessModelState state = BusinessModelState.Ready;
+            BusinessModelState state = BusinessModelState.processingRealTime;
 
             try
             {
@@ -645,41 +645,41 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // If disconnected then don't check
             BusinessModelState currentState = this.GetCurrentBusinessModelState();
 
-            if (currentState == BusinessModelState.Disconnected)
+            if (currentState == BusinessModelState.closingDown)
             {
                 return;
             }
 
             if (generalQueueSize + currentProcessingEventQueueSize > 1000)
             {
-                SetCurrentBusinessModelState(BusinessModelState.BatchProcessing);
+                SetCurrentBusinessModelState(BusinessModelState.processingBatchOfEvents);
 
                 if (m_lastEnteredBatchProcessingDateTime.AddSeconds(600)
                     < DateTime.Now)
                 {
-                    SetCurrentBusinessModelState(BusinessModelState.Ready);
+                    SetCurrentBusinessModelState(BusinessModelState.processingRealTime);
                     haveStateChangedInModel = true;
                 }
 
             }
             else if (positionQueueSize + currentProcessingEventQueueSize > 1000)
             {
-                SetCurrentBusinessModelState(BusinessModelState.PositionBatchProcessing);
+                SetCurrentBusinessModelState(BusinessModelState.processingBatchOfPositionEvents);
             }
             else
             {
                 switch (currentState)
                 {
-                    case BusinessModelState.Ready:
+                    case BusinessModelState.processingRealTime:
                         break;
 
-                    case BusinessModelState.Unknown:
+                    case BusinessModelState.initialising:
                         break;
                     default:
                         haveStateChangedInModel = true;
                         break;
                 }
-                SetCurrentBusinessModelState(BusinessModelState.Ready);
+                SetCurrentBusinessModelState(BusinessModelState.processingRealTime);
             }
 
             if (haveStateChangedInModel)
@@ -745,7 +745,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 if (currentStateIsDifferentToRequestedState)
                 {
                     m_changeStateLock.AcquireWriterLock(60000);
-                    if (state == BusinessModelState.BatchProcessing)
+                    if (state == BusinessModelState.processingBatchOfEvents)
                     {
                         m_lastEnteredBatchProcessingDateTime = DateTime.Now;
                     }
@@ -755,12 +755,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 }
 
                 // Notify external listeners
-                if (stateHasChanged && this.OnBusinessModelStateChanged != null)
+                if (stateHasChanged && m_onBusinessModelStateChange != null)
                 {
                     // msut notify async. this runs in the same thread that we're procesing incoming events from,
                     // and we don't want to back up the event pipe
                     foreach (Delegate d in
-                        this.OnBusinessModelStateChanged.GetInvocationList())
+                        m_onBusinessModelStateChange.GetInvocationList())
                     {
                         BusinessModelStateChangeDelegate foo = (BusinessModelStateChangeDelegate)d;
                         foo.BeginInvoke(m_currentModelState, null, null);
@@ -800,9 +800,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 m_allBusinessObjectCacheIsDirty = true;
 
                 // notify listeners: new business object created in system
-                if (this.OnBusinessObjectInstantiated != null)
+                if (m_onBusinessObjectAdded != null)
                 {
-                    this.OnBusinessObjectInstantiated(this, BusinessObjectType.Equipment, businessObject);
+                    m_onBusinessObjectAdded(this, BusinessObjectType.Equipment, businessObject);
                 }
 
                 // register for forwarding of bo change notications
@@ -820,9 +820,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         private void OnBOAlarmRaised(IBusinessObjectReader sender, IBMAlarm alarm)
         {
-            if (null != BMAlarmRaised)
+            if (null != m_onAlarmRaised)
             {
-                BMAlarmRaised(sender, alarm);
+                m_onAlarmRaised(sender, alarm);
             }
         }
 
@@ -830,9 +830,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             BusinessModelChangeNotification changeNotification)
         {
             // forward on to any BM listeners
-            if (null != OnBusinessObjectChanged)
+            if (null != m_onBusinessObjectChanged)
             {
-                OnBusinessObjectChanged(sender, changeNotification);
+                m_onBusinessObjectChanged(sender, changeNotification);
             }
         }
 
@@ -840,9 +840,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             BusinessModelBulkChangeNotification changeNotification)
         {
             // forward on to any BM listeners
-            if (null != OnBusinessObjectChangedBulk)
+            if (null != m_onBusinessObjectChangedBulk)
             {
-                OnBusinessObjectChangedBulk(sender, changeNotification);
+                m_onBusinessObjectChangedBulk(sender, changeNotification);
             }
 
             // occassionally if multiple inits occur for the same bus obj,
@@ -852,13 +852,5 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         }
 
         #endregion
-        public event BusinessObjectInstantiatedDelegate OnBusinessObjectInstantiated;
-        public event OnBusinessObjectChangedDelegate OnBusinessObjectChanged;
-        public event OnBusinessObjectChangedBulkDelegate OnBusinessObjectChangedBulk;
-        public event BMAlarmDelegate BMAlarmRaised;
-        public event BusinessModelStateChangeDelegate OnBusinessModelStateChanged;
-        public event OnBMQueryAboutToBeSubmittedDelegate OnBMQueryAboutToBeSubmitted;
-        public event OnErrorDelegate LogError;
-        public event EventVoidDelegate Pulse;
     }
 }

@@ -49,11 +49,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 m_allBusinessObjectCacheIsDirty = true;
 
                 // Indicate that a new business object has been created
-                if (j != null)
+                if (m_onBusinessObjectAdded != null)
                 {
                     // Listeners are told before event handlers are attached, so changes raised
                     // during notification are not forwarded.
-                    j(this, BusinessObjectType.Location, businessObject);
+                    m_onBusinessObjectAdded(this, BusinessObjectType.Location, businessObject);
                 }
 
                 // Subscribe to the event raised when the BO is changed 
@@ -88,9 +88,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 m_allBusinessObjectCacheIsDirty = true;
 
                 // Indicate that a new business object has been created
-                if (j != null)
+                if (m_onBusinessObjectAdded != null)
                 {
-                    j(this, BusinessObjectType.Person, businessObject);
+                    m_onBusinessObjectAdded(this, BusinessObjectType.Person, businessObject);
                 }
 
                 // Subscribe to the event raised when the BO is changed 

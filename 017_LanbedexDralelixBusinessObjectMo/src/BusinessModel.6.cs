@@ -472,9 +472,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                         // we've removed a shift. need to notify that we've had a change in shift..
                         NotifyBusinessObjectsThatShiftHasChanged(ie.EventDateTime, rosterCode, true, ie.IsEditedEvent, ie.IsLocallyGeneratedEvent);
 
-                        if (eventRosterChanged != null)
+                        if (m_onShiftInformationChanged != null)
                         {
-                            foreach (Delegate d in eventRosterChanged.GetInvocationList())
+                            foreach (Delegate d in m_onShiftInformationChanged.GetInvocationList())
                             {
                                 EventVoidDelegate evd = (EventVoidDelegate)d;
                                 // Each listener is run asynchronously with BeginInvoke, so a slow

@@ -83,13 +83,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             // Any type other than BusinessModelQuery is treated as an object-level query; the
             // assert only flags other types in debug builds.
-            if (asyncQuery.AsyncQueryType == AsyncQueryType.BusinessModelQuery)
+            if (asyncQuery.AsyncQueryType == AsyncQueryType.businessModelQuery)
             {
                 this.SubmitQuery(asyncQuery.QueryObject);
             }
             else
             {
-                MMDebug.Assert(asyncQuery.AsyncQueryType == AsyncQueryType.BusinessObjectQuery);
+                MMDebug.Assert(asyncQuery.AsyncQueryType == AsyncQueryType.businessObjectQuery);
                 this.SubmitQuery(asyncQuery.ObjectTokenCode, asyncQuery.ObjectType, asyncQuery.QueryObject);
             }
         }
@@ -103,11 +103,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                 // this is just handled by the business model until we are sure we want
                 // to push this processing down into each business object
-                if ((queryObject.QueryType == BusinessObjectQueryType.MaterialMovementDumpedTotalQueryType) || (queryObject.QueryType == BusinessObjectQueryType.MeasureTotalQueryType))
+                if ((queryObject.QueryType == BusinessObjectQueryType.totalMaterialMovementsDumped) || (queryObject.QueryType == BusinessObjectQueryType.totalSummedMeasure))
                 {
-                    // Model-level totals are always computed without corrections, whatever the
+                    // Model-level totals never add parent-object data (each object is summed), whatever the
                     // caller set.
-                    queryObject.SetParameter(BusinessObjectQueryParameters.ApplyCorrections, false);
+                    queryObject.SetParameter(BusinessObjectQueryParameters.includeDataFromParentObjects, false);
                     double result = 0;
 
                     this.ProcessBusinessModelQuery(queryObject, ref result);
@@ -118,26 +118,24 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 }
                 // just handled by business model until we are sure we want to push this 
                 // processing down into the buisness objects
-                else if ((queryObject.QueryType == BusinessObjectQueryType.MeasureTransactionQueryType)
-                    || (queryObject.QueryType == BusinessObjectQueryType.SummaryReportMaterialTypeSplitEventsQueryType)
-                || (queryObject.QueryType == BusinessObjectQueryType.LocationMeasureTransactionQueryType)
-                || (queryObject.QueryType == BusinessObjectQueryType.PersonTransactionQueryType)
-                || (queryObject.QueryType == BusinessObjectQueryType.LocationStatusTransactionQueryType)
-                || (queryObject.QueryType == BusinessObjectQueryType.ShiftSummaryMaterialTypeSplitCyclesQueryType))
+                else if ((queryObject.QueryType == BusinessObjectQueryType.equipmentMeasureTransactions)
+                || (queryObject.QueryType == BusinessObjectQueryType.locationMeasureTransactions)
+                || (queryObject.QueryType == BusinessObjectQueryType.personMeasureTransactions)
+                || (queryObject.QueryType == BusinessObjectQueryType.locationStatusTransactions))
                 {
                     ArrayList resultList = new ArrayList();
 
                     this.ProcessBusinessModelQuery(queryObject, ref resultList);
                     queryObject.SetResult(resultList);
                 }
-                else if (queryObject.QueryType == BusinessObjectQueryType.NumberOfEventsQueryType)
+                else if (queryObject.QueryType == BusinessObjectQueryType.numberOfEvents)
                 {
                     // This counts events already held by the model. It is not routed to the
                     // individual objects.
                     long numRecords = this.GetNumberOfProcessedEvents();
                     queryObject.SetResult(numRecords);
                 }
-                else if (queryObject.QueryType == BusinessObjectQueryType.AttributeChangeEvent)
+                else if (queryObject.QueryType == BusinessObjectQueryType.attributeChangeEvents)
                 {
                     AttributeChangeEvents result = new AttributeChangeEvents();
                     this.ProcessBusinessModelQuery(queryObject, ref result);
@@ -337,33 +335,30 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             BusinessObjectQuery queryObject = null;
 
-            // SummaryReportMaterialTypeSplitEventsQueryType and
-            // ShiftSummaryMaterialTypeSplitCyclesQueryType are handled by SubmitQuery but have no
-            // case here, so asking for them throws InvalidBusinessObjectQueryType.
             switch (queryType)
             {
-                case BusinessObjectQueryType.MeasureTotalQueryType:
+                case BusinessObjectQueryType.totalSummedMeasure:
                     queryObject = new BusinessObjectQueryTotalMeasure();
                     break;
-                case BusinessObjectQueryType.MaterialMovementDumpedTotalQueryType:
+                case BusinessObjectQueryType.totalMaterialMovementsDumped:
                     queryObject = new BusinessObjectQueryTotalMaterialMovementDumped();
                     break;
-                case BusinessObjectQueryType.MeasureTransactionQueryType:
+                case BusinessObjectQueryType.equipmentMeasureTransactions:
                     queryObject = new BusinessObjectQueryEquipmentMeasureTransactions();
                     break;
-                case BusinessObjectQueryType.NumberOfEventsQueryType:
+                case BusinessObjectQueryType.numberOfEvents:
                     queryObject = new BusinessObjectQueryNumberOfEvents();
                     break;
-                case BusinessObjectQueryType.AttributeChangeEvent:
+                case BusinessObjectQueryType.attributeChangeEvents:
                     queryObject = new BusinessObjectQueryAttributeChangeEvents();
                     break;
-                case BusinessObjectQueryType.LocationMeasureTransactionQueryType:
+                case BusinessObjectQueryType.locationMeasureTransactions:
                     queryObject = new BusinessObjectQueryLocationMeasureTransactions();
                     break;
-                case BusinessObjectQueryType.LocationStatusTransactionQueryType:
+                case BusinessObjectQueryType.locationStatusTransactions:
                     queryObject = new BusinessObjectQueryLocationStatusTransactions();
                     break;
-                case BusinessObjectQueryType.PersonTransactionQueryType:
+                case BusinessObjectQueryType.personMeasureTransactions:
                     queryObject = new BusinessObjectQueryPersonTransactions();
                     break;
 
@@ -471,9 +466,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     if (query.CurrentProcessState == processState)
                     {
-                        if (query.CurrentProcessState == AsyncQueryProcessState.NotProcessed)
+                        if (query.CurrentProcessState == AsyncQueryProcessState.unProcessed)
                         {
-                            query.CurrentProcessState = AsyncQueryProcessState.BeingProcessed;
+                            query.CurrentProcessState = AsyncQueryProcessState.pending;
                         }
 
                         queryObjects.Add(query);
@@ -490,11 +485,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // each query is handed out at most once even if the caller never reports back.
                 // SetAsyncQueryObjectsProcessState takes the same lock again on this thread; that
                 // works only because Monitor locks are re-entrant.
-                if (processState == AsyncQueryProcessState.NotProcessed)
+                if (processState == AsyncQueryProcessState.unProcessed)
                 {
                     foreach (IAsyncBusinessModelQuery query in queryObjects)
                     {
-                        SetAsyncQueryObjectsProcessState(query.GetHashCode(), AsyncQueryProcessState.Processed);
+                        SetAsyncQueryObjectsProcessState(query.GetHashCode(), AsyncQueryProcessState.processed);
                     }
                 }
 
@@ -527,9 +522,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     if (enquiry.CurrentProcessState == processState)
                     {
-                        if (enquiry.CurrentProcessState == AsyncQueryProcessState.NotProcessed)
+                        if (enquiry.CurrentProcessState == AsyncQueryProcessState.unProcessed)
                         {
-                            enquiry.CurrentProcessState = AsyncQueryProcessState.BeingProcessed;
+                            enquiry.CurrentProcessState = AsyncQueryProcessState.pending;
                         }
 
                         enquiryObjects.Add(enquiry);
@@ -559,13 +554,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 if (m_pendingAsynchronousQueries.ContainsKey(queryHashCode))
                 {
-                    if (state == AsyncQueryProcessState.Processed)
+                    if (state == AsyncQueryProcessState.processed)
                     {
                         m_pendingAsynchronousQueries.Remove(queryHashCode);
                     }
                     else
                     {
-                        m_pendingAsynchronousQueries[queryHashCode].CurrentProcessState = AsyncQueryProcessState.Processed;
+                        m_pendingAsynchronousQueries[queryHashCode].CurrentProcessState = AsyncQueryProcessState.processed;
                     }
                 }
             }
@@ -582,13 +577,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 if (m_pendingAsynchronousEnquiries.ContainsKey(enquiryHashCode))
                 {
-                    if (state == AsyncQueryProcessState.Processed)
+                    if (state == AsyncQueryProcessState.processed)
                     {
                         m_pendingAsynchronousEnquiries.Remove(enquiryHashCode);
                     }
                     else
                     {
-                        m_pendingAsynchronousEnquiries[enquiryHashCode].CurrentProcessState = AsyncQueryProcessState.Processed;
+                        m_pendingAsynchronousEnquiries[enquiryHashCode].CurrentProcessState = AsyncQueryProcessState.processed;
                     }
                 }
             }
@@ -756,7 +751,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public ArrayList GetUnprocessedQueries(int maxQueriesToReturn)
         {
             ArrayList queryObjects = new ArrayList();
-            this.GetAsyncQueryObjects(AsyncQueryProcessState.NotProcessed, maxQueriesToReturn, ref queryObjects);
+            this.GetAsyncQueryObjects(AsyncQueryProcessState.unProcessed, maxQueriesToReturn, ref queryObjects);
 
             return queryObjects;
         }
@@ -768,7 +763,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public ArrayList GetUnprocessedEnquiries(int maxEnquiriesToReturn)
         {
             ArrayList enquiryObjects = new ArrayList();
-            this.GetAsyncEnquiryObjects(AsyncQueryProcessState.NotProcessed, maxEnquiriesToReturn, ref enquiryObjects);
+            this.GetAsyncEnquiryObjects(AsyncQueryProcessState.unProcessed, maxEnquiriesToReturn, ref enquiryObjects);
 
             return enquiryObjects;
         }

@@ -44,9 +44,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             long hashcode = asyncEnquiry.GetHashCode();
             SetAsyncEnquiryObjectsProcessState((int)hashcode, state);
 
-            if (state == AsyncQueryProcessState.Processed && asyncEnquiry.EnquiryObject.BusinessModelEnquiryType == EnquiryType.PlannedPersonAllocation)
-                if (w != null)
-                    w(null);
+            if (state == AsyncQueryProcessState.processed && asyncEnquiry.EnquiryObject.BusinessModelEnquiryType == EnquiryType.requestPlannedPersonnelAllocation)
+                if (m_onPlannedPersonAllocationRequestReturn != null)
+                    m_onPlannedPersonAllocationRequestReturn(null);
         }
 
         /// <summary>
@@ -62,8 +62,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     //Make this assumption that  it failed sometimes or was sitting around
                     //cause it to be pending for too long
-                    if (asyncQuery.CurrentProcessState == AsyncQueryProcessState.Pending)
-                        asyncQuery.CurrentProcessState = AsyncQueryProcessState.Unprocessed;
+                    if (asyncQuery.CurrentProcessState == AsyncQueryProcessState.pending)
+                        asyncQuery.CurrentProcessState = AsyncQueryProcessState.unProcessed;
                 }
             }
             lock (m_asyncEnquiryCollectionAccessLock)
@@ -72,25 +72,25 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     //Make this assumption that  it failed sometimes or was sitting around
                     //cause it to be pending for too long
-                    if (asyncEnquiry.CurrentProcessState == AsyncQueryProcessState.Pending)
-                        asyncEnquiry.CurrentProcessState = AsyncQueryProcessState.Unprocessed;
+                    if (asyncEnquiry.CurrentProcessState == AsyncQueryProcessState.pending)
+                        asyncEnquiry.CurrentProcessState = AsyncQueryProcessState.unProcessed;
                 }
             }
         }
 
         /// <summary>
-        /// Event packets are only forwarded through the o handler. With no handler attached, the
+        /// Event packets are only forwarded through the OnRaiseEventPacket handlers. With no handler attached, the
         /// packet is dropped after an assert and nothing is thrown.
         /// </summary>
         public void SubmitEventPacket(EventPacket ep)
         {
-            if (o == null)
+            if (m_onRaiseEventPacket == null)
             {
                 MMDebug.Assert(false, "Nothing handling OnSubmitEventPacket event");
                 return;
             }
 
-            o(ep);
+            m_onRaiseEventPacket(ep);
         }
 
         /// <summary>

@@ -715,7 +715,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // Batch mode covers both the batch-initialise state and the batch-shutdown state.
                 // The state is read again on every access and not cached.
                 BusinessModelState modelState = this.GetCurrentBusinessModelState();
-                return ( modelState == BusinessModelState.InBatchInitialiseMode || modelState == BusinessModelState.InBatchShutdownMode );
+                return ( modelState == BusinessModelState.processingBatchOfEvents || modelState == BusinessModelState.processingBatchOfPositionEvents );
             }
         }
 

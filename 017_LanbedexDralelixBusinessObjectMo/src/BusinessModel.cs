@@ -815,7 +815,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             m_missingLocationCodes = new List<string>();
             m_missingEquipmentCodes = new List<string>();
             m_missingPersonCodes = new List<string>();
-            m_currentModelState = BusinessModelState.Loading;
+            m_currentModelState = BusinessModelState.initialising;
             // Initial roster code until shift data replaces it.
             m_currentBMShiftRosterCode = 'P';
 

@@ -136,7 +136,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             if (m_defaultBusinessModel == null)
                 return;
 
-            if (m_defaultBusinessModel.GetCurrentBusinessModelState() == BusinessModelState.RealTime)
+            if (m_defaultBusinessModel.GetCurrentBusinessModelState() == BusinessModelState.processingRealTime)
             {
                 // Stops the timer while saving so a long save cannot overlap with the next tick;
                 // the period restarts after the save finishes.

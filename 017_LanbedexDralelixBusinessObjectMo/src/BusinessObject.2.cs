@@ -84,7 +84,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 					allocation.EventDateTime, false, allocation.IsEditedEvent, allocation.IsLocallyGeneratedEvent, allocation.EventHashCode);
 				// The next allocation time goes with the notification so listeners know how long
 				// this allocation lasts.
-				businessModelChangeNotification.SetParameter(BusinessModelChangeNotification.ParameterName.NextAllocationTime, nextAllocationTime);
+				businessModelChangeNotification.SetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, nextAllocationTime);
 				RaiseBusinessObjectChangedEvent(businessModelChangeNotification);
 
 				CheckForNoPrimaryOperatorAlarm(allocation.EventHashCode, allocation.EventDateTime);
@@ -93,7 +93,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			if (allocation.AllocType == BusinessObjectType.Truck)
 			{
 				BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.AssignedLocation, allocation.EventDateTime, false, allocation.IsEditedEvent, allocation.IsLocallyGeneratedEvent, allocation.EventHashCode);
-				businessModelChangeNotification.SetParameter(BusinessModelChangeNotification.ParameterName.NextAllocationTime, nextAllocationTime);
+				businessModelChangeNotification.SetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, nextAllocationTime);
 				RaiseBusinessObjectChangedEvent(businessModelChangeNotification);
 			}
 		}
@@ -120,7 +120,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 					allocation.IsEditedEvent,
 					allocation.IsLocallyGeneratedEvent,
 					allocation.EventHashCode);
-				businessModelChangeNotification.SetParameter(BusinessModelChangeNotification.ParameterName.NextAllocationTime, nextAllocationTime);
+				businessModelChangeNotification.SetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, nextAllocationTime);
 				RaiseBusinessObjectChangedEvent(businessModelChangeNotification);
 				return;
 			}
@@ -129,7 +129,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			{
 				BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.AssignedLocation,
 					allocation.EventDateTime, false, allocation.IsEditedEvent, allocation.IsLocallyGeneratedEvent, allocation.EventHashCode);
-				businessModelChangeNotification.SetParameter(BusinessModelChangeNotification.ParameterName.NextAllocationTime, nextAllocationTime);
+				businessModelChangeNotification.SetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, nextAllocationTime);
 				RaiseBusinessObjectChangedEvent(businessModelChangeNotification);
 			}
 		}
@@ -146,7 +146,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				m_measureData.AddCalibration(calibration);
 
 			BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.Measure, calibration.EventDateTime, false, calibration.IsEditedEvent, calibration.IsLocallyGeneratedEvent, calibration.EventHashCode);
-			bm.SetParameter(BusinessModelChangeNotification.ParameterName.MeasureCode, calibration.MeasureCode);
+			bm.SetParameter(BusinessModelChangeNotification.ParameterName.measureCode, calibration.MeasureCode);
 			RaiseBusinessObjectChangedEvent(bm);
 
 			// Add to data for the real time server
@@ -162,7 +162,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				m_measureData.AddMeasure(measure);
 
 			BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.Measure, measure.EventDateTime, false, measure.IsEditedEvent, measure.IsLocallyGeneratedEvent, measure.EventHashCode);
-			bm.SetParameter(BusinessModelChangeNotification.ParameterName.MeasureCode, measure.MeasureCode);
+			bm.SetParameter(BusinessModelChangeNotification.ParameterName.measureCode, measure.MeasureCode);
 			RaiseBusinessObjectChangedEvent(bm);
 
 			// Notify the business model real-time data 
@@ -483,7 +483,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 					m_statusData.AddStatusChangeEvent(status);
 
 				BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.Status, status.EventDateTime, false, status.IsEditedEvent, status.IsLocallyGeneratedEvent, status.EventHashCode);
-				bm.SetParameter(BusinessModelChangeNotification.ParameterName.StatusCategory, status.StatusCategory);
+				bm.SetParameter(BusinessModelChangeNotification.ParameterName.statusCategory, status.StatusCategory);
 				RaiseBusinessObjectChangedEvent(bm);
 
 				// Only a change in the PRIMARY status category can affect the no primary operator
@@ -521,7 +521,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			if (attributeEvent.AttributeName != "CPUTemperature")
 			{
 				BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.Attribute, attributeEvent.EventDateTime, false, attributeEvent.IsEditedEvent, attributeEvent.IsLocallyGeneratedEvent, attributeEvent.EventHashCode);
-				bm.SetParameter(BusinessModelChangeNotification.ParameterName.AttributeName, attributeEvent.AttributeName);
+				bm.SetParameter(BusinessModelChangeNotification.ParameterName.attributeName, attributeEvent.AttributeName);
 				RaiseBusinessObjectChangedEvent(bm);
 			}
 

@@ -56,95 +56,90 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     startTime = currentShift.ShiftStartDateTime;
                     endTime = currentShift.ShiftEndDateTime;
                 }
-                queryObject.SetParameter(BusinessObjectQueryParameters.StartDateTime, startTime);
-                queryObject.SetParameter(BusinessObjectQueryParameters.EndDateTime, endTime);
+                queryObject.SetParameter(BusinessObjectQueryParameters.startDateTime, startTime);
+                queryObject.SetParameter(BusinessObjectQueryParameters.endDateTime, endTime);
             }
            
             try
             {
                 switch (queryObject.QueryType)
                 {
-                    case BusinessObjectQueryType.Position:
+                    case BusinessObjectQueryType.position:
                         GetPosition((BusinessObjectQueryPosition)queryObject);
                         break;
-                    case BusinessObjectQueryType.TotalMeasure:
+                    case BusinessObjectQueryType.totalSummedMeasure:
                         GetTotalSummedMeasure((BusinessObjectQueryTotalMeasure)queryObject);
                         break;
-                    case BusinessObjectQueryType.Location:
+                    case BusinessObjectQueryType.location:
                         GetAssignedLocation((BusinessObjectQueryAssignedLocation)queryObject);
                         break;
-                    case BusinessObjectQueryType.TotalMaterialMovementDumped:
+                    case BusinessObjectQueryType.totalMaterialMovementsDumped:
                         // The shift-range flag also selects the current-shift totals, so the
                         // StartDateTime and EndDateTime just set above are not used for the dumped
                         // total unless the caller has cleared UseCurrentShiftTimeRange.
                         GetTotalMaterialMovementsDumped((BusinessObjectQueryTotalMaterialMovementDumped)queryObject, queryObject.UseCurrentShiftTimeRange);
                         break;
-                    case BusinessObjectQueryType.EquipmentMeasureTransactions:
+                    case BusinessObjectQueryType.equipmentMeasureTransactions:
                         GetEquipmentMeasureTransactions((BusinessObjectQueryEquipmentMeasureTransactions)queryObject);
                         break;
-                    case BusinessObjectQueryType.AlloctnMeasureTransactions:
+                    case BusinessObjectQueryType.alloctnMeasureTransactions:
                         GetAlloctnMeasureTransactions((BusinessObjectQueryAlloctnMeasureTransactions)queryObject);
                         break;
-                    case BusinessObjectQueryType.LocationMeasureTransactions:
+                    case BusinessObjectQueryType.locationMeasureTransactions:
                         GetLocationMeasureTransactions((BusinessObjectQueryLocationMeasureTransactions)queryObject);
                         break;
-                    case BusinessObjectQueryType.LocationStatusChangeTransactions:
+                    case BusinessObjectQueryType.locationStatusTransactions:
                         GetLocationStatusChangeTransactions((BusinessObjectQueryLocationStatusTransactions)queryObject);
                         break;
-                    case BusinessObjectQueryType.PersonTransactions:
+                    case BusinessObjectQueryType.personMeasureTransactions:
                         GetPersonAlloctnTransactions((BusinessObjectQueryPersonTransactions)queryObject);
                         break;
-                    case BusinessObjectQueryType.OpQualViolation:
+                    case BusinessObjectQueryType.operatorQualificationViolations:
                         GetOperatorQualificationViolations((BusinessObjectQueryOpQualViolation)queryObject);
                         break;
-                    case BusinessObjectQueryType.PrimaryAllocation:
+                    case BusinessObjectQueryType.primaryAllocation:
                         GetPrimaryAllocation((BusinessObjectQueryPrimaryAllocation)queryObject);
                         break;
-                    case BusinessObjectQueryType.PropertySheet:
+                    case BusinessObjectQueryType.propertySheet:
                         GetPropertySheet((BusinessObjectQueryPropertySheet)queryObject);
                         break;
-                    case BusinessObjectQueryType.ExclusiveStatus:
+                    case BusinessObjectQueryType.statusExclusive:
                         GetExclusiveStatus((BusinessObjectQueryExclusiveStatus)queryObject);
                         break;
-                    case BusinessObjectQueryType.NonExclusiveStatus:
+                    case BusinessObjectQueryType.statusNonExclusive:
                         GetNonExclusiveStatus((BusinessObjectQueryNonExclusiveStatus)queryObject);
                         break;
-                    case BusinessObjectQueryType.TextAttributeValue:
+                    case BusinessObjectQueryType.attributeValueText:
                         GetAttributeValue((BusinessObjectQueryAttributeTextValue)queryObject);
                         break;
-                    case BusinessObjectQueryType.NumericAttributeValue:
+                    case BusinessObjectQueryType.attributeValueNumeric:
                         GetAttributeValue((BusinessObjectQueryAttributeNumericValue)queryObject);
                         break;
-                    case BusinessObjectQueryType.DateTimeAttributeValue:
+                    case BusinessObjectQueryType.attributeValueDateTime:
                         GetAttributeValue((BusinessObjectQueryAttributeDateTimeValue)queryObject);
                         break;
-                    case BusinessObjectQueryType.OperatorRole:
+                    case BusinessObjectQueryType.operatorRole:
                         GetOperatorRole((BusinessObjectQueryOperatorRole)queryObject);
                         break;
-                    case BusinessObjectQueryType.AssignDestination:
+                    case BusinessObjectQueryType.assignedDestination:
                         GetAssignedDestination((BusinessObjectQueryAssignedDestination)queryObject);
                         break;
-                    case BusinessObjectQueryType.LastDumpLocation:
+                    case BusinessObjectQueryType.lastDumpLocation:
                         GetLastDumpLocation((BusinessObjectQueryLastDumpLocation)queryObject);
                         break;
-                    case BusinessObjectQueryType.Material:
+                    case BusinessObjectQueryType.material:
                         GetMaterial((BusinessObjectQueryMaterial)queryObject);
                         break;
-                    case BusinessObjectQueryType.PrimaryOperator:
+                    case BusinessObjectQueryType.primaryOperator:
                         GetPrimaryOperator((BusinessObjectQueryPrimaryOperator)queryObject);
                         break;
-                    case BusinessObjectQueryType.ZoneStatus:
+                    case BusinessObjectQueryType.zoneStatus:
                         GetCurrentZoneStatus((BusinessObjectQueryZoneStatus)queryObject);
                         break;
-                    case BusinessObjectQueryType.CurrentShiftRoster:
+                    case BusinessObjectQueryType.shift:
                         GetCurrentShiftName((BusinessObjectQueryCurrentShift)queryObject);
                         break;
-                    case BusinessObjectQueryType.BusinessModelAttribute:
-                        // This query is about the business model, not this object, so it is passed
-                        // up to the parent model.
-                        m_parentBusinessModel.SubmitQuery(queryObject);
-                        break;
-                    case BusinessObjectQueryType.EquipBeingLoaded:
+                    case BusinessObjectQueryType.equipmentBeingLoaded:
                         // Only equipment objects can answer this query. Other objects only raise a
                         // debug assertion and set no result.
                         if ( this is IBusinessObjectEquipment )
@@ -156,7 +151,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                             MMDebug.Assert(false);
                         }
                         break;                        
-                    case BusinessObjectQueryType.MeasOnEquipBeingLoaded:
+                    case BusinessObjectQueryType.measureOnEquipmentBeingLoaded:
                         if (this is IBusinessObjectEquipment)
                         {
                             ((BusinessObjectEquipment)this).GetMeasureFromEquipmentCurrentlyBeingLoaded((BusinessObjectQueryMeasureOnEquipmentBeingLoaded)queryObject);
@@ -166,10 +161,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                             MMDebug.Assert(false);
                         }
                         break;
-                    case BusinessObjectQueryType.AttributeChangeEvents:
+                    case BusinessObjectQueryType.attributeChangeEvents:
                         GetAttributeChangeEvents((BusinessObjectQueryAttributeChangeEvents)queryObject);
                         break;
-                    case BusinessObjectQueryType.QueuedTrucks:
+                    case BusinessObjectQueryType.queuedTrucks:
                         GetQueuedTrucks((BusinessObjectQueryQueuedTrucks)queryObject);
                         break;
                     // Unknown query types are traced and left without a result, with no exception.
@@ -376,9 +371,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             zoneStatus = new ZoneStatus(queryDateTime);
             try
             {
-                // Zone status is only worked out while the database is open. In any other state
+                // Zone status is only worked out while the model processes in real time. In any other state
                 // the empty ZoneStatus built above is returned.
-                if (this.m_parentBusinessModel.GetCurrentBusinessModelState() != BusinessModelState.OpenDatabaseState)
+                if (this.m_parentBusinessModel.GetCurrentBusinessModelState() != BusinessModelState.processingRealTime)
 
                     return;
 
@@ -612,73 +607,73 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             switch (queryType)
             {
-                case BusinessObjectQueryType.Position:
+                case BusinessObjectQueryType.position:
                     queryObject = new BusinessObjectQueryPosition();
                     break;
-                case BusinessObjectQueryType.TotalMeasure:
+                case BusinessObjectQueryType.totalSummedMeasure:
                     queryObject = new BusinessObjectQueryTotalMeasure();
                     break;
-                case BusinessObjectQueryType.Location:
+                case BusinessObjectQueryType.location:
                     queryObject = new BusinessObjectQueryAssignedLocation();
                     break;
-                case BusinessObjectQueryType.TotalMaterialMovementDumped:
+                case BusinessObjectQueryType.totalMaterialMovementsDumped:
                     queryObject = new BusinessObjectQueryTotalMaterialMovementDumped();
                     break;
-                case BusinessObjectQueryType.EquipmentMeasureTransactions:
+                case BusinessObjectQueryType.equipmentMeasureTransactions:
                     queryObject = new BusinessObjectQueryEquipmentMeasureTransactions();
                     break;
-                case BusinessObjectQueryType.AlloctnMeasureTransactions:
+                case BusinessObjectQueryType.alloctnMeasureTransactions:
                     queryObject = new BusinessObjectQueryAlloctnMeasureTransactions();
                     break;
-                case BusinessObjectQueryType.OpQualViolation:
+                case BusinessObjectQueryType.operatorQualificationViolations:
                     queryObject = new BusinessObjectQueryOpQualViolation();
                     break;
-                case BusinessObjectQueryType.PrimaryAllocation:
+                case BusinessObjectQueryType.primaryAllocation:
                     queryObject = new BusinessObjectQueryPrimaryAllocation();
                     break;
-                case BusinessObjectQueryType.PropertySheet:
+                case BusinessObjectQueryType.propertySheet:
                     queryObject = new BusinessObjectQueryPropertySheet();
                     break;
-                case BusinessObjectQueryType.ExclusiveStatus:
+                case BusinessObjectQueryType.statusExclusive:
                     queryObject = new BusinessObjectQueryExclusiveStatus();
                     break;
-                case BusinessObjectQueryType.NonExclusiveStatus:
+                case BusinessObjectQueryType.statusNonExclusive:
                     queryObject = new BusinessObjectQueryNonExclusiveStatus();
                     break;
-                case BusinessObjectQueryType.TextAttributeValue:
+                case BusinessObjectQueryType.attributeValueText:
                     queryObject = new BusinessObjectQueryAttributeTextValue();
                     break;
-                case BusinessObjectQueryType.NumericAttributeValue:
+                case BusinessObjectQueryType.attributeValueNumeric:
                     queryObject = new BusinessObjectQueryAttributeNumericValue();
                     break;
-                case BusinessObjectQueryType.DateTimeAttributeValue:
+                case BusinessObjectQueryType.attributeValueDateTime:
                     queryObject = new BusinessObjectQueryAttributeDateTimeValue();
                     break;
-                case BusinessObjectQueryType.OperatorRole:
+                case BusinessObjectQueryType.operatorRole:
                     queryObject = new BusinessObjectQueryOperatorRole();
                     break;
-                case BusinessObjectQueryType.AssignDestination:
+                case BusinessObjectQueryType.assignedDestination:
                     queryObject = new BusinessObjectQueryAssignedDestination();
                     break;
-                case BusinessObjectQueryType.LastDumpLocation:
+                case BusinessObjectQueryType.lastDumpLocation:
                     queryObject = new BusinessObjectQueryLastDumpLocation();
                     break;
-                case BusinessObjectQueryType.PrimaryOperator:
+                case BusinessObjectQueryType.primaryOperator:
                     queryObject = new BusinessObjectQueryPrimaryOperator();
                     break;
-                case BusinessObjectQueryType.Material:
+                case BusinessObjectQueryType.material:
                     queryObject = new BusinessObjectQueryMaterial();
                     break;
-                case BusinessObjectQueryType.ZoneStatus:
+                case BusinessObjectQueryType.zoneStatus:
                     queryObject = new BusinessObjectQueryZoneStatus();
                     break;
-                case BusinessObjectQueryType.CurrentShiftRoster:
+                case BusinessObjectQueryType.shift:
                     queryObject = new BusinessObjectQueryCurrentShift();
                     break;
-                case BusinessObjectQueryType.EquipBeingLoaded:
+                case BusinessObjectQueryType.equipmentBeingLoaded:
                     queryObject = new BusinessObjectQueryEquipmentBeingLoaded();
                     break;
-                case BusinessObjectQueryType.AttributeChangeEvents:
+                case BusinessObjectQueryType.attributeChangeEvents:
                     // The query is limited to this object by default. An empty list would make it
                     // match any object.
                     List<IBusinessObjectReader> bos = new List<IBusinessObjectReader>();
@@ -686,16 +681,16 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     queryObject = new BusinessObjectQueryAttributeChangeEvents();
                     ((BusinessObjectQueryAttributeChangeEvents)queryObject).BusinessObjectsToQuery = bos;
                     break;
-                case BusinessObjectQueryType.LocationMeasureTransactions:
+                case BusinessObjectQueryType.locationMeasureTransactions:
                     queryObject = new BusinessObjectQueryLocationMeasureTransactions();
                     break;
-                case BusinessObjectQueryType.LocationStatusChangeTransactions:
+                case BusinessObjectQueryType.locationStatusTransactions:
                     queryObject = new BusinessObjectQueryLocationStatusTransactions();
                     break;
-                case BusinessObjectQueryType.PersonTransactions:
+                case BusinessObjectQueryType.personMeasureTransactions:
                     queryObject = new BusinessObjectQueryPersonTransactions();
                     break;
-                case BusinessObjectQueryType.QueuedTrucks:
+                case BusinessObjectQueryType.queuedTrucks:
                     queryObject = new BusinessObjectQueryQueuedTrucks();
                     break;
                 default:

@@ -571,7 +571,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		/// <param name="change">Contains information describing the /// changes.</param>
 		public void RaiseNotification(BusinessModelChangeNotification change)
 		{
-            if (b == null)
+            if (OnBusinessObjectChanged == null)
             {
                 string msg = String.Format("Warning: in business object {0}: RaiseNotification() called but no-one is subscribed to the OnBusinessObjectChanged event.", m_tokenCode);
                 MMTrace.TraceWarning(msg, TraceCategory.Game);
@@ -587,7 +587,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				// Raise event to all listeners (listner registers to build event
 				// listener chain by Delegate += )
                 change.AddDataElement(BusinessModelDataElement.BusinessObjectChanged);
-                foreach (Delegate dlgt in b.GetInvocationList())
+                foreach (Delegate dlgt in OnBusinessObjectChanged.GetInvocationList())
 				{
 					OnBusinessObjectChangedDelegate dlgtOut =
 						(OnBusinessObjectChangedDelegate)dlgt;
@@ -609,14 +609,14 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		/// <param name="change">Contains information describing the /// changes.</param>
 		public void RaiseBulkNotification(BusinessModelBulkChangeNotification change)
 		{
-            if (c == null)
+            if (OnBusinessObjectChangedBulk == null)
                 return;
 
 			try
 			{
 				// Raise event to all listeners (listner registers to build event
 				// listener chain by Delegate += )
-                foreach (Delegate dlgt in c.GetInvocationList())
+                foreach (Delegate dlgt in OnBusinessObjectChangedBulk.GetInvocationList())
 				{
 					OnBusinessObjectChangedBulkDelegate dlgtOut =
 						(OnBusinessObjectChangedBulkDelegate)dlgt;
@@ -691,11 +691,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             CheckRealTimeStateDirtyFlag(changeNotification);
             
-            if (m_parentBusinessModel != null && m_parentBusinessModel.ApplicationID == "VIZEX" && c != null)
+            if (m_parentBusinessModel != null && m_parentBusinessModel.ApplicationID == "VIZEX" && OnBusinessObjectChangedBulk != null)
             {
                 //The visualisation application only takes recent changes, and only while more than one
                 //bulk listener is subscribed.
-                if (c.GetInvocationList().Length <= 1 ||
+                if (OnBusinessObjectChangedBulk.GetInvocationList().Length <= 1 ||
                     changeNotification.ChangedEventDateTime.AddMinutes(30) < DateTime.Now)
                 {
                     return;
@@ -746,7 +746,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     //could be in
                     queueChangeNotification = false;
                 }
-                else if (state == BusinessModelState.PassingTime)
+                else if (state == BusinessModelState.processingRealTime)
                 {
                     //No queueing when we are time passing in replay
                     queueChangeNotification = true;

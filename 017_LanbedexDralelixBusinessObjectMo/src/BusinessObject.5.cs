@@ -34,7 +34,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     String attribCode = "";
                     AttributeValueEvent av = null;
-                    changeNotification.GetParameter(BusinessModelChangeNotification.ParameterName.PN_DATAELEMENTCODE, ref attribCode);
+                    changeNotification.GetParameter(BusinessModelChangeNotification.ParameterName.attributeName, ref attribCode);
                     // The extra second makes the lookup find the next event strictly after the
                     // changed one rather than the changed event itself. This assumes events of one
                     // code are at least a second apart.
@@ -88,7 +88,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     // PN_NEXTALLOCATION_TIME is set by DeleteEvent to the time of the next primary
                     // allocation after a deleted one. Without it, the end stays MaxValue until the
                     // shift cap.
-                    if (changeNotification.GetParameter(BusinessModelChangeNotification.ParameterName.PN_NEXTALLOCATION_TIME, ref shiftTime))
+                    if (changeNotification.GetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, ref shiftTime))
                         soonestEndDateTime = shiftTime;
 
                     // end this notification no later than the end of the shift.
@@ -106,7 +106,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     String statusClassification = "";
                     StatusChangeEvent av = null;
-                    changeNotification.GetParameter(BusinessModelChangeNotification.ParameterName.PN_STATUSCLASS, ref statusClassification);
+                    changeNotification.GetParameter(BusinessModelChangeNotification.ParameterName.statusCategory, ref statusClassification);
                     if (this.m_statusData.GetNextStatusChangeEvent(changeNotification.ChangedEventDateTime.AddSeconds(1), statusClassification, out av))
                         if (av.EventDateTime > startTime)
                             startTime = av.EventDateTime;
@@ -234,7 +234,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 localEvent,
                 eventKey);
 
-            bcm.SetParameter(BusinessModelChangeNotification.ParameterName.PN_STATUSCLASS, statusClassification);
+            bcm.SetParameter(BusinessModelChangeNotification.ParameterName.statusCategory, statusClassification);
 
             IBusinessObject parentObject = null;
 
@@ -281,7 +281,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 if (deletedAlloc != null && m_parentBusinessModel.GetBusinessObject(deletedAlloc.AllocType, deletedAlloc.AllocCode, ref bo))
                 {
                     bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_ALLOCATING_LOCATION, eventDateTime, true, true, false, eventHashCode);
-                    bcm.SetParameter(BusinessModelChangeNotification.ParameterName.PN_NEXTALLOCATION_TIME, nextAllocChanged);
+                    bcm.SetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, nextAllocChanged);
                     (bo as BusinessObject).RaiseBusinessObjectChangedEvent(bcm);
                 }
 
@@ -300,7 +300,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 if (GetPrimaryAllocation(eventDateTime, ref bo))
                 {
                     bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_ALLOCATING_LOCATION, eventDateTime, true, true, false, eventHashCode);
-                    bcm.SetParameter(BusinessModelChangeNotification.ParameterName.PN_NEXTALLOCATION_TIME, nextAllocChanged);
+                    bcm.SetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, nextAllocChanged);
                     (bo as BusinessObject).RaiseBusinessObjectChangedEvent(bcm);
                 }
             }

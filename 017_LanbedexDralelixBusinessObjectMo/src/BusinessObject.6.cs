@@ -115,7 +115,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                                                                          777L);
 
                //shift key as required for performance calculations.
-                dataChangeArgs.SetParameter(BusinessModelChangeNotification.ParameterName.CURRENT_SHIFT_KEY, shKey);
+                dataChangeArgs.SetParameter(BusinessModelChangeNotification.ParameterName.shiftKey, shKey);
 
                 // Listeners are told about the new shift before the real-time state and movement
                 // data are updated for it, so handlers run against the old state.

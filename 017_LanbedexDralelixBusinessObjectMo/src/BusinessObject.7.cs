@@ -523,7 +523,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public bool IsMeasureValid(DateTime eventTime, string measureCode, double measureValue, out MeasureValidationFlags failFlags)
         {
             bool retValue = true;
-            failFlags = MeasureValidationFlags.ValueOk;
+            failFlags = MeasureValidationFlags.noError;
 
             try
             {
@@ -536,11 +536,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     // minimum.
                     if (measureValue > thisMeasDef.MaximumValue && thisMeasDef.MeasureType != "SMU")
                     {
-                        failFlags |= MeasureValidationFlags.OverMaximumValue;
+                        failFlags |= MeasureValidationFlags.exceedsMaximumThreshold;
                     }
                     if (measureValue < thisMeasDef.MinimumValue)
                     {
-                        failFlags |= MeasureValidationFlags.UnderMinimumValue;
+                        failFlags |= MeasureValidationFlags.lessThanMinimumThreshold;
                     }    
                     
                     if (thisMeasDef.MeasureType == "SMU")
@@ -555,7 +555,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                             // last reading is flagged.
                             if (lastMeasValue > measureValue)
                             {
-                                failFlags |= MeasureValidationFlags.SmallerThanLastMeasurement;
+                                failFlags |= MeasureValidationFlags.smuLessThanPrevious;
                             }
 
                             if (thisMeasDef.ValidateAgainstCalendarHours)
@@ -570,14 +570,14 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                                 // difference of 12, and 12 - 10 = 2 passes, while 1012.5 fails.
                                 if (calcDiff - timeSpan.TotalHours > 2)
                                 {
-                                    failFlags |= MeasureValidationFlags.ExceedsCalendarHours;
+                                    failFlags |= MeasureValidationFlags.smuHoursExceedsCalendarHours;
                                 }
                             }
                         }
                     }
                 }
 
-                if (failFlags == MeasureValidationFlags.ValueOk)
+                if (failFlags == MeasureValidationFlags.noError)
                 {
                     retValue = true;
                 }
@@ -612,9 +612,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             //alarm cleared events need to be submitted to the business model
             alarm.OnSubmitAlarmClearedEventToBusinessModel += new AlarmEventHandlerDelegate(OnSubmitAlarmClearedEventToBusinessModel);
 
-            if (d != null)
+            if (OnAlarmRaised != null)
             {
-                d(this, alarm);
+                OnAlarmRaised(this, alarm);
             }
         }
 
@@ -802,7 +802,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     // Dictionary.Add throws if an attribute name appears in more than one typed
                     // attribute list. The exception is traced and rethrown by the catch below.
-                    supportedAttributes.Add(name, System.Type.GetType("string"));
+                    supportedAttributes.Add(name, typeof(string));
                 }
                 
                 //add the attribute to the list as a double
@@ -810,7 +810,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 this.ThisDataToken.GetNumericAttributeValues(out numericSL);
                 foreach (string name in numericSL.Keys)
                 {
-                    supportedAttributes.Add(name, System.Type.GetType("double"));
+                    supportedAttributes.Add(name, typeof(double));
                 }
 
                 //add the attribute to the list as a DateTime
@@ -818,7 +818,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 this.ThisDataToken.GetDateTimeAttributeValues(out dateTimeSL);
                 foreach (string name in dateTimeSL.Keys)
                 {
-                    supportedAttributes.Add(name, System.Type.GetType("DateTime"));
+                    supportedAttributes.Add(name, typeof(DateTime));
                 }
 
                 //add the attribute to the list as a Color
@@ -826,7 +826,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 this.ThisDataToken.GetColourAttributeValues(out colourSL);
                 foreach (string name in colourSL.Keys)
                 {
-                    supportedAttributes.Add(name, System.Type.GetType("Color"));
+                    supportedAttributes.Add(name, typeof(System.Drawing.Color));
                 }
 
 
@@ -835,7 +835,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 this.ThisDataToken.GetPoint3DAttributeValues(out point3DSL);
                 foreach (string name in point3DSL.Keys)
                 {
-                    supportedAttributes.Add(name, System.Type.GetType("Color"));
+                    supportedAttributes.Add(name, typeof(System.Drawing.Color));
                 }
             }
             catch (Exception e)
@@ -863,7 +863,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 this.ThisDataToken.GetTextAttributeValues(out textSL);
                 foreach (string name in textSL.Keys)
                 {
-                    supportedAttributes.Add(name, System.Type.GetType("string"));
+                    supportedAttributes.Add(name, typeof(string));
                 }
 
                 //add the attribute to the list as a double
@@ -871,7 +871,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 this.ThisDataToken.GetNumericAttributeValues(out numericSL);
                 foreach (string name in numericSL.Keys)
                 {
-                    supportedAttributes.Add(name, System.Type.GetType("double"));
+                    supportedAttributes.Add(name, typeof(double));
                 }
 
                 //add the attribute to the list as a DateTime
@@ -879,7 +879,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 this.ThisDataToken.GetDateTimeAttributeValues(out dateTimeSL);
                 foreach (string name in dateTimeSL.Keys)
                 {
-                    supportedAttributes.Add(name, System.Type.GetType("DateTime"));
+                    supportedAttributes.Add(name, typeof(DateTime));
                 }
 
                 //add the attribute to the list as a Color
@@ -887,7 +887,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 this.ThisDataToken.GetColourAttributeValues(out colourSL);
                 foreach (string name in colourSL.Keys)
                 {
-                    supportedAttributes.Add(name, System.Type.GetType("Color"));
+                    supportedAttributes.Add(name, typeof(System.Drawing.Color));
                 }
 
 
@@ -896,7 +896,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 this.ThisDataToken.GetPoint3DAttributeValues(out point3DSL);
                 foreach (string name in point3DSL.Keys)
                 {
-                    supportedAttributes.Add(name, System.Type.GetType("Color"));
+                    supportedAttributes.Add(name, typeof(System.Drawing.Color));
                 }
             }
             catch (Exception e)

@@ -393,7 +393,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     notification = new BusinessModelChangeNotification(
                         BusinessModelDataElement.State, statusChangeEvent.EventDateTime, false, false,
                         statusChangeEvent.IsLocallyGeneratedEvent, statusChangeEvent.EventHashCode);
-                    notification.SetParameter(BusinessModelChangeNotification.ParameterName.StatusCategory,
+                    notification.SetParameter(BusinessModelChangeNotification.ParameterName.statusCategory,
                         statusChangeEvent.StatusCategory);
                     notifications.Add(notification);
                 }
@@ -408,7 +408,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     notification = new BusinessModelChangeNotification(
                         BusinessModelDataElement.State, statusChangeEvent.EventDateTime, false,
                         false, statusChangeEvent.IsLocallyGeneratedEvent, statusChangeEvent.EventHashCode);
-                    notification.SetParameter(BusinessModelChangeNotification.ParameterName.StatusCategory,
+                    notification.SetParameter(BusinessModelChangeNotification.ParameterName.statusCategory,
                         statusChangeEvent.StatusCategory);
                     notifications.Add(notification);
                 }

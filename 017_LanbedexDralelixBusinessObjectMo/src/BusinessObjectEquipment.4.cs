@@ -399,7 +399,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     BusinessModelChangeNotification deleteNotify = new BusinessModelChangeNotification(BusinessModelDataElement.BlockModelDispatch, bnTime, true, false, false, eventHashCode);
                     // Dispatch deletes also name the BlockModelTruckDispatch table endpoint, which
                     // the qualification deletes do not set.
-                    deleteNotify.SetParameter(BusinessModelChangeNotification.ParameterName.TableEndPoint, "BlockModelTruckDispatch");
+                    deleteNotify.SetParameter(BusinessModelChangeNotification.ParameterName.notificationType, "BlockModelTruckDispatch");
                     RaiseBusinessObjectChangedEvent(deleteNotify);
                     StoreThatEventWasDeleted(eventHashCode, bnTime);
                     deleteSuccess = true;

@@ -188,7 +188,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 																										 notification.IsEditedEvent,
 																										 notification.IsLocallyGeneratedEvent,
 																										 notification.EventHashCode);
-				notificationEvent.SetParameter(BusinessModelChangeNotification.ParameterName.BM_NOTIFICATION_TYPE,
+				notificationEvent.SetParameter(BusinessModelChangeNotification.ParameterName.notificationType,
 												"BlockModelTruckDispatch");
 
 				// The change event is raised outside the lock, after the notification is stored,

@@ -227,7 +227,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				// Raised outside the MovementDataManager lock, after the dump is stored and the
 				// allocated object is notified.
 				BusinessModelChangeNotification notif = new BusinessModelChangeNotification(BusinessModelDataElement.BusinessModelObject_MovementDumped, movement.EventDateTime, false, movement.IsEditedEvent, movement.IsLocallyGeneratedEvent, movement.EventHashCode);
-				notif.SetParameter(BusinessModelChangeNotification.ParameterName.MeasureClass, movement.MeasureCode);
+				notif.SetParameter(BusinessModelChangeNotification.ParameterName.measureCode, movement.MeasureCode);
 				RaiseBusinessObjectChangedEvent(notif);
 
 				m_realTimeServerState.AddMovementDumped(movement);

@@ -15,7 +15,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		/// </summary>
 		public BusinessObjectQueryAlloctnMeasureTransactions()
 		{
-			m_queryType=BusinessObjectQueryType.QueryTypeAlloctnMeasureTransactions;
+			m_queryType=BusinessObjectQueryType.alloctnMeasureTransactions;
 		}
 		
 		/// <summary>

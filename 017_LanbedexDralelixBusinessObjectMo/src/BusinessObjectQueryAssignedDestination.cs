@@ -12,7 +12,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         public BusinessObjectQueryAssignedDestination() : base()
         {
-            m_queryType = BusinessObjectQueryType.QA07_AssignedDestination;
+            m_queryType = BusinessObjectQueryType.assignedDestination;
             m_queryResultDataType = BusinessModelDataTypeEnum.LocationDestinationPairComplex;
         }
 
@@ -23,10 +23,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         protected override void SetDefaultValues()
         {
             // DateTime.MaxValue is the default search time when the caller sets none.
-            base.SetParameter(BusinessObjectQueryParameters.SearchDateTime, DateTime.MaxValue);
+            base.SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
             // Complex is the default, so GetResult with a business object reader works unless
             // Simple is requested.
-            base.SetParameter(BusinessObjectQueryParameters.ReturnFormat, BusinessObjectQueryReturnFormat.Complex);
+            base.SetParameter(BusinessObjectQueryParameters.queryReturnFormat, BusinessObjectQueryReturnFormat.businessObject);
         }
 
         #endregion
@@ -42,7 +42,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             // The result data type follows the format requested at the time the result arrives,
             // not the complex default set in the constructor.
-            if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.Complex)
+            if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
                 m_queryResultDataType = BusinessModelDataTypeEnum.LocationDestinationPairComplex;
             else
                 m_queryResultDataType = BusinessModelDataTypeEnum.LocationDestinationPair;
@@ -53,11 +53,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             }
             else if (result is IBusinessObjectReader)
             {
-                if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.Complex)
+                if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
                 {
                     m_queryResult = result;
                 }
-                else if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.Simple)
+                else if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.codeDescription)
                 {
                     // Simple format keeps only the code, description and abbreviation, so the full
                     // business object is not held after this point.
@@ -81,7 +81,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             // Only complex format may be read as a business object reader; simple format throws
             // even when the stored result is null.
-            if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.Complex)
+            if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
             {
                 // The condition is always true, so any reference the caller passes in is replaced
                 // by the stored result, which may be null.

@@ -13,19 +13,19 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
   {
     public BusinessObjectQueryAssignedLocation()
     {
-      this.m_queryType = BusinessObjectQueryType.AssignedLocation;
+      this.m_queryType = BusinessObjectQueryType.location;
       this.m_queryResultDataType = BusinessModelDataTypeEnum.BMProperty;
     }
 
     protected override void SetDefaultValues()
     {
-      this.SetParameter(BusinessObjectQueryParameters.QueryTime, (object) DateTime.MaxValue);
-      this.SetParameter(BusinessObjectQueryParameters.QueryResultFormat, (object) BusinessObjectQueryReturnFormat.BusinessModelDataType);
+      this.SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
+      this.SetParameter(BusinessObjectQueryParameters.queryReturnFormat, BusinessObjectQueryReturnFormat.businessObject);
     }
     public override void SetResult(object result)
     {
       // Result data type follows the format: BMProperty for the data-type format, None otherwise.
-      if (QueryResultFormat == BusinessObjectQueryReturnFormat.BusinessModelDataType)
+      if (QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
       {
         this.m_queryResultDataType = BusinessModelDataTypeEnum.BMProperty;
       }
@@ -45,11 +45,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         // stored and the previous result stays.
         if (result is IBusinessObjectReader)
         {
-          if (QueryResultFormat == BusinessObjectQueryReturnFormat.BusinessModelDataType)
+          if (QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
           {
             m_queryResult = result;
           }
-          else if (QueryResultFormat == BusinessObjectQueryReturnFormat.CodeDescriptionPair)
+          else if (QueryResultFormat == BusinessObjectQueryReturnFormat.codeDescription)
           {
             m_queryResult = new CodeDescriptionPair((result as IBusinessObjectReader).Code, (result as IBusinessObjectReader).Description, (result as IBusinessObjectReader).Abbreviation);
           }
@@ -66,7 +66,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     /// </summary>
     public override void GetResult(ref IBusinessObjectReader result)
     {
-      if (QueryResultFormat == BusinessObjectQueryReturnFormat.BusinessModelDataType)
+      if (QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
       {
         if (result != null || result == null)
         {

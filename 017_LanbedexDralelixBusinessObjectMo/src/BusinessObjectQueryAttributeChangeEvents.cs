@@ -18,7 +18,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// </summary>
         public BusinessObjectQueryAttributeChangeEvents()
         {
-            this.m_queryType = BusinessObjectQueryType.ATTRIBUTE_CHANGE_EVENTS;
+            this.m_queryType = BusinessObjectQueryType.attributeChangeEvents;
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             // The list of objects to query is stored under the QUERY_RESULT_LIST parameter key, so
             // the default is an empty list of objects.
-            this.SetParameter(BusinessObjectQueryParameters.QUERY_RESULT_LIST, new ArrayList());
+            this.SetParameter(BusinessObjectQueryParameters.listOfBusinessObjectReaders, new ArrayList());
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // Entries that are not IBusinessObjectReader are silently dropped, and the
                 // returned list is a new copy each time.
                 ArrayList array = new ArrayList();
-                this.GetParameter(BusinessObjectQueryParameters.QUERY_RESULT_LIST, ref array);
+                this.GetParameter(BusinessObjectQueryParameters.listOfBusinessObjectReaders, ref array);
 
                 List<IBusinessObjectReader> resultList = new List<IBusinessObjectReader>();
                 foreach (object item in array)
@@ -59,7 +59,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // The ArrayList constructor throws on a null value, so callers must pass a list,
                 // which may be empty.
                 ArrayList array = new ArrayList(value);
-                this.SetParameter(BusinessObjectQueryParameters.QUERY_RESULT_LIST, array);
+                this.SetParameter(BusinessObjectQueryParameters.listOfBusinessObjectReaders, array);
             }
         }
 

@@ -12,15 +12,15 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     {
         public BusinessObjectQueryAttributeDateTimeValue()
         {
-            m_queryType = BusinessObjectQueryType.GetAttributeValue;
+            m_queryType = BusinessObjectQueryType.attributeValueDateTime;
             m_queryResultDataType = BusinessModelDataTypeEnum.DoubleType;
 
         }
 
         protected override void SetDefaultValues()
         {
-            base.SetParameter(BusinessObjectQueryParameters.QueryTime, DateTime.MaxValue);
-            base.SetParameter(BusinessObjectQueryParameters.AttributeName, "");
+            base.SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
+            base.SetParameter(BusinessObjectQueryParameters.attributeName, "");
         }
 
         public override void SetResult(Object result)
@@ -59,7 +59,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // Returns an empty string when the parameter is not set.
                 String name = "";
 
-                if (GetParameter(BusinessObjectQueryParameters.AttributeName, ref name))
+                if (GetParameter(BusinessObjectQueryParameters.attributeName, ref name))
                 {
                     return name;
                 }

@@ -14,15 +14,15 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public BusinessObjectQueryAttributeNumericValue()
             : base()
         {
-            m_queryType = BusinessObjectQueryType.QUERY_EQUIPMENT_ATTRIBUTE_NUMERIC;
+            m_queryType = BusinessObjectQueryType.attributeValueNumeric;
             m_queryResultDataType = BusinessModelDataTypeEnum.BM_GENERIC_NUMERIC;
         }
 
         protected override void SetDefaultValues()
         {
             // Add default settings for this type of query
-            SetParameter(BusinessObjectQueryParameters.QUERY_END_DATE_TIME, DateTime.MaxValue);
-            SetParameter(BusinessObjectQueryParameters.QUERY_ATTRIBUTE_NAME, "");
+            SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
+            SetParameter(BusinessObjectQueryParameters.attributeName, "");
         }
 
         public override void SetResult(Object result)
@@ -57,7 +57,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             get
             {
                 string attributeName = "";
-                if (GetParameter(BusinessObjectQueryParameters.QUERY_ATTRIBUTE_NAME, ref attributeName))
+                if (GetParameter(BusinessObjectQueryParameters.attributeName, ref attributeName))
                 {
                     return attributeName;
                 }

@@ -16,7 +16,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		/// </summary>
 		public BusinessObjectQueryAttributeTextValue()
 		{
-			m_queryType=BusinessObjectQueryType.QueryTypeDevAttributeTextValue;
+			m_queryType=BusinessObjectQueryType.attributeValueText;
 			m_queryResultDataType=BusinessModelDataTypeEnum.AlphaNumeric;
 		}
 
@@ -30,7 +30,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				string myAttributeName="";
 				// Returns an empty string when the parameter is absent, so callers never see null
 				// from the getter.
-				if(GetParameter(BusinessObjectQueryParameters.AttributeName, ref myAttributeName))
+				if(GetParameter(BusinessObjectQueryParameters.attributeName, ref myAttributeName))
 					return myAttributeName;
 				return "";
 			}
@@ -43,8 +43,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		{
 			// DateTime.MaxValue as the effective date is the default unless the caller overrides
 			// it.
-			SetParameter(BusinessObjectQueryParameters.EffectiveDate, System.DateTime.MaxValue);
-			SetParameter(BusinessObjectQueryParameters.AttributeName, "");
+			SetParameter(BusinessObjectQueryParameters.queryDateTime, System.DateTime.MaxValue);
+			SetParameter(BusinessObjectQueryParameters.attributeName, "");
 		}
 
 		#endregion

@@ -12,17 +12,17 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
   {
     public BusinessObjectQueryCurrentShift()
     {
-      this.m_queryType = BusinessObjectQueryType.CurrentShift;
+      this.m_queryType = BusinessObjectQueryType.shift;
       this.m_queryResultDataType = BusinessModelDataTypeEnum.None;
     }
 
     protected override void SetDefaultValues()
     {
-      this.SetParameter(BusinessObjectQueryParameters.QueryTime, (object) DateTime.Now);
-      this.SetParameter(BusinessObjectQueryParameters.QueryResultFormat, (object) BusinessObjectQueryReturnFormat.CodeDescriptionPair);
+      this.SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.Now);
+      this.SetParameter(BusinessObjectQueryParameters.queryReturnFormat, BusinessObjectQueryReturnFormat.codeDescription);
       // An empty string parameter makes RosterName fall back to 'P' when it cannot be read as a
       // char.
-      this.SetParameter(BusinessObjectQueryParameters.StringParameter, (object) "");
+      this.SetParameter(BusinessObjectQueryParameters.rosterName, "");
     }
 
     public override void SetResult(object result)
@@ -60,7 +60,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
       get
       {
         char result = 'P';
-        if (!this.GetParameter(BusinessObjectQueryParameters.StringParameter, ref result))
+        if (!this.GetParameter(BusinessObjectQueryParameters.rosterName, ref result))
           result = 'P';
         return result;
       }

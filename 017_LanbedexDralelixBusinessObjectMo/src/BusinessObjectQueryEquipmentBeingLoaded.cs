@@ -12,7 +12,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 	{
 		public BusinessObjectQueryEquipmentBeingLoaded()
 		{
-			m_queryType=BusinessObjectQueryType.QueryTypeEquipmentBeingLoaded;
+			m_queryType=BusinessObjectQueryType.equipmentBeingLoaded;
 			m_queryResultDataType=BusinessModelDataTypeEnum.AlphaNumeric;
 		}
 		
@@ -23,8 +23,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		{
 			// Defaults ask for a description-format result at DateTime.MaxValue as the effective
 			// date.
-			SetParameter(BusinessObjectQueryParameters.EffectiveDate, DateTime.MaxValue);
-			SetParameter(BusinessObjectQueryParameters.ResultFormat, BusinessObjectQueryReturnFormat.Description);
+			SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
+			SetParameter(BusinessObjectQueryParameters.queryReturnFormat, BusinessObjectQueryReturnFormat.codeDescription);
 		}
 
 		#region Result Methods

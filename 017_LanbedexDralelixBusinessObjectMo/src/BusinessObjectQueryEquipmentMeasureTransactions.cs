@@ -11,7 +11,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     {
 		public BusinessObjectQueryEquipmentMeasureTransactions() : base()
         {
-			m_queryType = BusinessObjectQueryType.EquipmentMeasureTransactions;
+			m_queryType = BusinessObjectQueryType.equipmentMeasureTransactions;
         }
 
         protected override void SetDefaultValues()

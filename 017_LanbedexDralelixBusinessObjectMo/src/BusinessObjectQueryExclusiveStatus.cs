@@ -16,17 +16,17 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		/// </summary>
 		public BusinessObjectQueryExclusiveStatus() : base()
 		{
-			m_queryType	= BusinessObjectQueryType.QUERY_EXCLUSIVE_STATUS_DIRECT;
+			m_queryType	= BusinessObjectQueryType.statusExclusive;
             m_queryResultDataType = BusinessModelDataTypeEnum.BM_USER;
 		}
 
 		protected override void SetDefaultValues()
 		{
 			// Add default settings for this type of query
-			SetParameter(BusinessObjectQueryParameters.QUERY_END_DATE_TIME, DateTime.MaxValue);
+			SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
 			// An empty status class is the default, so the getter normally finds a value.
-			SetParameter(BusinessObjectQueryParameters.QUERY_STATUS_CLASS, "");
-            SetParameter(BusinessObjectQueryParameters.QUERY_RETURN_FORMAT, BusinessObjectQueryReturnFormat.RETURN_CODE_AND_DESCRIPTION);
+			SetParameter(BusinessObjectQueryParameters.statusClass, "");
+            SetParameter(BusinessObjectQueryParameters.queryReturnFormat, BusinessObjectQueryReturnFormat.codeDescription);
 		 }
 
 		public override void SetResult(Object result)
@@ -68,7 +68,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			get
 			{
 				string statusClass = string.Empty;
-                if (GetParameter(BusinessObjectQueryParameters.QUERY_STATUS_CLASS, ref statusClass))
+                if (GetParameter(BusinessObjectQueryParameters.statusClass, ref statusClass))
 				{
 					// Found it - return it
 					return statusClass;

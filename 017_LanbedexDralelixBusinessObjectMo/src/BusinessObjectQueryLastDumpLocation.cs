@@ -16,21 +16,21 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     {
         public BusinessObjectQueryLastDumpLocation()
         {
-            m_queryType = BusinessObjectQueryType.GetLastDumpLocation;
+            m_queryType = BusinessObjectQueryType.lastDumpLocation;
             m_queryResultDataType = BusinessModelDataTypeEnum.BusinessObjectType;
         }
 
         protected override void SetDefaultValues()
         {
-            base.SetParameter(BusinessObjectQueryParameters.QueryTime, DateTime.MaxValue);
-            base.SetParameter(BusinessObjectQueryParameters.QueryResultFormat, BusinessObjectQueryReturnFormat.BusinessobjectReader);
+            base.SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
+            base.SetParameter(BusinessObjectQueryParameters.queryReturnFormat, BusinessObjectQueryReturnFormat.businessObject);
         }
 
         public override void SetResult(Object result)
         {
             // The result data type follows the requested return format, and is recalculated on
             // every SetResult.
-            if (QueryResultFormat == BusinessObjectQueryReturnFormat.BusinessobjectReader)       
+            if (QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)       
             {
                 m_queryResultDataType = (BusinessModelDataTypeEnum.BusinessObjectType);
             }
@@ -47,12 +47,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (result is IBusinessObjectReader)
             {
-                if (QueryResultFormat == BusinessObjectQueryReturnFormat.BusinessobjectReader)
+                if (QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
                 {
                     m_queryResult = result;
                     return;
                 }
-                else if (QueryResultFormat == BusinessObjectQueryReturnFormat.CDP)
+                else if (QueryResultFormat == BusinessObjectQueryReturnFormat.codeDescription)
                 {
                     // For CDP format, a new pair is built from the reader's code, description and
                     // abbreviation.
@@ -72,7 +72,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         public override void GetResult(ref IBusinessObjectReader result)
         {
-            if (QueryResultFormat == BusinessObjectQueryReturnFormat.BusinessobjectReader)
+            if (QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
             {
                 // The incoming ref value only passes the type check; it is then overwritten with
                 // the stored result.

@@ -22,7 +22,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             // The query type is fixed here so every instance is routed as a location measure
             // transaction query.
-            m_queryType = BusinessObjectQueryType.LocationMeasureTransactions;
+            m_queryType = BusinessObjectQueryType.locationMeasureTransactions;
         }
 
         /// <summary>

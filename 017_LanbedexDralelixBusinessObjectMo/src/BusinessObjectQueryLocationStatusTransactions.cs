@@ -20,7 +20,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     {
         public BusinessObjectQueryLocationStatusTransactions()
         {
-            m_queryType = BusinessObjectQueryType.LocationStatusTransaction;
+            m_queryType = BusinessObjectQueryType.locationStatusTransactions;
         }
 
         protected override void SetDefaultValues()

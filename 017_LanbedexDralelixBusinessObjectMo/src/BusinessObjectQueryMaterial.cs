@@ -12,14 +12,14 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             : base()
         {
             // Material queries always return a code/description pair.
-            m_queryType = BusinessObjectQueryType.MaterialAtTime;
+            m_queryType = BusinessObjectQueryType.material;
             m_queryResultDataType = BusinessModelDataTypeEnum.BusinessModelCDP;
         }
 
         protected override void SetDefaultValues()
         {
-            SetParameter(BusinessObjectQueryParameters.QueryTimeEnd, DateTime.MaxValue);
-            SetParameter(BusinessObjectQueryParameters.QueryResultFormat, BusinessObjectQueryReturnFormat.DescriptionPair);
+            SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
+            SetParameter(BusinessObjectQueryParameters.queryReturnFormat, BusinessObjectQueryReturnFormat.codeDescription);
         }
 
         public override void SetResult(object result)

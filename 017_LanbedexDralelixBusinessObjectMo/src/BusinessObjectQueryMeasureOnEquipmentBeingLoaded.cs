@@ -13,16 +13,16 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public BusinessObjectQueryMeasureOnEquipmentBeingLoaded()
             : base()
         {
-            m_queryType = BusinessObjectQueryType.GetMeasureOnEquipmentBeingLoaded;
+            m_queryType = BusinessObjectQueryType.measureOnEquipmentBeingLoaded;
             m_queryResultDataType = BusinessModelDataTypeEnum.TypeCharData;
         }
 
         protected override void SetDefaultValues()
         {
-            SetParameter(BusinessObjectQueryParameters.ShiftStart, DateTime.MinValue);
-            SetParameter(BusinessObjectQueryParameters.ShiftEnd, DateTime.MaxValue);
-            SetParameter(BusinessObjectQueryParameters.DataReturnFormat, BusinessObjectQueryReturnFormat.decimalData);
-            SetParameter(BusinessObjectQueryParameters.MeasureCode, "");
+            SetParameter(BusinessObjectQueryParameters.startDateTime, DateTime.MinValue);
+            SetParameter(BusinessObjectQueryParameters.endDateTime, DateTime.MaxValue);
+            SetParameter(BusinessObjectQueryParameters.queryReturnFormat, BusinessObjectQueryReturnFormat.undefined);
+            SetParameter(BusinessObjectQueryParameters.measureCode, "");
         }
 
         public override void SetResult(object result)
@@ -58,7 +58,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             get
             {
                 string val = "";
-                if (GetParameter(BusinessObjectQueryParameters.MeasureCode, ref val))
+                if (GetParameter(BusinessObjectQueryParameters.measureCode, ref val))
                     return val;
                 return "";
             }

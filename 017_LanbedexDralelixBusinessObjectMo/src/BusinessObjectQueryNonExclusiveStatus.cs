@@ -14,7 +14,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     {
         public BusinessObjectQueryNonExclusiveStatus()
         {
-            m_queryType = BusinessObjectQueryType.NonExclusiveStatusQuery;
+            m_queryType = BusinessObjectQueryType.statusNonExclusive;
             m_queryResultDataType = BusinessModelDataTypeEnum.List_CodeDescriptionPair;
         }
 
@@ -23,8 +23,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// </summary>
         protected override void SetDefaultValues()
         {
-            base.SetParameter(BusinessObjectQueryParameters.TimeParameter, DateTime.MaxValue);
-            base.SetParameter(BusinessObjectQueryParameters.NonExclusiveStatusCategory, "");
+            base.SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
+            base.SetParameter(BusinessObjectQueryParameters.statusClass, "");
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 string retval = "";
 
-                if (base.GetParameter(BusinessObjectQueryParameters.NonExclusiveStatusCategory, ref retval))
+                if (base.GetParameter(BusinessObjectQueryParameters.statusClass, ref retval))
                 {
                     return retval;
                 }

@@ -11,7 +11,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 	{
 		public BusinessObjectQueryNumberOfEvents()
 		{
-			m_queryType=BusinessObjectQueryType.QueryTypeNumberOfEvents;
+			m_queryType=BusinessObjectQueryType.numberOfEvents;
 			m_queryResultDataType=BusinessModelDataTypeEnum.Numeric64Bit;
 		}
 

@@ -13,7 +13,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// </summary>
         public BusinessObjectQueryOpQualViolation() : base()        
         {
-            m_queryType = Interfaces.BusinessObjectQueryType.TypeOperatorQualificationViolations;
+            m_queryType = Interfaces.BusinessObjectQueryType.operatorQualificationViolations;
         }
 
         protected override void SetDefaultValues()

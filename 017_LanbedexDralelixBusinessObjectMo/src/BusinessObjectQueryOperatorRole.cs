@@ -15,7 +15,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 	/// </summary>
 	public BusinessObjectQueryOperatorRole()
 	{
-			m_queryType=BusinessObjectQueryType.QueryTypeOperatorRole;
+			m_queryType=BusinessObjectQueryType.operatorRole;
 			m_queryResultDataType=BusinessModelDataTypeEnum.AlphaNumeric;
 	}
 
@@ -24,7 +24,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		{
 			// The default effective date is the moment of construction, not DateTime.MaxValue as
 			// in the other queries.
-			SetParameter(BusinessObjectQueryParameters.EffectiveDate, DateTime.Now);
+			SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.Now);
 		}
 		
 		#region Result Methods

@@ -15,7 +15,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public BusinessObjectQueryPersonTransactions()
             : base()
         {
-            m_queryType = Interfaces.BusinessObjectQueryType.QUERY_PERSON_TRANSACTION_LIST;
+            m_queryType = Interfaces.BusinessObjectQueryType.personMeasureTransactions;
         }
 
         protected override void SetDefaultValues()

@@ -17,19 +17,19 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		public BusinessObjectQueryPosition()
 			: base()
 		{
-			m_queryType = BusinessObjectQueryType.QUERY_PERSON_POSITION_LIST;
+			m_queryType = BusinessObjectQueryType.position;
 			m_queryResultDataType = BusinessModelDataTypeEnum.BM_POSITION;
 		}
 
 		protected override void SetDefaultValues()
 		{
 			// Add default settings for this type of query
-            SetParameter(BusinessObjectQueryParameters.QUERY_START_DATE_TIME, DateTime.MinValue);
-            SetParameter(BusinessObjectQueryParameters.QUERY_FINISH_DATE_TIME, DateTime.MaxValue);
+            SetParameter(BusinessObjectQueryParameters.startDateTime, DateTime.MinValue);
+            SetParameter(BusinessObjectQueryParameters.endDateTime, DateTime.MaxValue);
             // By default, returns only the single latest position from any position system across
             // all time.
-            SetParameter(BusinessObjectQueryParameters.QUERY_MAX_POSITIONS, 1);
-            SetParameter(BusinessObjectQueryParameters.QUERY_POSITION_SYSTEM, "");
+            SetParameter(BusinessObjectQueryParameters.numberOfPositions, 1);
+            SetParameter(BusinessObjectQueryParameters.positionSystem, "");
 
 		}
 
@@ -61,7 +61,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			get
 			{
 				string codeString = null;
-                if (GetParameter(BusinessObjectQueryParameters.QUERY_POSITION_SYSTEM, ref codeString))
+                if (GetParameter(BusinessObjectQueryParameters.positionSystem, ref codeString))
 				{
 					return codeString;
 				}
@@ -75,7 +75,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				// Stays at 1 if the parameter is missing; the lookup may overwrite this value even
 				// on failure, so the fallback is returned explicitly.
 				int maximumPositions = 1;
-                if (GetParameter(BusinessObjectQueryParameters.QUERY_MAX_POSITIONS, ref maximumPositions))
+                if (GetParameter(BusinessObjectQueryParameters.numberOfPositions, ref maximumPositions))
 				{
 					return maximumPositions;
 				}

@@ -16,7 +16,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// </summary>
         public BusinessObjectQueryPrimaryAllocation()
         {
-            m_queryType = BusinessObjectQueryType.PRIMARY_ALLOCATION;
+            m_queryType = BusinessObjectQueryType.primaryAllocation;
             m_queryResultDataType = BusinessModelDataTypeEnum.ALLOCATION_CODE;
         }
 
@@ -27,8 +27,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             // DateTime.MaxValue as the default query time stands for the latest allocation when no
             // time is given.
-            this.SetParameter(BusinessObjectQueryParameters.QUERY_TIME, DateTime.MaxValue);
-            this.SetParameter(BusinessObjectQueryParameters.QUERY_RESULT_FORMAT, BusinessObjectQueryReturnFormat.RETURN_BUSINESS_OBJECT_READER);
+            this.SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
+            this.SetParameter(BusinessObjectQueryParameters.queryReturnFormat, BusinessObjectQueryReturnFormat.businessObject);
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             // The result data type follows the format chosen at the time the result is stored, not
             // the format at construction.
-            if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.RETURN_BUSINESS_OBJECT_READER)
+            if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
             {
                 this.m_queryResultDataType = BusinessModelDataTypeEnum.BUSINESS_OBJECT_INSTANCE;
             }
@@ -58,11 +58,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 // For any format other than these two, a reader result leaves the stored result
                 // unchanged.
-                if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.RETURN_BUSINESS_OBJECT_READER)
+                if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
                 {
                     this.m_queryResult = result;
                 }
-                else if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.RETURN_CODE_DESCRIPTION_PAIR)
+                else if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.codeDescription)
                 {
                     // Only the code, description and abbreviation are copied, so the pair does not
                     // track later changes to the reader.

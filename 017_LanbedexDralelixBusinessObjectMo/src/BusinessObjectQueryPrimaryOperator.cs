@@ -14,7 +14,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		/// </summary>
 		public BusinessObjectQueryPrimaryOperator() : base()
         {
-			m_queryType = BusinessObjectQueryType.PrimaryOperatorAtTime;
+			m_queryType = BusinessObjectQueryType.primaryOperator;
 
             // default return type is the full business object.  can be overridden with the QueryResultFormat query parameter
             m_queryResultDataType = BusinessModelDataTypeEnum.SerialisableObject;
@@ -23,15 +23,15 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         protected override void SetDefaultValues()
 		{
             // An open-ended end time means "latest known" unless the caller narrows it.
-            SetParameter(BusinessObjectQueryParameters.QueryTimeEnd, DateTime.MaxValue);
-            SetParameter(BusinessObjectQueryParameters.QueryResultFormat, BusinessObjectQueryReturnFormat.FullbusinessObject);
+            SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
+            SetParameter(BusinessObjectQueryParameters.queryReturnFormat, BusinessObjectQueryReturnFormat.businessObject);
 		}
 
         public override void SetResult(object result)
         {
             // The result data type follows the requested format even when the result itself is
             // null.
-            if (QueryResultFormat == BusinessObjectQueryReturnFormat.FullbusinessObject)
+            if (QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
                 m_queryResultDataType = BusinessModelDataTypeEnum.SerialisableObject;
             else
                 m_queryResultDataType = BusinessModelDataTypeEnum.BusinessModelCDP;
@@ -45,12 +45,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // a CDP or a IBusinessObject can be returned (the package user can specify what is required by setting the Return format parameter).
             if (result is IBusinessObjectReader)
             {
-                if (QueryResultFormat == BusinessObjectQueryReturnFormat.FullbusinessObject)
+                if (QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
                 {
                     m_queryResult = result;
                     return;
                 }
-                else if (QueryResultFormat == BusinessObjectQueryReturnFormat.DescriptionPair)
+                else if (QueryResultFormat == BusinessObjectQueryReturnFormat.codeDescription)
                 {
                     // Only code, description and abbreviation are kept, so the result no longer
                     // references the live business object.

@@ -14,14 +14,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
   {
     public BusinessObjectQueryPropertySheet()
     {
-      this.m_queryType = BusinessObjectQueryType.PropertySheet;
+      this.m_queryType = BusinessObjectQueryType.propertySheet;
     }
 
     protected override void SetDefaultValues()
     {
-      this.SetParameter(BusinessObjectQueryParameters.StartTime, (object) DateTime.MinValue);
-      this.SetParameter(BusinessObjectQueryParameters.EndTime, (object) DateTime.MaxValue);
-      this.SetParameter(BusinessObjectQueryParameters.Logoff, (object) "Default");
+      this.SetParameter(BusinessObjectQueryParameters.startDateTime, DateTime.MinValue);
+      this.SetParameter(BusinessObjectQueryParameters.endDateTime, DateTime.MaxValue);
     }
 
     public override void SetResult(object result)

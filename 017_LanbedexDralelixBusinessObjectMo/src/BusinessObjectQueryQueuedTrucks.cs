@@ -15,7 +15,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		/// </summary>
 		public BusinessObjectQueryQueuedTrucks()
 		{
-			m_queryType=BusinessObjectQueryType.QueryTypeQueuedTrucks;
+			m_queryType=BusinessObjectQueryType.queuedTrucks;
 			m_queryResultDataType=BusinessModelDataTypeEnum.ArrayListValue;
 		}
 
@@ -26,7 +26,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		{
 			// DateTime.MaxValue as the effective date is the default unless the caller overrides
 			// it.
-			SetParameter(BusinessObjectQueryParameters.EffectiveDate, DateTime.MaxValue);
+			SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
 		}
 
 		#region Result Methods

@@ -13,7 +13,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		/// </summary>
 		public BusinessObjectQueryTotalMaterialMovementDumped()
 		{
-			m_queryType = BusinessObjectQueryType.queryTotalMaterialMovementDumped;
+			m_queryType = BusinessObjectQueryType.totalMaterialMovementsDumped;
 			m_queryResultDataType = BusinessModelDataTypeEnum.BusinessModelDataTypeDouble;
 		}
 
@@ -23,22 +23,22 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		/// </summary>
 		protected override void SetDefaultValues()
 		{
-			SetParameter(BusinessObjectQueryParameters.paramQueryStartDate, DateTime.MinValue);
-			SetParameter(BusinessObjectQueryParameters.paramQueryEndDate, DateTime.MaxValue);
+			SetParameter(BusinessObjectQueryParameters.startDateTime, DateTime.MinValue);
+			SetParameter(BusinessObjectQueryParameters.endDateTime, DateTime.MaxValue);
 
 			// allocations
 			ArrayList locationCodes = null;
 			ArrayList destinationCodes = null;
 			ArrayList loadingEquipmentCodes = null;
-			SetParameter(BusinessObjectQueryParameters.paramAllocationLocationCodes, locationCodes);
-			SetParameter(BusinessObjectQueryParameters.paramAllocationDestinationCodes, destinationCodes);
-			SetParameter(BusinessObjectQueryParameters.paramAllocationLoadingEquipmentCodes, loadingEquipmentCodes);
+			SetParameter(BusinessObjectQueryParameters.locationCodes, locationCodes);
+			SetParameter(BusinessObjectQueryParameters.destinationCodes, destinationCodes);
+			SetParameter(BusinessObjectQueryParameters.loadingUnitCodes, loadingEquipmentCodes);
 
 			// specified movement new include/ exclude parent objects in the calculations
-			SetParameter(BusinessObjectQueryParameters.paramIncludeParentObjectsInCalculations, true);
+			SetParameter(BusinessObjectQueryParameters.includeDataFromParentObjects, true);
 
 			//measure code
-			SetParameter(BusinessObjectQueryParameters.paramMeasureCode,"");
+			SetParameter(BusinessObjectQueryParameters.measureCode,"");
 		}
 
 		public override void SetResult(object result)
@@ -72,7 +72,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			get
 			{
 				bool val = true;
-				if(GetParameter(BusinessObjectQueryParameters.paramIncludeParentObjectsInCalculations, ref val))
+				if(GetParameter(BusinessObjectQueryParameters.includeDataFromParentObjects, ref val))
 				{
 					return val;
 				}
@@ -85,7 +85,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			get
 			{
 				ArrayList locationCodes = null;
-				if(GetParameter(BusinessObjectQueryParameters.paramAllocationLocationCodes, ref locationCodes))
+				if(GetParameter(BusinessObjectQueryParameters.locationCodes, ref locationCodes))
 				{
 					return locationCodes;
 				}
@@ -97,7 +97,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			get
 			{
 				ArrayList destinationCodes = null;
-				if(GetParameter(BusinessObjectQueryParameters.paramAllocationDestinationCodes, ref destinationCodes))
+				if(GetParameter(BusinessObjectQueryParameters.destinationCodes, ref destinationCodes))
 				{
 					return destinationCodes;
 				}
@@ -109,7 +109,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			get
 			{
 				ArrayList loadingEquipmentCodes = null;
-				if(GetParameter(BusinessObjectQueryParameters.paramAllocationLoadingEquipmentCodes, ref loadingEquipmentCodes))
+				if(GetParameter(BusinessObjectQueryParameters.loadingUnitCodes, ref loadingEquipmentCodes))
 				{
 					return loadingEquipmentCodes;
 				}
@@ -122,7 +122,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			get
 			{
 				string mcode=null;
-				if(GetParameter(BusinessObjectQueryParameters.paramMeasureCode, ref mcode))
+				if(GetParameter(BusinessObjectQueryParameters.measureCode, ref mcode))
 				{
 					return mcode;
 				}

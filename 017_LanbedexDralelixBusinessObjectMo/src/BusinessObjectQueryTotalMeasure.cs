@@ -13,7 +13,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		/// </summary>
 		public BusinessObjectQueryTotalMeasure()
 		{
-			m_queryType=BusinessObjectQueryType.QueryTypeMeasureValue;
+			m_queryType=BusinessObjectQueryType.totalSummedMeasure;
 			m_queryResultDataType=BusinessModelDataTypeEnum.Numeric64Bit;
 		}
 
@@ -32,7 +32,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			{
 				// Returns an empty string when the parameter is absent, so callers never see null.
 				string myMeasureCode=null;
-				if(GetParameter(BusinessObjectQueryParameters.MeasureCode, ref myMeasureCode))
+				if(GetParameter(BusinessObjectQueryParameters.measureCode, ref myMeasureCode))
 					return myMeasureCode;
 				return "";
 			}

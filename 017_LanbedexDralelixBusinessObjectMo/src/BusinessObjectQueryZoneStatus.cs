@@ -15,14 +15,14 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public BusinessObjectQueryZoneStatus()
             : base()
         {
-            m_queryType = BusinessObjectQueryType.QUERY_ZONE_STATUS_DIRECT;
+            m_queryType = BusinessObjectQueryType.zoneStatus;
             m_queryResultDataType = BusinessModelDataTypeEnum.BM_VEHICLE;
         }
 
         protected override void SetDefaultValues()
         {
             // Add default settings for this type of query
-            SetParameter(BusinessObjectQueryParameters.QUERY_END_DATE_TIME, DateTime.MaxValue);
+            SetParameter(BusinessObjectQueryParameters.queryDateTime, DateTime.MaxValue);
         }
 
         public override void SetResult(object result)

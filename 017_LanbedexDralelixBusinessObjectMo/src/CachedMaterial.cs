@@ -29,7 +29,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             // Only results whose id is the equipment code plus "-cache_material", e.g.
             // "T12-cache_material", are taken.
-            if ((queryId.ToString() == m_parentEquipment.Code + "-cache_material") && (queryObject.QueryType == BusinessObjectQueryType.MaterialAtTime))
+            if ((queryId.ToString() == m_parentEquipment.Code + "-cache_material") && (queryObject.QueryType == BusinessObjectQueryType.material))
             {
                 BusinessObjectQueryMaterial boq = queryObject as BusinessObjectQueryMaterial;
                 CodeDescriptionPair tmpCDP = CodeDescriptionPair.NullCDP;

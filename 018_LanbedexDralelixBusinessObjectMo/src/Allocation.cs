@@ -1,11 +1,7 @@
 using System;
 using Lanbedex.Dralelix.Common;
-using Lanbedex.Dralelix.Common.Security;
-using Lanbedex.Dralelix.Common.ApplicationEvents;
-using Lanbedex.Dralelix.Common.CoreCommands;
 using Lanbedex.Dralelix.Common.ErrorCodes;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
-using Lanbedex.Dralelix.Common.ApplicationRequestEvents;
 using System.Xml.Serialization;
 
 namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces

@@ -1,10 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using Lanbedex.Dralelix.EventPacketFactory.Interfaces;
-using Lanbedex.Dralelix.ReferenceGroup.Interfaces;
-using Lanbedex.Dralelix.ReferenceDataStore.Interfaces.Serialisable;
 using Lanbedex.Dralelix.ReferenceDataStore;
-using Lanbedex.Dralelix.ReferenceGroup.Interfaces.Serialisable;
 
 namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
 {

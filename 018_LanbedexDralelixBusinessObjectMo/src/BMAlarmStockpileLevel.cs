@@ -2,8 +2,6 @@ using System;
 using Lanbedex.Dralelix.EventPacketFactory.Interfaces;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using System.Xml.Serialization;
-using Lanbedex.Dralelix.ReferenceGroup.Interfaces;
-using Lanbedex.Dralelix.ReferenceDataStore.Interfaces.Serialisable;
 
 namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
 {

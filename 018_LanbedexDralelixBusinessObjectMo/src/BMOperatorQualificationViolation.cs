@@ -1,9 +1,4 @@
 using System;
-using Lanbedex.Dralelix.Common.ApplicationEvents;
-using Lanbedex.Dralelix.Common.CoreCommands;
-using Lanbedex.Dralelix.Common.Iscam_Event_Types;
-using Lanbedex.Dralelix.Common.Properties;
-using Lanbedex.Dralelix.Common.ApplicationRequestEvents;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 
 namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces

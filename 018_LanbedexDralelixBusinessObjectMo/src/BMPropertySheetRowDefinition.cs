@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Collections;
 using System.Threading;
 using Lanbedex.Dralelix.Common;
+using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
 
 namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces

@@ -1,5 +1,4 @@
 using System;
-using Lanbedex.Dralelix.Common.ApplicationEvents;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 
 namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces

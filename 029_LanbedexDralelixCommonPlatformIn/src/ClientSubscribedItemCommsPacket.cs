@@ -50,12 +50,12 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
             var eventCategoryCommsPacket = m_data[(int) Item.EventCategory] as EventCategoryCommsPacket;
 
             // The client id and the subscription type key both come from the request id packet.
-            // The tokens are unboxed as strings.
+            // The tokens are unboxed as strings, the active flag as a bool.
             var item = new ClientSubscribedItem(clientRequestIdPacket.CreateClientRequestId(sourceCommsVersion).ClientId,
                 eventCategoryCommsPacket.CreateEventCategory(sourceCommsVersion),
                 eventTypeCommsPacket.CreateEventType(sourceCommsVersion),
                 (string) m_data[(int) Item.PrimaryToken], (string) m_data[(int) Item.PrimaryTokenReferenceGroup],
-                clientRequestIdPacket.GetSubscriptionTypeKey(sourceCommsVersion).ToString());
+                (bool) m_data[(int) Item.IsActive], clientRequestIdPacket.GetSubscriptionTypeKey(sourceCommsVersion).ToString());
 
             // Assigned after construction from a second CreateClientRequestId call, so the item
             // ends up with the request id from the packet whatever the constructor set.

@@ -179,8 +179,8 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
                     result = Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects.ReferenceDataServerTransportPacket.MessageType.SubscribeToNotifications;
                     break;
 
-                case "UnsubscribeFromNotification":
-                    result = Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects.ReferenceDataServerTransportPacket.MessageType.UnsubscribeFromNotification;
+                case "UnsubscribeFromNotifications":
+                    result = Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects.ReferenceDataServerTransportPacket.MessageType.UnsubscribeFromNotifications;
                     break;
             }
 

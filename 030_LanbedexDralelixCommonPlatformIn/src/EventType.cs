@@ -231,7 +231,7 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
                 EventTypeCode etc = (EventTypeCode)o;
                 // The ALL code is never included in this list. Values come back in the order
                 // Enum.GetValues returns them, which is sorted by value.
-                if (etc != EventTypeCode.ALL)
+                if (etc != EventTypeCode.ALL_EVENTS)
                     eventTypeCodes.Add(etc);
             }
 
@@ -251,7 +251,7 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
                 EventTypeCode etc = (EventTypeCode)o;
                 // ALL is skipped here in the same way, so this list lines up with
                 // GetAllEventTypeCodes.
-                if (etc != EventTypeCode.ALL)
+                if (etc != EventTypeCode.ALL_EVENTS)
                 {
                     EventType et = new EventType(etc);
                     eventTypes.Add(et);
@@ -273,12 +273,12 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
             // See if the category indicates the ALL categories event type.
             if (category.CategoryCode == EventCategoryCode.ALL)
             {
-                // The ALL category returns every code except ALL itself. CATEGORY_0, and any
+                // The ALL category returns every code except ALL_EVENTS itself. UNKNOWN, and any
                 // category with no members, returns an empty list.
                 eventTypeCodes.AddRange(GetAllEventTypeCodes());
             }
             // Otherwise, if not the non-existent code (0), we have a specified category.
-            else if (category.CategoryCode != EventCategoryCode.CATEGORY_0)
+            else if (category.CategoryCode != EventCategoryCode.UNKNOWN)
             {
                 // Get all the event type codes and their info.
                 List<EventType> eventTypes = GetAllEventTypes();
@@ -313,7 +313,7 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
                 eventTypes.AddRange(GetAllEventTypes());
             }
                 // Otherwise, if not the non-existent code (0), we have a specified category.
-            else if (category.CategoryCode != EventCategoryCode.CATEGORY_0)
+            else if (category.CategoryCode != EventCategoryCode.UNKNOWN)
             {
                 // Get all the event type codes and their info.
                 List<EventType> allEventTypes = GetAllEventTypes();

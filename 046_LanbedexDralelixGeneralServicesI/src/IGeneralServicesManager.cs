@@ -5,7 +5,7 @@ using System.Linq;
 using Lanbedex.Dralelix.ClientPackageInterface;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.Common.ErrorCodes;
-using Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
+using static Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
 using Lanbedex.Dralelix.NotificationPacketFactory.Interfaces;
 
 namespace Lanbedex.Dralelix.GeneralServices.Interfaces

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
-using Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
+using static Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
 
 
 namespace Lanbedex.Dralelix.GeneralServices.Interfaces

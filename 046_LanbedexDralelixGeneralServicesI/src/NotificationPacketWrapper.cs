@@ -1,4 +1,4 @@
-using Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
+using static Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 
 namespace Lanbedex.Dralelix.GeneralServices.Interfaces

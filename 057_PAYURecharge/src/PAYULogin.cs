@@ -35,7 +35,7 @@ namespace PAYURecharge
 
 			// Initialise the wizard step
 			this.Name 			= "PAYULogin";
-			this.NextStep 		= "RechargePaymentDetails";
+			this.NextStep 		= "RechargeInfo";
 			this.StepDescription= "Enter your PAYU username and password to login";
 			this.StepTitle 		= "PAYU Recharge Service Login";
 

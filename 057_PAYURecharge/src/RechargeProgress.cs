@@ -261,7 +261,7 @@ namespace PAYURecharge
 				
 				// The remaining time read from the key goes both into the recharge request and to
 				// the service.
-				PAYU_Utilities.marxGetPAYUInfo(BoxName,	AppId, out Time);
+				PAYU_Utilities.marxGetPAYUInfo(AppId, BoxName, out Time);
 				
 				PAYU_Utilities.marxGeneratePAYURecharge(BoxName, 
 														AppId, 
@@ -417,15 +417,14 @@ namespace PAYURecharge
 				return;
 			}
 
-			// Any failure clears the flag set by the purchase button, sending Next to FINISHED
-			// rather than RechargeFinish.
+			// Any failure clears the flag set by the purchase button.
 			bTransactionStatus = false;
 			RechargeError.Text = item;
 		}
 
 		/// <summary>
-		/// Completion callback of ProcessTransaction; it runs on the UI thread and chooses the next
-		/// step from bTransactionStatus.
+		/// Completion callback of ProcessTransaction; it runs on the UI thread, Next then ends the
+		/// wizard, and bTransactionStatus decides whether the progress bar stays shown.
 		/// </summary>
 		private void TransactionComplete(IAsyncResult result)
 		{
@@ -439,7 +438,7 @@ namespace PAYURecharge
 
 			if (bTransactionStatus == true)
 			{
-				NextStep = "RechargeFinish";
+				NextStep = "FINISHED";
 				progress.Hide();
 			}
 			else

@@ -33,7 +33,7 @@ namespace Lanbedex.Dralelix.Common.Resources.ResourceInterface
 
                 if (messageParams != null)
                 {
-                    string.Join(result, messageParams);
+                    result = string.Format(result, messageParams);
                 }
             }
             catch (Exception)

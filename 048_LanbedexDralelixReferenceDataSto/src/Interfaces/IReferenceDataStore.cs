@@ -4,7 +4,7 @@ using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
 using Lanbedex.Dralelix.ClientPackageInterface;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
-using Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
+using static Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
 
 namespace Lanbedex.Dralelix.ReferenceDataStore.Interfaces
 {

@@ -47,6 +47,14 @@ namespace Lanbedex.Dralelix.ReferenceDataStore.Interfaces
             /// Reference group assembly is missing the refernce group requested
             /// </summary>
             MissingReferenceGroupAssembly,
+            /// <summary>
+            /// The store's tables were upgraded to the current structure during initialisation
+            /// </summary>
+            tablesUpgraded,
+            /// <summary>
+            /// A new production map was published that needs reference groups not yet stored
+            /// </summary>
+            newProductionMapPublished,
         }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
-using Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
+using static Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
 
 namespace Lanbedex.Dralelix.ReferenceDataStore.Interfaces
 {
@@ -91,7 +91,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore.Interfaces
         public RequestReferenceObject()
         {
             m_deleteWhenProcessed = false;
-            m_processState = MessageProcessedState.AwaitingProcessing;
+            m_processState = MessageProcessedState.Unprocessed;
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore.Interfaces
             // and the unique string of this request.
             m_parameters = parameters;
             m_deleteWhenProcessed = false;
-            m_processState = MessageProcessedState.AwaitingProcessing;
+            m_processState = MessageProcessedState.Unprocessed;
             m_requestTime = DateTime.Now;
         }
 

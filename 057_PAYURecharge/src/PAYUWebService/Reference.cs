@@ -130,4 +130,40 @@ namespace PAYURecharge.PAYUWebService {
             }
         }
     }
+    
+    /// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "2.0.50727.3053")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Web.Services.WebServiceBindingAttribute(Name="PAYURechargeServiceSoap", Namespace="http://tempuri.org/")]
+    public partial class PAYURechargeService : System.Web.Services.Protocols.SoapHttpClientProtocol {
+        
+        /// <remarks/>
+        public PAYURechargeService() {
+            this.Url = System.Configuration.ConfigurationManager.AppSettings["PAYURecharge.PAYUWebService.PAYURechargeService"];
+        }
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/Login", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public bool Login(DOMEUserCredentials Credentials, out string ErrorMessage) {
+            object[] results = this.Invoke("Login", new object[] {
+                        Credentials});
+            ErrorMessage = ((string)(results[1]));
+            return ((bool)(results[0]));
+        }
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/Logout", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public void Logout() {
+            this.Invoke("Logout", new object[0]);
+        }
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/AquireData", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public System.Data.DataSet AquireData(CommandProfile Profile) {
+            object[] results = this.Invoke("AquireData", new object[] {
+                        Profile});
+            return ((System.Data.DataSet)(results[0]));
+        }
+    }
 }

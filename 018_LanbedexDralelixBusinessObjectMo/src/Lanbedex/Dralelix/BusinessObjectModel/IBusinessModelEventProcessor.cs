@@ -1,9 +1,6 @@
 using System.Xml.Serialization;
 using Lanbedex.Dralelix.Common;
-using Lanbedex.Dralelix.Common.ApplicationEvents;
-using Lanbedex.Dralelix.Common.CoreCommands;
 using Lanbedex.Dralelix.Common.ErrorCodes;
-using Lanbedex.Dralelix.Common.Location_Referencing_Types;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
 

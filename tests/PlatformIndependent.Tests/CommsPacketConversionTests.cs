@@ -1,0 +1,75 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets;
+using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
+using Xunit;
+
+public class CommsPacketConversionTests
+{
+    // Transport packet -> comms packet -> bytes (as remoting sends it) -> transport packet.
+    static T RoundTrip<T>(object transportPacket)
+    {
+        object comms = CommsPacketsUtils.CreateCommsPacketFromTransportPacket(transportPacket, CommsVersion.Version);
+        var ms = new MemoryStream();
+        new BinaryFormatter().Serialize(ms, comms);
+        ms.Position = 0;
+        return (T)CommsPacketsUtils.CreateTransportPacketFromCommsPacket(new BinaryFormatter().Deserialize(ms), CommsVersion.Version);
+    }
+
+    [Fact]
+    public void EventSetSubmittedToEventServerArrivesIntact()
+    {
+        var evt = new EventPacket(new DateTime(2020, 5, 1, 6, 0, 0), new ClientId(12), 5, "TRUCK01", "EQUIPMENT", 3,
+            new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST",
+            new PositionReading(100, 200, 10, 0, "NotApplicable", 0, default(GpsFix), 0, 0, 0, false),
+            new[] { new DataElement("LOCATION", "PIT1") });
+        var sent = new EventServerTransportPacket(EventServerTransportPacket.MessageType.SubmitEventSet, new EventPacketSet(new[] { evt }));
+
+        var got = RoundTrip<EventServerTransportPacket>(sent);
+
+        Assert.Equal(EventServerTransportPacket.MessageType.SubmitEventSet, got.Message);
+        var gotEvt = (EventPacket)((EventPacketSet)got.Parameters[0])[0];
+        Assert.Equal(evt.Key, gotEvt.Key);
+        string location = null;
+        Assert.True(gotEvt.GetDataElementValue("LOCATION", ref location));
+        Assert.Equal("PIT1", location);
+        Assert.Equal(EventCategoryCode.ALLOCATION, gotEvt.EventType.EventCategory.CategoryCode);
+        Assert.Equal(200, gotEvt.PositionReading.YPosition);
+    }
+
+    [Fact]
+    public void ReferenceGroupSentToClientKeepsItsTable()
+    {
+        var ds = new DataSet("Locations");
+        var table = ds.Tables.Add("Location");
+        table.Columns.Add("Token", typeof(string));
+        table.Columns.Add("Elevation", typeof(double));
+        table.Rows.Add("PIT1", 512.5);
+        var sent = new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.SendReferenceGroup,
+            new ReferenceGroupGenericObject(ds, "LocationGroup"));
+
+        var got = RoundTrip<ReferenceDataServerTransportPacket>(sent);
+
+        var group = (ReferenceGroupGenericObject)got.Parameters[0];
+        Assert.Equal("LocationGroup", group.GroupType);
+        DataRow row = group.ReferenceDataSet.Tables["Location"].Rows[0];
+        Assert.Equal("PIT1", row["Token"]);
+        Assert.Equal(512.5, row["Elevation"]);
+    }
+
+    [Fact]
+    public void UnsubscribeRequestsKeepTheirMeaning()
+    {
+        var rd = RoundTrip<ReferenceDataServerTransportPacket>(new ReferenceDataServerTransportPacket(
+            ReferenceDataServerTransportPacket.MessageType.UnsubscribeFromNotifications, new ClientId(7)));
+        Assert.Equal(ReferenceDataServerTransportPacket.MessageType.UnsubscribeFromNotifications, rd.Message);
+
+        var item = new ClientSubscribedItem(new ClientId(7), new EventCategory(EventCategoryCode.STATUS),
+            new EventType(EventTypeCode.UNKNOWN), "TRUCK01", "EQUIPMENT", false, "key");
+        var es = RoundTrip<EventServerTransportPacket>(new EventServerTransportPacket(
+            EventServerTransportPacket.MessageType.UnsubscribeClient, item));
+        Assert.False(((ClientSubscribedItem)es.Parameters[0]).IsActive);
+    }
+}
