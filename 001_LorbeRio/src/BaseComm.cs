@@ -110,7 +110,7 @@ namespace LorbeRio
 		
 		
 		/// <summary>
-		/// Overloads with no socket id report -1, and those with no status report General.
+		/// Overloads with no socket id report -1, and those with no status report info.
 		/// </summary>
 		public void AddStatusMessage(int SockId,string Message)
 		{

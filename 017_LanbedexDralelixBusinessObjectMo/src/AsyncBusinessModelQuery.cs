@@ -115,7 +115,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         public virtual BusinessObjectType ObjectType
         {
-            get { return BusinessObjectType.Default; }
+            get { return BusinessObjectType.unknownType; }
         }
 
         public virtual string ObjectTokenCode

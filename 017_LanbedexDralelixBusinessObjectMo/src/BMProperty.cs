@@ -82,7 +82,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // LOCATION and ALLOCATEDEQUIPMENT both react only to location changes.
             if (m_propertyName == "LOCATION")
             {
-                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.Location))
+                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.primaryAllocation))
                 {
                     RaisePropertyChangedEvent();
                 }
@@ -90,13 +90,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_propertyName == "ALLOCATEDEQUIPMENT")
             {
-                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.Location))
+                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.primaryAllocation))
                 {
                     RaisePropertyChangedEvent();
                 }
             }
 
-            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.Personnel))
+            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.peopleAllocatedToMe))
             {
                 if ((m_propertyName == "PRIMARYOPERATOR") || (m_propertyName == "OPERATORS"))
                 {
@@ -104,7 +104,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 }
             }
 
-            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.BusinessObjectDescription))
+            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.modelProperties))
             {
                 if ((m_propertyName == "CODE") || (m_propertyName == "DESCRIPTION") || (m_propertyName == "ABBREVIATION"))
                 {
@@ -114,12 +114,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             // Any status or cycle status change raises the event for every fixed property,
             // whatever its name.
-            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.Status))
+            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.status))
             {
                 RaisePropertyChangedEvent();
             }
 
-            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.Material))
+            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.attributeValue))
             {
                 if (m_propertyName == "MATERIAL")
                 {
@@ -127,7 +127,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 }
             }
 
-            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.CycleStatus))
+            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.status))
             {
                 RaisePropertyChangedEvent();
             }
@@ -142,7 +142,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             // A measure notification names the measure that changed, so only the property with
             // that exact name fires.
-            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.Measure))
+            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.measure))
             {
                 string measureModified = "";
                 changeNotification.GetParameter(BusinessModelChangeNotification.ParameterName.measureCode, ref measureModified);
@@ -160,7 +160,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 return;
             }
 
-            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.Status))
+            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.status))
             {
                 RaisePropertyChangedEvent();
             }
@@ -177,7 +177,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             // Attribute properties fire on a material change, not on any attribute-specific
             // notification.
-            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.Material))
+            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.attributeValue))
             {
                 RaisePropertyChangedEvent();
             }
@@ -191,7 +191,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 return;
             }
 
-            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.Position))
+            if (changeNotification.HasDataElementChanged(BusinessModelDataElement.position))
             {
                 RaisePropertyChangedEvent();
             }

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
-using Lanbedex.Dralelix.BusinessObjectModel.ExceptionsBO;
 
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Xml.Serialization;
-using AH.CompactMessages.Core;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces.Managed_Datasets.Schemas;
-using Lanbedex.Dralelix.BusinessObjectModel.Transaction;
 using Lanbedex.Dralelix.ClientComponentFactoryInterface;
 using Lanbedex.Dralelix.ClientPackageInterface;
 using Lanbedex.Dralelix.Common;
@@ -113,7 +111,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     }
                 }
                 if (allowpotentialcachechange) {
-                    if (notification.HasDataElementChanged(BusinessModelDataElement.MaterialMovementCycles)) {
+                    if (notification.HasDataElementChanged(BusinessModelDataElement.materialMovement)) {
                         // can't just regenerate the cache here in case other events associated with the shift
                         // follow shortly after (we don't want multiple regeneration)
                         MMTrace.TraceInformation("MATMOVE: Set dirty flag");
@@ -484,13 +482,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 string settingsGroupName = string.Empty;
                 switch (objectType)
                 {
-                    case BusinessObjectType.Equipment:
+                    case BusinessObjectType.haulUnit:
                         settingsGroupName = "EQUIPMENT";
                         break;
-                    case BusinessObjectType.Location:
+                    case BusinessObjectType.location:
                         settingsGroupName = "LOCATION";
                         break;
-                    case BusinessObjectType.Person:
+                    case BusinessObjectType.person:
                         settingsGroupName = "PERSON";
                         break;
                 }

@@ -7,11 +7,9 @@ using System.Collections;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.ReferenceGroup;
 using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
-using Lanbedex.Dralelix.Common.PlatformIndependent.Serialisation.Compact;
 using Lanbedex.Dralelix.Common.Database;
 using Lanbedex.Dralelix.Common.ErrorCodes;
 using Lanbedex.Dralelix.EventProcessors.Interfaces;
-using Lanbedex.Dralelix.BusinessObjectModel.Exceptions;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.ReferenceDataStore;
 using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
@@ -262,7 +260,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
 				// Any failure to resolve the version or the group gives an empty list rather than
 				// an exception. Exceptions are traced and also not rethrown.
-				if( CurrentMajorReferenceVersion( out latestVersion ) != ReferenceGroupRequestResult.RefGroupRequest.refGroupRequestSuccessful )
+				if( CurrentMajorReferenceVersion( out latestVersion ) != ReferenceGroupRequestResult.RefGroupRequest.Success )
 					return;
 
 				IReferenceGroup mainMenuReferenceGroup = null;
@@ -303,7 +301,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
 				// Same contract as the main menus: failures give an empty list and are never
 				// thrown.
-				if( CurrentMajorReferenceVersion( out latestVersion ) != ReferenceGroupRequestResult.RefGroupRequest.refGroupRequestSuccessful )
+				if( CurrentMajorReferenceVersion( out latestVersion ) != ReferenceGroupRequestResult.RefGroupRequest.Success )
 					return;
 
 				IReferenceGroup mainMenuReferenceGroup = null;
@@ -856,7 +854,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			}
 
 			BusinessObjectId id = new BusinessObjectId(m_genServices.EquipmentCode,
-				BusinessObjectType.boTypeEquipment);
+				BusinessObjectType.haulUnit);
 
 			request.RequestingBusinessObject = id;
 			request.ClientID = this.BMClientId;

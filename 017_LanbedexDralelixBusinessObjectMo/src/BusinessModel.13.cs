@@ -256,7 +256,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             try
             {
                 List<IBMProperty> supportedProperties = (List<IBMProperty>)null;
-                if (tokenType != BusinessObjectType.EquipmentEuclid)
+                if (tokenType != BusinessObjectType.haulUnit)
                     return;
                 lock (this.m_equipmentBusinessObjects)
                 {

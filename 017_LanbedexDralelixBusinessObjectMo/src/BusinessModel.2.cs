@@ -537,7 +537,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             catch (System.Exception ex)
             {
                 MMTrace.TraceError("An error occurred while trying to process a planned allocation result. Error : " + ex.ToString(), TraceCategory.TaskScheduler);
-                LogMessage("BUS_0021", ex.ToString(), ErrorConstants.ErrorSeverityLevel.Major);
+                LogMessage("BUS_0021", ex.ToString(), ErrorConstants.ErrorSeverityLevel.Critical);
 
                 // Make sure we are not waiting for this query to post a result
                 if (m_onPlannedPersonAllocationRequestReturn != null)

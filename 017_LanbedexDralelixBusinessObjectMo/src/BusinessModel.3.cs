@@ -530,7 +530,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     );
                 attributeData.SetAttributeDataType(
                     textAttributes.GetKey(i).ToString(),
-                    (int)BusinessModelAttributeData.AttributeDataType.String
+                    (int)DataTokenAttributeDefinition.DataType.Text
                     );
 
                 if (textAssocAttributes.ContainsKey(assocAttribName))
@@ -551,7 +551,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     );
                 attributeData.SetAttributeDataType(
                     point3DAttributes.Keys[i].ToString(),
-                    (int)BusinessModelAttributeData.AttributeDataType.Point3D
+                    (int)DataTokenAttributeDefinition.DataType.SetOfPoints
                     );
             }
 
@@ -565,7 +565,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     );
                 attributeData.SetAttributeDataType(
                     textAttributes.GetKey(i).ToString(),
-                    (int)BusinessModelAttributeData.AttributeDataType.Colour
+                    (int)DataTokenAttributeDefinition.DataType.Colour
                     );
             }
 
@@ -579,7 +579,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     );
                 attributeData.SetAttributeDataType(
                     textAttributes.GetKey(i).ToString(),
-                    (int)BusinessModelAttributeData.AttributeDataType.DateTime
+                    (int)DataTokenAttributeDefinition.DataType.DateTime
                     );
             }
 
@@ -593,7 +593,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     );
                 attributeData.SetAttributeDataType(
                     textAttributes.GetKey(i).ToString(),
-                    (int)BusinessModelAttributeData.AttributeDataType.Colour
+                    (int)DataTokenAttributeDefinition.DataType.Numeric
                     );
             }
         }

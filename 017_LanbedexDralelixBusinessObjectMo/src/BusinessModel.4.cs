@@ -8,6 +8,7 @@ using System.IO;
 using System.Xml.Serialization;
 using System.Threading;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Runtime.Serialization.Formatters;
 using System.Runtime.Serialization;
 
 using Lanbedex.Dralelix.EventProcessors.Interfaces;
@@ -416,7 +417,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     materialQuery = equipment.CreateQueryObject(BusinessObjectQueryType.material);
                     string queryToken = equipment.Code + "-cache_material";
                     tokenCode = equipment.Code;
-                    SubmitQueryAsync(queryToken, tokenCode, BusinessObjectType.Equipment, materialQuery);
+                    SubmitQueryAsync(queryToken, tokenCode, BusinessObjectType.haulUnit, materialQuery);
                 }
             }
             catch (System.Exception mme)
@@ -521,7 +522,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 switch (classification)
                 {
-                    case BusinessObjectType.Equipment:
+                    case BusinessObjectType.haulUnit:
 
                         IBusinessObjectEquipment equipment = null;
                         GetBusinessObject(tokenCode, ref equipment);
@@ -529,7 +530,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                         break;
 
-                    case BusinessObjectType.Location:
+                    case BusinessObjectType.location:
 
                         IBusinessObjectLocation location = null;
                         GetBusinessObject(tokenCode, ref location);
@@ -537,7 +538,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                         break;
 
-                    case BusinessObjectType.Person:
+                    case BusinessObjectType.person:
 
                         IBusinessObjectPerson person = null;
                         GetBusinessObject(tokenCode, ref person);
@@ -579,7 +580,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 MMDebug.Assert(false, mme.ToString());
                 MMTrace.TraceError("Exception throw in GetBusinessObject: " + mme.Message);
-                this.LogMessage("BUS_0020", mme.ToString(), ErrorConstants.ErrorSeverityLevel.Serious);
+                this.LogMessage("BUS_0020", mme.ToString(), ErrorConstants.ErrorSeverityLevel.Critical);
                 throw;
             }
         }
@@ -802,7 +803,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // notify listeners: new business object created in system
                 if (m_onBusinessObjectAdded != null)
                 {
-                    m_onBusinessObjectAdded(this, BusinessObjectType.Equipment, businessObject);
+                    m_onBusinessObjectAdded(this, BusinessObjectType.haulUnit, businessObject);
                 }
 
                 // register for forwarding of bo change notications

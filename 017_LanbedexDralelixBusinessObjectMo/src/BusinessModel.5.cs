@@ -4,11 +4,7 @@ using System.Collections.Generic;
 using System.Threading;
 
 using Lanbedex.Dralelix.Common;
-using Lanbedex.Dralelix.Common.Security;
 using Lanbedex.Dralelix.Common.ErrorCodes;
-using Lanbedex.Dralelix.Common.Serialisation;
-using Lanbedex.Dralelix.Common.Notifications;
-using Lanbedex.Dralelix.Common.Protocol.Builders;
 using Lanbedex.Dralelix.Common.ReferenceGroup;
 using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
 
@@ -53,7 +49,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     // Listeners are told before event handlers are attached, so changes raised
                     // during notification are not forwarded.
-                    m_onBusinessObjectAdded(this, BusinessObjectType.Location, businessObject);
+                    m_onBusinessObjectAdded(this, BusinessObjectType.location, businessObject);
                 }
 
                 // Subscribe to the event raised when the BO is changed 
@@ -90,7 +86,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // Indicate that a new business object has been created
                 if (m_onBusinessObjectAdded != null)
                 {
-                    m_onBusinessObjectAdded(this, BusinessObjectType.Person, businessObject);
+                    m_onBusinessObjectAdded(this, BusinessObjectType.person, businessObject);
                 }
 
                 // Subscribe to the event raised when the BO is changed 
@@ -114,7 +110,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             switch (boType)
             {
-                case BusinessObjectType.Equipment:
+                case BusinessObjectType.haulUnit:
                     lock (this.m_missingEquipmentCodes)
                     {
                         if (m_missingEquipmentCodes.Contains(tokenCode))
@@ -127,7 +123,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                             return true;
                         }
                     }
-                case BusinessObjectType.Location:
+                case BusinessObjectType.location:
                     lock (this.m_missingLocationCodes)
                     {
                         if (m_missingLocationCodes.Contains(tokenCode))
@@ -140,7 +136,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                             return true;
                         }
                     }
-                case BusinessObjectType.Person:
+                case BusinessObjectType.person:
                     lock (this.m_missingPersonCodes)
                     {
                         if (m_missingPersonCodes.Contains(tokenCode))
@@ -430,7 +426,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                             MMTrace.TraceError("Here");
                         }
 
-                        if (ep.EventType.EventTypeCode != EventTypeCode.TYPEBASEEDITCODE || ep.HasBeenDeleted)
+                        if (ep.EventType.EventTypeCode != EventTypeCode.UNKNOWN || ep.HasBeenDeleted)
                         {
                             if (m_processedEventsCollection.ContainsKey(ep.EventKey) &&
                                 m_processedEventsCollection[ep.EventKey] >= ep.EditTimestamp)

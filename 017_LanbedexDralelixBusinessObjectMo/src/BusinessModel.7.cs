@@ -148,14 +148,14 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     // the caller's query object keeps whatever result it had before.
                     MMDebug.Assert(false);
                     MMTrace.TraceError("Unsupported queryType: " + queryObject.QueryType.ToString());
-                    this.LogMessage("BUS_0006", "", ErrorConstants.ErrorSeverityLevel.ERROR, queryObject.QueryType.ToString());
+                    this.LogMessage("BUS_0006", "", ErrorConstants.ErrorSeverityLevel.Critical, queryObject.QueryType.ToString());
                 }
             }
             catch (Exception exc)
             {
                 MMTrace.TraceError("Exception called in BusinessModel::SubmitQuery: " + exc.Message);
                 MMDebug.Assert(false);
-                this.LogMessage("BUS_0007", exc.ToString(), ErrorConstants.ErrorSeverityLevel.CRITICAL,
+                this.LogMessage("BUS_0007", exc.ToString(), ErrorConstants.ErrorSeverityLevel.Critical,
                                 queryObject.QueryType.ToString());
                 // The exception is logged and then rethrown with its original stack. Asserts have
                 // effect only in debug builds.
@@ -603,13 +603,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             SortedList<string, IBusinessObject> source = null;
             switch (classification)
             {
-                case BusinessObjectType.BusinessObjectEquipment:
+                case BusinessObjectType.haulUnit:
                     source = m_equipmentBusinessObjects;
                     break;
-                case BusinessObjectType.BusinessObjectLocation:
+                case BusinessObjectType.location:
                     source = m_locationBusinessObjects;
                     break;
-                case BusinessObjectType.BusinessObjectPerson:
+                case BusinessObjectType.person:
                     source = m_personBusinessObjects;
                     break;
                 default:

@@ -7,12 +7,11 @@ using CompactFormatter;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
-using Lanbedex.Dralelix.Common.SerialisationServices;
 using Lanbedex.Dralelix.Common.ErrorCodes;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.EventPacketFactory.Interfaces;
 using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
-using Lanbedex.Dralelix.ReferenceDataStore.Interfaces.ReferenceGroupRequestResult;
+using static Lanbedex.Dralelix.ReferenceDataStore.Interfaces.ReferenceGroupRequestResult;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
 
 namespace Lanbedex.Dralelix.BusinessObjectModel
@@ -863,7 +862,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                 if (
                     m_referenceDataStore.GetMajorVersion(
-                       out n_referenceGroupMajorVersion) != RefGroupRequest.Successful)
+                       out n_referenceGroupMajorVersion) != RefGroupRequest.Success)
                 {
                     // A failed lookup leaves the cache at -1, so the next call asks the store
                     // again rather than keeping a bad value.
@@ -880,10 +879,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             version = m_currentRefDataMajorVersion;
             if (m_currentRefDataMajorVersion < 0)
             {
-                return RefGroupRequest.RefGroupNotFound;
+                return RefGroupRequest.MissingReferenceGroup;
             }
             
-            return RefGroupRequest.Successful;
+            return RefGroupRequest.Success;
         }
 
         #endregion Properties

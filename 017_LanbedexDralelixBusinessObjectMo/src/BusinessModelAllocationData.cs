@@ -414,12 +414,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 					{
 						eventBefore = eventsBefore[last] as Allocation;
 
-						if (eventBefore.AllocType == BusinessObjectType.TypeLocation)
+						if (eventBefore.AllocType == BusinessObjectType.location)
 						{
 							locationEventBefore = eventBefore;
 						}
 
-						if (eventBefore.AllocType == BusinessObjectType.TypeEquipment)
+						if (eventBefore.AllocType == BusinessObjectType.haulUnit)
 						{
 							loadingEventBefore = eventBefore;
 						}

@@ -20,7 +20,6 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
     using System.IO;
     using System.Collections.Generic;
-    using EventBase = Lanbedex.Dralelix.BusinessObjectModel.Interfaces.EventObjects.EventBase;
 
 
     /// <summary>

@@ -9,7 +9,6 @@ using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.ErrorCodes;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
-using Lanbedex.Dralelix.EventProcessors.Interfaces.BusinessObjectHierarchy;  
 
 
 namespace Lanbedex.Dralelix.BusinessObjectModel

@@ -123,8 +123,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                                 if (!ep.HasBeenDeleted)
                                 {
                                     // shift termination and creation events are processed first
-                                    if ((ep.EventType.EventTypeCode == EventTypeEnum.ShiftTermination) ||
-                                        (ep.EventType.EventTypeCode == EventTypeEnum.ShiftCreation))
+                                    if ((ep.EventType.EventTypeCode == EventTypeCode.SHIFT_END) ||
+                                        (ep.EventType.EventTypeCode == EventTypeCode.SHIFT_START))
                                     {
                                         processFirstEvents.Add(ep);
                                     }

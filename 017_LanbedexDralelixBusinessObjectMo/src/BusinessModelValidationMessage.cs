@@ -4,7 +4,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 {
     public partial class BusinessModelValidationMessage
     {
-        MessageConstants m_messageType;
+        ValidationMessageLevel m_messageType;
         IBusinessObject m_sourceBusinessObject;
         long m_eventHashCode;
 
@@ -12,7 +12,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// Only the source object can be changed after construction. The message type and event
         /// hash code are fixed here.
         /// </summary>
-        public BusinessModelValidationMessage(MessageConstants messageType, IBusinessObject sourceObject, long eventHashCode)
+        public BusinessModelValidationMessage(ValidationMessageLevel messageType, IBusinessObject sourceObject, long eventHashCode)
         {
             m_eventHashCode = eventHashCode;
             m_messageType = messageType;

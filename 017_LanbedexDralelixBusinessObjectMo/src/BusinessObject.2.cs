@@ -34,7 +34,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				m_destinationAllocations.AddAllocation(allocation);
 
 
-			BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.TruckDestination, allocation.EventDateTime, 
+			BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.destinationAllocation, allocation.EventDateTime, 
 				false, 
 				allocation.IsEditedEvent, 
 				allocation.IsLocallyGeneratedEvent, 
@@ -78,9 +78,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			// Excavator allocations raise an AssignedEquipment change and also re-check the
 			// primary operator alarm. Truck allocations raise AssignedLocation. Other allocation
 			// types only register the object.
-			if (allocation.AllocType == BusinessObjectType.Excavator)
+			if (allocation.AllocType == BusinessObjectType.haulUnit)
 			{
-				BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.AssignedEquipment,
+				BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.equipmentAllocatedToMe,
 					allocation.EventDateTime, false, allocation.IsEditedEvent, allocation.IsLocallyGeneratedEvent, allocation.EventHashCode);
 				// The next allocation time goes with the notification so listeners know how long
 				// this allocation lasts.
@@ -90,9 +90,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				CheckForNoPrimaryOperatorAlarm(allocation.EventHashCode, allocation.EventDateTime);
 			}
 
-			if (allocation.AllocType == BusinessObjectType.Truck)
+			if (allocation.AllocType == BusinessObjectType.haulUnit)
 			{
-				BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.AssignedLocation, allocation.EventDateTime, false, allocation.IsEditedEvent, allocation.IsLocallyGeneratedEvent, allocation.EventHashCode);
+				BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.primaryAllocation, allocation.EventDateTime, false, allocation.IsEditedEvent, allocation.IsLocallyGeneratedEvent, allocation.EventHashCode);
 				businessModelChangeNotification.SetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, nextAllocationTime);
 				RaiseBusinessObjectChangedEvent(businessModelChangeNotification);
 			}
@@ -111,10 +111,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
 			// Unlike allocation, a deallocated excavator does not re-check the primary operator
 			// alarm.
-			if (allocation.AllocType == BusinessObjectType.Excavator)
+			if (allocation.AllocType == BusinessObjectType.haulUnit)
 			{
 				BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(
-					BusinessModelDataElement.AssignedEquipment,
+					BusinessModelDataElement.equipmentAllocatedToMe,
 					allocation.EventDateTime,
 					false,
 					allocation.IsEditedEvent,
@@ -125,9 +125,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				return;
 			}
 
-			if (allocation.AllocType == BusinessObjectType.Truck)
+			if (allocation.AllocType == BusinessObjectType.haulUnit)
 			{
-				BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.AssignedLocation,
+				BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.primaryAllocation,
 					allocation.EventDateTime, false, allocation.IsEditedEvent, allocation.IsLocallyGeneratedEvent, allocation.EventHashCode);
 				businessModelChangeNotification.SetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, nextAllocationTime);
 				RaiseBusinessObjectChangedEvent(businessModelChangeNotification);
@@ -145,7 +145,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			lock (m_measureData)
 				m_measureData.AddCalibration(calibration);
 
-			BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.Measure, calibration.EventDateTime, false, calibration.IsEditedEvent, calibration.IsLocallyGeneratedEvent, calibration.EventHashCode);
+			BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.measure, calibration.EventDateTime, false, calibration.IsEditedEvent, calibration.IsLocallyGeneratedEvent, calibration.EventHashCode);
 			bm.SetParameter(BusinessModelChangeNotification.ParameterName.measureCode, calibration.MeasureCode);
 			RaiseBusinessObjectChangedEvent(bm);
 
@@ -161,7 +161,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			lock (m_measureData)
 				m_measureData.AddMeasure(measure);
 
-			BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.Measure, measure.EventDateTime, false, measure.IsEditedEvent, measure.IsLocallyGeneratedEvent, measure.EventHashCode);
+			BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.measure, measure.EventDateTime, false, measure.IsEditedEvent, measure.IsLocallyGeneratedEvent, measure.EventHashCode);
 			bm.SetParameter(BusinessModelChangeNotification.ParameterName.measureCode, measure.MeasureCode);
 			RaiseBusinessObjectChangedEvent(bm);
 
@@ -190,7 +190,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
 				m_realTimeServerState.AddPositionReading(position);
 
-				BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.Position, position.EventTime, false, position.IsEditedEvent, false, position.EventHashCode);
+				BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.position, position.EventTime, false, position.IsEditedEvent, false, position.EventHashCode);
 
 				RaiseBusinessObjectChangedEvent(bm);
 
@@ -248,12 +248,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 					// any zone counts as a change.
 					if (previousZoneStatus == null)// first position
 					{
-						BusinessModelChangeNotification bmz1 = new BusinessModelChangeNotification(BusinessModelDataElement.Site, eventDateTime, false, false, false, 999);
+						BusinessModelChangeNotification bmz1 = new BusinessModelChangeNotification(BusinessModelDataElement.zoneStatus, eventDateTime, false, false, false, 999);
 						RaiseBusinessObjectChangedEvent(bmz1);
 					}
 					else if (!previousZoneStatus.IsZoneStatusEqual(recentZoneStatus))
 					{
-						BusinessModelChangeNotification bmz2 = new BusinessModelChangeNotification(BusinessModelDataElement.Site, eventDateTime, false, false, false, 999);
+						BusinessModelChangeNotification bmz2 = new BusinessModelChangeNotification(BusinessModelDataElement.zoneStatus, eventDateTime, false, false, false, 999);
 						RaiseBusinessObjectChangedEvent(bmz2);
 					}
 				}
@@ -482,7 +482,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				lock (m_statusData)
 					m_statusData.AddStatusChangeEvent(status);
 
-				BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.Status, status.EventDateTime, false, status.IsEditedEvent, status.IsLocallyGeneratedEvent, status.EventHashCode);
+				BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.status, status.EventDateTime, false, status.IsEditedEvent, status.IsLocallyGeneratedEvent, status.EventHashCode);
 				bm.SetParameter(BusinessModelChangeNotification.ParameterName.statusCategory, status.StatusCategory);
 				RaiseBusinessObjectChangedEvent(bm);
 
@@ -520,7 +520,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			// to the real-time server.
 			if (attributeEvent.AttributeName != "CPUTemperature")
 			{
-				BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.Attribute, attributeEvent.EventDateTime, false, attributeEvent.IsEditedEvent, attributeEvent.IsLocallyGeneratedEvent, attributeEvent.EventHashCode);
+				BusinessModelChangeNotification bm = new BusinessModelChangeNotification(BusinessModelDataElement.attributeValue, attributeEvent.EventDateTime, false, attributeEvent.IsEditedEvent, attributeEvent.IsLocallyGeneratedEvent, attributeEvent.EventHashCode);
 				bm.SetParameter(BusinessModelChangeNotification.ParameterName.attributeName, attributeEvent.AttributeName);
 				RaiseBusinessObjectChangedEvent(bm);
 			}

@@ -431,7 +431,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // Per-hour rate equals the summed measure divided by operating hours. For example,
             // 7200 operating seconds gives 2 hours, so a total of 300 becomes 150. Zero operating
             // hours gives 0 instead of dividing by zero.
-            if (measureQuery.MeasureCalculationType == (int)BusinessObjectQueryTotalMeasure.MeasureCalcType.PerHour)
+            if (measureQuery.MeasureCalculationType == BusinessObjectQuery.MeasureCalcTypes.RATE_PER_OPERATING_HOUR)
             {
                 double operatingHrs = this.GetOperatingTime(measureQuery.StartDateTime, measureQuery.EndDateTime).TotalSeconds / (double)(60 * 60);
 
@@ -491,7 +491,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // Per-hour rate equals total divided by operating hours. For example, 900 over 5400
             // operating seconds gives 1.5 hours and a rate of 600. Zero or negative operating time
             // gives 0 instead of a divide by zero or a negative rate.
-            if (movementQuery.MeasureCalculationType == (int)BusinessObjectQueryTotalMaterialMovementDumped.MeasureCalcType.PerHour)
+            if (movementQuery.MeasureCalculationType == BusinessObjectQuery.MeasureCalcTypes.RATE_PER_OPERATING_HOUR)
             {
                 double operatingHrs;
                 TimeSpan opTime;

@@ -122,7 +122,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 for (int i = allocs.Count - 1; i >= 0; i--)
                 {
                     thisAlloc = allocs[i];
-                    if (thisAlloc.AllocType == BusinessObjectType.Person)
+                    if (thisAlloc.AllocType == BusinessObjectType.person)
                     {
                         if (!m_parentBusinessModel.GetBusinessObject(thisAlloc.AllocCode, ref busObjPerson))
                             break;
@@ -586,7 +586,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
 				// Raise event to all listeners (listner registers to build event
 				// listener chain by Delegate += )
-                change.AddDataElement(BusinessModelDataElement.BusinessObjectChanged);
+                change.AddDataElement(BusinessModelDataElement.unknown);
                 foreach (Delegate dlgt in OnBusinessObjectChanged.GetInvocationList())
 				{
 					OnBusinessObjectChangedDelegate dlgtOut =
@@ -703,7 +703,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             }
 
             Boolean raiseNotifications = true;
-            Dictionary<Shift,Shift> registeredShifts = m_parentBusinessModel.RegisteredShifts;
+            Dictionary<Shift,ShiftRegistrationDetails> registeredShifts = m_parentBusinessModel.RegisteredShifts;
 
             foreach (Shift aShift in registeredShifts.Keys)
             {
@@ -776,7 +776,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                         if (!appended)
                             m_pendingChangeNotifications.Add(changeNotification);
 
-                        if (m_pendingChangeNotifications.Count > 10 && changeNotification.ChangedDataElements != BusinessModelDataElement.EventComments)
+                        if (m_pendingChangeNotifications.Count > 10 && changeNotification.ChangedDataElements != BusinessModelDataElement.userDefinedBusinessObjectDataElement)
                             MMTrace.TraceInformation("Pending notification queue size for " + this.Code + ": " + m_pendingChangeNotifications.Count);
 
                     }
@@ -838,17 +838,17 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 if (notification.ChangedEventDateTime.AddMinutes(15) < DateTime.Now)
                     return;
                     
-                dirtyInformationChange = (notification.HasDataElementChanged(BusinessModelDataElement.Attributes) ||
-                                            notification.HasDataElementChanged(BusinessModelDataElement.OperatorRole) ||
-                                            notification.HasDataElementChanged(BusinessModelDataElement.StatusData) ||
-                                            notification.HasDataElementChanged(BusinessModelDataElement.Location) ||
-                                            notification.HasDataElementChanged(BusinessModelDataElement.MovementState) ||
-                                            notification.HasDataElementChanged(BusinessModelDataElement.Heading) ||
-                                            notification.HasDataElementChanged(BusinessModelDataElement.Dump) ||
-                                            notification.HasDataElementChanged(BusinessModelDataElement.SpeedAndDirection) ||
-                                            notification.HasDataElementChanged(BusinessModelDataElement.Cleared)||
-                                            notification.HasDataElementChanged(BusinessModelDataElement.EventComments) ||
-                                            notification.HasDataElementChanged(BusinessModelDataElement.EquipmentRefuelling));
+                dirtyInformationChange = (notification.HasDataElementChanged(BusinessModelDataElement.attributeValue) ||
+                                            notification.HasDataElementChanged(BusinessModelDataElement.peopleAllocatedToMe) ||
+                                            notification.HasDataElementChanged(BusinessModelDataElement.status) ||
+                                            notification.HasDataElementChanged(BusinessModelDataElement.primaryAllocation) ||
+                                            notification.HasDataElementChanged(BusinessModelDataElement.materialMovement) ||
+                                            notification.HasDataElementChanged(BusinessModelDataElement.position) ||
+                                            notification.HasDataElementChanged(BusinessModelDataElement.materialMovement) ||
+                                            notification.HasDataElementChanged(BusinessModelDataElement.position) ||
+                                            notification.HasDataElementChanged(BusinessModelDataElement.userDefinedBusinessObjectDataElement)||
+                                            notification.HasDataElementChanged(BusinessModelDataElement.userDefinedBusinessObjectDataElement) ||
+                                            notification.HasDataElementChanged(BusinessModelDataElement.userDefinedBusinessObjectDataElement));
 
 
                 if (dirtyInformationChange)

@@ -30,7 +30,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                 DateTime startTime = changeNotification.ChangedEventDateTime;
 
-                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.BMDE_ATTRIBUTE))
+                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.attributeValue))
                 {
                     String attribCode = "";
                     AttributeValueEvent av = null;
@@ -43,7 +43,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                             startTime = av.EventDateTime;
                 }
 
-                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.BMDE_ROLE))
+                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.peopleAllocatedToMe))
                 {
                     BusinessObjectPerson bp = this as BusinessObjectPerson;
                     if (bp != null)
@@ -55,7 +55,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     }
                 }
 
-                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.BMDE_ALLOCATION))
+                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.primaryAllocation))
                 {
                     Allocation alloc = null;
                     // With no later allocation, the new allocation holds indefinitely, so the end
@@ -72,8 +72,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                 // Unlike the branches above, this one assigns startTime outright rather than only
                 // moving it later. It overrides whatever earlier branches found.
-                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.BMDE_SHIFT) ||
-                    changeNotification.HasDataElementChanged(BusinessModelDataElement.BMDE_ALLOCATING_LOCATION))
+                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.shift) ||
+                    changeNotification.HasDataElementChanged(BusinessModelDataElement.equipmentAllocatedToMe))
                 {
                     List<Allocation> primaryAllocations = null;
 
@@ -102,7 +102,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                 }
 
-                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.BMDE_STATUS))
+                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.status))
                 {
                     String statusClassification = "";
                     StatusChangeEvent av = null;
@@ -112,9 +112,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                             startTime = av.EventDateTime;
                 }
 
-                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.BMDE_POSITION) ||
-                    changeNotification.HasDataElementChanged(BusinessModelDataElement.BMDE_MEASURE) ||
-                    changeNotification.HasDataElementChanged(BusinessModelDataElement.BMDE_MOVEMENT))
+                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.position) ||
+                    changeNotification.HasDataElementChanged(BusinessModelDataElement.measure) ||
+                    changeNotification.HasDataElementChanged(BusinessModelDataElement.materialMovement))
                 {
                     // Position, measure and movement changes affect only their own instant, so the
                     // window never ends before the change itself.
@@ -153,7 +153,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             if (recursiontrap > 5)
                 return; // there's a recursion loop
 
-            BusinessModelChangeNotification bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_ALLOCATION, eventDateTime, eventWasDeleted, eventWasEdited, isLocallyGeneratedEvent, eventKey);
+            BusinessModelChangeNotification bcm = new BusinessModelChangeNotification(BusinessModelDataElement.primaryAllocation, eventDateTime, eventWasDeleted, eventWasEdited, isLocallyGeneratedEvent, eventKey);
             RaiseBusinessObjectChangedEvent(bcm);
 
             List<KeyValuePair<IBusinessObject, DateTime>> allocatedObjects = null;
@@ -181,7 +181,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         protected void NotifyThatMaterialTypeHasChanged(DateTime eventDateTime, bool eventWasDeleted, bool eventWasEdited, bool isLocallyGeneratedEvent, long eventKey)
         {
-            BusinessModelChangeNotification bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_ATTRIBUTE, 
+            BusinessModelChangeNotification bcm = new BusinessModelChangeNotification(BusinessModelDataElement.attributeValue, 
                 eventDateTime, eventWasDeleted, eventWasEdited, isLocallyGeneratedEvent, eventKey);
  
             RaiseBusinessObjectChangedEvent(bcm);
@@ -201,7 +201,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             MMDebug.Assert(visitedObjects != null);     // this is for setting the original list.
             
-            BusinessModelChangeNotification bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_MOVEMENT,
+            BusinessModelChangeNotification bcm = new BusinessModelChangeNotification(BusinessModelDataElement.materialMovement,
                 eventDateTime, eventWasDeleted, eventWasEdited, isLocallyGeneratedEvent, eventKey);
 
             IBusinessObject allocationBusinessObject = null;
@@ -227,7 +227,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         private void NotifyParentObjectThatStatusHasChanged(String statusClassification, DateTime eventTime, bool wasDeleted, bool wasEdited, bool localEvent, long eventKey)
         {
             BusinessModelChangeNotification bcm = new BusinessModelChangeNotification(
-                BusinessModelDataElement.BMDE_ALLOCATION_STATUS,
+                BusinessModelDataElement.status,
                 eventTime,
                 wasDeleted,
                 wasEdited,
@@ -280,12 +280,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // is notified with the span up to the next allocation.
                 if (deletedAlloc != null && m_parentBusinessModel.GetBusinessObject(deletedAlloc.AllocType, deletedAlloc.AllocCode, ref bo))
                 {
-                    bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_ALLOCATING_LOCATION, eventDateTime, true, true, false, eventHashCode);
+                    bcm = new BusinessModelChangeNotification(BusinessModelDataElement.equipmentAllocatedToMe, eventDateTime, true, true, false, eventHashCode);
                     bcm.SetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, nextAllocChanged);
                     (bo as BusinessObject).RaiseBusinessObjectChangedEvent(bcm);
                 }
 
-                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_ALLOCATION, eventDateTime, true, true, false, eventHashCode);
+                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.primaryAllocation, eventDateTime, true, true, false, eventHashCode);
                 RaiseBusinessObjectChangedEvent(bcm);
                 StoreThatEventWasDeleted(eventHashCode, eventDateTime);
                 eventWasDeleted = true;
@@ -299,7 +299,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // so.... need to notify ourself and parent that this allocation was deleted
                 if (GetPrimaryAllocation(eventDateTime, ref bo))
                 {
-                    bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_ALLOCATING_LOCATION, eventDateTime, true, true, false, eventHashCode);
+                    bcm = new BusinessModelChangeNotification(BusinessModelDataElement.equipmentAllocatedToMe, eventDateTime, true, true, false, eventHashCode);
                     bcm.SetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, nextAllocChanged);
                     (bo as BusinessObject).RaiseBusinessObjectChangedEvent(bcm);
                 }
@@ -307,7 +307,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_positionData.RemoveEvent(eventHashCode, ref eventDateTime))
             {
-                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_POSITION, eventDateTime, true, true, false, eventHashCode);
+                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.position, eventDateTime, true, true, false, eventHashCode);
                 RaiseBusinessObjectChangedEvent(bcm);
                 StoreThatEventWasDeleted(eventHashCode, eventDateTime);
                 eventWasDeleted = true;
@@ -315,7 +315,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_measureData.RemoveEvent(eventHashCode, ref eventDateTime))
             {
-                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_MEASURE, eventDateTime, true, true, false, eventHashCode);
+                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.measure, eventDateTime, true, true, false, eventHashCode);
                 RaiseBusinessObjectChangedEvent(bcm);
                 StoreThatEventWasDeleted(eventHashCode, eventDateTime);
                 eventWasDeleted = true;
@@ -324,7 +324,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_movementData.RemoveEvent(eventHashCode, ref eventDateTime))
             {
-                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_MOVEMENT, eventDateTime, true, true, false, eventHashCode);
+                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.materialMovement, eventDateTime, true, true, false, eventHashCode);
                 RaiseBusinessObjectChangedEvent(bcm);
                 IBusinessObject parentOfThisObject = null;
                 // A movement affects the totals of the object this one is allocated to, so the
@@ -337,7 +337,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_attributeData.RemoveEvent(eventHashCode, ref eventDateTime))
             {
-                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_ATTRIBUTE, eventDateTime, true, true, false, eventHashCode);
+                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.attributeValue, eventDateTime, true, true, false, eventHashCode);
                 RaiseBusinessObjectChangedEvent(bcm);
                 StoreThatEventWasDeleted(eventHashCode, eventDateTime);
                 eventWasDeleted = true;
@@ -345,7 +345,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_destinationAllocations.RemoveEvent(eventHashCode, ref eventDateTime))
             {
-                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_DESTINATION, eventDateTime, true, true, false, eventHashCode);
+                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.destinationAllocation, eventDateTime, true, true, false, eventHashCode);
                 RaiseBusinessObjectChangedEvent(bcm);
                 StoreThatEventWasDeleted(eventHashCode, eventDateTime);
                 eventWasDeleted = true;
@@ -353,7 +353,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             if (m_statusData.RemoveEvent(eventHashCode, ref eventDateTime))
             {
-                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_STATUS, eventDateTime, true, true, false, eventHashCode);
+                bcm = new BusinessModelChangeNotification(BusinessModelDataElement.status, eventDateTime, true, true, false, eventHashCode);
                 RaiseBusinessObjectChangedEvent(bcm);
                 StoreThatEventWasDeleted(eventHashCode, eventDateTime);
                 eventWasDeleted = true;

@@ -107,7 +107,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 //send the shift start based on what the client is currently using.
                 BusinessModelChangeNotification dataChangeArgs = new BusinessModelChangeNotification
-                                                                       (BusinessModelDataElement.CurrentShift,
+                                                                       (BusinessModelDataElement.shift,
                                                                          eventTime,
                                                                          eventWasDeleted,
                                                                          eventWasEdited,

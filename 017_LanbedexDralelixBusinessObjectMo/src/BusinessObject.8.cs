@@ -233,7 +233,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 if (position == null)
                 {
                     // could not find a recent position
-                    MMTrace.TraceInformation(TraceCategory.ALL, "Attempting to query current zone when no position readings have been recorded");
+                    MMTrace.TraceInformation(TraceCategory.All, "Attempting to query current zone when no position readings have been recorded");
                     return (false);
                 }            
             
@@ -241,7 +241,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             }
             catch(Exception error)
             {
-                MMTrace.TraceError(TraceCategory.ALL, "Error objtaining location from zone: "+ error.ToString());
+                MMTrace.TraceError(TraceCategory.All, "Error objtaining location from zone: "+ error.ToString());
                 MMDebug.Assert(false, "Error objtaining location from zone: "+ error.ToString());
                 // The error is traced and asserted and then rethrown, so callers still see the
                 // exception.
@@ -262,7 +262,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 if (position == null)
                 {
                     // could not find a recent position
-                    MMTrace.TraceInformation(TraceCategory.ALL, "Attempting to query current zone when no position readings have been recorded");
+                    MMTrace.TraceInformation(TraceCategory.All, "Attempting to query current zone when no position readings have been recorded");
                     return (false);
                 }            
             
@@ -270,7 +270,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             }
             catch(Exception error)
             {
-                MMTrace.TraceError(TraceCategory.ALL, "Error objtaining dump from zone: "+ error.ToString());
+                MMTrace.TraceError(TraceCategory.All, "Error objtaining dump from zone: "+ error.ToString());
                 MMDebug.Assert(false, "Error objtaining dump from zone: "+ error.ToString());
                 throw;
             }
@@ -309,7 +309,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             }
             catch(Exception error)
             {
-                MMTrace.TraceError(TraceCategory.ALL, "Error objtaining location from zone: "+ error.ToString());
+                MMTrace.TraceError(TraceCategory.All, "Error objtaining location from zone: "+ error.ToString());
                 MMDebug.Assert(false, "Error objtaining location from zone: "+ error.ToString());
                 throw;
             }
@@ -350,7 +350,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             }
             catch(Exception error)
             {
-                MMTrace.TraceError(TraceCategory.ALL, "Error objtaining dump from zone: "+ error.ToString());
+                MMTrace.TraceError(TraceCategory.All, "Error objtaining dump from zone: "+ error.ToString());
                 MMDebug.Assert(false, "Error objtaining dump from zone: "+ error.ToString());
                 throw;
             }
@@ -687,7 +687,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             catch (Exception ex)
             {
                 MMDebug.Assert(false, ex.ToString());
-                MMTrace.TraceError(TraceCategory.ALL, "Error Setting Real Time State: " + ex.ToString()); 
+                MMTrace.TraceError(TraceCategory.All, "Error Setting Real Time State: " + ex.ToString()); 
             }
         }
 

@@ -16,7 +16,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// This container holds an object's data sets for saving and restoring. Each data field
         /// starts as a new empty instance, so a fresh container is never null.
         /// </summary>
-        [Serializable]
+        [System.Serializable]
         public class BOSerCon
         {
             //Members
@@ -318,12 +318,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             try
             {
                 // Each element is tested as a bit flag, so one call can ask for several elements.
-                if ((requiredElements & BusinessModelDataElement.Position) > 0)
+                if ((requiredElements & BusinessModelDataElement.position) > 0)
                 {
                     GetHistoricPositionNotifications(startDateTime, endDateTime, ref notifications);
                 }
 
-                if ((requiredElements & BusinessModelDataElement.State) > 0)
+                if ((requiredElements & BusinessModelDataElement.status) > 0)
                 {
                     GetHistoricStatusNotifications(startDateTime, endDateTime, ref notifications);
                 }
@@ -357,7 +357,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 foreach (PositionReading positionReading in positionReadings)
                 {
                     notifications.Add(new BusinessModelChangeNotification(
-                        BusinessModelDataElement.Position, positionReading.EventTime,
+                        BusinessModelDataElement.position, positionReading.EventTime,
                         false, false, positionReading.IsLocallyGeneratedEvent, positionReading.EventHashCode));
                 }
             }
@@ -391,7 +391,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 foreach (StatusChangeEvent statusChangeEvent in statusChangeEvents)
                 {
                     notification = new BusinessModelChangeNotification(
-                        BusinessModelDataElement.State, statusChangeEvent.EventDateTime, false, false,
+                        BusinessModelDataElement.status, statusChangeEvent.EventDateTime, false, false,
                         statusChangeEvent.IsLocallyGeneratedEvent, statusChangeEvent.EventHashCode);
                     notification.SetParameter(BusinessModelChangeNotification.ParameterName.statusCategory,
                         statusChangeEvent.StatusCategory);
@@ -406,7 +406,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 foreach (StatusChangeEvent statusChangeEvent in statusChangeEvents)
                 {
                     notification = new BusinessModelChangeNotification(
-                        BusinessModelDataElement.State, statusChangeEvent.EventDateTime, false,
+                        BusinessModelDataElement.status, statusChangeEvent.EventDateTime, false,
                         false, statusChangeEvent.IsLocallyGeneratedEvent, statusChangeEvent.EventHashCode);
                     notification.SetParameter(BusinessModelChangeNotification.ParameterName.statusCategory,
                         statusChangeEvent.StatusCategory);

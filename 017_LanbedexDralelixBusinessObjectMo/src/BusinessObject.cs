@@ -451,7 +451,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             // Notifications
 
-            BusinessModelChangeNotification refDataNotification = new BusinessModelChangeNotification(BusinessModelDataElement.BMReferenceData, DateTime.Now, false, false, true, 0);
+            BusinessModelChangeNotification refDataNotification = new BusinessModelChangeNotification(BusinessModelDataElement.modelProperties, DateTime.Now, false, false, true, 0);
 
             RaiseBusinessObjectChangedEvent(refDataNotification);
 
@@ -687,11 +687,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     // time, edit flag, local flag and hash code.
                     if (roleEvent == null)
                     {
-                        notification = new BusinessModelChangeNotification(BusinessModelDataElement.BMAllocations, allocation.EventDateTime, false, allocation.IsEditedEvent, allocation.IsLocallyGeneratedEvent, allocation.EventHashCode);
+                        notification = new BusinessModelChangeNotification(BusinessModelDataElement.primaryAllocation, allocation.EventDateTime, false, allocation.IsEditedEvent, allocation.IsLocallyGeneratedEvent, allocation.EventHashCode);
                     }
                     else
                     {
-                        notification = new BusinessModelChangeNotification(BusinessModelDataElement.BMRoleChange, allocation.EventDateTime, false, allocation.IsEditedEvent, allocation.IsLocallyGeneratedEvent, allocation.EventHashCode);
+                        notification = new BusinessModelChangeNotification(BusinessModelDataElement.peopleAllocatedToMe, allocation.EventDateTime, false, allocation.IsEditedEvent, allocation.IsLocallyGeneratedEvent, allocation.EventHashCode);
                     }
 
                     // This object raises its own notification first. The deallocated objects are
@@ -751,7 +751,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     {
                         switch (a.AllocType)
                         {
-                            case BusinessObjectType.BOTypeEquipment:
+                            case BusinessObjectType.haulUnit:
                                 {
                                     if (!lc.Contains(a.AllocCode))
                                     {
@@ -759,7 +759,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                                     }
                                     break;
                                 }
-                            case BusinessObjectType.BOTypeLocation:
+                            case BusinessObjectType.location:
                                 {
                                     if (!ps.Contains(a.AllocCode))
                                     {
@@ -767,7 +767,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                                     }
                                     break;
                                 }
-                            case BusinessObjectType.BOTypePerson:
+                            case BusinessObjectType.person:
                                 {
                                     if (!eq.Contains(a.AllocCode))
                                     {

@@ -19,7 +19,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             try
             {
                 // Start by getting the relevant primary allocation at this time
-                Allocation latestEvent = new Allocation(DateTime.MinValue, false, 0, false, "", BusinessObjectType.INVALID, false, 0, m_parentBusinessModel.BMClientId);
+                IBusinessEvent latestEvent = new Allocation(DateTime.MinValue, false, 0, false, "", BusinessObjectType.unknownType, false, 0, m_parentBusinessModel.BMClientId);
 
                 // Look for primary allocations
                 Allocation queryAlloc = null;
@@ -429,7 +429,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 string strError = "Error getting operating hours: " + e.ToString();
                 MMDebug.Assert(false, strError);
-                MMTrace.TraceError(TraceCategory.BUSINESS_MODEL, strError);
+                MMTrace.TraceError(TraceCategory.BusinessModel, strError);
                 throw;
             }
         }
@@ -543,7 +543,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             catch (Exception e)
             {
                
-                MMTrace.TraceError(TraceCategory.BUSINESS_MODEL, "Error obtaining valid states: " + e.ToString());
+                MMTrace.TraceError(TraceCategory.BusinessModel, "Error obtaining valid states: " + e.ToString());
                 MMDebug.Assert(false, "Error obtaining valid states: " + e.ToString());
                 throw;
             }
@@ -740,7 +740,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             catch (Exception e)
             {
                 string strError = "Error getting valid material types: " + e.ToString();
-                MMTrace.TraceError(TraceCategory.BUSINESS_MODEL, strError);
+                MMTrace.TraceError(TraceCategory.BusinessModel, strError);
                 throw;
             }
         }
@@ -798,7 +798,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             catch (Exception e)
             {
                 string strError = "Error getting valid destinations: " + e.ToString();
-                MMTrace.TraceError(TraceCategory.BUSINESS_MODEL, strError);
+                MMTrace.TraceError(TraceCategory.BusinessModel, strError);
                 throw;
             }
         }
@@ -819,7 +819,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             catch (Exception e)
             {
                 string strError = "Error getting valid cycle states: " + e.ToString();
-                MMTrace.TraceError(TraceCategory.BUSINESS_MODEL, strError);
+                MMTrace.TraceError(TraceCategory.BusinessModel, strError);
                 throw;
             }
         }
@@ -889,7 +889,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 string abrev;
                 string descrip;
                 ConvertCodeToDescriptionAbbreviation("CYCLESTATUS", "QUEUEING", out  abrev, out descrip);
-                BusinessModelChangeNotification notification = new BusinessModelChangeNotification(BusinessModelDataElement.CYCLE_STATUS, queryTime, false, false, false, 555L);
+                BusinessModelChangeNotification notification = new BusinessModelChangeNotification(BusinessModelDataElement.status, queryTime, false, false, false, 555L);
                 RaiseBusinessObjectChangedEvent(notification);
                 return new CodeDescriptionPair("QUEUEING", abrev, descrip);
             }

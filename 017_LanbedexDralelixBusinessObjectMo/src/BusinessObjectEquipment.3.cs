@@ -38,7 +38,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 ConvertCodeToDescriptionAbbreviation("CYCLESTATUS", "QUEUEING", out strDescription, out strAbbreviation);
 
                 // Also, send a notification out saying that this loading unit cycle status has changed to queueing
-                BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.BMDE_ATTRIBUTE,
+                BusinessModelChangeNotification businessModelChangeNotification = new BusinessModelChangeNotification(BusinessModelDataElement.attributeValue,
                                                                              queryTime,
                                                                              false,
                                                                              false,
@@ -524,7 +524,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // role become timeline events. Secondary operators are handled per row later.
                 foreach (Allocation allocation in allocationList)
                 {
-                    if (allocation.AllocType == BusinessObjectType.BOT_PERSON)
+                    if (allocation.AllocType == BusinessObjectType.person)
                     {
                         m_parentBusinessModel.GetBusinessObject(allocation.AllocCode, ref objPerson);
                         objPerson.GetRole(allocation.EventDateTime, out role, out primaryOperator);

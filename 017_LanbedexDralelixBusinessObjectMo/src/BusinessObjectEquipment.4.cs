@@ -112,7 +112,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             DataRow row = null;
             foreach (Allocation a in allocations)
             {
-                if ((a.AllocType == BusinessObjectType.BusinessObjectPerson) && (m_parentBusinessModel.GetBusinessObject(a.AllocCode, ref iperson)))
+                if ((a.AllocType == BusinessObjectType.person) && (m_parentBusinessModel.GetBusinessObject(a.AllocCode, ref iperson)))
                 {
                     person = iperson as BusinessObjectPerson;
                     // Allocations made before the window are clamped to the window start. An
@@ -383,7 +383,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     changeTime = m_operatorQualificationViolations[eventHashCode].EventDateTime;
                     m_operatorQualificationViolations.Remove(eventHashCode);
-                    BusinessModelChangeNotification deleteNotify = new BusinessModelChangeNotification(BusinessModelDataElement.OpQual, changeTime, true, false, false, eventHashCode);
+                    BusinessModelChangeNotification deleteNotify = new BusinessModelChangeNotification(BusinessModelDataElement.userDefinedBusinessObjectDataElement, changeTime, true, false, false, eventHashCode);
                     RaiseBusinessObjectChangedEvent(deleteNotify);
                     deleteSuccess = true;
                     StoreThatEventWasDeleted(eventHashCode, changeTime);
@@ -396,7 +396,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     bnTime = m_blockModelNotifications[eventHashCode].EventDateTime;
                     m_blockModelNotifications.Remove(eventHashCode);
-                    BusinessModelChangeNotification deleteNotify = new BusinessModelChangeNotification(BusinessModelDataElement.BlockModelDispatch, bnTime, true, false, false, eventHashCode);
+                    BusinessModelChangeNotification deleteNotify = new BusinessModelChangeNotification(BusinessModelDataElement.userDefinedBusinessObjectDataElement, bnTime, true, false, false, eventHashCode);
                     // Dispatch deletes also name the BlockModelTruckDispatch table endpoint, which
                     // the qualification deletes do not set.
                     deleteNotify.SetParameter(BusinessModelChangeNotification.ParameterName.notificationType, "BlockModelTruckDispatch");
@@ -598,8 +598,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                         loadTime = cycle.Loads[0].LoadTime;
                     }
                 }
-                double cycleDistanceUnladen = this.m_positionData.GetDistanceTravelled(cycleStart, loadTime, positionSystem, DistanceConverter.DistanceMeasures.KMS);
-                double cycleDistanceLaden = this.m_positionData.GetDistanceTravelled(loadTime, cycleEnd, positionSystem, DistanceConverter.DistanceMeasures.KMS);
+                double cycleDistanceUnladen = this.m_positionData.GetDistanceTravelled(cycleStart, loadTime, positionSystem, DistanceConverter.DistanceMeasures.Kilometres);
+                double cycleDistanceLaden = this.m_positionData.GetDistanceTravelled(loadTime, cycleEnd, positionSystem, DistanceConverter.DistanceMeasures.Kilometres);
                 // The base mass is read one second into the window, and the laden mass is that
                 // mass plus the payload.
                 double cycleMass = this.GetTotalMass(cycleStart.AddSeconds(1.0d), tonneMeasureCode);
@@ -763,7 +763,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     tkphWindowStartTime = cycleTimes[i - 1];
                     tkphWindowEndTime = cycleTimes[i];
-                    distance = this.m_positionData.GetDistanceTravelled(tkphWindowStartTime, tkphWindowEndTime, positionSystem, DistanceConverter.DistanceMeasures.KMS);
+                    distance = this.m_positionData.GetDistanceTravelled(tkphWindowStartTime, tkphWindowEndTime, positionSystem, DistanceConverter.DistanceMeasures.Kilometres);
                     // Every window uses the mass at queryTime, not a mass taken at the window's
                     // own time.
                     mass = this.GetTotalMass(queryTime, tonneMeasureCode);
@@ -795,7 +795,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 if (changed)
                 {
                     //re-use otehr event, don't own our own
-                    BusinessModelChangeNotification notification = new BusinessModelChangeNotification(BusinessModelDataElement.PrimaryShiftRegistration,
+                    BusinessModelChangeNotification notification = new BusinessModelChangeNotification(BusinessModelDataElement.measure,
                         queryTime, false, false, false, 444L);
                  
                     RaiseBusinessObjectChangedEvent(notification);

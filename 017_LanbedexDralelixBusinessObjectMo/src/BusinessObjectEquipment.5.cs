@@ -327,23 +327,23 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
       // Each call builds a new list, so callers may modify it freely.
       eventTypeCodes = new List<EventTypeCode>();
 
-      eventTypeCodes.Add(EventTypeCode.TruckEvent_Load);
-      eventTypeCodes.Add(EventTypeCode.TruckEvent_LoadingComplete);
-      eventTypeCodes.Add(EventTypeCode.TruckEvent_DumpingComplete);
-      eventTypeCodes.Add(EventTypeCode.TruckEvent_Dump);
-      eventTypeCodes.Add(EventTypeCode.TruckEvent_Tip);
-      eventTypeCodes.Add(EventTypeCode.Payload_ceploadedby);
-      eventTypeCodes.Add(EventTypeCode.Payload_ceploads);
-      eventTypeCodes.Add(EventTypeCode.Payload_ceploads_MaterialMovement);
-      eventTypeCodes.Add(EventTypeCode.Payload_ceploads_Auto);
-      eventTypeCodes.Add(EventTypeCode.HaulEvent_Dumped);
-      eventTypeCodes.Add(EventTypeCode.HaulEvent_DumpedIn);
-      eventTypeCodes.Add(EventTypeCode.HaulEvent_DumpedIn_MaterialMovement);
-      eventTypeCodes.Add(EventTypeCode.HaulEvent_DumpedIn_Auto);
-      eventTypeCodes.Add(EventTypeCode.StatusChangeEvent);
-      eventTypeCodes.Add(EventTypeCode.AssignEvent);
-      eventTypeCodes.Add(EventTypeCode.StatusChangeEvent_MaterialMovement);
-      eventTypeCodes.Add(EventTypeCode.StatusChangeEvent_Auto);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_LOADED_ON_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_SET_MATERIAL_MOVEMENT_QUANTITY_ON_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_DUMPED_AGAINST_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_DUMPED_AGAINST_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_DUMPED_AGAINST_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_LOADED_ON_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_LOADED_ON_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_LOADED_ON_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_LOADED_ON_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_DUMPED_AGAINST_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_DUMPED_AGAINST_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_DUMPED_AGAINST_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_MATERIAL_MOVEMENT_DUMPED_AGAINST_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION);
+      eventTypeCodes.Add(EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT);
+      eventTypeCodes.Add(EventTypeCode.RECORD_PRIMARY_STATUS_AGAINST_EQUIPMENT);
     }
 
     public void CheckOperatorAllocationIsQualified(  

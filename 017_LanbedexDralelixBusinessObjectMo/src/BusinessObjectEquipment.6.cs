@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
-using Lanbedex.Dralelix.ReferenceGroup.PlatformIndependent;
 
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 
@@ -51,7 +50,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				{
 					// Only equipment allocations add trace points. Duplicate event times are
 					// skipped because they become dictionary keys below.
-					if (false == eventDateTimes.Contains(a.EventDateTime) && a.AllocType == BusinessObjectType.Equipment)
+					if (false == eventDateTimes.Contains(a.EventDateTime) && a.AllocType == BusinessObjectType.haulUnit)
 						eventDateTimes.Add(a.EventDateTime);
 				}
 
@@ -183,7 +182,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 					m_blockModelNotifications.Add(notification.EventHashCode, notification);
 				}
 
-				BusinessModelChangeNotification notificationEvent = new BusinessModelChangeNotification(BusinessModelDataElement.BLOCK_MODEL_DISPATCH,
+				BusinessModelChangeNotification notificationEvent = new BusinessModelChangeNotification(BusinessModelDataElement.userDefinedBusinessObjectDataElement,
 																										 notification.EventDateTime, false,
 																										 notification.IsEditedEvent,
 																										 notification.IsLocallyGeneratedEvent,
@@ -303,7 +302,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 					{
 						if (bo is IBusinessObjectEquipment)
 						{
-							ObjectStatusReference status = ((IBusinessObjectEquipment)bo).GetCycleStatus(queryTime, out truckCycleStatusStartTime);
+							CodeDescriptionPair status = ((IBusinessObjectEquipment)bo).GetCycleStatus(queryTime, out truckCycleStatusStartTime);
 
 							if (status.Code == "QUEUEING")
 							{
@@ -491,7 +490,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			// type makes conEq null and the next line throws.
 			BOSerConEq conEq = container as BOSerConEq;
 
-			conEq.TokenType = BusinessObjectType.Equipment;
+			conEq.TokenType = BusinessObjectType.haulUnit;
 			conEq.BlockModelNotifications = m_blockModelNotifications;
 			conEq.ContinuousLoadingEvents = m_continuousLoadingEvents;
 			conEq.OperatorQualificationViolations = m_operatorQualificationViolations;

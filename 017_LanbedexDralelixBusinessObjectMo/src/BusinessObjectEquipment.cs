@@ -131,7 +131,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
 		public override BusinessObjectType Type
 		{
-			get { return BusinessObjectType.Equipment; }
+			get { return BusinessObjectType.haulUnit; }
 		}
 
 
@@ -167,7 +167,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 						m_operatorQualificationViolations.Add(eventHashCode, opQualMsg);
 					}
 	
-					BusinessModelChangeNotification notifier = new BusinessModelChangeNotification(BusinessModelDataElement.BusinessModelObject_OperatorQualificationViolation, eventTime, false, false, false, eventHashCode);
+					BusinessModelChangeNotification notifier = new BusinessModelChangeNotification(BusinessModelDataElement.userDefinedBusinessObjectDataElement, eventTime, false, false, false, eventHashCode);
 					// The notification is raised while the violations lock is still held, so
 					// handlers run under it.
 					RaiseBusinessObjectChangedEvent(notifier);
@@ -226,7 +226,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
 				// Raised outside the MovementDataManager lock, after the dump is stored and the
 				// allocated object is notified.
-				BusinessModelChangeNotification notif = new BusinessModelChangeNotification(BusinessModelDataElement.BusinessModelObject_MovementDumped, movement.EventDateTime, false, movement.IsEditedEvent, movement.IsLocallyGeneratedEvent, movement.EventHashCode);
+				BusinessModelChangeNotification notif = new BusinessModelChangeNotification(BusinessModelDataElement.materialMovement, movement.EventDateTime, false, movement.IsEditedEvent, movement.IsLocallyGeneratedEvent, movement.EventHashCode);
 				notif.SetParameter(BusinessModelChangeNotification.ParameterName.measureCode, movement.MeasureCode);
 				RaiseBusinessObjectChangedEvent(notif);
 
@@ -249,7 +249,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
 			// Loads and quantity updates raise the same MovementDumped notification element as
 			// dumps.
-			BusinessModelChangeNotification notif = new BusinessModelChangeNotification(BusinessModelDataElement.BusinessModelObject_MovementDumped, movement.EventDateTime, false, movement.IsEditedEvent, movement.IsLocallyGeneratedEvent, movement.EventHashCode);
+			BusinessModelChangeNotification notif = new BusinessModelChangeNotification(BusinessModelDataElement.materialMovement, movement.EventDateTime, false, movement.IsEditedEvent, movement.IsLocallyGeneratedEvent, movement.EventHashCode);
 			RaiseBusinessObjectChangedEvent(notif);
 		}
 
@@ -304,7 +304,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				MovementDataManager.SetCurrentMovementQuantity(quantity);
 			}
 
-			BusinessModelChangeNotification notif = new BusinessModelChangeNotification(BusinessModelDataElement.BusinessModelObject_MovementDumped, quantity.EventDateTime, false, quantity.IsEditedEvent, quantity.IsLocallyGeneratedEvent, quantity.EventHashCode);
+			BusinessModelChangeNotification notif = new BusinessModelChangeNotification(BusinessModelDataElement.materialMovement, quantity.EventDateTime, false, quantity.IsEditedEvent, quantity.IsLocallyGeneratedEvent, quantity.EventHashCode);
 			RaiseBusinessObjectChangedEvent(notif);
 		}
 

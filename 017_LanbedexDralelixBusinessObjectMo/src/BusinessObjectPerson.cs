@@ -9,7 +9,6 @@ using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
-using Lanbedex.Dralelix.ClientPackage;
 using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
 
 namespace Lanbedex.Dralelix.BusinessObjectModel
@@ -84,55 +83,55 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             eventTypeCodes = new List<EventTypeCode>();
 
             //all measures supported
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_HOURS_CYCLE_BEGIN);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_HOURS_SINGLE_END);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_HOURS_SMU);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_HOURS_TKPH);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_HOURS_CYCLE_COUNT);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_HOURS_QUANTITY);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_HOURS_WEIGHT);
+            eventTypeCodes.Add(EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_PERSON);
+            eventTypeCodes.Add(EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_PERSON);
+            eventTypeCodes.Add(EventTypeCode.RECORD_SMU_MEASURE_AGAINST_PERSON);
+            eventTypeCodes.Add(EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_PERSON);
+            eventTypeCodes.Add(EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_PERSON);
+            eventTypeCodes.Add(EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_PERSON);
+            eventTypeCodes.Add(EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_PERSON);
 
             //position events
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_POSITION_NORMAL);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_POSITION_AUTO_END_OF_SHIFT);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_POSITION_AUTO_START_OF_SHIFT);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_POSITION_MANUAL_ENTRY);
+            eventTypeCodes.Add(EventTypeCode.RECORD_PERSON_POSITION);
+            eventTypeCodes.Add(EventTypeCode.RECORD_PERSON_POSITION);
+            eventTypeCodes.Add(EventTypeCode.RECORD_PERSON_POSITION);
+            eventTypeCodes.Add(EventTypeCode.RECORD_PERSON_POSITION);
 
             //operator status
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_STATUS_ABSENT);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_STATUS_BREAK_END);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_STATUS_IDLE);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_STATUS_OFF_SHIFT);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_STATUS_OPERATING);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_STATUS_SHIFT_END);
+            eventTypeCodes.Add(EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_PERSON);
+            eventTypeCodes.Add(EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_PERSON);
+            eventTypeCodes.Add(EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_PERSON);
+            eventTypeCodes.Add(EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_PERSON);
+            eventTypeCodes.Add(EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_PERSON);
+            eventTypeCodes.Add(EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_PERSON);
 
             //operator role
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_ROLE);
+            eventTypeCodes.Add(EventTypeCode.CHANGE_ROLE_PERSON_ALLOCATED_TO_EQUIPMENT);
 
             //shift events (also SMU reaings)
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_SHIFT_START);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_SHIFT_END);
+            eventTypeCodes.Add(EventTypeCode.SHIFT_START);
+            eventTypeCodes.Add(EventTypeCode.SHIFT_END);
 
             //positions and allocwtions
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_EQUIPMENT_ALLOCN_ALLOCATE);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_EQUIPMENT_ALLOCN_CHNG_POS);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_EQUIPMENT_ALLOCN_DSTART_START);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_EQUIPMENT_ALLOCN_OPERATE);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_EQUIPMENT_ALLOC_RECOMMENDATION);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_EQUIPMENT_ALLOC_SENT);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_LOCATION_ALLOCN_ALLOCATE);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_LOCATION_ALLOCN_CHNG_POS);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_LOCATION_ALLOCN_DSTART_START);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_LOCATION_ALLOCN_OPERATE);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_LOCATION_ALLOC_RECOMMENDATION);
-            eventTypeCodes.Add(EventTypeCode.EVT_TYPE_OPERATOR_LOCATION_ALLOC_SENT);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PRIMARY_OPERATOR_TO_EQUIPMENT);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PRIMARY_OPERATOR_TO_EQUIPMENT);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PRIMARY_OPERATOR_TO_EQUIPMENT);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PRIMARY_OPERATOR_TO_EQUIPMENT);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PRIMARY_OPERATOR_TO_EQUIPMENT);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PRIMARY_OPERATOR_TO_EQUIPMENT);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PERSON_TO_LOCATION);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PERSON_TO_LOCATION);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PERSON_TO_LOCATION);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PERSON_TO_LOCATION);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PERSON_TO_LOCATION);
+            eventTypeCodes.Add(EventTypeCode.ALLOCATE_PERSON_TO_LOCATION);
         }
 
         public override BusinessObjectType Type
         {
             get
             {
-                return BusinessObjectType.BUSINESS_OBJECT_TYPE_PERSON;
+                return BusinessObjectType.person;
             }
         }
 
@@ -169,7 +168,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             //notify any observers
             if (raiseNotification)
             {
-                BusinessModelChangeNotification notification = new BusinessModelChangeNotification(BusinessModelDataElement.BM_DATAELEMENT_OP_ROLEEVENTS, roleEvent.EventDateTime, false, roleEvent.IsEditedEvent, roleEvent.IsLocallyGeneratedEvent, roleEvent.EventHashCode);
+                BusinessModelChangeNotification notification = new BusinessModelChangeNotification(BusinessModelDataElement.peopleAllocatedToMe, roleEvent.EventDateTime, false, roleEvent.IsEditedEvent, roleEvent.IsLocallyGeneratedEvent, roleEvent.EventHashCode);
                 RaiseBusinessObjectChangedEvent(notification);
             }
         }
@@ -848,7 +847,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             IBusinessEvent retval;
             try
             {
-                IBusinessEvent prevEvent = new Allocation(DateTime.MinValue, false, 0, false, "", BusinessObjectType.BUSINESS_OBJECT_TYPE_INVALID, false, 0, m_parentBusinessModel.BMClientId);
+                IBusinessEvent prevEvent = new Allocation(DateTime.MinValue, false, 0, false, "", BusinessObjectType.unknownType, false, 0, m_parentBusinessModel.BMClientId);
                 
                 Allocation currentEvent = null;
                 m_primaryAllocations.GetAllocationObject(queryBusinessEvent.EventDateTime, ref currentEvent);
@@ -941,7 +940,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             serPer.RoleEvents = m_roleEvents;
 
             //Set the done type
-            container.TokenType = BusinessObjectType.BUSINESS_OBJECT_TYPE_PERSON;
+            container.TokenType = BusinessObjectType.person;
         }
 
         public override BOSerCon GetSerialisationContainer()

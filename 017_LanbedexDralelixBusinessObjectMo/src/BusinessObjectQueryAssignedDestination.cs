@@ -1,7 +1,6 @@
 using System;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
-using Lanbedex.Dralelix.Common.Logging;
 
 namespace Lanbedex.Dralelix.BusinessObjectModel
 {
@@ -13,7 +12,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public BusinessObjectQueryAssignedDestination() : base()
         {
             m_queryType = BusinessObjectQueryType.assignedDestination;
-            m_queryResultDataType = BusinessModelDataTypeEnum.LocationDestinationPairComplex;
+            m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
         }
 
         #endregion
@@ -43,9 +42,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // The result data type follows the format requested at the time the result arrives,
             // not the complex default set in the constructor.
             if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
-                m_queryResultDataType = BusinessModelDataTypeEnum.LocationDestinationPairComplex;
+                m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
             else
-                m_queryResultDataType = BusinessModelDataTypeEnum.LocationDestinationPair;
+                m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
 
             if (result == null)
             {

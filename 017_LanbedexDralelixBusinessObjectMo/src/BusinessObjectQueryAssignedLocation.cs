@@ -14,7 +14,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     public BusinessObjectQueryAssignedLocation()
     {
       this.m_queryType = BusinessObjectQueryType.location;
-      this.m_queryResultDataType = BusinessModelDataTypeEnum.BMProperty;
+      this.m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
     }
 
     protected override void SetDefaultValues()
@@ -27,11 +27,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
       // Result data type follows the format: BMProperty for the data-type format, None otherwise.
       if (QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
       {
-        this.m_queryResultDataType = BusinessModelDataTypeEnum.BMProperty;
+        this.m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
       }
       else
       {
-        this.m_queryResultDataType = BusinessModelDataTypeEnum.None;
+        this.m_queryResultDataType = BusinessModelDataTypeEnum.text;
       }
 
       if (result == null)

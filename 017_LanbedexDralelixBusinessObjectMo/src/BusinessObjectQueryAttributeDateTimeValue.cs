@@ -13,7 +13,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public BusinessObjectQueryAttributeDateTimeValue()
         {
             m_queryType = BusinessObjectQueryType.attributeValueDateTime;
-            m_queryResultDataType = BusinessModelDataTypeEnum.DoubleType;
+            m_queryResultDataType = BusinessModelDataTypeEnum.date;
 
         }
 

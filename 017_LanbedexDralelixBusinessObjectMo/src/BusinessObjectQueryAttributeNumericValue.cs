@@ -15,7 +15,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             : base()
         {
             m_queryType = BusinessObjectQueryType.attributeValueNumeric;
-            m_queryResultDataType = BusinessModelDataTypeEnum.BM_GENERIC_NUMERIC;
+            m_queryResultDataType = BusinessModelDataTypeEnum.numeric;
         }
 
         protected override void SetDefaultValues()

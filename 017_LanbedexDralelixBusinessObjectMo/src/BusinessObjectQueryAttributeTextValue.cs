@@ -17,7 +17,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		public BusinessObjectQueryAttributeTextValue()
 		{
 			m_queryType=BusinessObjectQueryType.attributeValueText;
-			m_queryResultDataType=BusinessModelDataTypeEnum.AlphaNumeric;
+			m_queryResultDataType=BusinessModelDataTypeEnum.text;
 		}
 
 		/// <summary>

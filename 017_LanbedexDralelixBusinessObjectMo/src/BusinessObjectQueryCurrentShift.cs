@@ -13,7 +13,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     public BusinessObjectQueryCurrentShift()
     {
       this.m_queryType = BusinessObjectQueryType.shift;
-      this.m_queryResultDataType = BusinessModelDataTypeEnum.None;
+      this.m_queryResultDataType = BusinessModelDataTypeEnum.text;
     }
 
     protected override void SetDefaultValues()

@@ -13,7 +13,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		public BusinessObjectQueryEquipmentBeingLoaded()
 		{
 			m_queryType=BusinessObjectQueryType.equipmentBeingLoaded;
-			m_queryResultDataType=BusinessModelDataTypeEnum.AlphaNumeric;
+			m_queryResultDataType=BusinessModelDataTypeEnum.text;
 		}
 		
 		/// <summary>

@@ -17,7 +17,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		public BusinessObjectQueryExclusiveStatus() : base()
 		{
 			m_queryType	= BusinessObjectQueryType.statusExclusive;
-            m_queryResultDataType = BusinessModelDataTypeEnum.BM_USER;
+            m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
 		}
 
 		protected override void SetDefaultValues()

@@ -17,7 +17,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public BusinessObjectQueryLastDumpLocation()
         {
             m_queryType = BusinessObjectQueryType.lastDumpLocation;
-            m_queryResultDataType = BusinessModelDataTypeEnum.BusinessObjectType;
+            m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
         }
 
         protected override void SetDefaultValues()
@@ -32,11 +32,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // every SetResult.
             if (QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)       
             {
-                m_queryResultDataType = (BusinessModelDataTypeEnum.BusinessObjectType);
+                m_queryResultDataType = (BusinessModelDataTypeEnum.businessObject);
             }
             else
             {
-                m_queryResultDataType = (BusinessModelDataTypeEnum.CDPType);
+                m_queryResultDataType = (BusinessModelDataTypeEnum.businessObject);
             }
 
             if (result == null)

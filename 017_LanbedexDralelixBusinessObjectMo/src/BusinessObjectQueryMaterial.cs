@@ -13,7 +13,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             // Material queries always return a code/description pair.
             m_queryType = BusinessObjectQueryType.material;
-            m_queryResultDataType = BusinessModelDataTypeEnum.BusinessModelCDP;
+            m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
         }
 
         protected override void SetDefaultValues()

@@ -1,8 +1,6 @@
 using System;
 
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
-using Lanbedex.Dralelix.BusinessObjectModel.Interfaces.BusinessModelCoreObjects;
-using Lanbedex.Dralelix.BusinessObjectModel.Interfaces.EventObjects;
 
 namespace Lanbedex.Dralelix.BusinessObjectModel
 {
@@ -14,7 +12,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             : base()
         {
             m_queryType = BusinessObjectQueryType.measureOnEquipmentBeingLoaded;
-            m_queryResultDataType = BusinessModelDataTypeEnum.TypeCharData;
+            m_queryResultDataType = BusinessModelDataTypeEnum.numeric;
         }
 
         protected override void SetDefaultValues()

@@ -15,7 +15,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public BusinessObjectQueryNonExclusiveStatus()
         {
             m_queryType = BusinessObjectQueryType.statusNonExclusive;
-            m_queryResultDataType = BusinessModelDataTypeEnum.List_CodeDescriptionPair;
+            m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
         }
 
         /// <summary>

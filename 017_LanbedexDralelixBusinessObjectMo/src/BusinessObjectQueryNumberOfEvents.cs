@@ -12,7 +12,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		public BusinessObjectQueryNumberOfEvents()
 		{
 			m_queryType=BusinessObjectQueryType.numberOfEvents;
-			m_queryResultDataType=BusinessModelDataTypeEnum.Numeric64Bit;
+			m_queryResultDataType=BusinessModelDataTypeEnum.numeric;
 		}
 
 		/// <summary>

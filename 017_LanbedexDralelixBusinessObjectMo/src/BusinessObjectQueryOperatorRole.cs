@@ -16,7 +16,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 	public BusinessObjectQueryOperatorRole()
 	{
 			m_queryType=BusinessObjectQueryType.operatorRole;
-			m_queryResultDataType=BusinessModelDataTypeEnum.AlphaNumeric;
+			m_queryResultDataType=BusinessModelDataTypeEnum.text;
 	}
 
 				

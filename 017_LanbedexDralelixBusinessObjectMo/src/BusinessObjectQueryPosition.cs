@@ -18,7 +18,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			: base()
 		{
 			m_queryType = BusinessObjectQueryType.position;
-			m_queryResultDataType = BusinessModelDataTypeEnum.BM_POSITION;
+			m_queryResultDataType = BusinessModelDataTypeEnum.arrayList;
 		}
 
 		protected override void SetDefaultValues()

@@ -17,7 +17,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public BusinessObjectQueryPrimaryAllocation()
         {
             m_queryType = BusinessObjectQueryType.primaryAllocation;
-            m_queryResultDataType = BusinessModelDataTypeEnum.ALLOCATION_CODE;
+            m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
         }
 
         /// <summary>
@@ -43,11 +43,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // the format at construction.
             if (this.QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
             {
-                this.m_queryResultDataType = BusinessModelDataTypeEnum.BUSINESS_OBJECT_INSTANCE;
+                this.m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
             }
             else
             {
-                this.m_queryResultDataType = BusinessModelDataTypeEnum.ALLOCATION_CODE;
+                this.m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
             }
 
             if (result == null)

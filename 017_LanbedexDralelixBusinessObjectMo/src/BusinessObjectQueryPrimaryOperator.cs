@@ -17,7 +17,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			m_queryType = BusinessObjectQueryType.primaryOperator;
 
             // default return type is the full business object.  can be overridden with the QueryResultFormat query parameter
-            m_queryResultDataType = BusinessModelDataTypeEnum.SerialisableObject;
+            m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
         }
 
         protected override void SetDefaultValues()
@@ -32,9 +32,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // The result data type follows the requested format even when the result itself is
             // null.
             if (QueryResultFormat == BusinessObjectQueryReturnFormat.businessObject)
-                m_queryResultDataType = BusinessModelDataTypeEnum.SerialisableObject;
+                m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
             else
-                m_queryResultDataType = BusinessModelDataTypeEnum.BusinessModelCDP;
+                m_queryResultDataType = BusinessModelDataTypeEnum.businessObject;
 
             if (result == null)
             {

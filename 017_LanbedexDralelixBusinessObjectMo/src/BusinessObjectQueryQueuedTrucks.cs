@@ -16,7 +16,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		public BusinessObjectQueryQueuedTrucks()
 		{
 			m_queryType=BusinessObjectQueryType.queuedTrucks;
-			m_queryResultDataType=BusinessModelDataTypeEnum.ArrayListValue;
+			m_queryResultDataType=BusinessModelDataTypeEnum.arrayList;
 		}
 
 		/// <summary>

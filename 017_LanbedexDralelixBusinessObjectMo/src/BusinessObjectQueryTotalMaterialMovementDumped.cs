@@ -14,7 +14,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		public BusinessObjectQueryTotalMaterialMovementDumped()
 		{
 			m_queryType = BusinessObjectQueryType.totalMaterialMovementsDumped;
-			m_queryResultDataType = BusinessModelDataTypeEnum.BusinessModelDataTypeDouble;
+			m_queryResultDataType = BusinessModelDataTypeEnum.numeric;
 		}
 
 		/// <summary>

@@ -14,7 +14,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		public BusinessObjectQueryTotalMeasure()
 		{
 			m_queryType=BusinessObjectQueryType.totalSummedMeasure;
-			m_queryResultDataType=BusinessModelDataTypeEnum.Numeric64Bit;
+			m_queryResultDataType=BusinessModelDataTypeEnum.numeric;
 		}
 
 		protected override void SetDefaultValues()

@@ -16,7 +16,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             : base()
         {
             m_queryType = BusinessObjectQueryType.zoneStatus;
-            m_queryResultDataType = BusinessModelDataTypeEnum.BM_VEHICLE;
+            m_queryResultDataType = BusinessModelDataTypeEnum.zoneStatus;
         }
 
         protected override void SetDefaultValues()

@@ -400,8 +400,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
 
         /// <summary>
         /// Copies each named parameter from the definition onto the row's query, converting the
-        /// value by the parameter's data type: time spans stay strings, numerics become Int32, and
-        /// every other type is read as a DateTime. Unknown names are skipped; a conversion error is
+        /// value by the parameter's data type: time spans and text stay strings, numerics become
+        /// Int32, and every other type is read as a DateTime. Unknown names are skipped; a conversion error is
         /// asserted and rethrown, which stops the whole rebuild.
         /// </summary>
         private void SetConfiguredQueryParameters(IPropertySheetDetail detailDef, ref BMPropertySheetRowDefinition bmRowDefinition)
@@ -428,6 +428,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                         {
                             int paramVal = Convert.ToInt32(sl.GetByIndex(i));
                             bmRowDefinition.QueryObject.SetParameter(paramValue, paramVal);
+                        }
+                        else if (BusinessObjectQuery.GetQueryParameterDataType(paramValue) == BusinessModelDataTypeEnum.text)
+                        {
+                            bmRowDefinition.QueryObject.SetParameter(paramValue, sl.GetByIndex(i).ToString());
                         }
                         else
                         {

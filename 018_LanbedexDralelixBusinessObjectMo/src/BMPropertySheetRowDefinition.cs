@@ -405,10 +405,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                 // the local answer first and then the server's.
                 switch (m_querySource)
                 {
-                    case BMQuerySource.localServer:
+                    case BMQuerySource.serverBusinessModel:
                         m_bm.SubmitQueryAsync(QueryTag, m_queryObject);
                         break;
-                    case BMQuerySource.localServerBusinessObject:
+                    case BMQuerySource.serverBusinessObject:
                         DetermineBusinessObjectToQuery(out objectToQuery);
                         if (objectToQuery == null)
                         {
@@ -451,14 +451,14 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                         }
 
                         break;
-                    case BMQuerySource.localServerThenLocalBM:
+                    case BMQuerySource.localThenServerBusinessModel:
                         m_bm.SubmitQuery(m_queryObject);
                         ProcessQueryResult(m_queryObject);
                         MMTrace.TraceInformation("BMQuery: ProcessQueryResult for tag " + QueryTag + " called from RefreshData.LocalServerThenBM");
 
                         m_bm.SubmitQueryAsync(QueryTag, m_queryObject);
                         break;
-                    case BMQuerySource.localServerThenLocalBO:
+                    case BMQuerySource.localThenServerBusinessObject:
                         DetermineBusinessObjectToQuery(out objectToQuery);
                         if (objectToQuery == null)
                         {
@@ -498,7 +498,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
             boToQuery = null;
             switch (m_objectQueryMode)
             {
-                case BOObjectToQuery.primaryEquipment:
+                case BOObjectToQuery.currentlyAllocatedEquipment:
                     // DateTime.MaxValue requests the latest assignment.
                     CodeDescriptionPair primaryEquipment = m_boSourceBusinessObject.GetPrimaryEquipment(DateTime.MaxValue);
                     // A primary equipment code of "--?--" is treated as no primary equipment.
@@ -508,7 +508,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                     }
 
                     break;
-                case BOObjectToQuery.locationAssignedToEquipment:
+                case BOObjectToQuery.currentlyAllocatedLocation:
                     IBusinessObjectLocation location = null;
                     m_boSourceBusinessObject.GetAssignedLocation(DateTime.MaxValue, ref location);
                     if (location != null)

@@ -335,7 +335,17 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
             if(m_enquiryType == EnquiryType.requestShortIntervalControlTasks)
             {
                 // more complex serialisation of parameters for security and SIC 
-                parent.Serialize(stream, m_parameters.Count);
+                // The count is of the entries written below: the plan times and a task list.
+                int writtenCount = 0;
+                foreach (KeyValuePair<EnquiryParameters, Object> item in m_parameters)
+                {
+                    if ((item.Key == EnquiryParameters.startPlanDateTime) || (item.Key == EnquiryParameters.endPlanDateTime)
+                        || ((item.Key == EnquiryParameters.sicTaskList) && (item.Value is DOMESICTask[])))
+                    {
+                        writtenCount++;
+                    }
+                }
+                parent.Serialize(stream, writtenCount);
 
                 foreach (KeyValuePair<EnquiryParameters, Object> item in m_parameters)
                 {
@@ -405,6 +415,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                     else
                     {
                         DOMESICTaskList serialisedSicTasks = (DOMESICTaskList)parent.Deserialize(stream);
+                        // The tasks follow as their own records, so any the list object carried
+                        // are dropped rather than read twice.
+                        serialisedSicTasks.Clear();
                         serialisedSicTasks.DeserialiseListIn(stream, parent);
 
                         DOMESICTask[] sicTasks = new DOMESICTask[serialisedSicTasks.Count];

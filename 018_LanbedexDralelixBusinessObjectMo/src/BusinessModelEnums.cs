@@ -64,6 +64,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
         date,
         businessObject,
         arrayList,
-        zoneStatus
+        zoneStatus,
+        timeSpan
     }
 }

@@ -431,8 +431,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
          else
          {
             // For a null result this reads back the NullObjectPlaceHolder written by
-            // SerialiseInternalData. That placeholder, not null, becomes m_queryResult.
+            // SerialiseInternalData; it stands for null, so the result becomes null again.
             m_queryResult = parent.Deserialize(stream);
+            if (m_queryResult is NullObjectPlaceHolder)
+               m_queryResult = null;
          }
       }
 
@@ -804,6 +806,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
          BusinessModelDataTypeEnum result = BusinessModelDataTypeEnum.text;
          switch (parameter)
          {
+            case BusinessObjectQueryParameters.startDateTime:
+            case BusinessObjectQueryParameters.endDateTime:
             case BusinessObjectQueryParameters.queryDateTime:
                result = BusinessModelDataTypeEnum.date;
                break;

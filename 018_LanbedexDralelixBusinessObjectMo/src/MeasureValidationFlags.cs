@@ -11,9 +11,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces {
         /// Zero means no flag is set, so a measure with nothing wrong reads as noError.
         /// </summary>
         noError = 0,
-        exceedsMaximumThreshold,
-        lessThanMinimumThreshold,
-        smuLessThanPrevious,
-        smuHoursExceedsCalendarHours,
+        exceedsMaximumThreshold = 1,
+        lessThanMinimumThreshold = 2,
+        smuLessThanPrevious = 4,
+        smuHoursExceedsCalendarHours = 8,
     };
 }

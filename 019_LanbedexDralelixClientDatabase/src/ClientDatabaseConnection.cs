@@ -329,7 +329,8 @@ namespace Lanbedex.Dralelix.ClientDatabase
                 m_databaseConnectString = "Server=" + m_databaseConfig.Server + ";"
                                                                 + "Database=" + m_databaseConfig.DatabaseName + ";"
                                                                 + "Trusted_Connection=" + m_databaseConfig.TrustedConnection + ";"
-                                                                + "Asynchronous Processing=" + m_databaseConfig.AsynchronousProcessing + ";"
+                                                                // Off is the default, so the keyword is only sent when on (Mono rejects it).
+                                                                + (m_databaseConfig.AsynchronousProcessing ? "Asynchronous Processing=True;" : "")
                                                                 + "Connection Timeout=" + m_databaseConfig.TimeoutSeconds;
 
                 return;
@@ -340,7 +341,7 @@ namespace Lanbedex.Dralelix.ClientDatabase
                                                         + "Trusted_Connection=" + m_databaseConfig.TrustedConnection + ";"
                                                         + "UID=" + m_databaseConfig.UserId + ";"
                                                         + "PWD=" + m_databaseConfig.Password + ";"
-                                                        + "Asynchronous Processing=" + m_databaseConfig.AsynchronousProcessing;
+                                                        + (m_databaseConfig.AsynchronousProcessing ? "Asynchronous Processing=True" : "");
         }
 
         static void OnConfigurationChanged(object configurationObject, string tag)

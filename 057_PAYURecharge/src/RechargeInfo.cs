@@ -485,7 +485,9 @@ namespace PAYURecharge
 
 			activityBar1.Enabled = false;
 			activityBar1.Hide();
-			StatusText.Hide();
+			// A failed lookup (GetPackages routed Next to FINISHED) keeps its error text shown
+			if (NextStep != "FINISHED")
+				StatusText.Hide();
 			ProductList.Show();
 			ProductList.Focus();
 

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Net;
 using System.Threading;
@@ -22,7 +23,11 @@ namespace PAYURecharge
 
 		private WebServiceHelper()
 		{			// Start of Constructor
+			// The address is read before the proxy is made: under Mono, making it switches
+			// ConfigurationManager over to web.config, which has no such setting.
+			string url = ConfigurationManager.AppSettings["PAYURecharge.PAYUWebService.PAYURechargeService"];
 			service = new PAYURechargeService();
+			service.Url = url;
 			// The service keeps the login in its session, carried by a cookie
 			service.CookieContainer = new CookieContainer();
 			aquireData = new DataSet();

@@ -20,8 +20,8 @@ namespace Belikov.GenuineChannels.GenuineTcp
 
         /// <summary>
         /// Keys are read case-insensitively by name ("name", "port" or a GenuineParameter); times are
-        /// in milliseconds. Without "port" the channel only sends. With ScanTillAvailablePort a port
-        /// in use makes it try the next one up.
+        /// in milliseconds; other string keys go to the TcpChannel. Without "port" the channel only
+        /// sends. With ScanTillAvailablePort a port in use makes it try the next one up.
         /// </summary>
         public GenuineTcpChannel(IDictionary properties, IClientChannelSinkProvider clientSinkProvider, IServerChannelSinkProvider serverSinkProvider)
         {
@@ -46,6 +46,11 @@ namespace Belikov.GenuineChannels.GenuineTcp
                 else if (key == GenuineParameter.InvocationTimeout.ToString().ToUpper())
                 {
                     tcpProperties["timeout"] = Convert.ToInt32(Convert.ToDouble(entry.Value));
+                }
+                else if (entry.Key is string)
+                {
+                    // Other named TcpChannel settings (e.g. "bindTo") are handed on as they are.
+                    tcpProperties[entry.Key] = entry.Value;
                 }
             }
             tcpProperties["name"] = m_name;
@@ -127,7 +132,47 @@ namespace Belikov.GenuineChannels.GenuineTcp
             {
                 return null;
             }
-            return m_tcpChannel.CreateMessageSink(GtcpUrl.ToTcp(url), null, out objectURI);
+            IMessageSink tcpSink = m_tcpChannel.CreateMessageSink(GtcpUrl.ToTcp(url), null, out objectURI);
+            return tcpSink == null ? null : new GtcpMessageSink(tcpSink);
+        }
+
+        /// <summary>
+        /// Gives each call the tcp:// form of its gtcp:// address, which the receiving TcpChannel
+        /// resolves to the published object.
+        /// </summary>
+        private class GtcpMessageSink : IMessageSink
+        {
+            private readonly IMessageSink m_nextSink;
+
+            public GtcpMessageSink(IMessageSink nextSink)
+            {
+                m_nextSink = nextSink;
+            }
+
+            public IMessageSink NextSink
+            {
+                get { return m_nextSink; }
+            }
+
+            public IMessage SyncProcessMessage(IMessage msg)
+            {
+                return m_nextSink.SyncProcessMessage(ToTcp(msg));
+            }
+
+            public IMessageCtrl AsyncProcessMessage(IMessage msg, IMessageSink replySink)
+            {
+                return m_nextSink.AsyncProcessMessage(ToTcp(msg), replySink);
+            }
+
+            private static IMessage ToTcp(IMessage msg)
+            {
+                string uri = msg.Properties["__Uri"] as string;
+                if (GtcpUrl.IsGtcp(uri))
+                {
+                    msg.Properties["__Uri"] = GtcpUrl.ToTcp(uri);
+                }
+                return msg;
+            }
         }
 
         public object ChannelData

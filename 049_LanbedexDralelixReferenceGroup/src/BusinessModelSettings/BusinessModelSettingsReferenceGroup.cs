@@ -162,7 +162,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
         public ReferenceGroupValidationResult IsValid()
         {
             ReferenceGroupValidationResult retVal = new ReferenceGroupValidationResult();
-            retVal.ResultType = ReferenceGroupValidationResultType.ValidationFailed;
+            retVal.ResultType = ReferenceGroupValidationResultType.Invlaid;
             if (m_objectDataSet != null &&
                 m_objectDataSet.Tables.Contains("RD_BMSETTINGS_METADATA") &&
                 m_objectDataSet.Tables.Contains("RD_BMSETTINGS_ATTRIBUTEVALUE") &&
@@ -170,7 +170,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 m_objectDataSet.Tables.Contains("RD_BMSETTINGS_EQUIPMENTATTRIBUTEVALUE") &&
                 m_objectDataSet.Tables.Contains("RD_BMSETTINGS_EQUIPMENTATTRIBUTEVALUE_LIST"))
             {
-                retVal.ResultType = ReferenceGroupValidationResultType.Success;
+                retVal.ResultType = ReferenceGroupValidationResultType.Valid;
             }
             return retVal;
         }

@@ -1760,7 +1760,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
             if (m_objectDataSet == null)
             {
                 Result.ResultDetailsList.Add("The Reference Group is missing the object data.");
-                Result.ResultType = ReferenceGroupValidationResultType.MissingData;
+                Result.ResultType = ReferenceGroupValidationResultType.NoDataObject;
                 return Result;
             }
             // check for special case
@@ -1771,37 +1771,37 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
                 if (!m_objectDataSet.Tables.Contains(masterTableKey))
                 {
                     Result.ResultDetailsList.Add(masterTableKey);
-                    Result.ResultType = ReferenceGroupValidationResultType.RequiresUpgrade;
+                    Result.ResultType = ReferenceGroupValidationResultType.Updated;
                 }
                 if (!m_objectDataSet.Tables.Contains(activeListContentKey))
                 {
                     Result.ResultDetailsList.Add(activeListContentKey);
-                    Result.ResultType = ReferenceGroupValidationResultType.RequiresUpgrade;
+                    Result.ResultType = ReferenceGroupValidationResultType.Updated;
                 }
                 if (!m_objectDataSet.Tables.Contains(activeListDefinitionKey))
                 {
                     Result.ResultDetailsList.Add(activeListDefinitionKey);
-                    Result.ResultType = ReferenceGroupValidationResultType.RequiresUpgrade;
+                    Result.ResultType = ReferenceGroupValidationResultType.Updated;
                 }
                 if (!m_objectDataSet.Tables.Contains(attributeDefinitionKey))
                 {
                     Result.ResultDetailsList.Add(attributeDefinitionKey);
-                    Result.ResultType = ReferenceGroupValidationResultType.RequiresUpgrade;
+                    Result.ResultType = ReferenceGroupValidationResultType.Updated;
                 }
                 if (!m_objectDataSet.Tables.Contains(localisedDescriptionKey))
                 {
                     Result.ResultDetailsList.Add(localisedDescriptionKey);
-                    Result.ResultType = ReferenceGroupValidationResultType.RequiresUpgrade;
+                    Result.ResultType = ReferenceGroupValidationResultType.Updated;
                 }
                 if (!m_objectDataSet.Tables.Contains(metadataTableKey))
                 {
                     Result.ResultDetailsList.Add(metadataTableKey);
-                    Result.ResultType = ReferenceGroupValidationResultType.RequiresUpgrade;
+                    Result.ResultType = ReferenceGroupValidationResultType.Updated;
                 }
                 if (!m_objectDataSet.Tables.Contains(staticAttributeValueKey))
                 {
                     Result.ResultDetailsList.Add(staticAttributeValueKey);
-                    Result.ResultType = ReferenceGroupValidationResultType.RequiresUpgrade;
+                    Result.ResultType = ReferenceGroupValidationResultType.Updated;
                 }
                 if (!m_objectDataSet.Tables.Contains(setOfPointsKey))
                 {
@@ -1833,7 +1833,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
                         Result.ResultDetailsList.Add(m_objectDataSet.Tables[i].TableName);
                     }
                 }
-                Result.ResultType = ReferenceGroupValidationResultType.Unknown;
+                Result.ResultType = ReferenceGroupValidationResultType.ExtraTables;
 
             }
             else
@@ -1843,12 +1843,12 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
                     Result.ResultDetailsList.Add("No Data in the master table");
                     // When both tables are empty, the metadata check overwrites the result type,
                     // but both messages are kept.
-                    Result.ResultType = ReferenceGroupValidationResultType.NoData;
+                    Result.ResultType = ReferenceGroupValidationResultType.NoValidData;
                 }
                 if (m_objectDataSet.Tables[metadataTableKey].Rows.Count == 0)
                 {
                     Result.ResultDetailsList.Add("No meta data information");
-                    Result.ResultType = ReferenceGroupValidationResultType.NoData;
+                    Result.ResultType = ReferenceGroupValidationResultType.NoValidData;
                 }
             }
 

@@ -312,7 +312,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GenerateMeasuresDefinition
             if (m_objectDataSet == null)
             {
                 result.ResultDetailsList.Add("The Reference Group is missing the object data.");
-                result.ResultType = ReferenceGroupValidationResultType.MissingObjectData;
+                result.ResultType = ReferenceGroupValidationResultType.NoDataObject;
                 return result;
             }
 
@@ -321,32 +321,31 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GenerateMeasuresDefinition
                 result.ResultDetailsList.Add("The Reference Group is missing data tables.");
                 result.ResultType = ReferenceGroupValidationResultType.MissingTables;
 
-                // Once any named table is found absent, ResultType moves from MissingTables to
-                // MissingTable. Each absent name is added to the details.
+                // ResultType stays MissingTables; each absent name is added to the details.
                 if (!m_objectDataSet.Tables.Contains(masterTableName))
                 {
                     result.ResultDetailsList.Add(masterTableName);
-                    result.ResultType = ReferenceGroupValidationResultType.MissingTable;
+                    result.ResultType = ReferenceGroupValidationResultType.MissingTables;
                 }
                 if (!m_objectDataSet.Tables.Contains(measureMappingTableName))
                 {
                     result.ResultDetailsList.Add(measureMappingTableName);
-                    result.ResultType = ReferenceGroupValidationResultType.MissingTable;
+                    result.ResultType = ReferenceGroupValidationResultType.MissingTables;
                 }
                 if (!m_objectDataSet.Tables.Contains(ruleSetTableName))
                 {
                     result.ResultDetailsList.Add(ruleSetTableName);
-                    result.ResultType = ReferenceGroupValidationResultType.MissingTable;
+                    result.ResultType = ReferenceGroupValidationResultType.MissingTables;
                 }
                 if (!m_objectDataSet.Tables.Contains(ruleCalculationTableName))
                 {
                     result.ResultDetailsList.Add(ruleCalculationTableName);
-                    result.ResultType = ReferenceGroupValidationResultType.MissingTable;
+                    result.ResultType = ReferenceGroupValidationResultType.MissingTables;
                 }
                 if (!m_objectDataSet.Tables.Contains(metadataTableName))
                 {
                     result.ResultDetailsList.Add(metadataTableName);
-                    result.ResultType = ReferenceGroupValidationResultType.MissingTable;
+                    result.ResultType = ReferenceGroupValidationResultType.MissingTables;
                 }
             }
             else if (m_objectDataSet.Tables.Count > EXPTECTED_TABLE_COUNT)
@@ -366,7 +365,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GenerateMeasuresDefinition
                     }
                 }
 
-                result.ResultType = ReferenceGroupValidationResultType.AdditionalTables;
+                result.ResultType = ReferenceGroupValidationResultType.ExtraTables;
             }
             else
             {
@@ -375,12 +374,12 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GenerateMeasuresDefinition
                 if (m_objectDataSet.Tables[masterTableName].Rows.Count == 0) 
                 {
                     result.ResultDetailsList.Add("No Data in the master table");
-                    result.ResultType = ReferenceGroupValidationResultType.MissingDetails;
+                    result.ResultType = ReferenceGroupValidationResultType.NoValidData;
                 }
                 if (m_objectDataSet.Tables[metadataTableName].Rows.Count == 0)
                 {
                     result.ResultDetailsList.Add("No meta data information");
-                    result.ResultType = ReferenceGroupValidationResultType.MissingDetails;
+                    result.ResultType = ReferenceGroupValidationResultType.NoValidData;
                 }
             }
 

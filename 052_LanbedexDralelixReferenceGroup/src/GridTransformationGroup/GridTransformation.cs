@@ -37,8 +37,8 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GridTransformationGroup
         private double m_toGridPt2East;
         private double m_toGridPt2North;
         /// <summary>
-        /// NaN by default, set in the constructor. This value is never passed to the utility,
-        /// because Initialise always passes 0.
+        /// NaN by default, set in the constructor. Initialise passes it to the utility; NaN selects
+        /// the datum shift without height.
         /// </summary>
         private double m_heightAdjustment;
         private IGridTransformationConstants.TransformationType m_transformationType;
@@ -286,7 +286,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GridTransformationGroup
                                                    m_fromGridPt1East, m_fromGridPt1North, m_fromGridPt2East,
                                                    m_fromGridPt2North, m_toGridPt1East,
                                                    m_toGridPt1North, m_toGridPt2East,
-                                                   m_toGridPt2North, 0, out errorMessage))
+                                                   m_toGridPt2North, m_heightAdjustment, out errorMessage))
                 {
                     m_initialised = true;
                     retBool = true;

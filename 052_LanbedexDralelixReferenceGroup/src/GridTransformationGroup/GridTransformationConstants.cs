@@ -118,9 +118,9 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GridTransformationGroup
             switch (type)
             {
 
-                // GridTranform is stored as 0, and GetTransformationType must map it back the same
+                // GPSLLToLocalLL is stored as 0, and GetTransformationType must map it back the same
                 // way.
-                case IGridTransformationConstants.TransformationType.GridTranform:
+                case IGridTransformationConstants.TransformationType.GPSLLToLocalLL:
                     returnValue = 0;
                     break;
 
@@ -145,14 +145,14 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GridTransformationGroup
         public static IGridTransformationConstants.TransformationType GetTransformationType(int typeValue)
         {
             // This default is always overwritten or left behind by the throw; only 0 is accepted.
-            IGridTransformationConstants.TransformationType returnValue = IGridTransformationConstants.TransformationType.GridTranform;
+            IGridTransformationConstants.TransformationType returnValue = IGridTransformationConstants.TransformationType.GPSLLToLocalLL;
 
             switch (typeValue)
             {
 
                 // Reverse of GetTransformationValue; the two switches must be kept in step.
                 case 0:
-                    returnValue = IGridTransformationConstants.TransformationType.GridTranform;
+                    returnValue = IGridTransformationConstants.TransformationType.GPSLLToLocalLL;
                     break;
 
                 default:

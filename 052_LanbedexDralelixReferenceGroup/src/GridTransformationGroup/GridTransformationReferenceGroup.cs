@@ -190,7 +190,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GridTransformationGroup
 
 			if(m_objectDataSet == null){
 				validationResult.ResultDetailsList.Add("The Reference Group is missing the object data.");
-				validationResult.ResultType = ReferenceGroupValidationResultType.MissingRequiredData;
+				validationResult.ResultType = ReferenceGroupValidationResultType.NoDataObject;
 			}
 			else if(m_objectDataSet.Tables.Count < expectedTableCount){
 				validationResult.ResultDetailsList.Add("The Reference Group is missing data tables.");
@@ -200,11 +200,11 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GridTransformationGroup
 					validationResult.ResultDetailsList.Add(gridTransformationTableName);
 					// Each later failing check overwrites ResultType, so the last failure wins
 					// while the details list collects all of them.
-					validationResult.ResultType = ReferenceGroupValidationResultType.InvalidTableName;
+					validationResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
 				}
 				if(!m_objectDataSet.Tables.Contains(metaDataTableName)){
 					validationResult.ResultDetailsList.Add(metaDataTableName);
-					validationResult.ResultType = ReferenceGroupValidationResultType.InvalidTableName;
+					validationResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
 				}
 			}
 			else if(m_objectDataSet.Tables.Count > expectedTableCount){
@@ -221,11 +221,11 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GridTransformationGroup
 				// As the correct number of tables exists we check that they contain data where necessary.
 				if(m_objectDataSet.Tables[gridTransformationTableName].Rows.Count == 0){
 					validationResult.ResultDetailsList.Add("No Data in the master table");
-					validationResult.ResultType = ReferenceGroupValidationResultType.DataCorrupt;
+					validationResult.ResultType = ReferenceGroupValidationResultType.NoValidData;
 				}
 				if(m_objectDataSet.Tables[metaDataTableName].Rows.Count == 0){
 					validationResult.ResultDetailsList.Add("No meta data information");
-					validationResult.ResultType = ReferenceGroupValidationResultType.DataCorrupt;
+					validationResult.ResultType = ReferenceGroupValidationResultType.NoValidData;
 				}
 			}
 			return validationResult;
@@ -429,7 +429,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GridTransformationGroup
 						else{
 							newEntry["HeightAdjustment"] = gridTransformation.HeightAdjustment;
 						}
-						newEntry["GridTransformation"] = GridTransformationConstants.GetTransformationValue(gridTransformation.TransformationType);
+						newEntry["TransformationType"] = GridTransformationConstants.GetTransformationValue(gridTransformation.TransformationType);
 
 						// Add the entry to the table
 						gridTransformationTable.Rows.Add(newEntry);

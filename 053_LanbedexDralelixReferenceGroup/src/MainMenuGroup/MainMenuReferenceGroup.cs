@@ -886,7 +886,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
         public Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces.ReferenceGroupValidationResult IsValid()
         {
             Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces.ReferenceGroupValidationResult refResult = new ReferenceGroupValidationResult();
-            refResult.ResultType = ReferenceGroupValidationResultType.VALID;
+            refResult.ResultType = ReferenceGroupValidationResultType.Valid;
 
             string tableType = MainMenuConstants.GetTableName(MainMenuConstants.MainMenuTableTypes.mainmenuitem);
             string metaDataType = MainMenuConstants.GetTableName(MainMenuConstants.MainMenuTableTypes.metadata);
@@ -903,37 +903,37 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
             if (!m_objectDataSet.Tables.Contains(tableType))
             {
                 IsValid_CompleteDS = false;
-                refResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refResult.ResultDetailsList.Add(tableType + " Data Table is missing.");
             }
             if (!m_objectDataSet.Tables.Contains(metaDataType))
             {
                 IsValid_CompleteDS = false;
-                refResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refResult.ResultDetailsList.Add(metaDataType + " Data Table is missing.");
             }
             if (!m_objectDataSet.Tables.Contains(fixedDataType))
             {
                 IsValid_CompleteDS = false;
-                refResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refResult.ResultDetailsList.Add(fixedDataType + " Data Table is missing.");
             }
             if (!m_objectDataSet.Tables.Contains(screenType))
             {
                 IsValid_CompleteDS = false;
-                refResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refResult.ResultDetailsList.Add(screenType + " Data Table is missing.");
             }
             if (!m_objectDataSet.Tables.Contains(screenSequenceType))
             {
                 IsValid_CompleteDS = false;
-                refResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refResult.ResultDetailsList.Add(screenSequenceType + " Data Table is missing.");
             }
             if (!m_objectDataSet.Tables.Contains(staticListType))
             {
                 IsValid_CompleteDS = false;
-                refResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refResult.ResultDetailsList.Add(staticListType + " Data Table is missing.");
             }
 
@@ -942,12 +942,12 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
                 // If the DataTable exist check that it contains some rows otherwise group is still inValid.
                 if (m_objectDataSet.Tables[tableType].Rows.Count < 1)
                 {
-                    refResult.ResultType = ReferenceGroupValidationResultType.EMPTY;
+                    refResult.ResultType = ReferenceGroupValidationResultType.NoValidData;
                     refResult.ResultDetailsList.Add("No valid data in the Menu Item Table.");
                 }
                 if (m_objectDataSet.Tables[metaDataType].Rows.Count != 1)
                 {
-                    refResult.ResultType = ReferenceGroupValidationResultType.EMPTY;
+                    refResult.ResultType = ReferenceGroupValidationResultType.NoValidData;
                     refResult.ResultDetailsList.Add("No valid data in the Meta Data Table.");
                 }
             }
@@ -1722,7 +1722,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
             // -1 marks an item with no shortcut.
             int shortcutSequence = -1;
             bool hide = false;
-            IMainMenuItemConstants.PrimaryTokenModeType primaryMode = IMainMenuItemConstants.PrimaryTokenModeType.NO_TOKEN_NO_SERVER;
+            IMainMenuItemConstants.PrimaryTokenModeType primaryMode = IMainMenuItemConstants.PrimaryTokenModeType.basedOnConfig;
             string token = "";
             // "EQUIPMENT" is the token group used when the row gives no token type.
             string groupName = "EQUIPMENT";
@@ -1778,15 +1778,15 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
             }
             if (menuItemRow["PrimaryTokenMode"] == DBNull.Value)
             {
-                primaryMode = IMainMenuItemConstants.PrimaryTokenModeType.NO_TOKEN_NO_SERVER;
+                primaryMode = IMainMenuItemConstants.PrimaryTokenModeType.basedOnConfig;
             }
             else
             {
                 primaryMode = MainMenuConstants.ConvertFromIntToPrimaryTokenMode(Convert.ToInt32(menuItemRow["PrimaryTokenMode"]));
             }
-            // Only EDIT_TOKEN keeps a token code, and only SELECT_TOKEN keeps a selection screen.
+            // Only assignGroupLoadOne keeps a token code, and only selectFromScreenSequence keeps a selection screen.
             // Every other mode clears the token, the group and the screen id.
-            if (primaryMode == IMainMenuItemConstants.PrimaryTokenModeType.EDIT_TOKEN)
+            if (primaryMode == IMainMenuItemConstants.PrimaryTokenModeType.assignGroupLoadOne)
             {
                 token = "";
                 if(menuItemRow["PrimaryToken"] != DBNull.Value)
@@ -1801,7 +1801,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
                 }
                 localGroupName = groupName;
             }
-            else if (primaryMode == IMainMenuItemConstants.PrimaryTokenModeType.SELECT_TOKEN)
+            else if (primaryMode == IMainMenuItemConstants.PrimaryTokenModeType.selectFromScreenSequence)
             {
                 screenId = "";
                 if(menuItemRow["PrimaryTokenSelectionScreenId"] != DBNull.Value)

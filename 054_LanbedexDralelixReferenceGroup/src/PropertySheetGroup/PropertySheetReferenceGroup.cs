@@ -1052,7 +1052,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup
         public ReferenceGroupValidationResult IsValid()
         {
             ReferenceGroupValidationResult returnValue = new ReferenceGroupValidationResult();
-            returnValue.ResultType = ReferenceGroupValidationResultType.ValidationFailed;
+            returnValue.ResultType = ReferenceGroupValidationResultType.Invlaid;
 
             if (m_objectDataSet != null &&
                 m_objectDataSet.Tables.Contains(PropertySheetConstants.GetTableName(PropertySheetConstants.PropertySheetGroupTable.metadataTable))
@@ -1063,7 +1063,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup
                 && m_objectDataSet.Tables.Contains(PropertySheetConstants.GetTableName(PropertySheetConstants.PropertySheetGroupTable.detailLocalisedNames))
                 && m_objectDataSet.Tables.Contains(PropertySheetConstants.GetTableName(PropertySheetConstants.PropertySheetGroupTable.detailQueryParameters)))
             {
-                returnValue.ResultType = ReferenceGroupValidationResultType.ValidationSuccesful;
+                returnValue.ResultType = ReferenceGroupValidationResultType.Valid;
             }
 
             return returnValue;

@@ -331,13 +331,13 @@ namespace Lanbedex.Dralelix.ReferenceGroup.ShiftDefinition
         public ReferenceGroupValidationResult IsValid()
         {
             ReferenceGroupValidationResult refGroupResult = new ReferenceGroupValidationResult();
-            refGroupResult.ResultType = ReferenceGroupValidationResultType.VALID;
+            refGroupResult.ResultType = ReferenceGroupValidationResultType.Valid;
 
-            // NODATA is returned only when nothing has been submitted; an empty set with no tables
-            // is INVALID.
+            // NoDataObject is returned only when nothing has been submitted; an empty set with no tables
+            // is Invlaid.
             if (m_objectDataSet == null)
             {
-                refGroupResult.ResultType = ReferenceGroupValidationResultType.NODATA;
+                refGroupResult.ResultType = ReferenceGroupValidationResultType.NoDataObject;
                 return refGroupResult;
             }
 
@@ -345,25 +345,25 @@ namespace Lanbedex.Dralelix.ReferenceGroup.ShiftDefinition
             //
             if (!m_objectDataSet.Tables.Contains(ShiftDefinitionConstants.TABLENAME_SHIFTROSTER))
             {
-                refGroupResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refGroupResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refGroupResult.ResultDetailsList.Add("Missing SHIFTROSTER table.");
                 return refGroupResult;
             }
             if (!m_objectDataSet.Tables.Contains(ShiftDefinitionConstants.TABLENAME_SHIFTDEFINITION))
             {
-                refGroupResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refGroupResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refGroupResult.ResultDetailsList.Add("Missing SHIFTDEFINITION table.");
                 return refGroupResult;
             }
             if (!m_objectDataSet.Tables.Contains(ShiftDefinitionConstants.TABLENAME_SHIFTLOCALISEDDESCRIPTION))
             {
-                refGroupResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refGroupResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refGroupResult.ResultDetailsList.Add("Missing LOCALISEDSHIFTDEFINITION table.");
                 return refGroupResult;
             }
             if (!m_objectDataSet.Tables.Contains(ShiftDefinitionConstants.TABLENAME_SHIFTROSTERLOCALISED))
             {
-                refGroupResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refGroupResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refGroupResult.ResultDetailsList.Add("Missing LOCALISEDSHIFTROSTER table.");
                 return refGroupResult;
             }
@@ -372,13 +372,13 @@ namespace Lanbedex.Dralelix.ReferenceGroup.ShiftDefinition
             //
             if (m_objectDataSet.Tables[ShiftDefinitionConstants.TABLENAME_SHIFTROSTER].Rows.Count == 0)
             {
-                refGroupResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refGroupResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refGroupResult.ResultDetailsList.Add("No data in SHIFTROSTER table.");
             }
 
             if (m_objectDataSet.Tables[ShiftDefinitionConstants.TABLENAME_SHIFTDEFINITION].Rows.Count == 0)
             {
-                refGroupResult.ResultType = ReferenceGroupValidationResultType.INVALID;
+                refGroupResult.ResultType = ReferenceGroupValidationResultType.Invlaid;
                 refGroupResult.ResultDetailsList.Add("No data in SHIFTDEFINITION table.");
             }
 

@@ -293,29 +293,29 @@ namespace Lanbedex.Dralelix.ReferenceGroup.StatusClassDefinition
 
             if (m_objectDataSet == null)
             {
-                retVal.ResultType = ReferenceGroupValidationResultType.Unknown;
+                retVal.ResultType = ReferenceGroupValidationResultType.NoDataObject;
             }
             else
             {
                 if (m_objectDataSet.Tables.Contains(refGroupMetadataTableName) == false)
                 {
-                    retVal.ResultType = ReferenceGroupValidationResultType.Invalid;
+                    retVal.ResultType = ReferenceGroupValidationResultType.Invlaid;
                     retVal.ResultDetailsList.Add("Missing MetaData table.");
                 }
                 else if (m_objectDataSet.Tables[refGroupMetadataTableName].Rows.Count == 0)
                 {
-                    retVal.ResultType = ReferenceGroupValidationResultType.Invalid;
+                    retVal.ResultType = ReferenceGroupValidationResultType.Invlaid;
                     retVal.ResultDetailsList.Add("Missing MetaData table data.");
                 }
 
                 if (m_objectDataSet.Tables.Contains(statusGroupDefinitionTableName) == false)
                 {
-                    retVal.ResultType = ReferenceGroupValidationResultType.Invalid;
+                    retVal.ResultType = ReferenceGroupValidationResultType.Invlaid;
                     retVal.ResultDetailsList.Add("Missing StatusClassDefinition table.");
                 }
                 else if (m_objectDataSet.Tables[statusGroupDefinitionTableName].Rows.Count == 0)
                 {
-                    retVal.ResultType = ReferenceGroupValidationResultType.Invalid;
+                    retVal.ResultType = ReferenceGroupValidationResultType.Invlaid;
                     retVal.ResultDetailsList.Add("Missing StatusClassDefinition table data.");
                 }
             }

@@ -139,11 +139,6 @@ namespace PAYURecharge.PAYUWebService {
     public partial class PAYURechargeService : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
         /// <remarks/>
-        public PAYURechargeService() {
-            this.Url = System.Configuration.ConfigurationManager.AppSettings["PAYURecharge.PAYUWebService.PAYURechargeService"];
-        }
-        
-        /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/Login", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool Login(DOMEUserCredentials Credentials, out string ErrorMessage) {
             object[] results = this.Invoke("Login", new object[] {

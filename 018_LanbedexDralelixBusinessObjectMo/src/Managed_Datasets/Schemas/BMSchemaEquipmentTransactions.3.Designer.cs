@@ -6,13 +6,6 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces.Managed_Datasets.Sche
     /// <summary>
     ///Represents a strongly typed in-memory cache of data.
     ///</summary>
-    [global::System.Serializable()]
-    [global::System.ComponentModel.DesignerCategoryAttribute("code")]
-    [global::System.ComponentModel.ToolboxItem(true)]
-    [global::System.Xml.Serialization.XmlSchemaProviderAttribute("GetTypedDataSetSchema")]
-    [global::System.Xml.Serialization.XmlRootAttribute("BMSchemaEquipmentTransactions")]
-    [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.DataSet")]
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
     public partial class BMSchemaEquipmentTransactions : global::System.Data.DataSet 
     {
         public partial class Ref_LocationRow : global::System.Data.DataRow

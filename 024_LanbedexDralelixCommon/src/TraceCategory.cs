@@ -1,0 +1,70 @@
+namespace Lanbedex.Dralelix.Common
+{
+  /// <summary>
+  /// Trace categories passed to MMTrace. The first eleven have their own switch in
+  /// TracingConfiguration; the others are the categories the callers in the tree name and are
+  /// switched with General.
+  /// </summary>
+  public enum TraceCategory
+  {
+    General,
+    Communications,
+    DatabaseWriter,
+    SubscriptionManager,
+    MDU,
+    BusinessModel,
+    DataAcquisition,
+    EventEditor,
+    EventGenerator,
+    EventPlayback,
+    BlockModelLookup,
+
+    DataAccessLayer,
+    Exception,
+    Status,
+    All,
+    AppError,
+    Application,
+    ApplicationStartup,
+    ApplicationTrace,
+    ApplicationWarning,
+    BMSyncCommsDetailed,
+    BO,
+    BOMBusinessObjectFactory,
+    BOMBusinessObjectModel,
+    BUSINESS_RULE,
+    Business,
+    BusinessObject,
+    BusinessObjectModel,
+    BusinessObjectModelBusinessObjectModelMeasure,
+    BusinessProcessing,
+    Client,
+    CommsManager,
+    CriticalError,
+    Database,
+    DataPersistence,
+    Debug,
+    Default,
+    Error,
+    EVENT_GENERATORS_ERROR_MESSAGE,
+    EVENTGENERATORDETAIL,
+    ExceptionalEvent,
+    FDCLOAnalysis,
+    FrameWork,
+    Game,
+    generalError,
+    Information,
+    LOGIC,
+    MiningModel,
+    NORMAL,
+    PERFORMANCE,
+    Reference,
+    ReferenceGroup,
+    Subscription,
+    System,
+    TaskScheduler,
+    TBD,
+    Trace,
+    TRACE_CATEGORY_REFERENCE_DATA_STORE_ENGINE
+  }
+}
