@@ -138,11 +138,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // Ready async queries.
                 if (!isLightWeightBusinessModel)
                 {
-                    // The timer starts right away and then fires every 1000 ms. The TKPH timer is
-                    // created without a due time, so it does not run until Change is called on it.
+                    // The timer starts right away and then fires every 1000 ms. The TKPH timer
+                    // fires every TKPH_INTERVAL ms.
                     m_asynchronousQueryTimer = new System.Threading.Timer(OnAsyncTimerFired);
                     m_asynchronousQueryTimer.Change(0, 1000);
                     m_TKPHUpdateTimer = new System.Threading.Timer(CalculateTKPH);
+                    m_TKPHUpdateTimer.Change(TKPH_INTERVAL, TKPH_INTERVAL);
                 }
 
                 m_pulseTimer = new System.Threading.Timer(OnPulse);

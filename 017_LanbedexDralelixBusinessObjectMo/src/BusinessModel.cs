@@ -910,6 +910,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 long rejectedQueueSize = 0;
                 long postProcessQueueSize = 0;
                 long duplicateQueueSize = 0;
+                long eventsInModel = 0;
                 long currentEventsBeingProcessed = 1;
                 int waitTime = 0;
 
@@ -919,10 +920,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     System.Threading.Thread.Sleep(1000);
                     GetQueueSizes(out generalQueueSize, 
                         out positionQueueSize, 
-                        out localQueueSize, 
-                        out rejectedQueueSize, 
+                        out duplicateQueueSize, 
+                        out eventsInModel, 
                         out postProcessQueueSize,
-                        out duplicateQueueSize);
+                        out rejectedQueueSize);
+                    localQueueSize = Interlocked.Read(ref m_localEventQueueSize);
 
                     currentEventsBeingProcessed =
                         (generalQueueSize + positionQueueSize + localQueueSize + postProcessQueueSize);

@@ -119,7 +119,7 @@ namespace SqlServerStandIn
             {
                 o.Message(0xAA, 4060, 11, "Cannot open database \"" + db + "\" requested by the login. The login failed.");
                 o.Message(0xAA, 18456, 14, "Login failed for user '" + user + "'.");
-                o.Done(0xFD, TdsOut.Error, 0, 0);
+                o.Done(0xFD, TdsOut.Failed, 0, 0);
                 return packetSize;
             }
             loginDb = Db;
@@ -188,12 +188,12 @@ namespace SqlServerStandIn
                     foreach (var a in args.Skip(2)) prms[a.Key] = a.Value;
                     bool error = Batch(sql, prms, o, 0xFF);
                     o.ReturnStatus(error ? -6 : 0);
-                    o.Done(0xFE, (more ? TdsOut.More : 0) | (error ? TdsOut.Error : 0), 0, 0);
+                    o.Done(0xFE, (more ? TdsOut.More : 0) | (error ? TdsOut.Failed : 0), 0, 0);
                 }
                 else
                 {
                     o.Error(failed ?? new SqlError(2812, "Could not find stored procedure '" + proc + "'."));
-                    o.Done(0xFE, (more ? TdsOut.More : 0) | TdsOut.Error, 0, 0);
+                    o.Done(0xFE, (more ? TdsOut.More : 0) | TdsOut.Failed, 0, 0);
                 }
                 if (failed != null) break;
             }
@@ -216,8 +216,8 @@ namespace SqlServerStandIn
                 else throw SqlError.Unsupported("transaction manager request " + request);
                 o.Done(0xFD, 0, 0, 0);
             }
-            catch (SqlError e) { o.Error(e); o.Done(0xFD, TdsOut.Error, 0, 0); }
-            catch (SqliteException e) { o.Error(Map(e, "")); o.Done(0xFD, TdsOut.Error, 0, 0); }
+            catch (SqlError e) { o.Error(e); o.Done(0xFD, TdsOut.Failed, 0, 0); }
+            catch (SqliteException e) { o.Error(Map(e, "")); o.Done(0xFD, TdsOut.Failed, 0, 0); }
         }
 
         void Begin(TdsOut o)
@@ -250,7 +250,7 @@ namespace SqlServerStandIn
             bool failed = false;
             List<List<Token>> statements;
             try { statements = TSql.Split(TSql.Tokenize(sql)); }
-            catch (SqlError e) { o.Error(e); o.Done(doneToken, TdsOut.More | TdsOut.Error, 0, 0); return true; }
+            catch (SqlError e) { o.Error(e); o.Done(doneToken, TdsOut.More | TdsOut.Failed, 0, 0); return true; }
             foreach (var st in statements)
             {
                 SqlError error;
@@ -263,7 +263,7 @@ namespace SqlServerStandIn
                 }
                 failed = true;
                 o.Error(error);
-                o.Done(doneToken, TdsOut.More | TdsOut.Error, 0, 0);
+                o.Done(doneToken, TdsOut.More | TdsOut.Failed, 0, 0);
                 if (error.AbortsBatch) break;
             }
             return failed;
@@ -385,8 +385,8 @@ namespace SqlServerStandIn
             {
                 case null: return DBNull.Value;
                 case bool b: return b ? 1L : 0L;
-                case byte or short or int or long: return Convert.ToInt64(v);
-                case float or double or decimal: return Convert.ToDouble(v);
+                case byte or short or int or long: return System.Convert.ToInt64(v);
+                case float or double or decimal: return System.Convert.ToDouble(v);
                 case DateTime d: return TSql.Canon(d);
                 default: return v;
             }
@@ -411,7 +411,11 @@ namespace SqlServerStandIn
                 }
                 else
                 {
-                    if (!declared.TryGetValue(c.Table, out var decl)) declared[c.Table] = decl = TableInfo(c.Table, out keys[c.Table]);
+                    if (!declared.TryGetValue(c.Table, out var decl))
+                    {
+                        declared[c.Table] = decl = TableInfo(c.Table, out var key);
+                        keys[c.Table] = key;
+                    }
                     decl.TryGetValue(c.Base, out string type);
                     c.Nullable = !(row["AllowDBNull"] is bool allow) || allow;
                     c.Key = keys[c.Table].Contains(c.Base);
@@ -490,17 +494,17 @@ namespace SqlServerStandIn
                 {
                     var values = rows.Select(r => r[i]).Where(v => !(v is DBNull)).ToList();
                     if (values.Any(v => v is byte[])) { c.Kind = 'x'; c.Size = -1; }
-                    else if (values.Any(v => v is string)) { c.Kind = 's'; c.Size = Math.Max(1, values.Max(v => Convert.ToString(v, CultureInfo.InvariantCulture).Length)); }
+                    else if (values.Any(v => v is string)) { c.Kind = 's'; c.Size = Math.Max(1, values.Max(v => System.Convert.ToString(v, CultureInfo.InvariantCulture).Length)); }
                     else if (values.Any(v => v is double)) { c.Kind = 'f'; c.Size = 8; }
                     else { c.Kind = 'i'; c.Size = values.All(v => (long)v >= int.MinValue && (long)v <= int.MaxValue) ? 4 : 8; }
                 }
-                foreach (var r in rows) r[i] = Convert(c, r[i]);
+                foreach (var r in rows) r[i] = ToKind(c, r[i]);
                 if (c.Kind == 's' && (c.Size > 4000 || rows.Any(r => r[i] is string s && s.Length > c.Size))) c.Size = -1;
                 if (c.Kind == 'x' && (c.Size > 8000 || rows.Any(r => r[i] is byte[] b && b.Length > c.Size))) c.Size = -1;
             }
         }
 
-        static object Convert(Col c, object v)
+        static object ToKind(Col c, object v)
         {
             if (v is DBNull || v == null) return null;
             switch (c.Kind)

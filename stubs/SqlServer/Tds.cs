@@ -149,7 +149,7 @@ namespace SqlServerStandIn
     {
         readonly MemoryStream ms = new MemoryStream();
         long lastDone = -1;
-        public const int More = 0x01, Error = 0x02, Count = 0x10, Attention = 0x20;
+        public const int More = 0x01, Failed = 0x02, Count = 0x10, Attention = 0x20;
         public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };   // SQL_Latin1_General_CP1_CI_AS
         static readonly DateTime Base1900 = new DateTime(1900, 1, 1);
 

@@ -71,6 +71,118 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
 
         public const string PRIMARY_KEY_PREFIX = "PK_";
 
+        public const string GroupTypeDescription = "DataTokenGroup";
+
+        /// <summary>
+        /// Flag values stored in the Int16 flag columns.
+        /// </summary>
+        public const int booleanTrue = 1;
+        public const int booleanFalse = 0;
+
+        /// <summary>
+        /// Codes stored in the DataType column; they equal DataTokenAttributeDataType, which
+        /// DataToken compares them with.
+        /// </summary>
+        public enum DataType
+        {
+            text = Common.ReferenceGroup.Interfaces.DataTokenAttributeDataType.TypeText,
+            numeric = Common.ReferenceGroup.Interfaces.DataTokenAttributeDataType.TypeNumeric,
+            activeList = Common.ReferenceGroup.Interfaces.DataTokenAttributeDataType.TypeRelatedActiveList,
+            colour = Common.ReferenceGroup.Interfaces.DataTokenAttributeDataType.TypeColour,
+            dateTime = Common.ReferenceGroup.Interfaces.DataTokenAttributeDataType.TypeDate,
+            setOfPoints = Common.ReferenceGroup.Interfaces.DataTokenAttributeDataType.TypePoint,
+            image = Common.ReferenceGroup.Interfaces.DataTokenAttributeDataType.TypeImage
+        }
+
+        #region Column names of each table
+        public static class DataTokenMetadataKey
+        {
+            public const string referenceGroupVersion = FIELDNAME_GROUPVERSION;
+            public const string lastUpdateDateTime = FIELDNAME_LASTUPDATEDATETIME;
+        }
+
+        public static class DataTokenMasterTableKey
+        {
+            public const string referenceGroupVersion = FIELDNAME_GROUPVERSION;
+            public const string tokenId = FIELDNAME_TOKENID;
+            public const string tokenCode = FIELDNAME_TOKENCODE;
+            public const string defaultDescription = FIELDNAME_DEFAULTDESCRIPTION;
+            public const string defaultAbbreviation = FIELDNAME_DEFAULTABBRV;
+        }
+
+        public static class DataTokenDescriptionKey
+        {
+            public const string referenceGroupVersion = FIELDNAME_GROUPVERSION;
+            public const string tokenId = FIELDNAME_TOKENID;
+            public const string locale = FIELDNAME_LOCALEID;
+            public const string description = FIELDNAME_DESCRIPTION;
+            public const string abbreviation = FIELDNAME_ABBRV;
+        }
+
+        public static class DataTokenActiveListKey
+        {
+            public const string referenceGroupVersion = FIELDNAME_GROUPVERSION;
+            public const string activeListName = FIELDNAME_ACTIVELISTNAME;
+        }
+
+        public static class DataTokenActiveListContentKey
+        {
+            public const string referenceGroupVersion = FIELDNAME_GROUPVERSION;
+            public const string activeListName = FIELDNAME_ACTIVELISTNAME;
+            public const string tokenId = FIELDNAME_TOKENID;
+        }
+
+        public static class DataTokenAttributeDefKey
+        {
+            public const string referenceGroupVersion = FIELDNAME_GROUPVERSION;
+            public const string attributeName = FIELDNAME_ATTRIBUTENAME;
+            public const string dataType = FIELDNAME_DATATYPE;
+            public const string lookupType = FIELDNAME_LOOKUPTYPE;
+            public const string associatedDataTokenGroup = FIELDNAME_ASSOCIATEDDATATOKENGROUP;
+            public const string associatedActiveList = FIELDNAME_ASSOCIATEDACTIVELIST;
+            public const string numericMinimum = FIELDNAME_NUMERICMINIMUM;
+            public const string numericMaximum = FIELDNAME_NUMERICMAXIMUM;
+            public const string numericDecimalPlaces = FIELDNAME_NUMERICDECIMALPLACES;
+            public const string numericDefaultValue = FIELDNAME_NUMERICDEFAULTVALUE;
+            public const string numericInterval = FIELDNAME_NUMERICINTERVAL;
+            public const string textDefaultValue = FIELDNAME_TEXTDEFAULTVALUE;
+            public const string isDynamicAttribute = FIELDNAME_ISDYNAMICATTRIBUTE;
+            public const string allowFreeFormEntry = FIELDNAME_ALLOWFREEFORMENTRY;
+            public const string validateFreeFormEntry = FIELDNAME_VALIDATEFREEFORMENTRY;
+        }
+
+        public static class DataTokenAttributeKey
+        {
+            public const string referenceGroupVersion = FIELDNAME_GROUPVERSION;
+            public const string tokenId = FIELDNAME_TOKENID;
+            public const string attributeName = FIELDNAME_ATTRIBUTENAME;
+        }
+
+        public static class DataTokenAttributeValueKey
+        {
+            public const string referenceGroupVersion = FIELDNAME_GROUPVERSION;
+            public const string tokenId = FIELDNAME_TOKENID;
+            public const string attributeName = FIELDNAME_ATTRIBUTENAME;
+            public const string numericValue = FIELDNAME_NUMERICVALUE;
+            public const string textValue = FIELDNAME_TEXTVALUE;
+            public const string imageData = FIELDNAME_IMAGE_IMAGEDATA;
+            public const string imageHeight = FIELDNAME_IMAGE_IMAGE_HEIGHT;
+            public const string imageWidth = FIELDNAME_IMAGE_IMAGE_WIDTH;
+            public const string pixelFormat = FIELDNAME_IMAGE_PIXELFORMAT;
+        }
+
+        public static class DataTokenPointSetTableKey
+        {
+            public const string referenceGroupVersion = FIELDNAME_GROUPVERSION;
+            public const string tokenId = FIELDNAME_TOKENID;
+            public const string attributeName = FIELDNAME_ATTRIBUTENAME;
+            public const string seqNumber = FIELDNAME_SEQUENCENUMBER;
+            public const string pointXCoord = FIELDNAME_XCOORDINATE;
+            public const string pointYCoord = FIELDNAME_YCOORDINATE;
+            public const string pointZCoord = FIELDNAME_ZCOORDINATE;
+        }
+        #endregion
+
         #region GetTableName
         /// <summary>
         /// Every name is "RD_DATATOKEN_" + group name + suffix. For example, group "Rock" with

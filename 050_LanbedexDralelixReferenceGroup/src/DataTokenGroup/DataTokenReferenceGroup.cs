@@ -23,7 +23,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
 
         public IDataToken CreateDataTokenObject(string tokenCode, long tokenId, string referenceGroupName, string defaultDescription, string defaultAbbreviation, long referenceGroupVersion)
         {
-            return (IDataToken)new DataToken(tokenCode, tokenId, referenceGroupName, referenceGroupVersion, defaultDescription, defaultAbbreviation, (IDataTokenReferenceGroupReader)this);
+            return (IDataToken)new DataToken(tokenCode, tokenId, referenceGroupName, referenceGroupVersion, defaultDescription, defaultAbbreviation, this);
         }
 
         #endregion
@@ -1363,6 +1363,8 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
             foreach (DataRow attrRow in attrDefRows)
             {
                 image = null;
+                colourValue = Color.Empty;
+                dateTimeValue = DateTime.MinValue;
                attributeName = attrRow[DataTokenConstants.DataTokenAttributeDefKey.attributeName].ToString();
                 dataType = Convert.ToInt32(attrRow[DataTokenConstants.DataTokenAttributeDefKey.dataType]);
                 // The lookup key order is version, attribute name, token id, matching the primary
@@ -1394,10 +1396,12 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
                     {
                         numericValue = Convert.ToDouble(foundRow[DataTokenConstants.DataTokenAttributeValueKey.numericValue]);
                     }
+                }
 
-                    // Colour and date values are set only when a value row exists. Otherwise the
-                    // values carried over from an earlier attribute in this loop, or the initial
-                    // Empty and MinValue, are passed to the token.
+                // Colour and date values come from the stored value, else from the definition
+                // default; with neither they stay Empty and MinValue.
+                if (foundRow != null || attrRow[DataTokenConstants.DataTokenAttributeDefKey.numericDefaultValue] != DBNull.Value)
+                {
                     if (dataType == (int)DataTokenConstants.DataType.colour)
                     {
                         Int32 temp = Convert.ToInt32(numericValue);
@@ -1408,6 +1412,9 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
                         long val = Convert.ToInt64(numericValue);
                         dateTimeValue = (new DateTime(val, DateTimeKind.Utc)).ToLocalTime();
                     }
+                }
+                if (foundRow != null)
+                {
                     if (dataType == (int)DataTokenConstants.DataType.image)
                     {
                         string imageTableName = DataTokenConstants.GetTableName(DataTokenConstants.DataTokenGroupTable.imageData, m_referenceGroupName);

@@ -505,7 +505,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
             DataSet dsLocal = m_objectDataSet.Copy();
             dsLocal.Tables.Add(CreateGenericObjectMetaDataTable());
             ReferenceGroupGenericParameter[] newGenericParams;
-            if (CreateGenericParameters(out newGenericParams))
+            if (CreateGenericParameters(dsLocal, out newGenericParams))
             {
                 genericRefObject = new ReferenceGroupGenericObject(dsLocal, ReferenceGroupType, newGenericParams);
             }
@@ -517,14 +517,14 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
             return true;
         }
 
-        private bool CreateGenericParameters(out ReferenceGroupGenericParameter[] genericParams)
+        private bool CreateGenericParameters(DataSet exportDataSet, out ReferenceGroupGenericParameter[] genericParams)
         {
             bool successFlag = false;
             genericParams = null;
             try
             {
                 string tableName = MainMenuConstants.GetTableName(MainMenuConstants.MainMenuTableTypes.mainmenuitem);
-                DataTable table = m_objectDataSet.Tables[tableName];
+                DataTable table = exportDataSet.Tables[tableName];
                 string searchCriteria = "ReferenceGroupVersion = '" + m_groupVersion.ToString() + "'";
                 DataRow[] foundRows = table.Select(searchCriteria);
 
@@ -546,9 +546,9 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
                     }
                 }
                 string localisedTableName = MainMenuConstants.GetTableName(MainMenuConstants.MainMenuTableTypes.localisedMainMenuItem);
-                DataTable localisedTable = m_objectDataSet.Tables[localisedTableName];
+                DataTable localisedTable = exportDataSet.Tables[localisedTableName];
                 searchCriteria = "ReferenceGroupVersion = '" + m_groupVersion.ToString() + "'";
-                foundRows = table.Select(searchCriteria);
+                foundRows = localisedTable.Select(searchCriteria);
                 foreach (DataRow row in foundRows)
                 {
                     if (row["DisplayImage"] != DBNull.Value)
@@ -828,11 +828,11 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
                     if (param.Type == MENU_ITEM_TYPE)
                     {
                         // Split the parameter identifier;
-                        string menuName = param.Identifier.Substring(0, param.Identifier.IndexOf("_"));
-                        // The identifier is split at its first underscore, so "Main_5" gives the
-                        // menu name "Main" and the display sequence "5". This assumes the menu
-                        // name holds no underscore.
-                        string displaySequence = param.Identifier.Substring(param.Identifier.IndexOf("_") + 1, param.Identifier.Length - param.Identifier.IndexOf("_") - 1);
+                        string menuName = param.Identifier.Substring(0, param.Identifier.LastIndexOf("_"));
+                        // The identifier is split at its last underscore, so "Main_5" gives the
+                        // menu name "Main" and the display sequence "5", and a menu name may hold
+                        // underscores.
+                        string displaySequence = param.Identifier.Substring(param.Identifier.LastIndexOf("_") + 1, param.Identifier.Length - param.Identifier.LastIndexOf("_") - 1);
 
                         searchCritieria = "MenuName = '" + menuName + "'"
                            + " and DisplaySequence = '" + displaySequence + "'"
@@ -869,7 +869,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
                         
                         searchCritieria = "MenuName = '" + splitItems[0] + "'"
                            + " and DisplaySequence = '" + splitItems[1] + "'"
-                           + " and Locale = '" + splitItems[3] + "'"
+                           + " and Locale = '" + splitItems[2] + "'"
                            + " and ReferenceGroupVersion = '" + m_groupVersion.ToString() + "'";
                         DataRow[] row = m_objectDataSet.Tables[tableName].Select(searchCritieria);
                         if (row.Length > 0)
@@ -1023,7 +1023,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
                 }
 
                 newRow["ShortcutSequence"] = menuItemObject.ShortcutSequence;
-                newRow["ShortcutColour"] = menuItemObject.ShortcutButtonColour;
+                newRow["ShortcutColour"] = menuItemObject.ShortcutButtonColour.ToArgb();
                 newRow["PrimaryTokenMode"] = MainMenuConstants.ConvertFromPrimaryTokenModeToInt(menuItemObject.PrimaryTokenMode);
                 newRow["PrimaryToken"] = menuItemObject.PrimaryTokenCode;
                 newRow["PrimaryTokenType"] = menuItemObject.PrimaryTokenType;
