@@ -103,7 +103,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					{
 						// The full set is queued before the current enquiry starts a new set, so
 						// no enquiry is skipped at the boundary.
-						m_txQueue.Enqueue(new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.EnquiryPacketSet, 
+						m_txQueue.Enqueue(new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.Enquiry, 
 							new object[1] { packetSet }));
 
 						packetSet = new BusinessModelEnquiryPacketSet();
@@ -120,7 +120,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				// Queue the last, partly filled set. An empty set is never sent.
 				if(packetSet.Count > 0)
 				{
-					m_txQueue.Enqueue(new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.EnquiryPacketSet, 
+					m_txQueue.Enqueue(new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.Enquiry, 
 						new object[1] { packetSet }));
 				}
 
@@ -131,7 +131,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					BusinessModelSynchronisationPacket bmSyncPacket = new BusinessModelSynchronisationPacket(clientId, data);
 					BusinessModelSynchronisationPacketSet packetSetBMSync = new BusinessModelSynchronisationPacketSet();
 					packetSetBMSync.Add(bmSyncPacket);
-					m_txQueue.Enqueue(new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.SynchronisationRequest, 
+					m_txQueue.Enqueue(new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.Sync, 
 						new object[1] { packetSetBMSync }));
 				}
 
@@ -154,7 +154,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					}
 					else
 					{
-						m_txQueue.Enqueue(new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.AsyncQueryPacketSet, 
+						m_txQueue.Enqueue(new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.Query, 
 							new object[1] { queryPacketSet }));
 
 						queryPacketSet = new BusinessModelAsyncQueryPacketSet();
@@ -170,7 +170,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
 				if(queryPacketSet.Count > 0)
 				{
-					m_txQueue.Enqueue(new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.AsyncQueryPacketSet, 
+					m_txQueue.Enqueue(new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.Query, 
 						new object[1] { queryPacketSet }));
 				}
 
@@ -214,12 +214,12 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
 				switch(message)
 				{
-					case BusinessModelServerTransportPacket.MessageType.QueryResultPacketSet:
+					case BusinessModelServerTransportPacket.MessageType.QueryResult:
 						BusinessModelAsyncQueryPacketSet queryPacketSet 
 							= ((object[])packet.Parameters)[0] as BusinessModelAsyncQueryPacketSet;
 
 						// For each result: hand it to the model, clear its key from the retry list
-						// so it is not resent, then record it as InProcess.
+						// so it is not resent, then record it as pending.
 						foreach (BusinessModelAsyncQueryPacket p in queryPacketSet)
 						{
 							IAsyncBusinessModelQuery queryPacket 
@@ -230,11 +230,11 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 							//Remove query key from the retry list.
 							RemoveFromRetryList(p.ClientRequestId.RequestPacketKey, "QueryResult");
 
-							((IBusinessModelAsyncQueryStore)m_businessModel).SetBusinessModelAsyncQueryProcessState(queryPacket, AsyncQueryProcessState.InProcess);
+							((IBusinessModelAsyncQueryStore)m_businessModel).SetBusinessModelAsyncQueryProcessState(queryPacket, AsyncQueryProcessState.pending);
 						}
 						break;
 
-					case BusinessModelServerTransportPacket.MessageType.EnquiryResultPacketSet:
+					case BusinessModelServerTransportPacket.MessageType.EnquiryResult:
 						BusinessModelEnquiryPacketSet packetSet 
 							= ((object[])packet.Parameters)[0] as BusinessModelEnquiryPacketSet;
 
@@ -250,11 +250,11 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 							//Remove the enquiry key from the retry list.
 							RemoveFromRetryList(p.ClientRequestId.RequestPacketKey, "EnquiryResult");
 
-							((IBusinessModelAsyncQueryStore)m_businessModel).SetBusinessModelAsyncEnquiryProcessState(enquiryPacket, AsyncQueryProcessState.InProcess);
+							((IBusinessModelAsyncQueryStore)m_businessModel).SetBusinessModelAsyncEnquiryProcessState(enquiryPacket, AsyncQueryProcessState.pending);
 						}
 						break;
 
-					case BusinessModelServerTransportPacket.MessageType.SynchronisationResult:
+					case BusinessModelServerTransportPacket.MessageType.SyncResult:
 					{
 						MMTrace.TraceInformation(TraceCategory.BMSyncCommsDetailed, 
 							"BSYNC : business model sync result received. " + DateTime.Now.ToLongTimeString());
@@ -272,7 +272,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 						break;
 					}
 
-					case BusinessModelServerTransportPacket.MessageType.SynchronisationSubscriptionAck:
+					case BusinessModelServerTransportPacket.MessageType.SyncSubscriptionRequestAck:
 					{
 						MMTrace.TraceInformation(TraceCategory.BMSyncCommsDetailed, 
 							"BSYNC : business model sync subscription received.");
@@ -314,7 +314,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
 			switch(messageType)
 			{
-				case BusinessModelServerTransportPacket.MessageType.EnquiryPacketSet:
+				case BusinessModelServerTransportPacket.MessageType.Enquiry:
 				{
 					BusinessModelEnquiryPacketSet modelPacketSet = 
 						((object[])transportPacket.Parameters)[0] as BusinessModelEnquiryPacketSet;
@@ -328,38 +328,38 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					IAsyncBusinessModelEnquiry enquiry = this.m_businessModel.DeSerializeAsyncBusinessModelEnquiry(packet.Bytes);
 
 					((IBusinessModelAsyncQueryStore)m_businessModel).SetBusinessModelAsyncEnquiryProcessState(enquiry, 
-						(messageProcessedState == MessageProcessedStateConstants.MessageProcessedState.Processed) ? AsyncQueryProcessState.InProcess : AsyncQueryProcessState.FailedToSend);
+						(messageProcessedState == MessageProcessedStateConstants.MessageProcessedState.Processed) ? AsyncQueryProcessState.pending : AsyncQueryProcessState.failed);
 
 					break;
 				}
 				
 				// Sync requests keep no stored process state in the model, so there is nothing to
 				// mark.
-				case BusinessModelServerTransportPacket.MessageType.SynchronisationRequest:
+				case BusinessModelServerTransportPacket.MessageType.Sync:
 				{
 					break;
 				}
 
-				case BusinessModelServerTransportPacket.MessageType.AsyncQueryPacketSet:
+				case BusinessModelServerTransportPacket.MessageType.Query:
 				{
 					BusinessModelAsyncQueryPacketSet modelPacketSet = 
 						((object[])transportPacket.Parameters)[0] as BusinessModelAsyncQueryPacketSet;
 
 					BusinessModelAsyncQueryPacket packet = ((IList)modelPacketSet)[0] as BusinessModelAsyncQueryPacket;
 
-					// A processed send becomes InProcess, and any other outcome becomes
-					// FailedToSend. This is the same rule as for enquiries.
+					// A processed send becomes pending, and any other outcome becomes
+					// failed. This is the same rule as for enquiries.
 					IAsyncBusinessModelQuery query = this.m_businessModel.DeSerializeAsyncBusinessModelQuery(packet.Bytes);
 					((IBusinessModelAsyncQueryStore)m_businessModel).SetBusinessModelAsyncQueryProcessState(query, 
-						(messageProcessedState == MessageProcessedStateConstants.MessageProcessedState.Processed) ? AsyncQueryProcessState.InProcess : AsyncQueryProcessState.FailedToSend);
+						(messageProcessedState == MessageProcessedStateConstants.MessageProcessedState.Processed) ? AsyncQueryProcessState.pending : AsyncQueryProcessState.failed);
 
 					break;
 				}
 
-				case BusinessModelServerTransportPacket.MessageType.SynchronisationSubscriptionAck:
+				case BusinessModelServerTransportPacket.MessageType.SyncSubscriptionRequestAck:
 					break;
 
-				case BusinessModelServerTransportPacket.MessageType.SynchronisationSubscriptionRequest:
+				case BusinessModelServerTransportPacket.MessageType.SyncSubscriptionRequest:
 					break;
 
 				default:
@@ -392,7 +392,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					enquiryPacketSet = new BusinessModelEnquiryPacketSet();
 					enquiryPacketSet.Add(modelEnquiryPacket);
 					individualEnquiryPacket = new BusinessModelServerTransportPacket(
-						BusinessModelServerTransportPacket.MessageType.EnquiryPacketSet, 
+						BusinessModelServerTransportPacket.MessageType.Enquiry, 
 						new object[1] { enquiryPacketSet });
 					individualTransportPackets.Add(individualEnquiryPacket);
 					keys.Add(modelEnquiryPacket.ClientRequestId.RequestPacketKey);
@@ -408,7 +408,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					bmSyncRequestPacketSet = new BusinessModelSynchronisationPacketSet();
 					bmSyncRequestPacketSet.Add(modelSyncRequestPacket);
 					individualBMSyncRequestPacket = new BusinessModelServerTransportPacket(
-						BusinessModelServerTransportPacket.MessageType.SynchronisationRequest, 
+						BusinessModelServerTransportPacket.MessageType.Sync, 
 						new object[1] { bmSyncRequestPacketSet });
 					individualTransportPackets.Add(individualBMSyncRequestPacket);
 					keys.Add(modelSyncRequestPacket.ClientRequestId.RequestPacketKey);
@@ -425,13 +425,13 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					queryPacketSet = new BusinessModelAsyncQueryPacketSet();
 					queryPacketSet.Add(modelQueryPacket);
 					individualQueryPacket = new BusinessModelServerTransportPacket(
-						BusinessModelServerTransportPacket.MessageType.AsyncQueryPacketSet, 
+						BusinessModelServerTransportPacket.MessageType.Query, 
 						new object[1] { queryPacketSet });
 					individualTransportPackets.Add(individualQueryPacket);
 					keys.Add(modelQueryPacket.ClientRequestId.RequestPacketKey);
 				}
 			}
-			else if(transportPacketToSplit.Message == BusinessModelServerTransportPacket.MessageType.SynchronisationSubscriptionRequest)
+			else if(transportPacketToSplit.Message == BusinessModelServerTransportPacket.MessageType.SyncSubscriptionRequest)
 			{
 				// A subscription request carries its ClientRequestId at parameter index 2, not 0.
 				// It is not split, and is kept whole under that single key.
@@ -475,7 +475,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 						packetSet.Add(bmSyncPacket);
 
 						BusinessModelServerTransportPacket transportBMSyncPacket 
-							= new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.SynchronisationRequest, 
+							= new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.Sync, 
 							new object[1] { packetSet });
 
 						// This does not go through any queue or retry;

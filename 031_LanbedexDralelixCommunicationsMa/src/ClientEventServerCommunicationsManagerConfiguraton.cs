@@ -1,4 +1,3 @@
-using Lanbedex.Dralelix.ClientComponentFactory;
 
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.ErrorCodes;

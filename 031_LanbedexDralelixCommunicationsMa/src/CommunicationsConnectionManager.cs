@@ -137,12 +137,12 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 			// Any other value uses the transport chosen by name.
 			switch(subsystem)
 			{
-				case ConnectionSubsystem.EventStore:
+				case ConnectionSubsystem.Events:
 					m_transportLayer = CommunicationTranportLayerFactory.GetRemotingInterface(
 						name,"EventServerRemoteInterface.rem",
 						"EventServerToClientRemoteCallbackUri.rem",809);
 					break;
-				case ConnectionSubsystem.GeneralSevices:
+				case ConnectionSubsystem.GeneralServices:
 					m_transportLayer = CommunicationTranportLayerFactory.GetRemotingInterface(
 						name,"GeneralServicesRemoteInterface.rem",
 						"GeneralServicesToClientRemoteCallbackUri.rem", 810);
@@ -316,7 +316,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				MMTrace.TraceInformation("CheckRetryQueue Marking failed! " + transportPackets.Count + " packets. " + DateTime.Now.ToLongTimeString());
 				for(int i = 0; i < transportPackets.Count; i++)
 				{
-					MarkPacketAsProcessed(transportPackets[i], MessageProcessedStateConstants.MessageProcessedState.MAPK_KEY_SENT_BUT_FAILED_NOTIFIED);
+					MarkPacketAsProcessed(transportPackets[i], MessageProcessedStateConstants.MessageProcessedState.FailedToBeAcknowledged);
 				}	
 			}
 			catch (Exception ex)
@@ -850,8 +850,8 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 		{
 			if ( m_onWriteErrorToLogEvent != null )
 			{
-				// The subsystem name is prefixed, e.g. "timeout" on the EventStore connection
-				// becomes "EventStore: timeout". With no subscriber the message is dropped.
+				// The subsystem name is prefixed, e.g. "timeout" on the Events connection
+				// becomes "Events: timeout". With no subscriber the message is dropped.
 				m_onWriteErrorToLogEvent(messageCode, m_connectionSubsystem.ToString() + ": " + messageDetails, parms);
 			}
 		}

@@ -211,31 +211,24 @@ namespace Lanbedex.Dralelix.CommunicationsManager
         }
 
         /// <summary>
-        /// Sends one subscription request per listed event category, each carrying the current
-        /// client id. If the event server is not connected it returns without sending anything, and
-        /// nothing is queued for later. It needs EnableEventCommunications to have run first,
+        /// Sends a subscription request for all event categories, carrying the current client id.
+        /// If the event server is not connected it returns without sending anything, and nothing
+        /// is queued for later. It needs EnableEventCommunications to have run first,
         /// because IsConnected goes through the event server manager.
         /// </summary>
         public void SubscribeToAllEvents()
         {
 
-            if (!IsConnected(ConnectionSubsystem.EventServer))
+            if (!IsConnected(ConnectionSubsystem.Events))
             {
                 return;
             }
 
             EventServerTransportPacket transportPacket;
 
-            // The client id is fetched again for each request, so all three requests use whatever
-            // id the general services manager holds at the time each one is sent.
-            transportPacket = new EventServerTransportPacket(EventServerTransportPacket.MessageType.SubscriptionRequest, new object[] { new ClientRequestId(m_generalServicesManager.GetClientId()), new EventCategory(EventCategoryCode.ProcessLayout) });
-            m_EventServerConnectionMananger.SendTransportPacketNow(transportPacket);
-
-            transportPacket = new EventServerTransportPacket(EventServerTransportPacket.MessageType.SubscriptionRequest, new object[] { new ClientRequestId(m_generalServicesManager.GetClientId()), new EventCategory(EventCategoryCode.ProcessTargetItem) });
-            m_EventServerConnectionMananger.SendTransportPacketNow(transportPacket);
-
-
-            transportPacket = new EventServerTransportPacket(EventServerTransportPacket.MessageType.SubscriptionRequest, new object[] { new ClientRequestId(m_generalServicesManager.GetClientId()), new EventCategory(EventCategoryCode.ProcessEntityItem) });
+            // The process layout, target item and entity item categories are in no category
+            // list; one request for all categories stands for them.
+            transportPacket = new EventServerTransportPacket(EventServerTransportPacket.MessageType.SubscribeClient, new object[] { new ClientRequestId(m_generalServicesManager.GetClientId()), new EventCategory(EventCategoryCode.ALL) });
             m_EventServerConnectionMananger.SendTransportPacketNow(transportPacket);
         }
 
@@ -558,12 +551,11 @@ namespace Lanbedex.Dralelix.CommunicationsManager
         }
 
         /// <summary>
-        /// With a null store, no request is made and RefGroupRequest.Connection is returned, the
-        /// same value the caller would otherwise have to tell apart from a real result.
+        /// With a null store, no request is made and RefGroupRequest.Failure is returned.
         /// </summary>
         public ReferenceGroupRequestResult.RefGroupRequest UpdateReferenceDataStore(IReferenceDataStore referenceDataStore)
         {
-            ReferenceGroupRequestResult.RefGroupRequest result = ReferenceGroupRequestResult.RefGroupRequest.Connection;
+            ReferenceGroupRequestResult.RefGroupRequest result = ReferenceGroupRequestResult.RefGroupRequest.Failure;
 
             if (referenceDataStore != null)
             {
@@ -649,47 +641,47 @@ namespace Lanbedex.Dralelix.CommunicationsManager
         private void OnEventServerDisconnected()
         {
             if (m_connectionLost != null)
-                m_connectionLost(ConnectionSubsystem.EventServer);
+                m_connectionLost(ConnectionSubsystem.Events);
         }
         private void OnEventServerConnected()
         {
             if (m_connectionEstablished != null)
-                m_connectionEstablished(ConnectionSubsystem.EventServer);
+                m_connectionEstablished(ConnectionSubsystem.Events);
         }
 
         private void OnGeneralServicesServerDisconnected()
         {
             if (m_connectionLost != null)
-                m_connectionLost(ConnectionSubsystem.GeneralServicesServer);
+                m_connectionLost(ConnectionSubsystem.GeneralServices);
         }
         private void OnGeneralServicesServerConnected()
         {
             if (m_connectionEstablished != null)
-                m_connectionEstablished(ConnectionSubsystem.GeneralServicesServer);
+                m_connectionEstablished(ConnectionSubsystem.GeneralServices);
         }
 
         private void OnReferenceDataServerDisconnected()
         {
             if (m_connectionLost != null)
-                m_connectionLost(ConnectionSubsystem.ReferenceDataServer);
+                m_connectionLost(ConnectionSubsystem.ReferenceData);
         }
         private void OnReferenceDataServerConnected()
         {
             if (m_connectionEstablished != null)
-                m_connectionEstablished(ConnectionSubsystem.ReferenceDataServer);
+                m_connectionEstablished(ConnectionSubsystem.ReferenceData);
         }
 
 
         private void OnBusinessModelServerConnected()
         {
             if (m_connectionEstablished != null)
-                m_connectionEstablished(ConnectionSubsystem.BusinessModelServer);
+                m_connectionEstablished(ConnectionSubsystem.BusinessModel);
         }
 
         private void OnBusinessModelServerDisconnected()
         {
             if (m_connectionLost != null)
-                m_connectionLost(ConnectionSubsystem.BusinessModelServer);
+                m_connectionLost(ConnectionSubsystem.BusinessModel);
         }
 
         /// <summary>
@@ -790,16 +782,16 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
             switch (subsystem)
             {
-                case ConnectionSubsystem.EventServer:
+                case ConnectionSubsystem.Events:
                     connectionManager = m_EventServerConnectionMananger;
                     break;
-                case ConnectionSubsystem.GeneralServicesServer:
+                case ConnectionSubsystem.GeneralServices:
                     connectionManager = m_GeneralServicesConnectionManager;
                     break;
-                case ConnectionSubsystem.ReferenceDataServer:
+                case ConnectionSubsystem.ReferenceData:
                     connectionManager = m_referenceGroupConnectionManager;
                     break;
-                case ConnectionSubsystem.BusinessModelServer:
+                case ConnectionSubsystem.BusinessModel:
                     connectionManager = m_BusinessModelConnectionManager;
                     break;
             }

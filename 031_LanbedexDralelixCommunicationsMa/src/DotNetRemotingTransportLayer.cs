@@ -6,8 +6,6 @@ using System.Windows.Forms;
 
 using System.Threading;
 using Lanbedex.Dralelix.Common;
-using Lanbedex.Dralelix.Common.Errors;
-using Lanbedex.Dralelix.Common.PlatformIndependent.GenericPackets;
 using Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 

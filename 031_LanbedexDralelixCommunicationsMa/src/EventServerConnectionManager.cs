@@ -61,7 +61,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
         public EventServerConnectionManager(IGeneralServicesManager generalServicesManager, GetExistingEventsDelegate getExistingEvents, GetExistingEventsDelegate getEventRouterEvents,
             GetExistingEventsForSyncDelegate getExistingEventsForSync, GetExistingEventsForSyncDelegate getEventRouterEventsForSync)
-            : base("EventServerConnectionManager", generalServicesManager, ConnectionSubsystem.EventServer)
+            : base("EventServerConnectionManager", generalServicesManager, ConnectionSubsystem.Events)
         {
             IncomingEventBatchModeOperationHandler = new AsyncCallback(IncomingEventBatchModeOperation);
             GetExistingEvents = getExistingEvents;
@@ -150,11 +150,12 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                     if (m_privateEventRequestTags.ContainsKey(requestTag))
                         m_privateEventRequestTags.Remove(requestTag);
 
+                    ClientRequestId reqId;
                     if (m_pendingGetEventsRequest != null)
                     {
                         // Cancelling the in-flight request marks its tag as cancelled, so a late
                         // result is discarded rather than delivered.
-                        var reqId = ((object[]) m_pendingGetEventsRequest.Parameters)[0] as ClientRequestId;
+                        reqId = ((object[]) m_pendingGetEventsRequest.Parameters)[0] as ClientRequestId;
 
                         if(reqId != null)
                         {
@@ -168,9 +169,10 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                                     m_cancelledRequestTags.Add(requestTag, false);
                             }
                         }
+                    }
 
-                        // Queued requests with the tag are filtered out only when a request is in
-                        // flight. With nothing pending the queue is left unchanged.
+                    {
+                        // Queued requests with the tag are filtered out as well.
                         var newList = new List<EventServerTransportPacket>();
 
                         foreach(var request in m_pendingGetEventsRequests)
@@ -226,7 +228,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                 ClientRequestId clientRequestId = new ClientRequestId(m_generalServicesManager.GetClientId());
                 clientRequestId.Tag = requestTag;
 
-                EventServerTransportPacket transportPacket = new EventServerTransportPacket(EventServerTransportPacket.MessageType.GetEventSet, clientRequestId, startTime, endTime, Convert.ToInt32(eventFilter), eventsAlreadyReceived, alternateSubscriptions);
+                EventServerTransportPacket transportPacket = new EventServerTransportPacket(EventServerTransportPacket.MessageType.GetEventSetRequest, clientRequestId, startTime, endTime, Convert.ToInt32(eventFilter), eventsAlreadyReceived, alternateSubscriptions);
                 string formatMessage = "--> GETEVENTSET -- " + DateTime.Now.ToString() + "  Client " + clientRequestId.ClientId + " Request Id " + requestTag + " Start Date: " + startTime.ToString() + "  End Date: " + endTime.ToString() + "  Omitted event count: " + eventsAlreadyReceived.Count;
                 MMTrace.TraceInformation(formatMessage);
 
@@ -515,19 +517,19 @@ namespace Lanbedex.Dralelix.CommunicationsManager
             individualTransportPackets = new ArrayList();
             packetKeys = new ArrayList();
 
-            if (eventServerTransportPacket.Message == EventServerTransportPacket.MessageType.EventSet)
+            if (eventServerTransportPacket.Message == EventServerTransportPacket.MessageType.SubmitEventSet)
             {
                 individualTransportPackets.Add(transportPacket);
                 EventPacketSet eventPacketSet = ((object[])eventServerTransportPacket.Parameters)[0] as EventPacketSet;
                 packetKeys.Add(Convert.ToInt64(eventPacketSet.EventPacketSetKey.EventKey));
             }
-            else if (eventServerTransportPacket.Message == EventServerTransportPacket.MessageType.SubscribeClient || eventServerTransportPacket.Message == EventServerTransportPacket.MessageType.SubscribeClientNoData)
+            else if (eventServerTransportPacket.Message == EventServerTransportPacket.MessageType.SubscribeClient || eventServerTransportPacket.Message == EventServerTransportPacket.MessageType.UnsubscribeClient)
             {
                 ClientSubscribedItem clientSubscribedItem = ((object[])eventServerTransportPacket.Parameters)[0] as ClientSubscribedItem;
                 individualTransportPackets.Add(eventServerTransportPacket);
                 packetKeys.Add(clientSubscribedItem.ClientRequestId.RequestPacketKey);
             }
-            else if (eventServerTransportPacket.Message == EventServerTransportPacket.MessageType.SynchroniseEventSet || eventServerTransportPacket.Message == EventServerTransportPacket.MessageType.GetEventSet)
+            else if (eventServerTransportPacket.Message == EventServerTransportPacket.MessageType.SynchroniseEventSetRequest || eventServerTransportPacket.Message == EventServerTransportPacket.MessageType.GetEventSetRequest)
             {
                 ClientRequestId clientRequestId = ((object[])eventServerTransportPacket.Parameters)[0] as ClientRequestId;
                 individualTransportPackets.Add(eventServerTransportPacket);
@@ -552,11 +554,9 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                 foreach (EventPacket eventPacket in eventPacketSetAcknowledged)
                 {
                     eventFailed = false;
-                    // This iterates failedPackets without a null check. A null list throws and is
-                    // logged by the catch below, and no events are marked.
-                    foreach (EventPacketKey failedPacket in failedPackets)
+                    foreach (EventPacketKey failedPacket in failedPackets ?? new List<EventPacketKey>())
                     {
-                        if (eventPacket.Key == failedPacket)
+                        if (eventPacket.Key.Equals(failedPacket))
                         {
                             eventFailed = true;
                             break;
@@ -570,11 +570,11 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
                 if (notFailedEventPacketKeyList.Count > 0)
                 {
-                    m_EventStoreManager.SetMessageProcessedState(notFailedEventPacketKeyList, MessageProcessedStateConstants.Processed);
+                    m_EventStoreManager.SetMessageProcessedState(notFailedEventPacketKeyList, MessageProcessedStateConstants.MessageProcessedState.Processed);
                 }
                 if (failedPackets != null && failedPackets.Count > 0)
                 {
-                    m_EventStoreManager.SetMessageProcessedState(failedPackets, MessageProcessedStateConstants.ServerFailure);
+                    m_EventStoreManager.SetMessageProcessedState(failedPackets, MessageProcessedStateConstants.MessageProcessedState.FailedToProcessAtServer);
                 }
             }
             catch (Exception ex)
@@ -592,7 +592,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
                 switch (eventServerTransportPacket.Message)
                 {
-                    case EventServerTransportPacket.MessageType.EventSet:
+                    case EventServerTransportPacket.MessageType.SubmitEventSet:
                         EventPacketSet eventPacketSet = ((object[])eventServerTransportPacket.Parameters)[0] as EventPacketSet;
                         List<EventPacketKey> eventPacketKeys = new List<EventPacketKey>();
                         foreach (EventPacket eventPacket in eventPacketSet)
@@ -745,7 +745,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                         // The two packet layouts differ. SynchroniseEventSet has start and end at
                         // indexes 2 and 3 (keys are at 1), and GetEventSet has them at 1 and 2.
                         // The end is always startIndex + 1.
-                        int startIndex = m_pendingGetEventsRequest.Message == EventServerTransportPacket.MessageType.SynchroniseEventSet ? 2 : 1;
+                        int startIndex = m_pendingGetEventsRequest.Message == EventServerTransportPacket.MessageType.SynchroniseEventSetRequest ? 2 : 1;
                         int endIndex = startIndex + 1;
                         try
                         {
@@ -757,7 +757,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                             MMTrace.TraceError("DateConversion Error! " + ex.ToString());
                         }
                     }
-                    if (m_pendingGetEventsRequest.Message == EventServerTransportPacket.MessageType.GetEventSet)
+                    if (m_pendingGetEventsRequest.Message == EventServerTransportPacket.MessageType.GetEventSetRequest)
                     {
                         // For GetEventSet, index 4 holds the keys already omitted in earlier
                         // chunks. Merging them means every later chunk still excludes everything
@@ -773,7 +773,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
                 // This dereferences m_pendingGetEventsRequest with no null check. It relies on the
                 // caller's check in ProcessIncomingPacket under m_syncLock.
-                if(m_pendingGetEventsRequest.Message == EventServerTransportPacket.MessageType.SynchroniseEventSet)
+                if(m_pendingGetEventsRequest.Message == EventServerTransportPacket.MessageType.SynchroniseEventSetRequest)
                 {
                     SubmitSychroniseEventSetRequest(nextStartDateTime, nextEndDateTime, eventKeys, m_eventTypesToAutoSynch);
                 }
@@ -793,7 +793,8 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
             // OnSetBatchEventMode and OnIncomingPacketSetBatch are invoked with no null check, so
             // a listener must be attached before results arrive.
-            OnSetBatchEventMode(true, numberOfEventsRemaining, (long)eventPacketSet.Count);
+            long numberOfEventsInThisBatch = eventPacketSet.Count;
+            OnSetBatchEventMode(true, numberOfEventsRemaining, numberOfEventsInThisBatch);
 
             {
 
@@ -831,9 +832,6 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                         if (eventPacketSet.Count < 1000)
                         {
                             eventPacketSetToSend.AddRange(eventPacketSet);
-                            // Each slice is removed from eventPacketSet, so after the loop its
-                            // Count is 0. The closing OnSetBatchEventMode call therefore always
-                            // reports 0.
                             eventPacketSet.RemoveRange(0, eventPacketSet.Count);
                         }
                         else
@@ -861,7 +859,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                     }
                 }
 
-                OnSetBatchEventMode(false, numberOfEventsRemaining, (long)eventPacketSet.Count);
+                OnSetBatchEventMode(false, numberOfEventsRemaining, numberOfEventsInThisBatch);
 
                 // The last chunk for this tag records it as finished and frees the send slot. The
                 // next queued request is then sent, or synch mode ends and completion is raised.
@@ -892,7 +890,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
             MMTrace.TraceInformation("Incoming SubscribeClientResult");
             Int64 lastPacketKeySent = clientRequestResult.ClientRequestId.RequestPacketKey;
             RemoveFromRetryList(lastPacketKeySent, "Subscribe");
-            MarkPacketAsProcessed(packet, MessageProcessedStateConstants.Processed);
+            MarkPacketAsProcessed(packet, MessageProcessedStateConstants.MessageProcessedState.Processed);
             // Duplicate results for the same request id are counted once.
             if (m_pendingSubscriptionResultsFromServer > 0)
             {
@@ -1021,7 +1019,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
         /// <returns>Current number of packets in the TX queue</returns>
         private int AddRequestEventsToTxQueue()
         {
-            ClientSubscribedItemSet subscribedItemSet = m_subscriptionStoreManager.GetSubscriptions(true, MessageProcessedStateConstants.Message);
+            ClientSubscribedItemSet subscribedItemSet = m_subscriptionStoreManager.GetSubscriptions(true, MessageProcessedStateConstants.MessageProcessedState.Unprocessed);
             int queueSize = 0;
             lock (m_txQueue.SyncRoot)
             {
@@ -1033,7 +1031,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                     }
                     else
                     {
-                        m_txQueue.Enqueue(new EventServerTransportPacket(EventServerTransportPacket.MessageType.SubscribeClientNoData, subscribedItem));
+                        m_txQueue.Enqueue(new EventServerTransportPacket(EventServerTransportPacket.MessageType.UnsubscribeClient, subscribedItem));
                     }
                 }
 
@@ -1047,7 +1045,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
         {
             // Up to one queue slot's worth of events is read for each free slot. For example,
             // MaxQueueSize 10, used 4 and 50 per set gives 300 events.
-            EventPacketSet eventPacketSet = m_EventStoreManager.GetEvents(true, MessageProcessedStateConstants.Message, ((m_transmitQueueConfiguration.MaxQueueSize - currentQueueSize) * m_transmitQueueConfiguration.MaxPacketsPerPacketSet));
+            EventPacketSet eventPacketSet = m_EventStoreManager.GetEvents(true, MessageProcessedStateConstants.MessageProcessedState.Unprocessed, ((m_transmitQueueConfiguration.MaxQueueSize - currentQueueSize) * m_transmitQueueConfiguration.MaxPacketsPerPacketSet));
 
             if (eventPacketSet.Count <= 0)
             {
@@ -1086,7 +1084,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
             {
                 foreach (EventPacketSet newEventPacketSet in eventPacketSetList)
                 {
-                    m_txQueue.Enqueue(new EventServerTransportPacket(EventServerTransportPacket.MessageType.EventSet, newEventPacketSet));
+                    m_txQueue.Enqueue(new EventServerTransportPacket(EventServerTransportPacket.MessageType.SubmitEventSet, newEventPacketSet));
                 }
 
                 queueSize = m_txQueue.Count;
@@ -1140,7 +1138,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                     eventKeys = new Hashtable();
                 }
 
-                EventServerTransportPacket.MessageType messageType = EventServerTransportPacket.MessageType.SynchroniseEventSet;
+                EventServerTransportPacket.MessageType messageType = EventServerTransportPacket.MessageType.SynchroniseEventSetRequest;
                 // Parameter layout for SynchroniseEventSet: 0 id, 1 omitted keys, 2 start, 3 end,
                 // 4 event filter. ProcessGetEventSetResultPacket reads start and end at indexes 2
                 // and 3.

@@ -11,7 +11,6 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
 	using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 	using Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets;
-	using Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets.AdditionalOutputs;
 
 	using Lanbedex.Dralelix.CommunicationsManager.Interfaces;
 	using Lanbedex.Dralelix.ClientComponentFactoryInterface;
@@ -24,6 +23,16 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 	/// </summary>
 	internal class GeneralServicesConnectionManager : CommunicationsConnectionManager
 	{
+		/// <summary>
+		/// The manager's name is also the configuration tag of its connection settings.
+		/// </summary>
+		public GeneralServicesConnectionManager(IGeneralServicesManager generalServicesManager, string applicationType)
+			: base("GeneralServicesConnectionManager", generalServicesManager, ConnectionSubsystem.GeneralServices)
+		{
+			m_applictionType = applicationType;
+			m_handleNotificationReceieved = new NotificationPacketRecievedDelegate(generalServicesManager.HandleCommsNotificationPacketReceieved);
+		}
+
 		public event ClientIdRequestDelegate OnClientIdRequestResult
 		{
 			add
@@ -117,7 +126,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
 				switch (transportPacket.MessageType)
 				{
-					case GeneralServicesTransportPacket.GeneralMessageType.RequestClientIdResult:
+					case GeneralServicesTransportPacket.GeneralMessageType.ReturnClientId:
 					{
 						// The delegate field is read twice without the lock; a handler removed in
 						// between can still be called.
@@ -127,12 +136,12 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 						}
 					}
 						break;
-					case GeneralServicesTransportPacket.GeneralMessageType.ReturnMessageLogRequestResult:
+					case GeneralServicesTransportPacket.GeneralMessageType.ReturnMessageLogResult:
 					{
 						ProcessReturnMessageLogRequestPacket(transportPacket);
 					}
 						break;
-					case GeneralServicesTransportPacket.GeneralMessageType.MessageLogResult:
+					case GeneralServicesTransportPacket.GeneralMessageType.ReturnMessageLog:
 					{
 						DataTable dataTable = ((object[])transportPacket.Parameters)[0] as DataTable;
 						if (dataTable != null)
@@ -141,7 +150,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 						}
 					}
 						break;
-					case GeneralServicesTransportPacket.GeneralMessageType.ConnectedClientInformationResult:
+					case GeneralServicesTransportPacket.GeneralMessageType.ReturnConnectedClientInformation:
 					{
 						ConnectedClientInformationSet connectedClients = ((object[])transportPacket.Parameters)[0] as ConnectedClientInformationSet;
 						if (connectedClients != null)
@@ -187,7 +196,10 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
 			// set the state of all the packets contained within the set, checking against the failed packets as we go.
 			// we don't need to mark the backup events here, it should happen downstream at the client, leave it as pending until an ack comes back.
-			MarkAcknowledgedNotifcationSetAsProcessed(retryPacket, notificationResult);
+			if (retryPacket != null)
+			{
+				MarkAcknowledgedNotifcationSetAsProcessed(retryPacket, notificationResult);
+			}
 		}
 
 		private void ProcessReturnMessageLogRequestPacket(GeneralServicesTransportPacket packet)
@@ -338,7 +350,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 			hashcodes = new ArrayList();
 
 			// we are only looping post the message log packets, so can reduce memory needs by ignoring any other types.
-			if (packet.MessageType == GeneralServicesTransportPacket.GeneralMessageType.MessageLogRequest)
+			if (packet.MessageType == GeneralServicesTransportPacket.GeneralMessageType.LogMessage)
 			{
 				// add a ref to the transport packet...
 				individualTransportPackets.Add(transportPacket);
@@ -350,7 +362,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				hashcodes.Add(hash);
 			}
 			// also repeat the loop for notifications
-			else if (packet.MessageType == GeneralServicesTransportPacket.GeneralMessageType.NotificationPacketSet)
+			else if (packet.MessageType == GeneralServicesTransportPacket.GeneralMessageType.NotificationPacketSubmit)
 			{
 				// add a ref to the transport packet...
 				individualTransportPackets.Add(transportPacket);
@@ -388,7 +400,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					foreach (LogMessagePacketKey failKey in result.FailedLogMessageKeys)
 					{
 						// does this packet correspond to a failed key?
-						if (packet.MessageKey == failKey)
+						if (packet.MessageKey.Equals(failKey))
 						{
 							foundFailedLMPacket = true;
 							break;
@@ -403,14 +415,14 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 			if (processedLogMessageKeys.Count > 0)
 			{
 				// 'Processed' the preceding packet by default.
-				m_generalServicesManager.SetMessageProcessedState(processedLogMessageKeys, MessageProcessedStateConstants.MessageProcessedState.PROCESSED);
+				m_generalServicesManager.SetMessageProcessedState(processedLogMessageKeys, MessageProcessedStateConstants.MessageProcessedState.Processed);
 			}
 			// The failed keys come from the server and are marked as given, even if they were not
 			// part of this set.
 			if ( (result.FailedLogMessageKeys != null) && (result.FailedLogMessageKeys.Count > 0) )
 			{
 				// now Mark the failed packets...
-				m_generalServicesManager.SetMessageProcessedState(result.FailedLogMessageKeys, MessageProcessedStateConstants.MessageProcessedState.COMMS_SERVER_PROCESSING_FAILED);
+				m_generalServicesManager.SetMessageProcessedState(result.FailedLogMessageKeys, MessageProcessedStateConstants.MessageProcessedState.FailedToProcessAtServer);
 			}
 		}
 
@@ -436,7 +448,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					foreach (NotificationPacketKey failKey in result.FailedNotifications)
 					{
 						// does this packet correspond to a failed key?
-						if (packet.Key == failKey)
+						if (packet.Key.Equals(failKey))
 						{
 							foundFailedPacket = true;
 							break;
@@ -451,12 +463,12 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 			if (processedNotifications.Count > 0)
 			{
 				// 'Processed' the preceding packet by default.
-				m_generalServicesManager.SetNotificationProccessState(processedNotifications, MessageProcessedStateConstants.MessageProcessedState.PROCESSED);
+				m_generalServicesManager.SetNotificationProccessState(processedNotifications, MessageProcessedStateConstants.MessageProcessedState.Processed);
 			}
 			if ( (result.FailedNotifications != null) && (result.FailedNotifications.Count > 0) )
 			{
 				// now Mark the failed packets...
-				m_generalServicesManager.SetNotificationProccessState(result.FailedNotifications, MessageProcessedStateConstants.MessageProcessedState.COMMS_SERVER_PROCESSING_FAILED);
+				m_generalServicesManager.SetNotificationProccessState(result.FailedNotifications, MessageProcessedStateConstants.MessageProcessedState.FailedToProcessAtServer);
 			}
 			// FailedNotifications may be null here.
 			m_generalServicesManager.HandleCommsNotificationAckRecieved(processedNotifications, result.FailedNotifications);
@@ -473,7 +485,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				// as unexpected and nothing is stored.
 				switch(packet.MessageType)
 				{
-					case GeneralServicesTransportPacket.GeneralMessageType.MessageLogRequest:
+					case GeneralServicesTransportPacket.GeneralMessageType.LogMessage:
 					{
 						LogMessagePacketSet packetSet = ((object[])packet.Parameters)[0] as LogMessagePacketSet;
 						// Store into memory structure all the LogMessagePacket Keys so we don't have to loop through all the structures later on.
@@ -587,7 +599,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 		private int AddLoggedMessagesToTxQueue( int maxItemsToAllow )
 		{
 			// dynamically build a set of messages from the Message Log Table...
-			LogMessagePacketSet messageLogPackets = this.m_generalServicesManager.GetMessages(true, MessageProcessedStateConstants.MessageProcessedState.UNPROCESSED, maxItemsToAllow * m_transmitQueueConfiguration.MaxPacketsPerPacketSet);
+			LogMessagePacketSet messageLogPackets = this.m_generalServicesManager.GetMessages(true, MessageProcessedStateConstants.MessageProcessedState.Unprocessed, maxItemsToAllow * m_transmitQueueConfiguration.MaxPacketsPerPacketSet);
 			if (messageLogPackets == null)
 			{
 				return 0;
@@ -601,13 +613,13 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				LogMessagePacketSet logMessagePacketSet = new LogMessagePacketSet();
 				foreach (LogMessagePacket logMessage in messageLogPackets)
 				{
-					if (logMessagePacketSet.Count <= m_transmitQueueConfiguration.MaxPacketsPerPacketSet)
+					if (logMessagePacketSet.Count < m_transmitQueueConfiguration.MaxPacketsPerPacketSet)
 					{
 						logMessagePacketSet.Add(logMessage);
 					}
 					else
 					{
-						m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.MessageLogRequest, logMessagePacketSet ) );
+						m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.LogMessage, logMessagePacketSet ) );
 						logMessagePacketSet = new LogMessagePacketSet();
 
 						// make sure you ADD the packet you picked up in previous loop...
@@ -617,7 +629,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				// insert any remaining packets into the tx queue
 				if (logMessagePacketSet.Count > 0)
 				{
-					m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.MessageLogRequest, logMessagePacketSet ) );
+					m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.LogMessage, logMessagePacketSet ) );
 
 					// update last packet key so we can step back sequentially if necessary
 					m_lastLogMessagePacketSetKeyAddedToTxQueue = logMessagePacketSet.LogMessagePacketKey;
@@ -644,7 +656,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 			{
 				if ( (sizeToAllow > 0) && (messageLogParameters != null) )
 				{
-					m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.MessageLogResultRequest, messageLogParameters ) );
+					m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.RetrieveMessageLog, messageLogParameters ) );
 					currentTxQueueSize += 1;
 				}
 
@@ -675,7 +687,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				{
 					lock (this.m_txQueue)
 					{
-						m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.UpdateClientId, clientIdParameters ) );
+						m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.ClientUpdate, clientIdParameters ) );
 					}
 					numberOfPacketsAdded = 1;
 				}
@@ -701,7 +713,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				}
 				// you don't want to exceed the maximum queue size as this might be added to the retry queue
 				int maxItemsToAllow = sizeToAllow * m_transmitQueueConfiguration.MaxPacketsPerPacketSet;
-				NotificationPacketSet packetList = this.m_generalServicesManager.GetNotifications(true, MessageProcessedStateConstants.MessageProcessedState.UNPROCESSED, maxItemsToAllow);
+				NotificationPacketSet packetList = this.m_generalServicesManager.GetNotifications(true, MessageProcessedStateConstants.MessageProcessedState.Unprocessed, maxItemsToAllow);
 
 				foreach (NotificationPacket notficationPacket in packetList)
 				{
@@ -709,7 +721,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					if (notificationPacketSet.Count >= this.m_transmitQueueConfiguration.MaxQueueSize)
 					{
 						// datagram is full, add the packet to the tx queue...
-						this.m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.NotificationPacketSet, 
+						this.m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.NotificationPacketSubmit, 
 							m_generalServicesManager.GetClientId(), notificationPacketSet ) );
 
 						// create a new notification packet set  and add the notification packet (of which there was not enough room) to that.
@@ -728,7 +740,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				// as long as we have something in the set...
 				if (notificationPacketSet.Count > 0)
 				{
-					this.m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.NotificationPacketSet, 
+					this.m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.NotificationPacketSubmit, 
 						m_generalServicesManager.GetClientId(), notificationPacketSet ) );
 					numberOfPacketsAdded++;
 				}

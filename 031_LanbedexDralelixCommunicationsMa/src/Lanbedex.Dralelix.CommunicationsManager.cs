@@ -194,7 +194,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager {
                 GetServerRemoteObject();
                 CreateClientCallback();
 
-                var generalparams = new GeneralServicesTransportPacket(GeneralServicesTransportPacket.GeneralMessageType.ERMsgClientId, clientIdParameters);
+                var generalparams = new GeneralServicesTransportPacket(GeneralServicesTransportPacket.GeneralMessageType.RequestClientId, clientIdParameters);
                 var param = CommsPacketsUtils.CreateCommsPacketFromTransportPacket(generalparams, m_commsVersion);
 
                 // Only the first address returned for the host name is sent. On a host with

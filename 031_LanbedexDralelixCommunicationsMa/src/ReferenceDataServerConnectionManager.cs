@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using Lanbedex.Dralelix.Common.Communications;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
 using Lanbedex.Dralelix.ClientComponentFactoryInterface;
-using Lanbedex.Dralelix.ClientComponentFactoryInterface.Interfaces;
 using Lanbedex.Dralelix.CommunicationsManager.Interfaces;
 using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
 
@@ -115,22 +114,22 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
                 switch (serverTransportPacket.Message)
                 {
-                    case ReferenceDataServerTransportPacket.MessageType.RETURN_PACKET:
+                    case ReferenceDataServerTransportPacket.MessageType.SendReferenceGroup:
                         ProcessClientRequestResultPacket(serverTransportPacket);
                         break;
-                    case ReferenceDataServerTransportPacket.MessageType.LATEST_MAJOR_VERSION:
+                    case ReferenceDataServerTransportPacket.MessageType.SendLastPublishedMajorVersion:
                         ProcessLastPublishedMajorVersionPacket(serverTransportPacket);
                         break;
-                    case ReferenceDataServerTransportPacket.MessageType.RETURNST_VERSION_MAPPING:
+                    case ReferenceDataServerTransportPacket.MessageType.SendReferenceVersionMapping:
                         ProcessSendReferenceVersionMappingPacket(serverTransportPacket);
                         break;
-                    case ReferenceDataServerTransportPacket.MessageType.NOTIFY_REFERENCE_GROUP_CHANGE:
+                    case ReferenceDataServerTransportPacket.MessageType.ReferenceGroupChangedNotification:
                         ProcessReferenceGroupChangeNotificationPacket(serverTransportPacket);
                         break;
-                    case ReferenceDataServerTransportPacket.MessageType.NOTIFY_MAJOR_VERSION_CHANGE:
+                    case ReferenceDataServerTransportPacket.MessageType.MajorVersionPublishedNotification:
                         ProcessMajorVersionPublishedNotificationPacket(serverTransportPacket);
                         break;
-                    case ReferenceDataServerTransportPacket.MessageType.RETURN_CHECKSUM:
+                    case ReferenceDataServerTransportPacket.MessageType.SendReferenceGroupChecksum:
                         ProcessSendReferenceGroupChecksumPacket(serverTransportPacket);
                         break;
                 }
@@ -207,11 +206,11 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                     m_referenceStoreManager.SubmitReferenceMappingToClient(refVersionMapping);
                 }
 
-                MarkPacketAsProcessed(req, MessageProcessedStateConstants.MessageProcessedState.SUCCESSFUL_RESPONSE);
+                MarkPacketAsProcessed(req, MessageProcessedStateConstants.MessageProcessedState.Processed);
             }
             else
             {
-                MarkPacketAsProcessed(req, MessageProcessedStateConstants.MessageProcessedState.ERROR_RESPONSE);
+                MarkPacketAsProcessed(req, MessageProcessedStateConstants.MessageProcessedState.FailedToProcessAtServer);
             }
 
             return requestResult;
@@ -233,7 +232,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
             if (majorVersion > -1 && subSendMajorVersionToClient != null)
             {
                 subSendMajorVersionToClient(majorVersion);
-                MarkPacketAsProcessed(refDataPacket, MessageProcessedStateConstants.MessageProcessedState.SUCCESSFUL_RESPONSE);
+                MarkPacketAsProcessed(refDataPacket, MessageProcessedStateConstants.MessageProcessedState.Processed);
             }
             else if (majorVersion > -1)
             {
@@ -242,7 +241,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                 RemoveFromRetryList(requestResult.ClientRequestId.RequestPacketKey,
                     "GetLatestMajorVersion");
                 m_referenceStoreManager.SubmitMajorVersionToClient(majorVersion);
-                MarkPacketAsProcessed(refDataPacket, MessageProcessedStateConstants.MessageProcessedState.SUCCESSFUL_RESPONSE);
+                MarkPacketAsProcessed(refDataPacket, MessageProcessedStateConstants.MessageProcessedState.Processed);
             }
             else
             {
@@ -252,7 +251,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                    "GetLatestMajorVersion");
                 if (subSendMajorVersionToClient != null)
                     subSendMajorVersionToClient(majorVersion);
-                MarkPacketAsProcessed(refDataPacket, MessageProcessedStateConstants.MessageProcessedState.ERROR_RESPONSE);
+                MarkPacketAsProcessed(refDataPacket, MessageProcessedStateConstants.MessageProcessedState.FailedToProcessAtServer);
             }
 
         }
@@ -269,7 +268,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                 // processed. The reply packet itself is not the one marked.
                 ReferenceDataServerTransportPacket req = RemoveFromRetryList(requestResult.ClientRequestId.RequestPacketKey, "RequestReferenceGroup") as ReferenceDataServerTransportPacket;
 
-                MarkPacketAsProcessed(req, MessageProcessedStateConstants.MessageProcessedState.SUCCESSFUL_RESPONSE);
+                MarkPacketAsProcessed(req, MessageProcessedStateConstants.MessageProcessedState.Processed);
 
                 // The delegate is copied to a local first so that a subscriber removed on another
                 // thread between the null test and the call cannot leave a null delegate to
@@ -291,7 +290,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
             {
                 // On failure the reply packet is marked, not the original request. The request
                 // stays on the retry list and can be sent again.
-                MarkPacketAsProcessed(refDataPacket, MessageProcessedStateConstants.MessageProcessedState.ERROR_RESPONSE);
+                MarkPacketAsProcessed(refDataPacket, MessageProcessedStateConstants.MessageProcessedState.FailedToProcessAtServer);
             }
 
             return requestResult;
@@ -314,26 +313,25 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
                 switch (refDataPacket.Message)
                 {
-                    case ReferenceDataServerTransportPacket.MessageType.GET_REFERENCE_GROUP:
+                    case ReferenceDataServerTransportPacket.MessageType.RequestReferenceGroup:
                         RequestReferenceGroup reference = (refDataPacket.Parameters as object[])[1] as RequestReferenceGroup;
 
                         // The same group may have been queued as a normal request or as a retry.
                         // Both keys are updated so that neither copy is left looking pending.
-                        RequestReferenceObject req = new RequestReferenceObject(RequestReferenceObject.RequestType.NORMAL, reference.ClientIdentifier, reference);
+                        RequestReferenceObject req = new RequestReferenceObject(RequestReferenceObject.RequestType.RequestReferenceGroup, reference.ClientIdentifier, reference);
                         m_referenceStoreManager.UpdateReferenceRequestProcessState(req.UniqueString, messageProcessState, null);
 
-                        req = new RequestReferenceObject(RequestReferenceObject.RequestType.NORMAL_RETRY, reference.ClientIdentifier, reference);
+                        req = new RequestReferenceObject(RequestReferenceObject.RequestType.RequestReferenceGroupUpdate, reference.ClientIdentifier, reference);
                         m_referenceStoreManager.UpdateReferenceRequestProcessState(req.UniqueString, messageProcessState, null);
                         break;
 
-                    case ReferenceDataServerTransportPacket.MessageType.LATEST_MAJOR_VERSION:
-                        // Version and mapping requests are keyed in the store by their request
-                        // packet key rather than by the group's unique string.
+                    case ReferenceDataServerTransportPacket.MessageType.SendLastPublishedMajorVersion:
                         m_referenceStoreManager.UpdateReferenceRequestProcessState(requestId.RequestPacketKey.ToString(), messageProcessState, null);
                         break;
 
-                    case ReferenceDataServerTransportPacket.MessageType.RETURNST_VERSION_MAPPING:
-                        m_referenceStoreManager.UpdateReferenceRequestProcessState(requestId.RequestPacketKey.ToString(), messageProcessState, null);
+                    case ReferenceDataServerTransportPacket.MessageType.RequestReferenceVersionMapping:
+                        // The store keys a mapping request by the major version it asks for.
+                        m_referenceStoreManager.UpdateReferenceRequestProcessState(RequestReferenceObject.CreateUniqueString(RequestReferenceObject.RequestType.RequestMajorVersion, (refDataPacket.Parameters as object[])[1]), messageProcessState, null);
                         break;
                 }
             }
@@ -383,7 +381,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                 m_doingInitialRequest = true;
 
                 ReferenceDataServerTransportPacket transportPacket;
-                transportPacket = new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.GET_LATEST_MAJOR_VERSION, new ClientRequestId(m_generalServicesManager.GetClientId()));
+                transportPacket = new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.GetLastPublishedMajorVersion, new ClientRequestId(m_generalServicesManager.GetClientId()));
                 // The request is sent at once instead of being queued behind pending group
                 // requests.
                 SendTransportPacketNow(transportPacket);
@@ -406,7 +404,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
             try
             {
                 ReferenceDataServerTransportPacket transportPacket;
-                transportPacket = new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.GET_REFERENCE_GROUP, new ClientRequestId(m_generalServicesManager.GetClientId()), request);
+                transportPacket = new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.RequestReferenceGroup, new ClientRequestId(m_generalServicesManager.GetClientId()), request);
                 SendTransportPacketNow(transportPacket);
             }
             catch (Exception e) { throw e; }
@@ -424,7 +422,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
             // The major version travels as the packet's extra parameter. The reply is handled by
             // ProcessSendReferenceVersionMappingPacket.
-            transportPacket = new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.GET_VERSION_MAPPING,
+            transportPacket = new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.RequestReferenceVersionMapping,
                                                                       new ClientRequestId(m_generalServicesManager.GetClientId()), majorVersion);
 
             SendTransportPacketNow(transportPacket);
@@ -444,7 +442,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
             {
                 //Get the Requests that are required.
                 if (m_referenceStoreManager.GetReferenceRequestsByType(out reqQ,
-                    RequestReferenceObject.RequestType.URGENT))
+                    RequestReferenceObject.RequestType.RequestMajorVersion))
                 {
 
 
@@ -454,7 +452,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                         // whose mapping is wanted.
                         long majorVersion = Convert.ToInt64(reqQ[reqIndex].GetParamterByIndex(0));
                         m_txQueue.Enqueue(new ReferenceDataServerTransportPacket(
-                                                  ReferenceDataServerTransportPacket.MessageType.GET_VERSION_MAPPING,
+                                                  ReferenceDataServerTransportPacket.MessageType.RequestReferenceVersionMapping,
                                            reqQ[reqIndex].RequestId, majorVersion));
                         queueSize++;
                     }
@@ -462,13 +460,13 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                 }
 
                 if (m_referenceStoreManager.GetReferenceRequestsByType(out reqQ,
-                    RequestReferenceObject.RequestType.NORMAL))
+                    RequestReferenceObject.RequestType.RequestReferenceGroup))
                 {
 
                     for (int reqIndex = 0; reqIndex < reqQ.Count; reqIndex++)
                     {
                         RequestReferenceGroup refGroup = reqQ[reqIndex].GetParamterByIndex(0) as RequestReferenceGroup;
-                        m_txQueue.Enqueue(new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.GET_REFERENCE_GROUP, reqQ[reqIndex].RequestId, refGroup));
+                        m_txQueue.Enqueue(new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.RequestReferenceGroup, reqQ[reqIndex].RequestId, refGroup));
                         queueSize++;
                     }
 
@@ -476,13 +474,13 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
 
                 if (m_referenceStoreManager.GetReferenceRequestsByType(out reqQ,
-                    RequestReferenceObject.RequestType.NORMAL_RETRY))
+                    RequestReferenceObject.RequestType.RequestReferenceGroupUpdate))
                 {
 
                     for (int reqIndex = 0; reqIndex < reqQ.Count; reqIndex++)
                     {
                         RequestReferenceGroup refGroup = reqQ[reqIndex].GetParamterByIndex(0) as RequestReferenceGroup;
-                        m_txQueue.Enqueue(new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.GET_REFERENCE_GROUP, reqQ[reqIndex].RequestId, refGroup));
+                        m_txQueue.Enqueue(new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.RequestReferenceGroup, reqQ[reqIndex].RequestId, refGroup));
                         queueSize++;
                     }
 
@@ -509,7 +507,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
             m_referenceStoreManager.RetrieveReferenceGroupChecksums(out checksumPacket);
 
-            ReferenceDataServerTransportPacket packet = new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.VALIDATE_CHECKSUM,
+            ReferenceDataServerTransportPacket packet = new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.RequestReferenceGroupChecksum,
             new ClientRequestId(m_generalServicesManager.GetClientId()), checksumPacket);
 
             SendTransportPacketNow(packet);
@@ -521,7 +519,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
 
             ReferenceDataServerTransportPacket transportPacket =
-               new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.GET_LATEST_MAJOR_VERSION,
+               new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.GetLastPublishedMajorVersion,
                    new ClientRequestId(m_generalServicesManager.GetClientId()));
 
             SendTransportPacketNow(transportPacket);
@@ -547,7 +545,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
             {
                 foreach (ReferenceDataServerTransportPacket r in m_txQueue)
                 {
-                    if (r.Message == ReferenceDataServerTransportPacket.MessageType.GET_LATEST_MAJOR_VERSION)
+                    if (r.Message == ReferenceDataServerTransportPacket.MessageType.GetLastPublishedMajorVersion)
                     {
                         add = false;
                         break;
@@ -559,7 +557,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
             if (add)
             {
                 ReferenceDataServerTransportPacket transportPacket =
-                 new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.GET_LATEST_MAJOR_VERSION,
+                 new ReferenceDataServerTransportPacket(ReferenceDataServerTransportPacket.MessageType.GetLastPublishedMajorVersion,
                      new ClientRequestId(m_generalServicesManager.GetClientId()));
 
                 // This is enqueued without checking the queue size limit used by FillTxQueue.

@@ -90,7 +90,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
         {
             bool success = true;
             bool updateRequired = false;
-            ReferenceGroupRequestResult.RefGroupRequest result = ReferenceGroupRequestResult.RefGroupRequest.RequestFailed;
+            ReferenceGroupRequestResult.RefGroupRequest result = ReferenceGroupRequestResult.RefGroupRequest.Failure;
 
 
             this.m_referenceConnectionManager.StartMajorReferenceGroupVersionRequest();
@@ -175,7 +175,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                     //validate the stored reference groups
                     bool revalidate = true;
                     // Each pass fetches the groups reported invalid and validates again. It stops
-                    // when none are invalid or a fetch returns false.
+                    // when none are invalid, validation fails or a fetch returns false.
                     while (revalidate)
                     {
                         SortedList<string, RequestReferenceGroup> invalidGroups;
@@ -201,6 +201,10 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                             {
                                 revalidate = false;
                             }
+                        }
+                        else
+                        {
+                            revalidate = false;
                         }
                     }
                 }
@@ -357,14 +361,17 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                         ShowStatusMessage(requestingMessage + requiredReferenceGroups[ii].ReferenceGroupName);
                     }
 
+                    retVal = true;
                     for (int ii = 0; ii < requiredReferenceGroups.Count; ii++)
                     {
                         // There is one wait per request, each limited to TIMEOUT. For example, 3
-                        // groups wait at most 180 seconds in total.
-                        m_pendingGroupRequests.WaitOne(TIMEOUT, false);
+                        // groups wait at most 180 seconds in total. A group that never came makes
+                        // the request fail.
+                        if (!m_pendingGroupRequests.WaitOne(TIMEOUT, false))
+                        {
+                            retVal = false;
+                        }
                     }
-
-                    retVal = true;
                                         
                 }
             }

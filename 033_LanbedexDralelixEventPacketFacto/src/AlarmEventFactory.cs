@@ -113,7 +113,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 dataElements[1] = new DataElement("MATERIAL", equipmentMaterial);
                 // Links this alarm back to the event that raised it; the key is passed as a long,
                 // not as a string.
-                dataElements[2] = new DataElement("SOURCEEVENTID", sourceEventKey);
+                dataElements[2] = new DataElement("SOURCEEVENTID", (double)sourceEventKey);
                 dataElements[3] = new DataElement("ALARMID", alarmId);
 
                 result = EventPacketCreator.CreateEventPacket(
@@ -139,7 +139,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
         /// <summary>
         /// Level alarm for a stockpile, keyed by stockpile code under "LOCATION". It carries no
         /// ALARMID element, so a later clear cannot be matched through this packet's data; it
-        /// matches the required list for AlarmStockpileLevel.
+        /// matches the required list for ALARM_STOCKPILE_LEVEL_VIOLATION.
         /// </summary>
         public EventPacket CreateStockpileLevelViolationAlarm(string stockpileCode, double minLevel, double maxLevel, double currentLevel, DateTime eventTime, String alarmId, string eventSource, PositionReading pr)
         {
@@ -187,7 +187,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 DataElement[] dataElements = new DataElement[4];
                 dataElements[0] = new DataElement("ZONE", zone);
                 dataElements[1] = new DataElement("DESTINATION", equipmentDestn);
-                dataElements[2] = new DataElement("SOURCEEVENTID", sourceEventKey);
+                dataElements[2] = new DataElement("SOURCEEVENTID", (double)sourceEventKey);
                 dataElements[3] = new DataElement("ALARMID", alarmId);
 
                 result = EventPacketCreator.CreateEventPacket(
@@ -222,7 +222,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 const int eventTypeCode = 2822;
                 DataElement[] dataElements = new DataElement[3];
                 dataElements[0] = new DataElement("ZONE", zone);
-                dataElements[1] = new DataElement("SOURCEEVENTID", sourceEventKey);
+                dataElements[1] = new DataElement("SOURCEEVENTID", (double)sourceEventKey);
                 dataElements[2] = new DataElement("ALARMID", alarmId);
 
                 result = EventPacketCreator.CreateEventPacket(
@@ -258,7 +258,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 DataElement[] dataElements = new DataElement[4];
                 dataElements[0] = new DataElement("ZONE", zone);
                 dataElements[1] = new DataElement("DESTINATION", dumpLocation);
-                dataElements[2] = new DataElement("SOURCEEVENTID", sourceEventKey);
+                dataElements[2] = new DataElement("SOURCEEVENTID", (double)sourceEventKey);
                 dataElements[3] = new DataElement("ALARMID", alarmId);
 
                 result = EventPacketCreator.CreateEventPacket(
@@ -293,7 +293,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 const int eventTypeCode = 2819;
                 DataElement[] dataElements = new DataElement[2];
-                dataElements[0] = new DataElement("SOURCEEVENTID", sourceEventKey);
+                dataElements[0] = new DataElement("SOURCEEVENTID", (double)sourceEventKey);
                 dataElements[1] = new DataElement("ALARMID", alarmId);
 
                 result = EventPacketCreator.CreateEventPacket(
@@ -336,7 +336,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 const int eventTypeCode = 2823;
                 DataElement[] dataElements = new DataElement[4];
-                dataElements[0] = new DataElement("SOURCEEVENTID", sourceEventKey);
+                dataElements[0] = new DataElement("SOURCEEVENTID", (double)sourceEventKey);
                 dataElements[1] = new DataElement("ALARMID", alarmId);
                 dataElements[2] = new DataElement("ROLE", roleCode);
                 dataElements[3] = new DataElement("PERSON", personcCode);
@@ -374,23 +374,22 @@ namespace Lanbedex.Dralelix.EventPacketFactory
         {
             switch (eventType.EventTypeCode)
             {
-                // The required names here ("LOCATION") differ from what
-                // CreateEquipmentMaterialZoneViolationAlarm writes ("ZONE"), so a packet from that
-                // method does not meet this list.
-                case EventTypeCode.EquipmentLoadedInWrongZone:
+                case EventTypeCode.ALARM_EQUIPMENT_MATERIAL_ZONE:
                     {
-                        requiredDataElements.Add("LOCATION");
+                        requiredDataElements.Add("ZONE");
                         requiredDataElements.Add("MATERIAL");
                         requiredDataElements.Add("SOURCEEVENTID");
+                        requiredDataElements.Add("ALARMID");
                         break;
                     }
-                case EventTypeCode.EquipmentInUsageButNoCurrentOperator:
+                case EventTypeCode.ALARM_EQUIPMENT_NO_PRIMARY_OPERATOR:
                     {
                         requiredDataElements.Add("SOURCEEVENTID");
+                        requiredDataElements.Add("ALARMID");
 
                         break;
                     }
-                case EventTypeCode.AlarmStockpileLevel:
+                case EventTypeCode.ALARM_STOCKPILE_LEVEL_VIOLATION:
                     {
                         requiredDataElements.Add("MIN_LEVEL");
                         requiredDataElements.Add("MAX_LEVEL");
@@ -399,7 +398,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                     }
                 // Only the location clear is listed; the equipment clear (2817) and the zone,
                 // operator and qualification alarms fall to default and return false.
-                case EventTypeCode.AlarmClearedLocation:
+                case EventTypeCode.ALARM_CLEAR_LOCATION_ALARM:
                     {
                         requiredDataElements.Add("ALARMID");
                         break;

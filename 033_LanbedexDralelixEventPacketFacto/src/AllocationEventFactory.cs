@@ -59,7 +59,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 // The event type code is sent as its integer value, so the numbering of
                 // EventTypeCode must stay stable for stored or sent events.
-                int eventType = (int)EventTypeCode.AllocateToLocationEquipmentEvent;
+                int eventType = (int)EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION;
 
                 // The extra data element names must match the names that GetRequiredDataElements
                 // lists for the same event type, or a check against that list would fail.
@@ -117,7 +117,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 // The target equipment is sent as an "EQUIPMENT" data element while the subject
                 // kind is also "EQUIPMENT", so the two are told apart only by position: subject
                 // first, target in the extra data.
-                int eventType = (int)EventTypeCode.AllocateToEquipmentEquipmentEvent;
+                int eventType = (int)EventTypeCode.ALLOCATE_EQUIPMENT_TO_EQUIPMENT;
 
                 DataElement[] extraDataElements =
                     {
@@ -166,7 +166,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 // This has the same shape as the allocate event; only the type code tells
                 // allocation and deallocation apart.
-                int eventType = (int)EventTypeCode.DeallocateFromEquipmentEquipmentEvent;
+                int eventType = (int)EventTypeCode.DEALLOCATE_EQUIPMENT_FROM_EQUIPMENT;
 
                 DataElement[] extraDataElements =
                     {
@@ -209,7 +209,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
 
             try
             {
-                int eventType = (int)EventTypeCode.ChangeRoleToEquipmentEvent;
+                int eventType = (int)EventTypeCode.CHANGE_ROLE_PERSON_ALLOCATED_TO_EQUIPMENT;
 
                 // For role changes, ROLE comes first here and in GetRequiredDataElements, which is
                 // the reverse of the operator allocation events.
@@ -257,7 +257,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
 
             try
             {
-                int eventType = (int)EventTypeCode.ChangeRoleToLocationEvent;
+                int eventType = (int)EventTypeCode.CHANGE_ROLE_PERSON_ALLOCATED_TO_LOCATION;
 
                 DataElement[] extraDataElements =
                     {
@@ -303,7 +303,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 // The enum member name is spelled "Pimary" as declared, and this name must match
                 // the case label in GetRequiredDataElements.
-                int eventType = (int)EventTypeCode.AllocateToEquipmentAsPimaryOperatorPersonEvent;
+                int eventType = (int)EventTypeCode.ALLOCATE_PRIMARY_OPERATOR_TO_EQUIPMENT;
 
                 // Primary and secondary operator events carry the same data elements and differ
                 // only in type code.
@@ -349,7 +349,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
 
             try
             {
-                int eventType = (int)EventTypeCode.AllocateToEquipmentAsSecondaryOperatorPersonEvent;
+                int eventType = (int)EventTypeCode.ALLOCATE_SECONDARY_OPERATOR_TO_EQUIPMENT;
 
                 DataElement[] extraDataElements =
                     {
@@ -393,7 +393,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Deallocating a person carries no role, only the equipment being left.
-                int eventType = (int)EventTypeCode.DeallocateFromEquipmentPersonEvent;
+                int eventType = (int)EventTypeCode.DEALLOCATE_PERSON_FROM_EQUIPMENT;
 
                 DataElement[] extraDataElements =
                     {
@@ -436,7 +436,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
 
             try
             {
-                int eventType = (int)EventTypeCode.AllocateToLocationPersonEvent;
+                int eventType = (int)EventTypeCode.ALLOCATE_PERSON_TO_LOCATION;
 
                 DataElement[] extraDataElements =
                     {
@@ -479,7 +479,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
 
             try
             {
-                int eventType = (int)EventTypeCode.DeallocateFromLocationPersonEvent;
+                int eventType = (int)EventTypeCode.DEALLOCATE_PERSON_FROM_LOCATION;
 
                 DataElement[] extraDataElements =
                     {
@@ -523,7 +523,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 // A destination records a planned movement, not a current allocation, so it uses
                 // its own DESTINATION element rather than LOCATION.
-                int eventType = (int)EventTypeCode.AssignEquipmentToADestinationEquipmentEvent;
+                int eventType = (int)EventTypeCode.ALLOCATE_EQUIPMENT_TO_DESTINATION;
 
                 DataElement[] extraDataElements =
                     {
@@ -567,51 +567,51 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 // Each case adds names to the caller's list without clearing it, so names already
                 // in the list stay and calling twice adds duplicates.
-                case EventTypeCode.AllocateToLocationEquipmentEvent:
+                case EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION:
                     requiredDataElements.Add("LOCATION");
                     break;
 
-                case EventTypeCode.AllocateToEquipmentEquipmentEvent:
+                case EventTypeCode.ALLOCATE_EQUIPMENT_TO_EQUIPMENT:
                     requiredDataElements.Add("EQUIPMENT");
                     break;
 
-                case EventTypeCode.DeallocateFromEquipmentEquipmentEvent:
+                case EventTypeCode.DEALLOCATE_EQUIPMENT_FROM_EQUIPMENT:
                     requiredDataElements.Add("EQUIPMENT");
                     break;
 
-                case EventTypeCode.AllocateToEquipmentAsPimaryOperatorPersonEvent:
+                case EventTypeCode.ALLOCATE_PRIMARY_OPERATOR_TO_EQUIPMENT:
                     requiredDataElements.Add("EQUIPMENT");
                     requiredDataElements.Add("ROLE");
                     break;
 
-                case EventTypeCode.AllocateToEquipmentAsSecondaryOperatorPersonEvent:
+                case EventTypeCode.ALLOCATE_SECONDARY_OPERATOR_TO_EQUIPMENT:
                     requiredDataElements.Add("EQUIPMENT");
                     requiredDataElements.Add("ROLE");
                     break;
 
-                case EventTypeCode.DeallocateFromEquipmentPersonEvent:
+                case EventTypeCode.DEALLOCATE_PERSON_FROM_EQUIPMENT:
                     requiredDataElements.Add("EQUIPMENT");
                     break;
 
-                case EventTypeCode.AllocateToLocationPersonEvent:
+                case EventTypeCode.ALLOCATE_PERSON_TO_LOCATION:
                     requiredDataElements.Add("LOCATION");
                     requiredDataElements.Add("ROLE");
                     break;
 
-                case EventTypeCode.DeallocateFromLocationPersonEvent:
+                case EventTypeCode.DEALLOCATE_PERSON_FROM_LOCATION:
                     requiredDataElements.Add("LOCATION");
                     break;
 
-                case EventTypeCode.AssignEquipmentToADestinationEquipmentEvent:
+                case EventTypeCode.ALLOCATE_EQUIPMENT_TO_DESTINATION:
                     requiredDataElements.Add("DESTINATION");
                     break;
 
-                case EventTypeCode.ChangeRoleToEquipmentEvent:
+                case EventTypeCode.CHANGE_ROLE_PERSON_ALLOCATED_TO_EQUIPMENT:
                     requiredDataElements.Add("ROLE");
                     requiredDataElements.Add("EQUIPMENT");
                     break;
 
-                case EventTypeCode.ChangeRoleToLocationEvent:
+                case EventTypeCode.CHANGE_ROLE_PERSON_ALLOCATED_TO_LOCATION:
                     requiredDataElements.Add("ROLE");
                     requiredDataElements.Add("LOCATION");
                     break;

@@ -58,7 +58,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "Attribute against Equipment"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_ATTRIBUTE_EQUIPMENT;
+                int iEt = (int)EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT;
 
                 // Attribute Event - Assigning an Attribute and Value to Equipment
 
@@ -69,7 +69,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 string sAttributevalue = attributeValue.ToString();
 
                 // These keys must match the ones GetRequiredDataElements lists for
-                // CONST_EVENTTYPE_ATTRIBUTE_EQUIPMENT. Renaming one side alone makes the
+                // RECORD_ATTRIBUTE_AGAINST_EQUIPMENT. Renaming one side alone makes the
                 // required-field list disagree with what is actually sent.
                 DataElement[] arrayDe = new DataElement[] {
                     new DataElement("ATTRIBUTENAME", sAttributename),
@@ -111,7 +111,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "Material Type against Equipment"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_EQUIPMENT_TRACK_MATERIAL_TYPE;
+                int iEt = (int)EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_EQUIPMENT;
 
                 // Attribute Event - Assigning a Material Type to Equipment
 
@@ -154,7 +154,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "Material Type against Location"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_LOCATION_TRACK_MATERIAL_TYPE;
+                int iEt = (int)EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_LOCATION;
 
                 // Attribute Event - Assigning a Material Type to Location
                 DataElement[] arrayDe = new DataElement[] {
@@ -195,7 +195,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "LOCATION - Attribute"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_ATTRIBUTE_LOCATION;
+                int iEt = (int)EventTypeCode.RECORD_ATTRIBUTE_AGAINST_LOCATION;
 
                 // Attribute Event - Assigning an Attribute and Value to Location
 
@@ -204,7 +204,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 string sAttributevalue = attributeValue.ToString();
 
                 // Keys ATTRIBUTENAME and ATTRIBUTEVALUE must stay in step with the
-                // CONST_EVENTTYPE_ATTRIBUTE_LOCATION case in GetRequiredDataElements.
+                // RECORD_ATTRIBUTE_AGAINST_LOCATION case in GetRequiredDataElements.
                 DataElement[] arrayDe = new DataElement[] {
                     new DataElement("ATTRIBUTENAME", sAttributename),
                     new DataElement("ATTRIBUTEVALUE", sAttributevalue)				    
@@ -244,7 +244,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "Attribute against PERSON"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_ATTRIBUTE_PERSON;
+                int iEt = (int)EventTypeCode.RECORD_ATTRIBUTE_AGAINST_PERSON;
 
                 // Attribute Event - Assigning an Attribute and Value to PERSON
 
@@ -292,7 +292,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "SYSTEM - Attribute"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_ATTRIBUTE_SYSTEM;
+                int iEt = (int)EventTypeCode.RECORD_ATTRIBUTE_SYSTEM_ATTRIBUTE;
 
                 // Attribute Event - Assigning an Attribute and Value to Client - SYSTEM ATTRIBUTE
 
@@ -346,25 +346,25 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 // Both material-type events need only MATERIAL, matching the single element the
                 // Create methods send.
-                case EventTypeCode.CONST_EVENTTYPE_EQUIPMENT_TRACK_MATERIAL_TYPE:
+                case EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_EQUIPMENT:
                     requiredDataElements.Add("MATERIAL");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_LOCATION_TRACK_MATERIAL_TYPE:
+                case EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_LOCATION:
                     requiredDataElements.Add("MATERIAL");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_ATTRIBUTE_EQUIPMENT:
+                case EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT:
                     requiredDataElements.Add("ATTRIBUTENAME");
                     requiredDataElements.Add("ATTRIBUTEVALUE");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_ATTRIBUTE_LOCATION:
+                case EventTypeCode.RECORD_ATTRIBUTE_AGAINST_LOCATION:
                     requiredDataElements.Add("ATTRIBUTENAME");
                     requiredDataElements.Add("ATTRIBUTEVALUE");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_ATTRIBUTE_PERSON:
+                case EventTypeCode.RECORD_ATTRIBUTE_AGAINST_PERSON:
                     requiredDataElements.Add("ATTRIBUTENAME");
                     requiredDataElements.Add("ATTRIBUTEVALUE");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_ATTRIBUTE_SYSTEM:
+                case EventTypeCode.RECORD_ATTRIBUTE_SYSTEM_ATTRIBUTE:
                     requiredDataElements.Add("ATTRIBUTENAME");
                     requiredDataElements.Add("ATTRIBUTEVALUE");
                     break;

@@ -229,6 +229,16 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             switch (dataElement.ToUpper())
             {
                 case "ALARMID":
+                case "ABSOLUTEREADING":
+                case "MIN_LEVEL":
+                case "MAX_LEVEL":
+                case "CURRENT_LEVEL":
+                case "RESULT_SUCCESS":
+                case "START_DATE":
+                case "END_DATE":
+                case "CUTTING_DEPTH":
+                case "CUTTING_WIDTH":
+                case "ERROR_CODE":
                 case "ATTRIBUTEVALUE":
                 case "MEASUREVALUE":
                 case "DISTANCEUNIT":
@@ -258,8 +268,9 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 case "SICINTERVALID":
                 case "SICPLANVALUE":
                 case "SICTASKID":
-                    return DataElementDataType.Numeric;
+                    return DataElementDataType.NotLookup;
                 case "ATTRIBUTENAME":
+                case "PERSON":
                 case "CREW":
                 case "DESTINATION":
                 case "LOCATION":
@@ -271,12 +282,9 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 case "SICREASON":
                 case "SICTASKSTATUS":
                 case "SICACTION":
-                    return DataElementDataType.Generic;
+                    return DataElementDataType.Lookup;
                 case "EQUIPMENT":
-                    // EQUIPMENT is the only element whose type depends on the event. It is numeric
-                    // only for CalibrationBegin and generic for every other event type.
-                    if (((int)eventType.EventTypeCode) == ((int)EventTypeCode.CalibrationBegin)) return DataElementDataType.Numeric;
-                    return DataElementDataType.Generic;
+                    return DataElementDataType.Lookup;
                 // Any name not listed here throws. Adding a new data element means adding it to
                 // one of these groups.
                 default: throw new ArgumentOutOfRangeException();
@@ -297,34 +305,37 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             // Get the Event Category and find the required data elements
             EventCategory eventCategory = EventType.GetEventCategory(eventType);
             // The packet's event category picks which sub-factory supplies the list. Categories
-            // without a case here, including any SIC category, return false and leave the list
-            // empty.
+            // without a case here return false and leave the list empty.
             switch (eventCategory.CategoryCode)
             {
-                case EventCategoryCode.Allocation:
+                case EventCategoryCode.ALLOCATION:
                     // Each sub-factory fills the list passed by ref, and its bool result becomes
                     // this method's result.
                     return m_IAllocationEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
-                case EventCategoryCode.Attribute:
+                case EventCategoryCode.ATTRIBUTE:
                     return m_IAttributeEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
-                case EventCategoryCode.Comments:
+                case EventCategoryCode.COMMENT:
                     return m_ICommentsEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
-                case EventCategoryCode.Grade:
+                case EventCategoryCode.GRADE:
                     return m_IGradeEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
-                case EventCategoryCode.Measure:
+                case EventCategoryCode.MEASURE:
                     return m_IMeasureEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
-                case EventCategoryCode.Notification:
+                case EventCategoryCode.NOTIFICATION:
                     return m_INotificationsEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
-                case EventCategoryCode.Position:
+                case EventCategoryCode.POSITION:
                     return m_IPositionEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
-                case EventCategoryCode.Status:
+                case EventCategoryCode.STATUS:
                     return m_IStatusEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
-                case EventCategoryCode.System:
+                case EventCategoryCode.SYSTEM:
                     return m_ISystemEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
-                case EventCategoryCode.Target:
+                case EventCategoryCode.TARGET:
                     return m_ITargetsEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
-                case EventCategoryCode.Calibration:
+                case EventCategoryCode.CALIBRATION:
                     return m_ICalibrationEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
+                case EventCategoryCode.ALARM:
+                    return m_IAlarmEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
+                case EventCategoryCode.SIC:
+                    return m_ISICEventFactory.GetRequiredDataElements(eventType, ref requiredDataElements);
                 default:
                     return false;
             }

@@ -49,7 +49,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "Material Moved"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_MATERIAL_MOVED_EQUIPMENT;
+                int iEt = (int)EventTypeCode.RECORD_MATERIAL_MOVEMENT_DUMPED_AGAINST_EQUIPMENT;
 
                 // Measure Event - Material Moved against Equipment
 
@@ -90,7 +90,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "Material Loaded"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_MATERIAL_LOADED_EQUIPMENT;
+                int iEt = (int)EventTypeCode.RECORD_MATERIAL_MOVEMENT_LOADED_ON_EQUIPMENT;
 
                 // Measure Event - Material Loaded against Equipment
 
@@ -129,7 +129,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "Summed Measure"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_SUMMED_MEASURE_EQUIPMENT;
+                int iEt = (int)EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_EQUIPMENT;
 
                 // Measure Event - Summed Measure against Equipment
 
@@ -168,7 +168,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "Summed Measure"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_SUMMED_MEASURE_LOCATION;
+                int iEt = (int)EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_LOCATION;
 
                 // Measure Event - Summed Measure against LOCATION
 
@@ -206,7 +206,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "Summed Measure"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_SUMMED_MEASURE_PERSON;
+                int iEt = (int)EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_PERSON;
 
                 // Measure Event - Summed Measure against PERSON
 
@@ -245,7 +245,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "SMU Measure"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_MINST_EQUIPMENT;
+                int iEt = (int)EventTypeCode.RECORD_SMU_MEASURE_AGAINST_EQUIPMENT;
 
                 // Measure Event - SMU Measure against Equipment
 
@@ -283,7 +283,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "SMU Measure"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_MINST_LOCATION;
+                int iEt = (int)EventTypeCode.RECORD_SMU_MEASURE_AGAINST_LOCATION;
 
                 // Measure Event - SMU Measure against LOCATION
 
@@ -321,7 +321,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "SMU Measure"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_MINST_PERSON;
+                int iEt = (int)EventTypeCode.RECORD_SMU_MEASURE_AGAINST_PERSON;
 
                 // Measure Event - SMU Measure against PERSON
 
@@ -361,7 +361,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "SMU New Meter Installed"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_NEWMETERINST_EQUIPMENT;
+                int iEt = (int)EventTypeCode.RECORD_SMU_NEW_METER_INSTALLED_FOR_EQUIPMENT;
 
                 // Measure Event - SMU New Meter Installed for Equipment
 
@@ -401,7 +401,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "SMU New Meter Installed"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_NEWMETERINST_LOCATION;
+                int iEt = (int)EventTypeCode.RECORD_SMU_NEW_METER_INSTALLED_FOR_LOCATION;
 
                 // Measure Event - SMU New Meter Installed for LOCATION
 
@@ -441,7 +441,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record "SMU New Meter Installed"
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_NEWMETERINST_PERSON;
+                int iEt = (int)EventTypeCode.RECORD_SMU_NEW_METER_INSTALLED_FOR_PERSON;
 
                 // Measure Event - SMU New Meter Installed for PERSON
 
@@ -487,7 +487,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // Get the event type for event record
-                int iEt = (int)EventTypeCode.CONST_EVENTTYPE_MEASURE_SET_MATERIAL_QUANTITY_EQUIPMENT;
+                int iEt = (int)EventTypeCode.RECORD_SET_MATERIAL_MOVEMENT_QUANTITY_ON_EQUIPMENT;
 
                 DataElement[] arrayDe = new DataElement[] {
 				    new DataElement("MEASURECODE", measure),
@@ -528,61 +528,61 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             // names will repeat. A null list throws on the first Add for a handled code.
             switch (eventType.EventTypeCode)
             {
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_MATERIAL_MOVED_EQUIPMENT:
+                case EventTypeCode.RECORD_MATERIAL_MOVEMENT_DUMPED_AGAINST_EQUIPMENT:
                     requiredDataElements.Add("DESTINATION");
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("MEASUREVALUE");
                     break;
                 // EQUIPMENT here means the loading equipment carried as data, not the owner of the
                 // event.
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_MATERIAL_LOADED_EQUIPMENT:
+                case EventTypeCode.RECORD_MATERIAL_MOVEMENT_LOADED_ON_EQUIPMENT:
                     requiredDataElements.Add("EQUIPMENT");
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("MEASUREVALUE");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_SUMMED_MEASURE_EQUIPMENT:
+                case EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_EQUIPMENT:
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("MEASUREVALUE");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_SUMMED_MEASURE_LOCATION:
+                case EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_LOCATION:
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("MEASUREVALUE");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_SUMMED_MEASURE_PERSON:
+                case EventTypeCode.RECORD_SUMMED_MEASURE_AGAINST_PERSON:
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("MEASUREVALUE");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_MINST_EQUIPMENT:
+                case EventTypeCode.RECORD_SMU_MEASURE_AGAINST_EQUIPMENT:
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("MEASUREVALUE");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_MINST_LOCATION:
+                case EventTypeCode.RECORD_SMU_MEASURE_AGAINST_LOCATION:
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("MEASUREVALUE");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_MINST_PERSON:
+                case EventTypeCode.RECORD_SMU_MEASURE_AGAINST_PERSON:
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("MEASUREVALUE");
                     break;
                 // The equipment new-meter event needs ABSOLUTEREADING, while the location and
                 // person cases below need OLDREADING and NEWREADING. Each case mirrors exactly
                 // what its Create method sends.
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_NEWMETERINST_EQUIPMENT:
+                case EventTypeCode.RECORD_SMU_NEW_METER_INSTALLED_FOR_EQUIPMENT:
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("MEASUREVALUE");
                     requiredDataElements.Add("ABSOLUTEREADING");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_NEWMETERINST_LOCATION:
+                case EventTypeCode.RECORD_SMU_NEW_METER_INSTALLED_FOR_LOCATION:
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("OLDREADING");
                     requiredDataElements.Add("NEWREADING");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_SMU_NEWMETERINST_PERSON:
+                case EventTypeCode.RECORD_SMU_NEW_METER_INSTALLED_FOR_PERSON:
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("OLDREADING");
                     requiredDataElements.Add("NEWREADING");
                     break;
-                case EventTypeCode.CONST_EVENTTYPE_MEASURE_SET_MATERIAL_QUANTITY_EQUIPMENT:
+                case EventTypeCode.RECORD_SET_MATERIAL_MOVEMENT_QUANTITY_ON_EQUIPMENT:
                     requiredDataElements.Add("MEASURECODE");
                     requiredDataElements.Add("MEASUREVALUE");
                     break;

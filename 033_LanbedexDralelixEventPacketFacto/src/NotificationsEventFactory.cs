@@ -51,7 +51,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
 
             try
             {
-                int eventTypeCode = (int)EventTypeCode.NOTIFICATION_MESSAGE_RESULT;
+                int eventTypeCode = (int)EventTypeCode.NOTIFICATION_MESSAGE_RESPONSE;
 
                 // define the data elements for the event packet
                 double notificationKeyAsDoubl = Convert.ToDouble(notificationKey);       // This key is a 64 bit
@@ -59,8 +59,8 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 DataElement[] dataElements = new DataElement[]
                 {
                     new DataElement( "NOTIF_KEY", notificationKeyAsDoubl ),
-                    new DataElement( "NOTIF_CLIENT_ID", submittingClientId ),
-                    new DataElement( "NOTIF_TIME", notificationRequestTime.Ticks ),
+                    new DataElement( "NOTIF_CLIENT_ID", (double)submittingClientId ),
+                    new DataElement( "NOTIF_TIME", (double)notificationRequestTime.Ticks ),
                     new DataElement( "NOTIF_MESS_RESULT", (int)result ),
                 };
 
@@ -114,14 +114,14 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
 
-                int eventTypeCode = (int)EventTypeCode.NOTIFICATION_TRUCK_DISPATCH_RESULT;
+                int eventTypeCode = (int)EventTypeCode.NOTIFICATION_BLOCKMODELDISPATCH_RESULT;
                 // define the data elements for the event packet
                 DataElement[] dataElements = new DataElement[]
                                   {
                                      new DataElement( "EQUIPMENT",  assignedTruck ),
                                      new DataElement( "RESULT_SUCCESS",  (double)dispatchSucceeded ),
-                                     new DataElement( "START_DATE",  startTraceTime.Ticks ),
-                                     new DataElement( "END_DATE",  endTraceTime.Ticks ),
+                                     new DataElement( "START_DATE",  (double)startTraceTime.Ticks ),
+                                     new DataElement( "END_DATE",  (double)endTraceTime.Ticks ),
                                      new DataElement( "CUTTING_DEPTH", cuttingDepth),
                                      new DataElement( "CUTTING_WIDTH",  cuttingWidth ),
                                      new DataElement( "MATERIAL",  materialCode),
@@ -170,14 +170,14 @@ namespace Lanbedex.Dralelix.EventPacketFactory
          // Otherwise the required-element check will not find them.
          switch( (EventTypeCode)eventType.EventTypeCode )
          {
-            case EventTypeCode.NOTIFICATION_MESSAGE_RESULT:
+            case EventTypeCode.NOTIFICATION_MESSAGE_RESPONSE:
                 requiredDataElements.Add("NOTIF_KEY");
                 requiredDataElements.Add("NOTIF_CLIENT_ID");
                 requiredDataElements.Add("NOTIF_TIME");
                 requiredDataElements.Add("NOTIF_MESS_RESULT");
                break;
 
-            case EventTypeCode.NOTIFICATION_TRUCK_DISPATCH_RESULT:
+            case EventTypeCode.NOTIFICATION_BLOCKMODELDISPATCH_RESULT:
                   requiredDataElements.Add("EQUIPMENT");
                   requiredDataElements.Add("RESULT_SUCCESS");
                   requiredDataElements.Add("START_DATE");

@@ -40,7 +40,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket retEvent = null;
             try
             {
-                int EventTypeId = (int)EventTypeCode.PositionEventEquipmentAtWaypoint;
+                int EventTypeId = (int)EventTypeCode.RECORD_EQUIPMENT_AT_WAYPOINT;
                 DataElement[] dataElement = new DataElement[1];
                 dataElement[0] = new DataElement("WAYPOINT", waypoint);
                 retEvent = EventPacketCreator.CreateEventPacket(equipment, EventTypeId,
@@ -66,7 +66,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket retEvent = null;
             try
             {
-                int EventTypeId = (int)EventTypeCode.PositionEventPersonAtWaypoint;
+                int EventTypeId = (int)EventTypeCode.RECORD_PERSON_AT_WAYPOINT;
                 DataElement[] dataElement = new DataElement[1];
                 dataElement[0] = new DataElement("WAYPOINT", waypoint);
                 retEvent = EventPacketCreator.CreateEventPacket(person, EventTypeId,
@@ -91,7 +91,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket retEvent = null;
             try
             {
-                int EventTypeId = (int)EventTypeCode.PositionEventEquipmentPosition;
+                int EventTypeId = (int)EventTypeCode.RECORD_EQUIPMENT_POSITION;
                 // Length zero matches the case in GetRequiredDataElements that adds no names.
                 DataElement[] dataElement = new DataElement[0];
                 retEvent = EventPacketCreator.CreateEventPacket(equipment, EventTypeId,
@@ -112,7 +112,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket retEvent = null;
             try
             {
-                int EventTypeId = (int)EventTypeCode.PositionEventPersonPosition;
+                int EventTypeId = (int)EventTypeCode.RECORD_PERSON_POSITION;
                 DataElement[] dataElement = new DataElement[0];
                 retEvent = EventPacketCreator.CreateEventPacket(person, EventTypeId,
                     eventSource, "PERSON", eventTime, pr, dataElement, m_GetNextEventId, m_IGeneralServicesManager);
@@ -135,7 +135,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket retEvent = null;
             try
             {
-                int EventTypeId = (int)EventTypeCode.PositionEventRequestPingForEquipment;
+                int EventTypeId = (int)EventTypeCode.REQUEST_PING_FOR_EQUIPMENT;
                 DataElement[] dataElement = new DataElement[1];
                 dataElement[0] = new DataElement("POSITIONSYSTEM", positionSystem);
                 retEvent = EventPacketCreator.CreateEventPacket(equipment, EventTypeId,
@@ -156,7 +156,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket retEvent = null;
             try
             {
-                int EventTypeId = (int)EventTypeCode.PositionEventRequestPingForPerson;
+                int EventTypeId = (int)EventTypeCode.REQUEST_PING_FOR_PERSON;
                 DataElement[] dataElement = new DataElement[1];
                 dataElement[0] = new DataElement("POSITIONSYSTEM", positionSystem);
                 retEvent = EventPacketCreator.CreateEventPacket(person, EventTypeId,
@@ -180,7 +180,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket retEvent = null;
             try
             {
-                int EventTypeId = (int)EventTypeCode.PositionEventZoneEntryAcknowledgementForEquipment;
+                int EventTypeId = (int)EventTypeCode.RECORD_EQUIPMENT_ZONE_ENTRY_ACKNOWLEDGEMENT;
                 DataElement[] dataElement = new DataElement[1];
                 dataElement[0] = new DataElement("ZONE", zoneCode);
                 retEvent = EventPacketCreator.CreateEventPacket(equipment, EventTypeId,
@@ -201,7 +201,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket retEvent = null;
             try
             {
-                int EventTypeId = (int)EventTypeCode.PositionEventZoneEntryAcknowledgementForPerson;
+                int EventTypeId = (int)EventTypeCode.RECORD_PERSON_ZONE_ENTRY_ACKNOWLEDGEMENT;
                 DataElement[] dataElement = new DataElement[1];
                 dataElement[0] = new DataElement("ZONE", zoneCode);
                 retEvent = EventPacketCreator.CreateEventPacket(person, EventTypeId,
@@ -225,36 +225,36 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             // means the type is known, not that elements are needed.
             switch (eventType.EventTypeCode)
             {
-                case EventTypeCode.PositionEventEquipmentAtWaypoint:
-                case EventTypeCode.PositionEventPersonAtWaypoint:
+                case EventTypeCode.RECORD_EQUIPMENT_AT_WAYPOINT:
+                case EventTypeCode.RECORD_PERSON_AT_WAYPOINT:
                     {
                         // Appends to the caller's list without clearing it, so calling twice gives
                         // duplicate names.
                         requiredDataElements.Add("WAYPOINT");
                         return true;
                     }
-                case EventTypeCode.PositionEventEquipmentPosition:
-                case EventTypeCode.PositionEventPersonPosition:
+                case EventTypeCode.RECORD_EQUIPMENT_POSITION:
+                case EventTypeCode.RECORD_PERSON_POSITION:
                     {
                         // Position reports need no data elements; the list is left unchanged.
                         return true;
                     }
-                case EventTypeCode.PositionEventRequestPingForEquipment:
+                case EventTypeCode.REQUEST_PING_FOR_EQUIPMENT:
                     {
                         requiredDataElements.Add("POSITIONSYSTEM");
                         return true;
                     }
-                case EventTypeCode.PositionEventRequestPingForPerson:
+                case EventTypeCode.REQUEST_PING_FOR_PERSON:
                     {
                         requiredDataElements.Add("POSITIONSYSTEM");
                         return true;
                     }
-                case EventTypeCode.PositionEventZoneEntryAcknowledgementForEquipment:
+                case EventTypeCode.RECORD_EQUIPMENT_ZONE_ENTRY_ACKNOWLEDGEMENT:
                     {
                         requiredDataElements.Add("ZONE");
                         return true;
                     }
-                case EventTypeCode.PositionEventZoneEntryAcknowledgementForPerson:
+                case EventTypeCode.RECORD_PERSON_ZONE_ENTRY_ACKNOWLEDGEMENT:
                     {
                         requiredDataElements.Add("ZONE");
                         return true;

@@ -94,12 +94,12 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // The event type code on the packet and the data element names below must match
-                // the FCS_EVENT_RECORD_TASK_WORK_PLAN case in GetRequiredDataElements.
-                int eventType = (int)EventTypeCode.FCS_EVENT_RECORD_TASK_WORK_PLAN;
+                // the SIC_RECORD_TASK_WORKPLAN case in GetRequiredDataElements.
+                int eventType = (int)EventTypeCode.SIC_RECORD_TASK_WORKPLAN;
                 DataElement[] dataElementArray = new DataElement[3];
                 // The task id goes into a float data element, so the long is converted to single
                 // precision. For example, 16777217 is stored as 16777216.
-                dataElementArray[0] = new DataElement("SICTaskID", (float)taskId);
+                dataElementArray[0] = new DataElement("SICTaskID", (double)taskId);
                 dataElementArray[1] = new DataElement("SHIFTKEY", shiftKey);
                 dataElementArray[2] = new DataElement("SICPlanValue", planValue);
                 // Every planning event uses the category "PLAN" and passes null for the argument
@@ -164,14 +164,14 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket eventPacket = null;
             try
             {
-                int eventType = (int)EventTypeCode.FCS_EVENT_RECORD_INTERVAL_WORK_PLAN;
+                int eventType = (int)EventTypeCode.SIC_RECORD_INTERVAL_WORKPLAN;
                 // The array size must equal the number of elements filled in. An unset slot would
                 // reach the creator as null.
                 DataElement[] dataElementArray = new DataElement[4];
-                dataElementArray[0] = new DataElement("SICTaskID", (float)taskId);
+                dataElementArray[0] = new DataElement("SICTaskID", (double)taskId);
                 dataElementArray[1] = new DataElement("SHIFTKEY", shiftKey);
                 // The interval id is also sent as a float, like the task id.
-                dataElementArray[2] = new DataElement("SICIntervalID", (float)intervalId);
+                dataElementArray[2] = new DataElement("SICIntervalID", (double)intervalId);
                 // The plan value is passed as a double without conversion, unlike the ids.
                 dataElementArray[3] = new DataElement("SICPlanValue", planValue);
                 eventPacket = EventPacketCreator.CreateEventPacket(
@@ -226,11 +226,11 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket eventPacket = null;
             try
             {
-                int eventType = (int)EventTypeCode.FCS_EVENT_RECORD_TASK_STATUS;
+                int eventType = (int)EventTypeCode.SIC_RECORD_TASK_STATUS;
                 // A status event has no shift key or interval. It names only the task and the
                 // status text.
                 DataElement[] dataElementArray = new DataElement[2];
-                dataElementArray[0] = new DataElement("SICTaskID", (float)taskId);
+                dataElementArray[0] = new DataElement("SICTaskID", (double)taskId);
                 // The status text is passed through as given, including null or empty.
                 dataElementArray[1] = new DataElement("SICTaskStatus", taskStatus);
                 eventPacket = EventPacketCreator.CreateEventPacket(
@@ -293,11 +293,11 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 // The add and remove reason events carry the same four fields. Only the event type
                 // code tells them apart.
-                int eventType = (int)EventTypeCode.FCS_EVENT_ADD_REASON_FOR_VARIANCE;
+                int eventType = (int)EventTypeCode.SIC_VARIANCE_ADD_REASON;
                 DataElement[] dataElementArray = new DataElement[4];
-                dataElementArray[0] = new DataElement("SICTaskID", (float)taskId);
+                dataElementArray[0] = new DataElement("SICTaskID", (double)taskId);
                 dataElementArray[1] = new DataElement("SHIFTKEY", shiftKey);
-                dataElementArray[2] = new DataElement("SICIntervalID", (float)intervalId);
+                dataElementArray[2] = new DataElement("SICIntervalID", (double)intervalId);
                 // The reason text is the payload. The receiver matches it to the reason it is
                 // adding or removing.
                 dataElementArray[3] = new DataElement("SICReason", reason);
@@ -361,11 +361,11 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 // The add and remove action events carry the same four fields. Only the event type
                 // code tells them apart.
-                int eventType = (int)EventTypeCode.FCS_EVENT_ADD_ACTION_TAKEN_FOR_VARIANCE;
+                int eventType = (int)EventTypeCode.SIC_VARIANCE_ADD_ACTION;
                 DataElement[] dataElementArray = new DataElement[4];
-                dataElementArray[0] = new DataElement("SICTaskID", (float)taskId);
+                dataElementArray[0] = new DataElement("SICTaskID", (double)taskId);
                 dataElementArray[1] = new DataElement("SHIFTKEY", shiftKey);
-                dataElementArray[2] = new DataElement("SICIntervalID", (float)intervalId);
+                dataElementArray[2] = new DataElement("SICIntervalID", (double)intervalId);
                 // The action text uses the name "SICAction", not "SICActionTaken". Receivers look
                 // it up by this exact name.
                 dataElementArray[3] = new DataElement("SICAction", actionTaken);
@@ -429,11 +429,11 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 // The same "SICReason" name is used here as in the add event, so one record can be
                 // matched against the other.
-                int eventType = (int)EventTypeCode.FCS_EVENT_REMOVE_REASON_FOR_VARIANCE;
+                int eventType = (int)EventTypeCode.SIC_VARIANCE_REMOVE_REASON;
                 DataElement[] dataElementArray = new DataElement[4];
-                dataElementArray[0] = new DataElement("SICTaskID", (float)taskId);
+                dataElementArray[0] = new DataElement("SICTaskID", (double)taskId);
                 dataElementArray[1] = new DataElement("SHIFTKEY", shiftKey);
-                dataElementArray[2] = new DataElement("SICIntervalID", (float)intervalId);
+                dataElementArray[2] = new DataElement("SICIntervalID", (double)intervalId);
                 dataElementArray[3] = new DataElement("SICReason", reason);
                 eventPacket = EventPacketCreator.CreateEventPacket(
                     planId,
@@ -494,11 +494,11 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // The element layout matches the add action event. Only the type code differs.
-                int eventType = (int)EventTypeCode.FCS_EVENT_REMOVE_ACTION_TAKEN_FOR_VARIANCE;
+                int eventType = (int)EventTypeCode.SIC_VARIANCE_REMOVE_ACTION;
                 DataElement[] dataElementArray = new DataElement[4];
-                dataElementArray[0] = new DataElement("SICTaskID", (float)taskId);
+                dataElementArray[0] = new DataElement("SICTaskID", (double)taskId);
                 dataElementArray[1] = new DataElement("SHIFTKEY", shiftKey);
-                dataElementArray[2] = new DataElement("SICIntervalID", (float)intervalId);
+                dataElementArray[2] = new DataElement("SICIntervalID", (double)intervalId);
                 dataElementArray[3] = new DataElement("SICAction", actionTaken);
                 eventPacket = EventPacketCreator.CreateEventPacket(
                     planId,
@@ -555,11 +555,11 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket eventPacket = null;
             try
             {
-                int eventType = (int)EventTypeCode.FCS_EVENT_ADD_COMMENT;
+                int eventType = (int)EventTypeCode.SIC_ADD_COMMENT;
                 // There are always seven slots: task, shift key and five comment lines. Comment
                 // lines not supplied stay as empty strings rather than being left out.
                 DataElement[] dataElementArray = new DataElement[7];
-                dataElementArray[0] = new DataElement("SICTaskID", (float)taskId);
+                dataElementArray[0] = new DataElement("SICTaskID", (double)taskId);
                 dataElementArray[1] = new DataElement("SHIFTKEY", shiftKey);
                 dataElementArray[2] = new DataElement("SICCommentText1", string.Empty);
                 dataElementArray[3] = new DataElement("SICCommentText2", string.Empty);
@@ -628,12 +628,12 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket eventPacket = null;
             try
             {
-                // Clearing comments sends the FCS_EVENT_REMOVE_COMMENT type. Only the task id is
+                // Clearing comments sends the SIC_CLEAR_COMMENT type. Only the task id is
                 // needed, so every comment on the task is cleared at once.
-                int eventType = (int)EventTypeCode.FCS_EVENT_REMOVE_COMMENT;
+                int eventType = (int)EventTypeCode.SIC_CLEAR_COMMENT;
                 DataElement[] dataElementArray = new DataElement[1];
                 // No shift key is sent, so a clear is not limited to one shift by this packet.
-                dataElementArray[0] = new DataElement("SICTaskID", (float)taskId);
+                dataElementArray[0] = new DataElement("SICTaskID", (double)taskId);
                 eventPacket = EventPacketCreator.CreateEventPacket(
                     planId,
                     eventType,
@@ -673,7 +673,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             // asking for a field that never arrives.
             switch (eventType.EventTypeCode)
             {
-                case EventTypeCode.FCS_EVENT_RECORD_TASK_WORK_PLAN:
+                case EventTypeCode.SIC_RECORD_TASK_WORKPLAN:
                     {
                         // Names are added to the caller's list without clearing it first, so
                         // calling twice with the same list adds duplicates.
@@ -683,7 +683,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                         break;
                     }
 
-                case EventTypeCode.FCS_EVENT_RECORD_INTERVAL_WORK_PLAN:
+                case EventTypeCode.SIC_RECORD_INTERVAL_WORKPLAN:
                     {
                         requiredDataElements.Add("SICTaskID");
                         requiredDataElements.Add("SHIFTKEY");
@@ -692,14 +692,14 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                         break;
                     }
 
-                case EventTypeCode.FCS_EVENT_RECORD_TASK_STATUS:
+                case EventTypeCode.SIC_RECORD_TASK_STATUS:
                     {
                         requiredDataElements.Add("SICTaskID");
                         requiredDataElements.Add("SICTaskStatus");
                         break;
                     }
 
-                case EventTypeCode.FCS_EVENT_ADD_REASON_FOR_VARIANCE:
+                case EventTypeCode.SIC_VARIANCE_ADD_REASON:
                     {
                         requiredDataElements.Add("SICTaskID");
                         requiredDataElements.Add("SHIFTKEY");
@@ -708,7 +708,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                         break;
                     }
 
-                case EventTypeCode.FCS_EVENT_ADD_ACTION_TAKEN_FOR_VARIANCE:
+                case EventTypeCode.SIC_VARIANCE_ADD_ACTION:
                     {
                         requiredDataElements.Add("SICTaskID");
                         requiredDataElements.Add("SHIFTKEY");
@@ -717,7 +717,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                         break;
                     }
 
-                case EventTypeCode.FCS_EVENT_REMOVE_REASON_FOR_VARIANCE:
+                case EventTypeCode.SIC_VARIANCE_REMOVE_REASON:
                     {
                         requiredDataElements.Add("SICTaskID");
                         requiredDataElements.Add("SHIFTKEY");
@@ -726,7 +726,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                         break;
                     }
 
-                case EventTypeCode.FCS_EVENT_REMOVE_ACTION_TAKEN_FOR_VARIANCE:
+                case EventTypeCode.SIC_VARIANCE_REMOVE_ACTION:
                     {
                         requiredDataElements.Add("SICTaskID");
                         requiredDataElements.Add("SHIFTKEY");
@@ -735,7 +735,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                         break;
                     }
 
-                case EventTypeCode.FCS_EVENT_ADD_COMMENT:
+                case EventTypeCode.SIC_ADD_COMMENT:
                     {
                         requiredDataElements.Add("SICTaskID");
                         requiredDataElements.Add("SHIFTKEY");
@@ -749,7 +749,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                         break;
                     }
 
-                case EventTypeCode.FCS_EVENT_REMOVE_COMMENT:
+                case EventTypeCode.SIC_CLEAR_COMMENT:
                     {
                         // A remove comment event needs only the task id, matching
                         // CreateSICEventClearComment.

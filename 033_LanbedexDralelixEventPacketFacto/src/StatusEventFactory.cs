@@ -59,7 +59,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 // The exclusive event code is used for every status category. The category travels
                 // only in the STATUSCLASS element, so PRIMARY, CYCLE and REPAIR all share this one
                 // code.
-                int eventTypeCode = (int)EventTypeCode.CHANGE_EQUIPMENT_STATUS_EXCLUSIVE;
+                int eventTypeCode = (int)EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT;
 
                 // define the data elements for the event packet
                 DataElement[] dataElements = new DataElement[]
@@ -178,7 +178,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
 
                 // This has the same two-element layout as the equipment version. Only the event
                 // code and the "LOCATION" entity type differ.
-                int eventTypeCode = (int)EventTypeCode.CHANGE_LOCATION_STATUS_EXCLUSIVE;
+                int eventTypeCode = (int)EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_LOCATION;
 
                 // define the data elements for the event packet
                 DataElement[] dataElements = new DataElement[]
@@ -228,7 +228,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
 
                 // This has the same two-element layout as the equipment version. Only the event
                 // code and the "PERSON" entity type differ.
-                int eventTypeCode = (int)EventTypeCode.CHANGE_PERSON_STATUS_EXCLUSIVE;
+                int eventTypeCode = (int)EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_PERSON;
 
                 // define the data elements for the event packet
                 DataElement[] dataElements = new DataElement[]
@@ -279,7 +279,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
 
                 // The comment parameter is not placed in any data element, so it never reaches the
                 // packet.
-                int eventTypeCode = (int)EventTypeCode.CHANGE_EQUIPMENT_STATUS_NONEXCLUSIVE;
+                int eventTypeCode = (int)EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_EQUIPMENT;
 
                 // define the data elements for the event packet
                 DataElement[] dataElements = new DataElement[]
@@ -327,7 +327,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
 
-                int eventTypeCode = (int)EventTypeCode.CHANGE_LOCATION_STATUS_NONEXCLUSIVE;
+                int eventTypeCode = (int)EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_LOCATION;
 
                 // define the data elements for the event packet
                 DataElement[] dataElements = new DataElement[]
@@ -375,7 +375,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
 
-                int eventTypeCode = (int)EventTypeCode.CHANGE_PERSON_STATUS_NONEXCLUSIVE;
+                int eventTypeCode = (int)EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_PERSON;
 
                 // define the data elements for the event packet
                 DataElement[] dataElements = new DataElement[]
@@ -425,7 +425,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
 
                 // A removal carries the same STATUS and STATUSCLASS pair as the set event. The
                 // status being removed is identified by its value and category.
-                int eventTypeCode = (int)EventTypeCode.REMOVE_EQUIPMENT_NONEXCLUSIVE_STATUS;
+                int eventTypeCode = (int)EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_EQUIPMENT;
 
                 // define the data elements for the event packet
                 DataElement[] dataElements = new DataElement[]
@@ -473,7 +473,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
 
-                int eventTypeCode = (int)EventTypeCode.REMOVE_LOCATION_NONEXCLUSIVE_STATUS;
+                int eventTypeCode = (int)EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_LOCATION;
 
                 // define the data elements for the event packet
                 DataElement[] dataElements = new DataElement[]
@@ -521,7 +521,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
 
-                int eventTypeCode = (int)EventTypeCode.REMOVE_PERSON_NONEXCLUSIVE_STATUS;
+                int eventTypeCode = (int)EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_PERSON;
 
                 // define the data elements for the event packet
                 DataElement[] dataElements = new DataElement[]
@@ -565,7 +565,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 // Continuous loading events carry no data elements. An empty array is passed
                 // rather than null, and GetRequiredDataElements lists nothing for this code.
-                int eventTypeCode = (int)EventTypeCode.START_CONTINUOUS_LOADING;
+                int eventTypeCode = (int)EventTypeCode.RECORD_START_CONTINUOUS_LOADING_CYCLE;
 
                 //Define the other event particulars (if it we have any)
                 DataElement[] extraDataElements = new DataElement[]{};
@@ -604,7 +604,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket ep = null;
             try
             {
-                int eventTypeCode = (int)EventTypeCode.END_CONTINUOUS_LOADING;
+                int eventTypeCode = (int)EventTypeCode.RECORD_END_CONTINUOUS_LOADING_CYCLE;
 
                 //Define the other event particulars (if it we have any)
                 DataElement[] extraDataElements = new DataElement[] { };
@@ -645,67 +645,57 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             // is reached.
             switch ((EventTypeCode)eventType.EventTypeCode)
             {
-                case EventTypeCode.CHANGE_EQUIPMENT_STATUS_EXCLUSIVE:
+                case EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT:
                     requiredDataElements.Add("STATUSCLASS");
                     requiredDataElements.Add("STATUS");
                     break;
 
-                case EventTypeCode.CHANGE_LOCATION_STATUS_EXCLUSIVE:
+                case EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_LOCATION:
                     requiredDataElements.Add("STATUSCLASS");
                     requiredDataElements.Add("STATUS");
                     break;
 
-                case EventTypeCode.CHANGE_PERSON_STATUS_EXCLUSIVE:
+                case EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_PERSON:
                     requiredDataElements.Add("STATUSCLASS");
                     requiredDataElements.Add("STATUS");
                     break;
 
-                case EventTypeCode.CHANGE_EQUIPMENT_STATUS_NONEXCLUSIVE:
+                case EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_EQUIPMENT:
                     requiredDataElements.Add("STATUSCLASS");
                     requiredDataElements.Add("STATUS");
                     break;
 
-                // The ready and not-ready loading-unit events require only STATUS. No Create
-                // method in this class builds them.
-                case EventTypeCode.SET_LOADINGUNIT_READY_TO_LOAD:
-                    requiredDataElements.Add("STATUS");
-                    break;
-
-                case EventTypeCode.SET_LOADINGUNIT_NOT_READY_TO_LOAD:
-                    requiredDataElements.Add("STATUS");
-                    break;
-
-                case EventTypeCode.CHANGE_LOCATION_STATUS_NONEXCLUSIVE:
+                case EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_LOCATION:
                     requiredDataElements.Add("STATUSCLASS");
                     requiredDataElements.Add("STATUS");
                     break;
 
-                case EventTypeCode.CHANGE_PERSON_STATUS_NONEXCLUSIVE:
+                case EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_PERSON:
                     requiredDataElements.Add("STATUSCLASS");
                     requiredDataElements.Add("STATUS");
                     break;
 
-                case EventTypeCode.REMOVE_EQUIPMENT_NONEXCLUSIVE_STATUS:
+                case EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_EQUIPMENT:
                     requiredDataElements.Add("STATUSCLASS");
                     requiredDataElements.Add("STATUS");
                     break;
 
-                case EventTypeCode.REMOVE_LOCATION_NONEXCLUSIVE_STATUS:
+                case EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_LOCATION:
                     requiredDataElements.Add("STATUSCLASS");
                     requiredDataElements.Add("STATUS");
                     break;
 
-                case EventTypeCode.REMOVE_PERSON_NONEXCLUSIVE_STATUS:
+                case EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_PERSON:
                     requiredDataElements.Add("STATUSCLASS");
                     requiredDataElements.Add("STATUS");
                     break;
 
                 // An empty case still returns true, which marks the code as known with no required
                 // elements. Moving it to default would make it report false.
-                case EventTypeCode.START_CONTINUOUS_LOADING:
+                case EventTypeCode.RECORD_START_CONTINUOUS_LOADING_CYCLE:
                     break;
 
-                case EventTypeCode.END_CONTINUOUS_LOADING:
+                case EventTypeCode.RECORD_END_CONTINUOUS_LOADING_CYCLE:
                     break;
 
                 default:

@@ -1,5 +1,5 @@
 using Lanbedex.Dralelix.Common;
-using Lanbedex.Dralelix.Common.DistanceConverter;
+using static Lanbedex.Dralelix.Common.DistanceConverter;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.EventPacketFactory.Interfaces;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
@@ -172,23 +172,22 @@ namespace Lanbedex.Dralelix.EventPacketFactory
         {
             switch (eventType.EventTypeCode)
             {
-                case EventTypeCode.SystemCalibrateHaulDistances:
+                case EventTypeCode.SYSTEM_CALIBRATE_HAUL_DISTANCE:
                     {
-                        // LOCATION is not listed even though the calibrate event writes it; it
-                        // also appears as the token code.
+                        requiredDataElements.Add("LOCATION");
                         requiredDataElements.Add("DESTINATION");
                         requiredDataElements.Add("DISTANCEUNIT");
                         requiredDataElements.Add("MEASUREVALUE");
                         break;
                     }
-                case EventTypeCode.SystemShiftStart:
+                case EventTypeCode.SHIFT_START:
                     {
                         requiredDataElements.Add("SHIFTNUMBER");
                         requiredDataElements.Add("SHIFTROSTER");
                         requiredDataElements.Add("CREW");
                         break;
                     }
-                case EventTypeCode.SystemShiftEnd:
+                case EventTypeCode.SHIFT_END:
                     {
                         // The order here is the reverse of the order the shift end packet writes
                         // its elements, so nothing should rely on this list's order.

@@ -261,6 +261,10 @@ namespace SqlServerStandIn
                 {
                     error = new SqlError(137, "Must declare the scalar variable \"" + e.Message.Substring(e.Message.LastIndexOf(' ') + 1).TrimEnd('.') + "\".", true);
                 }
+                catch (Exception e) when (!(e is IOException))
+                {
+                    error = new SqlError(50000, "The SQL Server stand-in failed: " + e.Message, true);
+                }
                 failed = true;
                 o.Error(error);
                 o.Done(doneToken, TdsOut.More | TdsOut.Failed, 0, 0);
@@ -407,7 +411,8 @@ namespace SqlServerStandIn
                 {
                     c.Table = c.Base = null;
                     c.Expr = true;
-                    if (Regex.IsMatch(c.Name, @"[()*+\-/ ,'=<>|]")) c.Name = "";   // unnamed expression, as SQL Server names it
+                    if (!Regex.IsMatch(c.Name, @"^[A-Za-z_][\w$#@]*$") || c.Name.Equals("NULL", StringComparison.OrdinalIgnoreCase))
+                        c.Name = "";   // an expression without an alias has no name in SQL Server
                 }
                 else
                 {
@@ -499,6 +504,7 @@ namespace SqlServerStandIn
                     else { c.Kind = 'i'; c.Size = values.All(v => (long)v >= int.MinValue && (long)v <= int.MaxValue) ? 4 : 8; }
                 }
                 foreach (var r in rows) r[i] = ToKind(c, r[i]);
+                if (rows.Any(r => r[i] == null)) c.Nullable = true;
                 if (c.Kind == 's' && (c.Size > 4000 || rows.Any(r => r[i] is string s && s.Length > c.Size))) c.Size = -1;
                 if (c.Kind == 'x' && (c.Size > 8000 || rows.Any(r => r[i] is byte[] b && b.Length > c.Size))) c.Size = -1;
             }

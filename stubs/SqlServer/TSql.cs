@@ -398,7 +398,8 @@ namespace SqlServerStandIn
                 {
                     int close = Match(def, i);
                     arg = Join(def.GetRange(i + 1, close - i - 1));
-                    head.AddRange(def.GetRange(i, close - i + 1));
+                    // (max) is kept as a length beyond 4000/8000, which reads back as max.
+                    head.AddRange(def.GetRange(i, close - i + 1).Select(x => x.Is("max") ? new Token(Tk.Num, "2147483647", x.Space) : x));
                     i = close + 1;
                 }
             }

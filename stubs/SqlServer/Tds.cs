@@ -206,12 +206,13 @@ namespace SqlServerStandIn
             {
                 I32(0);
                 U16((c.Nullable ? 0x01 : 0) | (c.Expr ? 0 : 0x08));   // 0x08: updatable
+                // A NOT NULL column of a fixed-size kind goes as the fixed type (no length byte in its rows).
                 switch (c.Kind)
                 {
-                    case 'i': B(0x26); B(c.Size); break;
-                    case 'b': B(0x68); B(1); break;
-                    case 'f': B(0x6D); B(c.Size); break;
-                    case 'd': B(0x6F); B(8); break;
+                    case 'i': if (c.Nullable) { B(0x26); B(c.Size); } else B(c.Size == 1 ? 0x30 : c.Size == 2 ? 0x34 : c.Size == 4 ? 0x38 : 0x7F); break;
+                    case 'b': if (c.Nullable) { B(0x68); B(1); } else B(0x32); break;
+                    case 'f': if (c.Nullable) { B(0x6D); B(c.Size); } else B(c.Size == 4 ? 0x3B : 0x3E); break;
+                    case 'd': if (c.Nullable) { B(0x6F); B(8); } else B(0x3D); break;
                     case 's': B(0xE7); U16(c.Size < 0 ? 0xFFFF : c.Size * 2); Bytes(Collation); break;
                     default: B(0xA5); U16(c.Size < 0 ? 0xFFFF : c.Size); break;
                 }
@@ -251,14 +252,16 @@ namespace SqlServerStandIn
                 {
                     case 'i':
                         if (v == null) { B(0); break; }
-                        B(c.Size); long l = (long)v; for (int k = 0; k < c.Size; k++) B((int)(l >> 8 * k));
+                        if (c.Nullable) B(c.Size);
+                        long l = (long)v; for (int k = 0; k < c.Size; k++) B((int)(l >> 8 * k));
                         break;
                     case 'b':
-                        if (v == null) B(0); else { B(1); B((bool)v ? 1 : 0); }
+                        if (v == null) B(0); else { if (c.Nullable) B(1); B((bool)v ? 1 : 0); }
                         break;
                     case 'f':
                         if (v == null) { B(0); break; }
-                        B(c.Size); Bytes(c.Size == 4 ? BitConverter.GetBytes((float)(double)v) : BitConverter.GetBytes((double)v));
+                        if (c.Nullable) B(c.Size);
+                        Bytes(c.Size == 4 ? BitConverter.GetBytes((float)(double)v) : BitConverter.GetBytes((double)v));
                         break;
                     case 'd':
                         if (v == null) { B(0); break; }
@@ -266,7 +269,8 @@ namespace SqlServerStandIn
                         int days = (d.Date - Base1900).Days;
                         long t300 = (long)Math.Round(d.TimeOfDay.Ticks / 10000.0 * 0.3, MidpointRounding.AwayFromZero);
                         if (t300 >= 300L * 86400) { days++; t300 = 0; }
-                        B(8); I32(days); I32((int)t300);
+                        if (c.Nullable) B(8);
+                        I32(days); I32((int)t300);
                         break;
                     default:
                         byte[] data = v == null ? null : c.Kind == 's' ? Encoding.Unicode.GetBytes((string)v) : (byte[])v;

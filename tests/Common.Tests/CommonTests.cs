@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -32,14 +34,33 @@ public class CommonTests
     }
 
     [Fact]
-    public void ShippedDatabaseSettingsAreReadOverTheDefaults()
+    public void ClientDatabaseIsCreatedOnTheConfiguredServer()
     {
         ClientDatabaseConnectionConfiguration config = (ClientDatabaseConnectionConfiguration)
             ConfigurationManager.GetMachineConfiguration(new ClientDatabaseConnectionConfiguration(), "");
-
         Assert.Equal("127.0.0.1,14330", config.Server);
         Assert.False(config.AsynchronousProcessing);
         Assert.Equal("DRALELIXClientDatabase", config.DatabaseName);
+
+        // The SQL Server stand-in on a free port, registered as the service 019 waits for.
+        string folder = LocalMachineInformation.ApplicationFolder;
+        Process sql = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.GetFullPath(Path.Combine(Output,
+            "../../../../stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll")) + "\" 0 \"" + folder + "\"")
+            { UseShellExecute = false, RedirectStandardOutput = true });
+        try
+        {
+            config.Server = "127.0.0.1," + sql.StandardOutput.ReadLine().Split(',')[1].Split(' ')[0];
+            ConfigurationManager.SetMachineConfiguration(config, "");
+            Environment.SetEnvironmentVariable("SERVICE_PID_DIR", folder);
+            File.WriteAllText(Path.Combine(folder, "MSSQL$" + config.Server + ".pid"), sql.Id.ToString());
+
+            Assert.Equal(ConnectionState.Closed, DatabaseConnection.GetConnection().State);
+            Assert.Equal("SIMPLE", DatabaseConnection.GetDatabaseProperty("Recovery"));
+        }
+        finally
+        {
+            sql.Kill();
+        }
     }
 
     [Fact]

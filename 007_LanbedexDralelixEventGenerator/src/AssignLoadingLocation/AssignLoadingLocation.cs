@@ -66,7 +66,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
                 // to generatedEvents stay in the set.
                 MMTrace.TraceError("AssignLoadingLocation.GenerateEvents :  Error : " + ex.ToString(), 
                     TraceCategory.LOGIC);
-                this.LogMessage(ErrorConstants.ErrorSeverityLevel.ERROR, "ERT_0001", 
+                this.LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0001", 
                     ex.ToString(), AssignLoadingLocationConfiguration.EVENT_GENERATOR_NAME);
             }
         }
@@ -134,7 +134,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
         {
             IBusinessObjectReader reader = null;
 
-            if (m_businessModel.GetBusinessObject(BusinessObjectType.EQUIPMENT, packetToGenerateFrom.PrimaryToken, out reader))
+            if (m_businessModel.GetBusinessObject(BusinessObjectType.haulUnit, packetToGenerateFrom.PrimaryToken, ref reader))
             {
                 // The primary status group is read at the event time, not the current time, so
                 // late packets are judged on the state the machine had then.
@@ -174,11 +174,11 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
                                 // must implement IBusinessObjectEquipment. Otherwise `equipment`
                                 // is null and the call throws, and the exception is caught in
                                 // GenerateEvents.
-                                MMTrace.TraceError("AssignTruckDestination.AssignDestinationBySourceLocation : ",
+                                MMTrace.TraceError("AssignTruckDestination.AssignDestinationBySourceLocation : " +
                                     " Failed to retrieve BusinessModel for " + reference, TraceCategory.LOGIC);
-                                this.LogMessage(ErrorConstants.ErrorSeverityLevel.ERROR, "ERT_0003", "",
+                                this.LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0003", "",
                                     AssignLoadingLocationConfiguration.EVENT_GENERATOR_NAME,
-                                    BusinessObjectType.EQUIPMENT.ToString(),
+                                    BusinessObjectType.haulUnit.ToString(),
                                     packetToGenerateFrom.PrimaryToken);
                             }
                         }
@@ -194,11 +194,11 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
                 if (packetToGenerateFrom != null)
                     reference = packetToGenerateFrom.PrimaryToken;
 
-                MMTrace.TraceError("AssignTruckDestination.AssignDestinationBySourceLocation : ",
+                MMTrace.TraceError("AssignTruckDestination.AssignDestinationBySourceLocation : " +
                   " Failed to retrieve BusinessModel for " + reference, TraceCategory.LOGIC);
-                this.LogMessage(ErrorConstants.ErrorSeverityLevel.ERROR, "ERT_0002", "",
+                this.LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0002", "",
                     AssignLoadingLocationConfiguration.EVENT_GENERATOR_NAME,
-                    BusinessObjectType.EQUIPMENT.ToString(),
+                    BusinessObjectType.haulUnit.ToString(),
                     packetToGenerateFrom.PrimaryToken);
             }
         }
@@ -274,7 +274,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
         {
             IBusinessObjectReader reader = null;
 
-            if (m_businessModel.GetBusinessObject(BusinessObjectType.EQUIPMENT, packetToGenerateFrom.PrimaryToken, out reader))
+            if (m_businessModel.GetBusinessObject(BusinessObjectType.haulUnit, packetToGenerateFrom.PrimaryToken, ref reader))
             {
                 CodeDescriptionPair pair = reader.GetPrimaryStatusGroup(packetToGenerateFrom.EventTime);
 
@@ -300,11 +300,11 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
                 if (packetToGenerateFrom != null)
                     reference = packetToGenerateFrom.PrimaryToken;
 
-                MMTrace.TraceError("AssignTruckDestination.AssignDestinationBySourceLocation : ",
+                MMTrace.TraceError("AssignTruckDestination.AssignDestinationBySourceLocation : " +
                   " Failed to retrieve BusinessModel for " + reference, TraceCategory.LOGIC);
-                this.LogMessage(ErrorConstants.ErrorSeverityLevel.ERROR, "ERT_0002", "",
+                this.LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0002", "",
                     AssignLoadingLocationConfiguration.EVENT_GENERATOR_NAME,
-                    BusinessObjectType.EQUIPMENT.ToString(),
+                    BusinessObjectType.haulUnit.ToString(),
                     packetToGenerateFrom.PrimaryToken);
             }
         }
@@ -322,7 +322,8 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
                 equipmentCode,
                 locationCode,
                 EventSource.GetEventSource(EventSourceEnum.PIT),
-                eventTime);
+                eventTime,
+                null);
 
             packetSet.Add(newEventPacket);
         }
@@ -345,8 +346,8 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
                     string value = string.Empty;
                     string groupValue = string.Empty;
 
-                    if (packetToGenerateFrom.GetDataElementValue("STATUS", out value)
-                        && packetToGenerateFrom.GetDataElementValue("STATUSCLASS", out groupValue))
+                    if (packetToGenerateFrom.GetDataElementValue("STATUS", ref value)
+                        && packetToGenerateFrom.GetDataElementValue("STATUSCLASS", ref groupValue))
                     {
                         // The status match is an exact, case-sensitive string comparison against
                         // the configured codes.
@@ -354,7 +355,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
                         {
                             IBusinessObjectReader reader = null;
 
-                            if (m_businessModel.GetBusinessObject(BusinessObjectType.EQUIPMENT, packetToGenerateFrom.PrimaryToken, out reader))
+                            if (m_businessModel.GetBusinessObject(BusinessObjectType.haulUnit, packetToGenerateFrom.PrimaryToken, ref reader))
                             {
                                 CodeDescriptionPair locationPair;
                                 if (CanGetLocationFromCurrentPosition(reader, out locationPair, packetToGenerateFrom.EventTime))
@@ -371,11 +372,11 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
                                 if (packetToGenerateFrom != null)
                                     reference = packetToGenerateFrom.PrimaryToken;
 
-                                MMTrace.TraceError("AssignTruckDestination.AssignDestinationBySourceLocation : ",
+                                MMTrace.TraceError("AssignTruckDestination.AssignDestinationBySourceLocation : " +
                                   " Failed to retrieve BusinessModel for " + reference, TraceCategory.LOGIC);
-                                this.LogMessage(ErrorConstants.ErrorSeverityLevel.ERROR, "ERT_0002", "",
+                                this.LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0002", "",
                                     AssignLoadingLocationConfiguration.EVENT_GENERATOR_NAME,
-                                    BusinessObjectType.EQUIPMENT.ToString(),
+                                    BusinessObjectType.haulUnit.ToString(),
                                     packetToGenerateFrom.PrimaryToken);
                             }
                         }
@@ -397,7 +398,8 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
                 reader.Code,
                 locationPair.Code,
                 EventSource.GetEventSource(EventSourceEnum.PIT),
-                eventTime);
+                eventTime,
+                null);
 
             generatedEvents.Add(newEventPacket);
         }

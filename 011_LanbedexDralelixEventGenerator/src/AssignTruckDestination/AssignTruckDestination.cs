@@ -51,6 +51,8 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignTruckDestination
             {
                 this.AssignDestinationBySourceLocation(packetToGenerateFrom, ref generatedEvents);
 
+                this.AssignTruckMaterialOnLoad(packetToGenerateFrom, ref generatedEvents);
+
                 // This method has an empty body, so calling it adds no events.
                 this.SubmitAssignDestinationBusinessModelEnquiry(packetToGenerateFrom, ref generatedEvents);
             }
@@ -68,7 +70,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignTruckDestination
             try
             {
                 // only interested in Cycle events
-                if (packetToGenerateFrom.EventType.EventTypeCode != EventTypeEnum.CycleStatus)
+                if (packetToGenerateFrom.EventType.EventTypeCode != EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT)
                 {
                     return;
                 }
@@ -99,7 +101,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignTruckDestination
                 // grab the truck
                 IBusinessObjectEquipment equipment = null;
 
-                if (!m_businessModel.GetBusinessObject(packetToGenerateFrom.PrimaryToken, out equipment))
+                if (!m_businessModel.GetBusinessObject(packetToGenerateFrom.PrimaryToken, ref equipment))
                 {
                     return;
                 }
@@ -120,7 +122,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignTruckDestination
                 // The trace text names AssignDestinationBySourceLocation although the error comes
                 // from this method.
                 MMTrace.TraceError(string.Concat("AssignTruckDestination.AssignDestinationBySourceLocation :  Error : ", e.ToString()), TraceCategory.Application);
-                LogMessage(ErrorConstants.ErrorSeverityLevel.SystemError, "ERT_0001", e.ToString(), AssignTruckDestinationConfiguration.EVENT_GENERATOR_NAME);
+                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0001", e.ToString(), AssignTruckDestinationConfiguration.EVENT_GENERATOR_NAME);
             }
         }
         /// <summary>
@@ -153,7 +155,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignTruckDestination
             try
             {
                 // only check cycle status events
-                if (packetToGenerateFrom.EventType.EventTypeCode == EventTypeEnum.CycleStatus)
+                if (packetToGenerateFrom.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT)
                 {
                     string status = "";
                     string statusClss = "";
@@ -166,8 +168,8 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignTruckDestination
                         && status.ToUpper() == this.m_assignConfiguration.CycleStatus.ToUpper())
                     {
                         // Get the Business Object representing the truck
-                        IBusinessObjectReader boEquipment;
-                        if (this.m_businessModel.GetBusinessObject(BusinessObjectType.Equipment, packetToGenerateFrom.PrimaryToken, out boEquipment))
+                        IBusinessObjectReader boEquipment = null;
+                        if (this.m_businessModel.GetBusinessObject(BusinessObjectType.haulUnit, packetToGenerateFrom.PrimaryToken, ref boEquipment))
                         {
                             // Get the assigned load location
                             IBusinessObjectEquipment truck = boEquipment as IBusinessObjectEquipment;
@@ -175,7 +177,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignTruckDestination
                             // The assignment and the attribute are both resolved at the event
                             // time, not the current time, so replayed events use the state that
                             // held when the event happened.
-                            if (truck.GetAssignedLocation(packetToGenerateFrom.EventTime, out boLocation))
+                            if (truck.GetAssignedLocation(packetToGenerateFrom.EventTime, ref boLocation))
                             {
                                 string locationCode = "";
                                 // Assignment location given Load Location assigned
@@ -199,11 +201,11 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignTruckDestination
                             {
                                 equipmentCode = packetToGenerateFrom.PrimaryToken;
                             }
-                            MMTrace.TraceError("AssignTruckDestination.AssignDestinationBySourceLocation : ", " Failed to retrieve BusinessObject for " + equipmentCode, TraceCategory.Application);
+                            MMTrace.TraceError("AssignTruckDestination.AssignDestinationBySourceLocation : " + " Failed to retrieve BusinessObject for " + equipmentCode, TraceCategory.Application);
                             // The generator name, object type and token fill the message
                             // parameters for ERT_0002; the details string is empty.
-                            LogMessage(ErrorConstants.ErrorSeverityLevel.SystemError, "ERT_0002", "",
-                                AssignTruckDestinationConfiguration.EVENT_GENERATOR_NAME, BusinessObjectType.Equipment.ToString(), packetToGenerateFrom.PrimaryToken);
+                            LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0002", "",
+                                AssignTruckDestinationConfiguration.EVENT_GENERATOR_NAME, BusinessObjectType.haulUnit.ToString(), packetToGenerateFrom.PrimaryToken);
                         }
                     }
                 }
@@ -211,7 +213,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignTruckDestination
             catch (Exception e)
             {
                 MMTrace.TraceError(string.Concat("AssignTruckDestination.AssignDestinationBySourceLocation :  Error : ", e.ToString()), TraceCategory.Application);
-                LogMessage(ErrorConstants.ErrorSeverityLevel.SystemError, "ERT_0001", e.ToString(), AssignTruckDestinationConfiguration.EVENT_GENERATOR_NAME);
+                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0001", e.ToString(), AssignTruckDestinationConfiguration.EVENT_GENERATOR_NAME);
             }
         }
 

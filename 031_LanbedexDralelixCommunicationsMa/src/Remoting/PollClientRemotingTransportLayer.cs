@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Collections.Generic;
 using System.Net;
 using System.Runtime.Remoting;
 using System.Runtime.CompilerServices;

@@ -72,7 +72,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
                 // failure is only traced and logged.
                 MMTrace.TraceError("AssignEquipmentToLoading.GenerateEvents :  Error : " + excep.ToString(), TraceCategory.EVENT_GENERATORS_ERROR_MESSAGE);
                 //Logging       ERT_0001    Error     NameOfAllocationGenerator       An exception occurred ‘%1’
-                LogMessage(ErrorConstants.ErrorSeverityLevel.Error, "ERT_0001", excep.ToString(), "AssignEquipmentToLoading");
+                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0001", excep.ToString(), "AssignEquipmentToLoading");
                 
             }
         }
@@ -105,7 +105,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
         private void AssignTruckToSurfaceMiner(EventPacket packetToGenerateFrom, ref EventPacketSet packetSet)
         {
             // Only position events drive surface miner assignment.
-            if ((int)packetToGenerateFrom.EventType.EventTypeCode == (int)EventPacketConstants.EventType.POSITION)
+            if ((int)packetToGenerateFrom.EventType.EventTypeCode == (int)EventTypeCode.RECORD_EQUIPMENT_POSITION)
             {
                 // Events more than an hour old are ignored, so replayed or late data does not
                 // create assignments. An event stamped 09:00 is processed up to 09:59:59 local
@@ -116,7 +116,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
 
                     // PrimaryToken is looked up as equipment; a failed lookup falls through to the
                     // ERT_0002 log below.
-                    if (m_businessModel.GetBusinessObject(BusinessObjectType.EQUIPMENT, packetToGenerateFrom.PrimaryToken, ref reader))
+                    if (m_businessModel.GetBusinessObject(BusinessObjectType.haulUnit, packetToGenerateFrom.PrimaryToken, ref reader))
                     {
                         // validate that the equipment is a surface miner
                         if (SurfaceMinerIsLoadingTrucks(reader, packetToGenerateFrom.EventTime))
@@ -146,8 +146,8 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
 
                                 // This branch runs when the continuous loading start check fails,
                                 // and it is logged as ERT_0004.
-                                MMTrace.TraceError("AssignEquipmentToLoading.AssignTruckToSurfaceMiner : ", " Failed to retrieve BusinessModel for " + equipAndDesc, TraceCategory.EVENT_GENERATORS_ERROR_MESSAGE);
-                                LogMessage(ErrorConstants.ErrorSeverityLevel.Error, "ERT_0004", "", "AssignEquipmentToLoading", BusinessObjectType.EQUIPMENT.ToString(), packetToGenerateFrom.PrimaryToken);
+                                MMTrace.TraceError("AssignEquipmentToLoading.AssignTruckToSurfaceMiner : " + " Failed to retrieve BusinessModel for " + equipAndDesc, TraceCategory.EVENT_GENERATORS_ERROR_MESSAGE);
+                                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0004", "", "AssignEquipmentToLoading", BusinessObjectType.haulUnit.ToString(), packetToGenerateFrom.PrimaryToken);
                             }
                         }
                     }
@@ -160,8 +160,8 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
                         if (reader != null)
                             equipAndDesc = reader.Code + " : " + reader.Description;
 
-                        MMTrace.TraceError("AssignEquipmentToLoading.AssignTruckToSurfaceMiner : ", " Failed to retrieve BusinessModel for " + equipAndDesc, TraceCategory.EVENT_GENERATORS_ERROR_MESSAGE);
-                        LogMessage(ErrorConstants.ErrorSeverityLevel.Error, "ERT_0002", "", "AssignEquipmentToLoading", BusinessObjectType.EQUIPMENT.ToString(), packetToGenerateFrom.PrimaryToken);
+                        MMTrace.TraceError("AssignEquipmentToLoading.AssignTruckToSurfaceMiner : " + " Failed to retrieve BusinessModel for " + equipAndDesc, TraceCategory.EVENT_GENERATORS_ERROR_MESSAGE);
+                        LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0002", "", "AssignEquipmentToLoading", BusinessObjectType.haulUnit.ToString(), packetToGenerateFrom.PrimaryToken);
                     }
                 }
             }
@@ -335,7 +335,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
         {
             // Only status events drive loading unit assignment, and only a CYCLE/LOADING status
             // qualifies, which includes the status this generator emits for surface miners.
-            if ((int)packetToGenerateFrom.EventType.EventTypeCode == (int)EventPacketConstants.EventType.STATUS)
+            if ((int)packetToGenerateFrom.EventType.EventTypeCode == (int)EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT)
             {
                 if (packetToGenerateFrom.EventTime.AddHours(1.0) > System.DateTime.Now)
                 {
@@ -379,7 +379,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
             //Load the BusinessReader for our truck
             IBusinessObjectReader reader = null;
             // A failed lookup is not logged in this path.
-            if (m_businessModel.GetBusinessObject(BusinessObjectType.EQUIPMENT, packetToGenerateFrom.PrimaryToken, ref reader))
+            if (m_businessModel.GetBusinessObject(BusinessObjectType.haulUnit, packetToGenerateFrom.PrimaryToken, ref reader))
             {
                 //Check that we are operating
                 CodeDescriptionPair codeDesc = reader.GetPrimaryStatusGroup();
@@ -396,7 +396,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
                     else
                     {
                         //Logging   ERT_0005  Error   NameOfAllocationGenerator   Failed to find loader for %2 
-                        LogMessage(ErrorConstants.ErrorSeverityLevel.Error, "ERT_0005", "", "AssignEquipmentToLoading", BusinessObjectType.EQUIPMENT.ToString(), reader.Code);
+                        LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "ERT_0005", "", "AssignEquipmentToLoading", BusinessObjectType.haulUnit.ToString(), reader.Code);
                     }
                 }
             }

@@ -232,6 +232,21 @@ namespace Lanbedex.Dralelix.EventRoutingManager
         {
         }
 
+        /// <summary>
+        /// Two feeders are the same when they feed the same business model, so a model is
+        /// registered once and can be deregistered.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            BusinessModelEventFeeder other = obj as BusinessModelEventFeeder;
+            return (other != null) && ReferenceEquals(m_businessModel, other.m_businessModel);
+        }
+
+        public override int GetHashCode()
+        {
+            return m_businessModel.GetHashCode();
+        }
+
         #region Implementation of IComparable
 
 

@@ -10,7 +10,6 @@ using Lanbedex.Dralelix.Common.ErrorCodes;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.CommunicationsManager.Interfaces;
 using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
-using Lanbedex.Dralelix.ClientShiftSubscriptionManager.Interfaces;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.EventGenerator.Interfaces;
 using Lanbedex.Dralelix.EventStore.Interfaces;
@@ -357,6 +356,7 @@ namespace Lanbedex.Dralelix.EventRoutingManager
         private SortedList<DateTime, EventPacketSet> m_processedEvents;
         
         private Timer m_playbackTimer;
+        private DateTime m_playbackStopTime = DateTime.MaxValue;
         private object m_timerLock = new object();
 
         public DateTime CurrentEventDateTime
@@ -371,11 +371,17 @@ namespace Lanbedex.Dralelix.EventRoutingManager
         }
 
         /// <summary>
-        /// Does not change the mode or start the timer, so the feeder stays in whichever mode it
-        /// was in.
+        /// Switches to playback: from CurrentEventDateTime the timer moves event time on by the
+        /// speed multiple each second and feeds the pending events up to it, pausing at
+        /// stopDateTime.
         /// </summary>
         public void PlayEvents(int speedMultiple, DateTime stopDateTime)
         {
+            Interlocked.Exchange(ref m_playbackSpeed, speedMultiple);
+            m_playbackStopTime = stopDateTime;
+            m_timeLastTimerFired = DateTime.MinValue;
+            Interlocked.Exchange(ref m_mode, MODE_PLAYBACK);
+            m_playbackTimer.Change(PLAYBACK_INTERVAL_TIMER_SECONDS * 1000, PLAYBACK_INTERVAL_TIMER_SECONDS * 1000);
         }
 
         /// <summary>
@@ -487,10 +493,18 @@ namespace Lanbedex.Dralelix.EventRoutingManager
                         packetsToProcess.AddRange(m_pendingEvents[et]);
                         eventTimesToProcess.Add(et);
                     }
-                    // now remove the events from the pending list
-                    foreach (DateTime et in eventTimesToProcess)
+                    // now move the events from the pending list to the processed list
+                    lock (m_processedEvents)
                     {
-                        m_pendingEvents.Remove(et);
+                        foreach (DateTime et in eventTimesToProcess)
+                        {
+                            if (!m_processedEvents.ContainsKey(et))
+                            {
+                                m_processedEvents.Add(et, new EventPacketSet());
+                            }
+                            m_processedEvents[et].AddRange(m_pendingEvents[et]);
+                            m_pendingEvents.Remove(et);
+                        }
                     }
                 }
                 
@@ -534,6 +548,11 @@ namespace Lanbedex.Dralelix.EventRoutingManager
                             Int64 currentSpeed = Interlocked.Read(ref m_playbackSpeed);
                             totalSecs *= currentSpeed;
                             this.CurrentEventDateTime = this.CurrentEventDateTime.AddSeconds(totalSecs);
+                            if (this.CurrentEventDateTime >= m_playbackStopTime)
+                            {
+                                this.CurrentEventDateTime = m_playbackStopTime;
+                                Interlocked.Exchange(ref m_mode, MODE_PAUSE);
+                            }
 
                             m_timeLastTimerFired = DateTime.Now;
                             // A negative step means playing backwards, so later events are

@@ -7,7 +7,6 @@ using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.EventPacketFactory.Interfaces;
 using Lanbedex.Dralelix.CommunicationsManager.Interfaces;
 using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
-using Lanbedex.Dralelix.ClientShiftSubscriptionManager.Interfaces;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.EventGenerator.Interfaces;
 using Lanbedex.Dralelix.EventStore.Interfaces;

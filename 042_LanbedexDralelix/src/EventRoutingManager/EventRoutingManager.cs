@@ -241,7 +241,7 @@ namespace Lanbedex.Dralelix.EventRoutingManager
         {
             try
             {
-                BusinessLogicState processingState = BusinessLogicState.ExternalServerSyncComplete;
+                BusinessLogicState processingState = BusinessLogicState.Pass;
 
                 EventPacketSet epGeneratedEvents = new EventPacketSet();
 
@@ -506,7 +506,7 @@ namespace Lanbedex.Dralelix.EventRoutingManager
                 
                 ClientId localClientId = m_genServices.GetClientId();
 
-                BusinessLogicState processingState = BusinessLogicState.ExternalServerSyncComplete;
+                BusinessLogicState processingState = BusinessLogicState.Pass;
 
                 EventPacketSet epSetAllEvents = new EventPacketSet();
                 epSetAllEvents.Add(eventPacket);
@@ -545,14 +545,14 @@ namespace Lanbedex.Dralelix.EventRoutingManager
                     }
 
                     // The stored state depends on whether every feeder accepted the event. A
-                    // single refusal marks it AwaitingExternalSync.
+                    // single refusal marks it Warning (awaiting external sync).
                     if (SendEventToEventFeeders(epAll))
                     {
-                        processingState = BusinessLogicState.ExternalServerSyncComplete;
+                        processingState = BusinessLogicState.Pass;
                     }
                     else
                     {
-                        processingState = BusinessLogicState.AwaitingExternalSync;
+                        processingState = BusinessLogicState.Warning;
                     }
 
                     // Only locally raised events are written to the store here. Server events

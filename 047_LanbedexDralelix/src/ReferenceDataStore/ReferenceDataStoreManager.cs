@@ -14,7 +14,7 @@ using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
 using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
-using Lanbedex.Dralelix.ReferenceDataStore.Interfaces.ReferenceGroupRequestResult;
+using static Lanbedex.Dralelix.ReferenceDataStore.Interfaces.ReferenceGroupRequestResult;
 
 namespace Lanbedex.Dralelix.ReferenceDataStore
 {
@@ -132,10 +132,10 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                 string missingTypes;
                 if (!ValidateRequiredTypes(out missingTypes))
                 {
-                    LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0042", string.Empty, new[] { missingTypes });
-                    return RefGroupRequest.rgrDatabaseInitFailure;
+                    LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0042", string.Empty, new[] { missingTypes });
+                    return RefGroupRequest.MissingReferenceGroupAssembly;
                 }
-                RefGroupRequest result = RefGroupRequest.rgrSuccess;
+                RefGroupRequest result = RefGroupRequest.Success;
 
                 if (ValidateReferenceGroupDatabaseTableStructure())
                 {
@@ -151,11 +151,11 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                 m_refMappingTimer.Change(REFERENCE_CHECK_TIMER, REFERENCE_CHECK_TIMER);
                 // If the database has no current major version, nothing has been deployed yet.
                 // Initialisation stops here, before any cleanup or validation.
-                if (m_refDataStore.GetCurrentMajorVersion(out m_majorVersion, DateTime.Now) != RefGroupRequest.rgrSuccess)
+                if (m_refDataStore.GetCurrentMajorVersion(out m_majorVersion, DateTime.Now) != RefGroupRequest.Success)
                 {
                     //Major version does not exist, this means no reference groups have been deployed yet.
-                    LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0002", "", null);
-                    return RefGroupRequest.noInitialReferenceDataStoreDeployed;
+                    LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0002", "", null);
+                    return RefGroupRequest.NoLocalMajorVersion;
                 }
 
                 ReferenceVersionMapping mapping = null;
@@ -198,11 +198,11 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
             catch (Exception excep)
             {
                 MMTrace.TraceError("ReferenceDataStoreManager : Initialise. Error : " + excep.ToString());
-                LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0003", excep.ToString(), null);
-                return RefGroupRequest.rgrInvalidState;
+                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0003", excep.ToString(), null);
+                return RefGroupRequest.Failure;
             }
             // Also reached when ValidateStoredReferenceGroups returns false.
-            return RefGroupRequest.rgrInvalidState;
+            return RefGroupRequest.Failure;
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
             {
                 var rg = checksumPacket.GetByIndex(i);
 
-                m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.ReferenceGroup, m_generalServicesManager.GetClientId(), new object[] { new RequestReferenceGroup(rg.ReferenceGroupName, rg.ReferenceGroupType, rg.ReferenceVersion, m_generalServicesManager.GetClientId()) }));
+                m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.RequestReferenceGroup, m_generalServicesManager.GetClientId(), new object[] { new RequestReferenceGroup(rg.ReferenceGroupName, rg.ReferenceGroupType, rg.ReferenceVersion, m_generalServicesManager.GetClientId()) }));
             }
         }
 
@@ -432,7 +432,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                 List<ReferenceGroupNameTypePair> requiredAssocRefGroups = null;
                 group.GetAssociatedReferenceGroups(out requiredAssocRefGroups);
                 string localKey = string.Empty;
-                for (int i = 0; i < requiredAssocRefGroups.Count; i++)
+                for (int i = 0; requiredAssocRefGroups != null && i < requiredAssocRefGroups.Count; i++)
                 {
                     localKey = (requiredAssocRefGroups[i].ReferenceGroupName.ToUpper() + requiredAssocRefGroups[i].ReferenceGroupType.ToUpper());
                     bool isRequiredRefGroup = false;
@@ -459,9 +459,9 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                     }
                     else
                     {
-                        // An associated group missing from the mapping ends the whole walk for
-                        // this group. Any associations after it are not checked.
-                        return;
+                        // An associated group missing from the mapping is skipped; the
+                        // associations after it are still checked.
+                        continue;
                     }
                 }
 
@@ -513,7 +513,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                 {
                     string emsg = "ReferenceDataStoreManager : GetReferenceGroup().  The reference group store was not initialised. ";
                     MMTrace.TraceError(emsg);
-                    LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0004", "The ReferenceDataStores reference groups was not initialised.", null);
+                    LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0004", "The ReferenceDataStores reference groups was not initialised.", null);
                     return false;
                 }
                 // Locking the SortedList itself also covers the cache fill in
@@ -538,7 +538,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
             catch (Exception excep)
             {
                 MMTrace.TraceError("ReferenceDataStore : GetReferenceGroup(). Error : " + excep.ToString());
-                LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0006", excep.ToString(), new[] { referenceGroupName, referenceType, majorRefVersion.ToString() });
+                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0006", excep.ToString(), new[] { referenceGroupName, referenceType, majorRefVersion.ToString() });
             }
             return result;
         }
@@ -550,7 +550,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
         /// <returns>The output result</returns>
         public RefGroupRequest GetMajorVersion(out long versionNumber)
         {
-            RefGroupRequest result = RefGroupRequest.rgrDatabaseQueryFailure;
+            RefGroupRequest result = RefGroupRequest.FailedRetrievingMajorVersion;
             versionNumber = -1L;
             if (m_refDataStore != null)
             {
@@ -558,7 +558,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                 return result;
             }
             MMTrace.TraceError("ReferenceDataStoreManager : GetMajorVerion().  ReferenceDatabaseStore was not initialised.");
-            result = RefGroupRequest.rgrInvalidState;
+            result = RefGroupRequest.Failure;
             return result;
         }
 
@@ -580,19 +580,19 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
         /// <returns>True if the operation succeeded</returns>
         public RefGroupRequest GetMajorVersion(out long majorVersion, DateTime eventTime)
         {
-            RefGroupRequest result = RefGroupRequest.rgrDatabaseQueryFailure;
+            RefGroupRequest result = RefGroupRequest.FailedRetrievingMajorVersion;
             // read the value only if we don't know it.
             majorVersion = System.Threading.Interlocked.Read(ref m_majorVersion);
             // A positive cached value is returned without looking at eventTime. Only a value of 0
             // or less causes a database lookup.
             if (majorVersion > 0)
             {
-                return RefGroupRequest.rgrSuccess;
+                return RefGroupRequest.Success;
             }
             if (m_refDataStore != null)
             {
                 result = m_refDataStore.GetCurrentMajorVersion(out majorVersion, eventTime);
-                if (result == RefGroupRequest.rgrSuccess)
+                if (result == RefGroupRequest.Success)
                 {
                     // Update the major version of the ref data store, this is the source time base version.
                     System.Threading.Interlocked.Exchange(ref m_majorVersion, majorVersion);
@@ -624,7 +624,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                         data[0] = newReferenceGroup.ReferenceGroupName;
                         data[1] = newReferenceGroup.ReferenceGroupType;
                     }
-                    LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0009", "", data);
+                    LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0009", "", data);
                     // log error
                     MMTrace.TraceError("ReferenceDataStoreManager : SubmitReferenceGroup. Name : " + data[0] + " Type : " + data[1]);
                 }
@@ -642,7 +642,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                     data[0] = newReferenceGroup.ReferenceGroupName;
                     data[1] = newReferenceGroup.ReferenceGroupType;
                 }
-                LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0008", excep.ToString(), data);
+                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0008", excep.ToString(), data);
                 // log error
                 MMTrace.TraceError("ReferenceDataStoreManager : SubmitReferenceGroup. Error : " + excep.ToString());
             }
@@ -697,7 +697,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                 catch (Exception excep)
                 {
                     MMTrace.TraceError("ReferenceDataStoreManager : GetRequiredReferenceGroups Error : " + excep.Message);
-                    LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0011", excep.Message, null);
+                    LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0011", excep.Message, null);
                 }
             }
             return result;
@@ -720,7 +720,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
             catch (Exception excep)
             {
                 MMTrace.TraceError("ReferenceDataStore : RecordVersion Error : " + excep.ToString());
-                LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0012", excep.ToString(), null);
+                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0012", excep.ToString(), null);
             }
             return result;
         }
@@ -764,13 +764,13 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                 {
                     if (requestForMajorVersion)
                     {
-                        m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.MajorVersion, m_generalServicesManager.GetClientId(), new object[] { majorVersion }));
+                        m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.RequestMajorVersion, m_generalServicesManager.GetClientId(), new object[] { majorVersion }));
                     }
                 }
             }
             catch (Exception excep)
             {
-                LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0013", excep.Message, new[] { majorVersion.ToString() });
+                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0013", excep.Message, new[] { majorVersion.ToString() });
                 MMTrace.TraceError("ReferenceDataStoreManager : IsReferenceVersionLoaded. Major Version : " + majorVersion.ToString() + " Error : " + excep.Message);
             }
             // finished successfully
@@ -790,7 +790,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
 
             try
             {
-                // The loop marks each matching request BeingProcessed, so the same request is
+                // The loop marks each matching request Pending, so the same request is
                 // returned only once until it is reset.
                 SortedList allRequests = m_requestStore.GetRequests(0);
 
@@ -800,12 +800,12 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                     for (int i = 0; i < allRequests.Count; i++)
                     {
                         RequestReferenceObject r = (RequestReferenceObject)allRequests.GetByIndex(i);
-                        if (r.Type == type && r.ProcessState == Lanbedex.Dralelix.Common.MessageProcessedStateConstants.MessageProcessedState.WaitingForProcessing)
+                        if (r.Type == type && r.ProcessState == Lanbedex.Dralelix.Common.MessageProcessedStateConstants.MessageProcessedState.Unprocessed)
                         {
                             requests.Add(r);
                             // without a lock, is it possible that this statement will not execute before allow the condition above to pass for a second time?
                             // However this is the only class that calls this method, so we dont need to worry
-                            ((RequestReferenceObject)allRequests.GetByIndex(i)).ProcessState = Lanbedex.Dralelix.Common.MessageProcessedStateConstants.MessageProcessedState.BeingProcessed;
+                            ((RequestReferenceObject)allRequests.GetByIndex(i)).ProcessState = Lanbedex.Dralelix.Common.MessageProcessedStateConstants.MessageProcessedState.Pending;
                         }
                     }
                     retVal = true;
@@ -813,7 +813,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
             }
             catch (Exception excep)
             {
-                LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0014", excep.Message, null);
+                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0014", excep.Message, null);
                 MMTrace.TraceError("ReferenceDataStoreManager : GetReferenceRequestsByType. Error : " + excep.Message);
             }
 
@@ -840,7 +840,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                     rGroup.ReferenceGroupName = refGroup.ReferenceGroupName;
                     rGroup.ReferenceGroupType = refGroup.ReferenceGroupType;
                     rGroup.ReferenceGroupVersion = refGroup.ReferenceGroupVersion;
-                    RequestReferenceObject refObject = new RequestReferenceObject(RequestReferenceObject.RequestType.ReferenceGroup, m_generalServicesManager.GetClientId(), new object[] { rGroup });
+                    RequestReferenceObject refObject = new RequestReferenceObject(RequestReferenceObject.RequestType.RequestReferenceGroup, m_generalServicesManager.GetClientId(), new object[] { rGroup });
                     // When a received object is given, its key is rebuilt from name, type and
                     // version. This is how the state update finds the request that asked for it.
                     key = refObject.UniqueString;
@@ -879,7 +879,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                 {
                     MMTrace.TraceInformation("ReferenceDataStore : Adding request for major version");
                     // add a request the request store so that we can submit it to the server on a connection agent
-                    m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.MajorVersion, m_generalServicesManager.GetClientId(), new object[] { majorVersionNumber }));
+                    m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.RequestMajorVersion, m_generalServicesManager.GetClientId(), new object[] { majorVersionNumber }));
                 }
                 else // we already know about this version, do nothing
                 {
@@ -910,7 +910,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
         {
             long currVersion = 0;
             bool result = false;
-            if (m_refDataStore.GetCurrentMajorVersion(out currVersion, DateTime.Now) == RefGroupRequest.rgrSuccess)
+            if (m_refDataStore.GetCurrentMajorVersion(out currVersion, DateTime.Now) == RefGroupRequest.Success)
             {
                 long refVersion = 0;
                 List<RequestReferenceObject> refGrpCollection = new List<RequestReferenceObject>();
@@ -924,7 +924,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                         refgrp.ReferenceGroupName = pair.ReferenceName;
                         refgrp.ReferenceGroupType = pair.ReferenceType;
                         refgrp.ReferenceGroupVersion = refVersion;
-                        refGrpCollection.Add(new RequestReferenceObject(RequestReferenceObject.RequestType.ReferenceGroup, m_generalServicesManager.GetClientId(), new object[] { refgrp }));
+                        refGrpCollection.Add(new RequestReferenceObject(RequestReferenceObject.RequestType.RequestReferenceGroup, m_generalServicesManager.GetClientId(), new object[] { refgrp }));
                     }
                 }
                 m_requestStore.AddRequest(refGrpCollection);
@@ -986,30 +986,30 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                             else
                             {
                                 // make a cache miss
-                                m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.ReferenceGroup, m_generalServicesManager.GetClientId(), new object[] { new RequestReferenceGroup(referenceGroupName, referenceType, localRefVersion, m_generalServicesManager.GetClientId()) }));
-                                LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0006", "", new[] { referenceGroupName, referenceType, majorRefVersion.ToString() });
+                                m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.RequestReferenceGroup, m_generalServicesManager.GetClientId(), new object[] { new RequestReferenceGroup(referenceGroupName, referenceType, localRefVersion, m_generalServicesManager.GetClientId()) }));
+                                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0006", "", new[] { referenceGroupName, referenceType, majorRefVersion.ToString() });
                             }
                         }
                         else
                         {
-                            LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0010", "", new[] { referenceGroupName, referenceType });
+                            LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0010", "", new[] { referenceGroupName, referenceType });
                             MMTrace.TraceError("ReferenceDataStoreManager : RetreiveReferenceGroup. Name : " + referenceGroupName + " Type : " + referenceType);
                         }
                     }
                     else
                     {
-                        LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0010", "", new[] { referenceGroupName, referenceType });
+                        LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0010", "", new[] { referenceGroupName, referenceType });
                         MMTrace.TraceError("ReferenceDataStoreManager : RetreiveReferenceGroup. Name : " + referenceGroupName + " Type : " + referenceType);
                     }
                 }
                 else
                 {
-                    LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0005", "", new[] { referenceGroupName, referenceType, majorRefVersion.ToString() });
+                    LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0005", "", new[] { referenceGroupName, referenceType, majorRefVersion.ToString() });
                 }
             }
             catch (Exception excep)
             {
-                LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0006", excep.ToString(), new[] { referenceGroupName, referenceType, majorRefVersion.ToString() });
+                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0006", excep.ToString(), new[] { referenceGroupName, referenceType, majorRefVersion.ToString() });
             }
             return result;
         }
@@ -1127,7 +1127,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                 MMTrace.TraceInformation("SubmitReferenceGroup: An error occurred while trying to submit a reference group to the client database. Error : " + excep.Message);
                 if (m_generalServicesManager != null)
                 {
-                    m_generalServicesManager.LogMessage(MODULE_NAME, ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0043", excep.Message);
+                    m_generalServicesManager.LogMessage(MODULE_NAME, ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0043", excep.Message);
                 }
             }
             finally
@@ -1213,7 +1213,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                                 {
                                     foreach (RequestReferenceGroup refGroup in requiredRefGroups)
                                     {
-                                        m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.ReferenceGroup, m_generalServicesManager.GetClientId(), new object[] { refGroup }));
+                                        m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.RequestReferenceGroup, m_generalServicesManager.GetClientId(), new object[] { refGroup }));
                                     }
                                 }
                                 else // else, store the reference version mapping in the db
@@ -1242,7 +1242,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                 }
                 catch (Exception excep)
                 {
-                    LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0012", excep.Message, null);
+                    LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0012", excep.Message, null);
                 }
                 finally
                 {
@@ -1270,7 +1270,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
             //We will always get an update for the required ref groups, there should be no notifications for other types
             if (subscribedRefGroup)
             {
-                m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.UpgradeMinor, m_generalServicesManager.GetClientId(), new object[] { new RequestReferenceGroup(referenceGroupName, referenceGroupType, referenceGroupVersion, m_generalServicesManager.GetClientId()) }));
+                m_requestStore.AddRequest(new RequestReferenceObject(RequestReferenceObject.RequestType.RequestReferenceGroupUpdate, m_generalServicesManager.GetClientId(), new object[] { new RequestReferenceGroup(referenceGroupName, referenceGroupType, referenceGroupVersion, m_generalServicesManager.GetClientId()) }));
             }
         }
 
@@ -1328,20 +1328,20 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                             else
                             {
                                 // the refgroup does not exist
-                                LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0005", "", new[] { m_requiredReferenceGroups[i].ReferenceName, m_requiredReferenceGroups[i].ReferenceType, versionRevisions.Keys[j].ToString() });
+                                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0005", "", new[] { m_requiredReferenceGroups[i].ReferenceName, m_requiredReferenceGroups[i].ReferenceType, versionRevisions.Keys[j].ToString() });
                             }
                         }
                     }
                     else
                     {
                         // log here.
-                        LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0007", "", new[] { m_requiredReferenceGroups[i].ReferenceName });
+                        LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0007", "", new[] { m_requiredReferenceGroups[i].ReferenceName });
                     }
                 }
             }
             catch (Exception excep)
             {
-                LogMessage(ErrorConstants.ErrorSeverityLevel.CriticalError, "RDS_0016", excep.Message, null);
+                LogMessage(ErrorConstants.ErrorSeverityLevel.Critical, "RDS_0016", excep.Message, null);
                 result = false;
             }
             return result;

@@ -50,36 +50,13 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
 
                 }
 
-                // An Extent request that already completed is set back to Pending so it is asked
-                // for again; other types reset only after Failed or TimedOut.
-                if (request.Type == RequestReferenceObject.RequestType.Extent)
+                // A request that failed or timed out is set back to Unprocessed so it is asked for again.
+                if (
+                    (((RequestReferenceObject)m_referenceRequestObjects[request.UniqueString]).ProcessState == MessageProcessedStateConstants.MessageProcessedState.FailedToProcessAtServer) ||
+                    (((RequestReferenceObject)m_referenceRequestObjects[request.UniqueString]).ProcessState == MessageProcessedStateConstants.MessageProcessedState.FailedToBeAcknowledged))
                 {
-
-                    // The state is read from the stored object, which for a duplicate is the one
-                    // already held, not the one passed in.
-                    MessageProcessedStateConstants.MessageProcessedState state = ((RequestReferenceObject)m_referenceRequestObjects[request.UniqueString]).ProcessState;
-                    if (
-                        (state == MessageProcessedStateConstants.MessageProcessedState.Completed) ||
-                        (state == MessageProcessedStateConstants.MessageProcessedState.Failed) ||
-                        (state == MessageProcessedStateConstants.MessageProcessedState.TimedOut))
-                    {
-                        ((RequestReferenceObject)m_referenceRequestObjects[request.UniqueString]).ProcessState = MessageProcessedStateConstants.MessageProcessedState.Pending;
-                    }
-
-
-
+                    ((RequestReferenceObject)m_referenceRequestObjects[request.UniqueString]).ProcessState = MessageProcessedStateConstants.MessageProcessedState.Unprocessed;
                 }
-                else
-                {
-                    if (
-                        (((RequestReferenceObject)m_referenceRequestObjects[request.UniqueString]).ProcessState == MessageProcessedStateConstants.MessageProcessedState.Failed) ||
-                        (((RequestReferenceObject)m_referenceRequestObjects[request.UniqueString]).ProcessState == MessageProcessedStateConstants.MessageProcessedState.TimedOut))
-                    {
-                        ((RequestReferenceObject)m_referenceRequestObjects[request.UniqueString]).ProcessState = MessageProcessedStateConstants.MessageProcessedState.Pending;
-                    }
-                }
-
-
             }
         }
 
@@ -178,9 +155,9 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                 // Updates for keys not held, such as a request already completed, are ignored.
                 if (m_referenceRequestObjects.Contains(key))
                 {
-                    // Completed means the reply has arrived, so the request is dropped rather than
+                    // Processed means the reply has arrived, so the request is dropped rather than
                     // kept with that state.
-                    if (state == MessageProcessedStateConstants.MessageProcessedState.Completed)
+                    if (state == MessageProcessedStateConstants.MessageProcessedState.Processed)
                     {
                         MMTrace.TraceInformation("RefRequest:Recieved:" + key);
                         m_referenceRequestObjects.Remove(key);
@@ -205,9 +182,9 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
             {
                 for (int loopCount = 0; loopCount < m_referenceRequestObjects.Count; loopCount++)
                 {
-                    if (((RequestReferenceObject)m_referenceRequestObjects.GetByIndex(loopCount)).ProcessState != MessageProcessedStateConstants.MessageProcessedState.Completed)
+                    if (((RequestReferenceObject)m_referenceRequestObjects.GetByIndex(loopCount)).ProcessState != MessageProcessedStateConstants.MessageProcessedState.Processed)
                     {
-                        ((RequestReferenceObject)m_referenceRequestObjects.GetByIndex(loopCount)).ProcessState = MessageProcessedStateConstants.MessageProcessedState.Pending;
+                        ((RequestReferenceObject)m_referenceRequestObjects.GetByIndex(loopCount)).ProcessState = MessageProcessedStateConstants.MessageProcessedState.Unprocessed;
                     }
                 }
             }

@@ -25,6 +25,9 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
             m_referenceGroupSerialiserObjects = new SortedList();
             m_referenceGroupFactoryObjects = new SortedList();
 
+			// The folder is built with backslashes; they become the platform's separator here
+			// (Mono on Linux lists no files under a backslashed path).
+			assemblyFolderPath = assemblyFolderPath.Replace('\\', Path.DirectorySeparatorChar);
 			if (!Directory.Exists(assemblyFolderPath))
 				return;		// no plugins directory
 

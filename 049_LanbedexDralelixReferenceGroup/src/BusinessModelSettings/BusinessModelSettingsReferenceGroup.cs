@@ -997,6 +997,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 newRow["ReferenceGroupVersion"] = m_referenceGroupVersion;
                 newRow["AttributeName"] = attributeName;
                 newRow["EquipmentCode"] = equipmentCode;
+                newRow["Seq"] = seq;
                 newRow["ModuleName"] = businessModelModule;
                 newRow["AttributeDataType"] = attrDataType;
                 newRow[GetValueFieldNameFromDataType(attrDataType)] = attr;
@@ -1144,7 +1145,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
 
             DataRow row = metaDataTable.NewRow();
             row["ReferenceGroupName"] = m_referenceGroupName;
-            row["ReferenceGroupType"] = "PropertySheetDefinitionGroup";
+            row["ReferenceGroupType"] = ReferenceGroupType;
             row["ReferenceGroupVersion"] = m_referenceGroupVersion;
             row["ReferenceGroupLastUpdate"] = m_lastUpdateDate.ToUniversalTime();
             metaDataTable.Rows.Add(row);

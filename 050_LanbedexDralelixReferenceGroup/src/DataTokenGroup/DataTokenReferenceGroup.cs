@@ -746,9 +746,10 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
                                     for (int loop = 0; loop < tokenCodeDataRows2.Length; loop++)
                                     {
                                         string tokenId = tokenCodeDataRows2[loop][DataTokenConstants.DataTokenDescriptionKey.tokenId].ToString();
-                                        if (!contents.ContainsKey(tokenId))
+                                        string tokenCode = Array.Find(tokenCodeDataRows, row => row[DataTokenConstants.DataTokenMasterTableKey.tokenId].ToString() == tokenId)[DataTokenConstants.DataTokenMasterTableKey.tokenCode].ToString();
+                                        if (!contents.ContainsKey(tokenCode))
                                         {
-                                            contents.Add(tokenId, tokenCodeDataRows2[loop][DataTokenConstants.DataTokenDescriptionKey.description].ToString());
+                                            contents.Add(tokenCode, tokenCodeDataRows2[loop][DataTokenConstants.DataTokenDescriptionKey.description].ToString());
                                         }
                                     }
                                 }
@@ -1523,7 +1524,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
             ReferenceGroupGenericParameter[] genericParams;
             // Image bytes travel as separate generic parameters next to the data set. The
             // two-argument constructor is used when they cannot be built.
-            if (this.CreateGenericParameters(out genericParams))
+            if (this.CreateGenericParameters(dataSetCopy, out genericParams))
             {
                 genericRefObject = new Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects.
                     ReferenceGroupGenericObject(dataSetCopy,
@@ -1916,8 +1917,8 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
                 {
                     if (param.Type == DataTokenReferenceGroup.DATA_TOKEN_IMAGE)
                     {
-                        string attributeName = param.Identifier.Substring(0, param.Identifier.IndexOf("_"));
-                        string tokenId = param.Identifier.Substring(param.Identifier.IndexOf("_") + 1, param.Identifier.Length - param.Identifier.IndexOf("_") - 1);
+                        string attributeName = param.Identifier.Substring(0, param.Identifier.LastIndexOf("_"));
+                        string tokenId = param.Identifier.Substring(param.Identifier.LastIndexOf("_") + 1, param.Identifier.Length - param.Identifier.LastIndexOf("_") - 1);
                         selectExpresion = DataTokenConstants.DataTokenAttributeValueKey.attributeName +
                                                             " = '" + attributeName +
                                                             "' and " + DataTokenConstants.DataTokenAttributeValueKey.tokenId +
@@ -1934,7 +1935,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
             return valid;
         }
 
-        private bool CreateGenericParameters(out ReferenceGroupGenericParameter[] genericParams)
+        private bool CreateGenericParameters(DataSet exportDataSet, out ReferenceGroupGenericParameter[] genericParams)
         {
             bool retVal = false;
             genericParams = null;
@@ -1943,7 +1944,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
             {
                 string tableKey = DataTokenConstants.GetTableName(DataTokenConstants.DataTokenGroupTable.imageData, m_referenceGroupName);
 
-                DataTable imageTable = m_objectDataSet.Tables[tableKey];
+                DataTable imageTable = exportDataSet.Tables[tableKey];
 
                 // Only image rows of the current group version become parameters. Rows stored
                 // under another version are left out of the export.
@@ -1957,7 +1958,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
                     {
                         ReferenceGroupGenericParameter param = new ReferenceGroupGenericParameter();
                         // The identifier joins the attribute name and the token id with "_".
-                        // RetrieveImagesFromGenericParameters splits it back at the first
+                        // RetrieveImagesFromGenericParameters splits it back at the last
                         // underscore, so the two methods must keep the same format. For example,
                         // attribute "Photo" with token id 42 gives "Photo_42".
                         string tempID = row[DataTokenConstants.DataTokenAttributeValueKey.attributeName].ToString() + "_" + row[DataTokenConstants.DataTokenAttributeValueKey.tokenId].ToString();

@@ -58,9 +58,9 @@ namespace Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup
             m_rowValueTop = 0;
             m_rowValueHeight = 10;
             m_rowValueWidth = 50;
-            // The query mode starts as FIRSTINCATEGORY. The query type, category and number format
+            // The query mode starts as defaultBusinessObject. The query type, category and number format
             // stay null until set.
-            m_businessObjectQueryMode = Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces.BOObjectToQuery.FIRSTINCATEGORY;
+            m_businessObjectQueryMode = Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces.BOObjectToQuery.defaultBusinessObject;
         }
             
 		public Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces.BMQuerySource QuerySource

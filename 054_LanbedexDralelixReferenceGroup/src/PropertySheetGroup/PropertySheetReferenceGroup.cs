@@ -356,6 +356,13 @@ namespace Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup
                     Color nightColour = Color.Transparent;
                     for (index = 0; index < rows.GetLength(0); index++)
                     {
+                        left = 0;
+                        right = 0;
+                        top = 0;
+                        bottom = 0;
+                        fillMode = 0;
+                        dayColour = Color.Transparent;
+                        nightColour = Color.Transparent;
                         if (rows[index]["BoxLeft"] != System.DBNull.Value)
                         {
                             left = Convert.ToInt32(rows[index]["BoxLeft"]);
@@ -884,8 +891,8 @@ namespace Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup
                 objDataRow["BoxTop"] = rect.Top;
                 objDataRow["BoxRight"] = rect.Left + rect.Width;
                 objDataRow["BoxBottom"] = rect.Top + rect.Height;
-                objDataRow["ColourDay"] = Convert.ToUInt64(sheetBox.FillColourDayMode());
-                objDataRow["ColourNight"] = Convert.ToUInt64(sheetBox.FillColourNightMode());
+                objDataRow["ColourDay"] = sheetBox.FillColourDayMode().ToArgb();
+                objDataRow["ColourNight"] = sheetBox.FillColourNightMode().ToArgb();
                 objDataRow["FillMode"] = sheetBox.FillMode();
                 boxDetailsTable.Rows.Add(objDataRow);
             }

@@ -313,9 +313,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.ShiftDefinition
 
             DataRow metaRow = dtMeta.NewRow();
             metaRow["ReferenceGroupName"] = m_referenceGroupName;
-            // The type written here is a fixed value and not ReferenceGroupType; import never
-            // reads it.
-            metaRow["ReferenceGroupType"] = "DataTokenGroup";
+            metaRow["ReferenceGroupType"] = ReferenceGroupType;
             metaRow["ReferenceGroupVersion"] = m_referenceGroupVersion;
             metaRow["ReferenceGroupLastUpdate"] = m_lastUpdateDate.ToUniversalTime();
             dtMeta.Rows.Add(metaRow);
@@ -496,14 +494,16 @@ namespace Lanbedex.Dralelix.ReferenceGroup.ShiftDefinition
             DataRow[] shiftDefRows = objectTable.Select(filterExpression);
             int shiftNumber = 0;
             string defaultDesc = "";
-            // These values are declared outside the loop, so a shift with a null time or flag
-            // takes the value from the previous shift rather than the default.
+            // These values are reset for each shift, so a null time or flag gives the default.
             DateTime startTime = DateTime.MinValue;
             DateTime endTime = DateTime.MaxValue;
             int autoShiftFlag = 0;
             Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects.ShiftDefinition shiftDef = null;
             foreach (DataRow row in shiftDefRows)
             {
+                startTime = DateTime.MinValue;
+                endTime = DateTime.MaxValue;
+                autoShiftFlag = 0;
                 shiftNumber = Convert.ToInt32(row[ShiftDefinitionConstants.FIELDNAME_SHIFTNUMBER]);
                 defaultDesc = row[ShiftDefinitionConstants.FIELDNAME_DEFAULTDESCRIPTION].ToString();
                 if (row[ShiftDefinitionConstants.FIELDNAME_SCHEDULEDSTARTTIME] != DBNull.Value)
