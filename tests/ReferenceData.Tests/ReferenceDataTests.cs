@@ -46,8 +46,8 @@ public class ReferenceDataTests
         ConfigurationManager.SetMachineConfiguration(new ClientDatabaseConnectionConfiguration { Server = "127.0.0.1," + port, TrustedConnection = false,
             IntegratedSecurityMode = "false", AsynchronousProcessing = false, DatabasePath = root }, "");
 
-        DatabaseConnection.GetConnection(); //DEBUG
-        Seeded = Start(out FirstStart, "ShiftDefinition", "StatusClassDefinition");
+        Mock.Get(Services).Setup(x => x.LogMessage(It.IsAny<string>(), It.IsAny<Lanbedex.Dralelix.Common.ErrorCodes.ErrorConstants.ErrorSeverityLevel>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string[]>())).Callback<string, Lanbedex.Dralelix.Common.ErrorCodes.ErrorConstants.ErrorSeverityLevel, string, string, string[]>((a, b, c, d, e) => File.AppendAllText("/tmp/rdt-log.txt", c + " " + d + " " + (e == null ? "" : string.Join("|", e)) + "\n")); //DEBUG
+        Seeded = Start(out FirstStart, "StatusClassDefinition"); //TMP
         ReferenceVersionMapping mapping = Mapping(1, DateTime.Now.AddDays(-1), "BusinessModelSettingsGroup", "GenerateMeasuresDefinitionGroup",
                                                   "GridTransformationGroup", "MainMenuGroup", "ShiftDefinition", "StatusClassDefinition");
         Assert.True(Seeded.RecordVersion(mapping));
