@@ -36,7 +36,7 @@ public class ReferenceDataTests
         Directory.CreateDirectory(root);
         LocalMachineInformation.ApplicationFolder = root;
         LocalMachineInformation.DynamicAssemblyFolder = Output;
-        Process sql = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(Output, "../../../../stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll") + "\" 0 \"" + root + "\"")
+        Process sql = Process.Start(new ProcessStartInfo("dotnet", "\"" + "/tmp/sqlstandin/out/SqlServer.dll" /*TMP*/ + "\" 0 \"" + root + "\"")
                                     { UseShellExecute = false, RedirectStandardOutput = true });
         AppDomain.CurrentDomain.ProcessExit += (s, e) => sql.Kill();
         string port = sql.StandardOutput.ReadLine().Split(',')[1];
