@@ -325,7 +325,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                 bmptObject = new BusinessModelProcessThread(this, isPositionEventProcessingThread, isLocalEventProcessingThread,
                     true, (isLocalEventProcessingThread ? true : isPositionEventProcessingThread),
-                    (i == 0 && m_isLightWeightBusinessModel));
+                    i == 0);
                 threadD = new ThreadStart(bmptObject.StartPolling);
                 thread = new Thread(threadD);
                 thread.Name = "BMProcessThread" + i.ToString();

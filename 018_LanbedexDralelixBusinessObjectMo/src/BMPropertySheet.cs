@@ -341,11 +341,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                     else
                     {
                         rowDef.QuerySource = detailDef.QuerySource;
-                        // Session, all-object and no-object rows query without a fixed business
-                        // object; the remaining sources bind to the currently selected object.
-                        if ((detailDef.QuerySource == BMQuerySource.SessionObject)
-                            || (detailDef.QuerySource == BMQuerySource.AllObjects)
-                            || (detailDef.QuerySource == BMQuerySource.NoObject))
+                        // Business model rows query without a fixed business object; the
+                        // business object sources bind to the currently selected object.
+                        if ((detailDef.QuerySource == BMQuerySource.localBusinessModel)
+                            || (detailDef.QuerySource == BMQuerySource.serverBusinessModel)
+                            || (detailDef.QuerySource == BMQuerySource.localThenServerBusinessModel))
                         {
                             // No default BO is to be associated with the definition
                             rowDef.QueryObject = m_businessModel.CreateQueryObject(queryType);
@@ -478,9 +478,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                     {
                         if (rowDef.QueryObject != null)
                         {
-                            if ((rowDef.QuerySource == BMQuerySource.DefaultBusinessObject)
-                                || (rowDef.QuerySource == BMQuerySource.UserSelectedObject)
-                                || (rowDef.QuerySource == BMQuerySource.SessionOrUserSelectedObject))
+                            if ((rowDef.QuerySource == BMQuerySource.localBusinessObject)
+                                || (rowDef.QuerySource == BMQuerySource.serverBusinessObject)
+                                || (rowDef.QuerySource == BMQuerySource.localThenServerBusinessObject))
                             {
                                 // This row requires an interesting default BO to be associated
                                 m_businessModel.GetBusinessObject(boType, boName, ref bo);

@@ -32,12 +32,13 @@ public class ServersFixture : IDisposable
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
 
-        string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/DralelixServers/bin/Debug/DralelixServers.exe"));
+        DirectoryInfo root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(root.FullName, "stubs"))) root = root.Parent;
+        string exe = Path.Combine(root.FullName, "stubs/DralelixServers/bin/Debug/DralelixServers.exe");
         m_servers = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port)
             { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
         while (!m_servers.StandardOutput.ReadLine().Contains("listening")) { }
-        m_servers.OutputDataReceived += delegate { };
-        m_servers.BeginOutputReadLine();
+        new Thread(() => { while (m_servers.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
 
         LocalMachineInformation.ApplicationFolder = Path.Combine(Path.GetTempPath(), "CommsManagerTests" + Guid.NewGuid().ToString("N"));
         foreach (string tag in new[] { "EventServerConnectionManager", "GeneralServicesConnectionManager", "ReferenceDataServerConnectionManager", "BusinessModelConnectionManager" })
@@ -183,7 +184,7 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         ManualResetEvent acknowledged = new ManualResetEvent(false);
         ICommunicationsManager manager = Connect("TRUCK4", gsm);
         LogMessagePacket message = new LogMessagePacket("CCM", "user", DateTime.Now, new string[0], "Information", "CCM_0001", "details", gsm.Object.GetClientId(), null, 1);
-        gsm.SetupSequence(g => g.GetMessages(true, State.Unprocessed, It.IsAny<int>())).Returns(new LogMessagePacketSet { message }).Returns(null);
+        gsm.SetupSequence(g => g.GetMessages(true, State.Unprocessed, It.IsAny<int>())).Returns(new LogMessagePacketSet { message }).Returns((LogMessagePacketSet)null);
         gsm.Setup(g => g.SetMessageProcessedState(It.Is<List<LogMessagePacketKey>>(k => k.Contains(message.MessageKey)), State.Processed)).Callback(() => acknowledged.Set());
 
         manager.Start();

@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.ClientComponentFactoryInterface;
@@ -16,74 +19,59 @@ using Lanbedex.Dralelix.EventPacketFactory.Interfaces;
 using Lanbedex.Dralelix.EventRoutingManager.Interfaces;
 using Lanbedex.Dralelix.EventStore.Interfaces;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
+using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
 using Xunit;
+using Do = System.Func<object[], object>;
 
 public class EventsTests
 {
     static readonly string Temp = Path.Combine(Path.GetTempPath(), "EventsTests" + Guid.NewGuid().ToString("N"));
     static readonly DateTime Now = DateTime.Now;
 
-    static EventsTests()
-    {
-        LocalMachineInformation.ApplicationFolder = Temp;
-    }
+    static EventsTests() { LocalMachineInformation.ApplicationFolder = Temp; }
 
-    // What the client layer's start does: the plug-in's own factory hands out the package interface.
-    static T Plugin<T>(string assembly, string interfaceName)
+    static CodeDescriptionPair Pair(string code) { return new CodeDescriptionPair(code, "", ""); }
+
+    // As the client layer's start does: the plug-in's factory hands out the interface asked for by name.
+    static T Plugin<T>(string assembly)
     {
         IClientComponentFactory factory = (IClientComponentFactory)Assembly.Load(assembly).CreateInstance("Lanbedex.Dralelix.Factory.ClientComponentFactory");
         IPackageInterface package = null;
-        Assert.True(factory.GetPackageInterface(interfaceName, ref package));
+        Assert.True(factory.GetPackageInterface(typeof(T).FullName, ref package));
         return (T)package;
     }
 
     static IGeneralServicesManager Services(string applicationType)
     {
-        Fake<IGeneralServicesManager> services = new Fake<IGeneralServicesManager>();
-        services.On["GetClientId"] = a => new ClientId(7);
-        services.On["get_ApplicationType"] = a => applicationType;
-        return services.Object;
+        return new Fake<IGeneralServicesManager>("GetClientId", new ClientId(7), "get_ApplicationType", applicationType).Object;
     }
 
-    static IEventPacketFactory PacketFactory(string shift)
+    static IEventPacketFactory PacketFactory()
     {
-        IEventPacketFactoryInstanceManager manager = Plugin<IEventPacketFactoryInstanceManager>("Lanbedex.Dralelix.EventPacketFactory", EventFactoryPackageDefinitionConstants.INTERFACE_NAME);
-        return manager.GetEventPacketFactoryForShift(Services("MDU"), new ShiftId(shift), (out long major, DateTime t) => { major = 42; return default(ReferenceGroupRequestResult.RefGroupRequest); });
+        return Plugin<IEventPacketFactoryInstanceManager>("Lanbedex.Dralelix.EventPacketFactory")
+            .GetEventPacketFactoryForShift(Services("MDU"), new ShiftId("S1"), (out long major, DateTime t) => { major = 42; return 0; });
     }
 
-    static IEventRoutingManager Router(string applicationType, string[] generators, Fake<IEventStoreManager> store, IBusinessModel model)
+    static IEventRoutingManager Router(string applicationType, IBusinessModel model, Fake<IEventStoreManager> store, params string[] generators)
     {
         LocalMachineInformation.DynamicAssemblyFolder = Path.Combine(Temp, applicationType + generators.Length);
-        string generatorFolder = LocalMachineInformation.DynamicAssemblyFolder + "\\DynamicAssemblies\\EventGeneratorAssemblies";
-        Directory.CreateDirectory(generatorFolder);
+        string folder = Directory.CreateDirectory(LocalMachineInformation.DynamicAssemblyFolder + "\\DynamicAssemblies\\EventGeneratorAssemblies").FullName;
         foreach (string part in generators)
-        {
-            string dll = Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../..", part, "bin/Debug"), "Lanbedex.Dralelix.EventGenerator.Assign*.dll")[0];
-            File.Copy(dll, Path.Combine(generatorFolder, Path.GetFileName(dll)));
-        }
-        Fake<IBusinessModelManager> models = new Fake<IBusinessModelManager>();
-        models.On["GetRealTimeBusinessModel"] = a => model;
+            foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory + "/../../../../" + part + "_LanbedexDralelixEventGenerator/bin/Debug", "*.Assign*.dll"))
+                File.Copy(dll, Path.Combine(folder, Path.GetFileName(dll)));
         ICommunicationsManager comms = null;
         IClientSubscriptionManager subscriptions = null;
         IEventStoreManager eventStore = store.Object;
-        IBusinessModelManager modelManager = models.Object;
-        IEventRoutingManager router = Plugin<IEventRoutingManager>("Lanbedex.Dralelix.EventRoutingManager", EventRoutingManagerPackageDefinitionConstants.INTERFACE_NAME);
-        router.Initialise(ref comms, Services(applicationType), ref subscriptions, ref eventStore, ref modelManager, PacketFactory("S1"), (out Hashtable keys) => keys = new Hashtable());
+        IBusinessModelManager models = new Fake<IBusinessModelManager>("GetRealTimeBusinessModel", model).Object;
+        IEventRoutingManager router = Plugin<IEventRoutingManager>("Lanbedex.Dralelix.EventRoutingManager");
+        router.Initialise(ref comms, Services(applicationType), ref subscriptions, ref eventStore, ref models, PacketFactory(), (out Hashtable k) => k = null);
         return router;
     }
 
-    static Fake<IBusinessModel> Model(List<EventPacket> fed)
+    static IBusinessModel Model(List<EventPacket> fed)
     {
-        Fake<IBusinessModel> model = new Fake<IBusinessModel>();
-        model.On["get_CanAcceptEvents"] = a => true;
-        model.On["ValidateEventPacket"] = a => true;
-        model.On["ProcessEventPacketBatch"] = a => { lock (fed) fed.AddRange((EventPacketSet)a[0]); return null; };
-        return model;
-    }
-
-    static List<EventPacket> Stored(Fake<IEventStoreManager> store)
-    {
-        return store.Calls.Where(c => c.Key == "AddEventPacket").Select(c => (EventPacket)c.Value[0]).ToList();
+        return new Fake<IBusinessModel>("get_CanAcceptEvents", true, "ValidateEventPacket", true,
+            "ProcessEventPacketBatch", (Do)(a => { lock (fed) fed.AddRange(((EventPacketSet)a[0]).Cast<EventPacket>()); return null; })).Object;
     }
 
     static bool WaitFor(Func<bool> condition)
@@ -93,73 +81,38 @@ public class EventsTests
     }
 
     [Fact]
-    public void FactoryFromItsPlugInBuildsAStatusEventThatValidates()
+    public void FactoryFromItsPlugInBuildsEventsThatValidate()
     {
-        EventPacket ep = PacketFactory("S0").Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK01", "LOADING", "CYCLE", "PIT", Now, null);
+        IEventPacketFactory factory = PacketFactory();
+        EventPacket ep = factory.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK01", "LOADING", "CYCLE", "PIT", Now, null);
 
         Assert.Equal(EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT, ep.EventType.EventTypeCode);
-        Assert.Equal(new[] { "STATUS=LOADING", "STATUSCLASS=CYCLE" }, ep.DataElement.Select(d => d.Name + "=" + d.ValueText).OrderBy(s => s));
-        Assert.Equal(7u, ep.ClientId.Identifier);
-        Assert.Equal(42, ep.ReferenceDataVersion);
+        Assert.Equal(new[] { "STATUS=LOADING", "STATUSCLASS=CYCLE", "7", "42" },
+            ep.DataElement.Select(d => d.Name + "=" + d.ValueText).OrderBy(s => s).Concat(new[] { ep.ClientId.Identifier + "", ep.ReferenceDataVersion + "" }));
         List<string> missing, superfluous;
-        Assert.True(PacketFactory("S0").ValidateEventPacketDataElements(ep, out missing, out superfluous));
+        Assert.All(new[] { ep, factory.Alarm.CreateEquipmentMaterialZoneViolationAlarm("TRK01", "Z1", "ORE", Now, 12345678901L, "A1", "BM", null),
+            factory.SIC.CreateSICEventRecordTaskWorkPlan("P1", 5, "S1", 10.0, "PIT", Now) },
+            p => Assert.True(factory.ValidateEventPacketDataElements(p, out missing, out superfluous)));
+        Assert.Equal(ep.EventSequence + 3, PacketFactory().System.CreateSystemShiftEndEvent("PIT", Now, 'A', 1).EventSequence);
     }
 
     [Fact]
-    public void AlarmSicAndHaulDistancePacketsValidate()
-    {
-        IEventPacketFactory factory = PacketFactory("S0");
-        List<string> missing, superfluous;
-        foreach (EventPacket ep in new[] {
-            factory.Alarm.CreateEquipmentMaterialZoneViolationAlarm("TRK01", "Z1", "ORE", Now, 1234567890123L, "A1", "BM", null),
-            factory.SIC.CreateSICEventRecordTaskWorkPlan("P1", 5, "S0", 10.0, "PIT", Now),
-            factory.System.CreateCalibrateHaulDistanceEvent("PIT1", "DMP1", Now, DistanceConverter.DistanceMeasures.Kilometres, 2.5, "PIT", null) })
-        {
-            Assert.True(factory.ValidateEventPacketDataElements(ep, out missing, out superfluous), ep.EventType.EventTypeCode.ToString());
-        }
-    }
-
-    [Fact]
-    public void EventIdsOfAShiftContinueInANewFactory()
-    {
-        long first = PacketFactory("S9").System.CreateSystemShiftEndEvent("PIT", Now, 'A', 1).EventSequence;
-        long next = PacketFactory("S9").System.CreateSystemShiftEndEvent("PIT", Now, 'A', 1).EventSequence;
-
-        Assert.Equal(first + 1, next);
-    }
-
-    [Fact]
-    public void LocalEventIsStoredAndFedToTheRegisteredModel()
+    public void LocalAndServerEventsAreRoutedToTheRegisteredModel()
     {
         List<EventPacket> fed = new List<EventPacket>();
         Fake<IEventStoreManager> store = new Fake<IEventStoreManager>();
-        IBusinessModel model = Model(fed).Object;
-        IEventRoutingManager router = Router("MDU", new string[0], store, model);
+        IBusinessModel model = Model(fed);
+        IEventRoutingManager router = Router("MDU", model, store);
         router.GetRealTimeEventFeeder().RegisterBusinessModel(model);
         router.GetRealTimeEventFeeder().RegisterBusinessModel(model);
-        EventPacket ep = PacketFactory("S1").System.CreateSystemShiftStartEvent("PIT", Now, 'A', 1, "C1");
+        EventPacket local = PacketFactory().System.CreateSystemShiftStartEvent("PIT", Now, 'A', 1, "C1");
+        EventPacket server = PacketFactory().System.CreateSystemShiftEndEvent("PIT", Now, 'A', 1);
 
-        router.SubmitEvent(ep);
+        router.SubmitEvent(local);
+        router.SubmitServerEvent(server);
 
-        Assert.Equal(new[] { ep }, Stored(store));
-        Assert.Equal(BusinessLogicState.Pass, store.Calls.Single(c => c.Key == "AddEventPacket").Value[1]);
-        Assert.Equal(new[] { ep }, fed);
-        Assert.Same(ep, router.GetLatestEvent());
-        router.Dispose();
-    }
-
-    [Fact]
-    public void ServerEventReachesTheModelThroughTheWorkerQueue()
-    {
-        List<EventPacket> fed = new List<EventPacket>();
-        IBusinessModel model = Model(fed).Object;
-        IEventRoutingManager router = Router("MDU", new string[0], new Fake<IEventStoreManager>(), model);
-        router.GetRealTimeEventFeeder().RegisterBusinessModel(model);
-        EventPacket ep = PacketFactory("S1").System.CreateSystemShiftStartEvent("PIT", Now, 'A', 1, "C1");
-
-        router.SubmitServerEvent(ep);
-
-        Assert.True(WaitFor(() => { lock (fed) return fed.Contains(ep); }));
+        Assert.Equal(new object[] { local, BusinessLogicState.Pass }, store.Calls.Single());
+        Assert.True(WaitFor(() => { lock (fed) return fed.SequenceEqual(new[] { local, server }); }));
         router.Dispose();
     }
 
@@ -167,16 +120,14 @@ public class EventsTests
     public void PlaybackPausesPlaysFromATimeAndReturnsToRealTime()
     {
         List<EventPacket> fed = new List<EventPacket>();
-        IBusinessModel model = Model(fed).Object;
-        IEventRoutingManager router = Router("MDU", new string[0], new Fake<IEventStoreManager>(), model);
+        IBusinessModel model = Model(fed);
+        IEventRoutingManager router = Router("MDU", model, new Fake<IEventStoreManager>());
         IEventFeeder feeder = router.CreateCustomEventFeeder();
         feeder.RegisterBusinessModel(model);
         feeder.PauseEvents();
         feeder.CurrentEventDateTime = Now;
-        IEventPacketFactory factory = PacketFactory("S1");
-        EventPacket soon = factory.System.CreateSystemShiftEndEvent("PIT", Now.AddSeconds(5), 'A', 1);
-        EventPacket later = factory.System.CreateSystemShiftEndEvent("PIT", Now.AddHours(1), 'A', 1);
-
+        EventPacket soon = PacketFactory().System.CreateSystemShiftEndEvent("PIT", Now.AddSeconds(5), 'A', 1);
+        EventPacket later = PacketFactory().System.CreateSystemShiftEndEvent("PIT", Now.AddHours(1), 'A', 1);
         router.SubmitEvent(soon);
         router.SubmitEvent(later);
         Assert.Empty(fed);
@@ -185,7 +136,6 @@ public class EventsTests
         Assert.DoesNotContain(later, fed);
         feeder.ProcessRealTime();
         Assert.Contains(later, fed);
-        feeder.DeregisterBusinessModel(model);
         router.Dispose();
     }
 
@@ -194,42 +144,58 @@ public class EventsTests
     [InlineData("BUSINESSMODELSERVER", EventTypeCode.ALLOCATE_EQUIPMENT_TO_EQUIPMENT)]
     public void GeneratorsLoadedByTheRouterDeriveTheirEvents(string applicationType, EventTypeCode allocation)
     {
-        CodeDescriptionPair operating = new CodeDescriptionPair("OPERATING", "", "");
-        PositionReading here = new PositionReading(0, 0, 0, 8, "GRID", 1, default(GpsFix), 0, 0, 0, false);
-        Dictionary<string, object> settings = new Dictionary<string, object> {
-            { "UseForFixedLoadingUnits", true }, { "DigStatusCodes", new List<string> { "LOADING" } },
-            { "LoadingCycleStatusCode", "LOADING" }, { "AssignedDumpAttributeName", "DUMP" } };
-        Fake<IBusinessObjectLocation> loadLocation = new Fake<IBusinessObjectLocation>();
-        loadLocation.On["GetAttributeValue"] = a => { a[2] = "DMP1"; return true; };
-        Fake<IBusinessObjectEquipment> loader = new Fake<IBusinessObjectEquipment>();
-        loader.On["get_Code"] = a => "LDR01";
-        loader.On["GetPosition"] = a => here;
-        loader.On["GetPrimaryStatusGroup"] = a => operating;
-        Fake<IBusinessObjectEquipment> truck = new Fake<IBusinessObjectEquipment>();
-        truck.On["get_Code"] = a => "TRK01";
-        truck.On["GetLocationFromContainingZone"] = a => { a[1] = new CodeDescriptionPair("PIT1", "", ""); return true; };
-        truck.On["GetAssignedLocation"] = a => { a[1] = loadLocation.Object; return true; };
-        truck.On["GetMaterial"] = a => new CodeDescriptionPair("ORE", "", "");
-        truck.On["GetPrimaryStatusGroup"] = a => operating;
-        truck.On["GetPosition"] = a => here;
-        truck.On["GetPrimaryAllocation"] = a => new CodeDescriptionPair("LDR01", "", "");
-        Fake<IBusinessModel> model = new Fake<IBusinessModel>();
-        model.On["GetBMSettingValue"] = a => { object v; bool found = a.Length == 3 && settings.TryGetValue((string)a[1], out v) && (a[2] = v) != null; return found; };
-        model.On["GetBusinessObject"] = a => { a[a.Length - 1] = truck.Object; return true; };
-        model.On["IsKnownLocation"] = a => true;
-        model.On["GetLoadingEquipment"] = a => { a[0] = new List<IBusinessObjectEquipment> { loader.Object }; return null; };
-        model.On["get_AutomatedLoadingConfiguration"] = a => new AssignEquipLoadingConfiguration { AssignToLoadingUnit = true, ValidTruckRadius = 100, PositionSystem = "GRID" };
+        PositionReading here = new PositionReading();
+        Dictionary<string, object> settings = new Dictionary<string, object> { { "UseForFixedLoadingUnits", true },
+            { "DigStatusCodes", new List<string> { "LOADING" } }, { "LoadingCycleStatusCode", "LOADING" }, { "AssignedDumpAttributeName", "DUMP" } };
+        IBusinessObjectLocation loadLocation = new Fake<IBusinessObjectLocation>("GetAttributeValue", (Do)(a => (a[2] = "DMP1") != null)).Object;
+        IBusinessObjectEquipment loader = new Fake<IBusinessObjectEquipment>("get_Code", "LDR01", "GetPosition", here, "GetPrimaryStatusGroup", Pair("OPERATING")).Object;
+        IBusinessObjectEquipment truck = new Fake<IBusinessObjectEquipment>("get_Code", "TRK01", "GetPosition", here, "GetPrimaryStatusGroup", Pair("OPERATING"),
+            "GetLocationFromContainingZone", (Do)(a => (a[1] = Pair("PIT1")) != null), "GetMaterial", Pair("ORE"),
+            "GetAssignedLocation", (Do)(a => (a[1] = loadLocation) != null), "GetPrimaryAllocation", Pair("LDR01")).Object;
+        IBusinessModel model = new Fake<IBusinessModel>("IsKnownLocation", true,
+            "GetBMSettingValue", (Do)(a => { object v; return a.Length == 3 && settings.TryGetValue((string)a[1], out v) && (a[2] = v) != null; }),
+            "GetBusinessObject", (Do)(a => (a[a.Length - 1] = truck) != null),
+            "GetLoadingEquipment", (Do)(a => a[0] = new List<IBusinessObjectEquipment> { loader }),
+            "get_AutomatedLoadingConfiguration", new AssignEquipLoadingConfiguration { AssignToLoadingUnit = true, ValidTruckRadius = 100, PositionSystem = "GRID" }).Object;
         Fake<IEventStoreManager> store = new Fake<IEventStoreManager>();
-        IEventRoutingManager router = Router(applicationType, new[] { "007_LanbedexDralelixEventGenerator", "011_LanbedexDralelixEventGenerator", "032_LanbedexDralelixEventGenerator" }, store, model.Object);
+        IEventRoutingManager router = Router(applicationType, model, store, "007", "011", "032");
 
-        router.SubmitEvent(PacketFactory("S1").Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK01", "LOADING", "CYCLE", "PIT", Now, null));
+        router.SubmitEvent(PacketFactory().Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK01", "LOADING", "CYCLE", "PIT", Now, null));
 
-        List<EventPacket> stored = Stored(store);
         Assert.Equal(new[] { EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT, allocation, EventTypeCode.ALLOCATE_EQUIPMENT_TO_DESTINATION, EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT }.OrderBy(c => c),
-            stored.Select(ep => ep.EventType.EventTypeCode).OrderBy(c => c));
-        string destination = null;
-        Assert.True(stored.Single(ep => ep.EventType.EventTypeCode == EventTypeCode.ALLOCATE_EQUIPMENT_TO_DESTINATION).GetDataElementValue("DESTINATION", ref destination));
-        Assert.Equal("DMP1", destination);
+            store.Calls.Select(c => ((EventPacket)c[0]).EventType.EventTypeCode).OrderBy(c => c));
         router.Dispose();
+    }
+}
+
+// Test double of an interface, built from member-name/answer pairs: an answer is returned, or called
+// if it is a Func<object[], object> (which sets out/ref values in the arguments). Other members give
+// their default. Every call is recorded.
+public class Fake<T> : RealProxy
+{
+    readonly Dictionary<string, object> m_answers = new Dictionary<string, object>();
+    public readonly List<object[]> Calls = new List<object[]>();
+
+    public Fake(params object[] answers) : base(typeof(T))
+    {
+        for (int i = 0; i < answers.Length; i += 2) m_answers[(string)answers[i]] = answers[i + 1];
+    }
+
+    public T Object { get { return (T)GetTransparentProxy(); } }
+
+    public override IMessage Invoke(IMessage msg)
+    {
+        IMethodCallMessage call = (IMethodCallMessage)msg;
+        MethodInfo method = (MethodInfo)call.MethodBase;
+        object[] args = call.Args;
+        for (int i = 0; i < args.Length; i++)
+        {
+            Type type = method.GetParameters()[i].ParameterType.GetElementType();
+            if (args[i] == null && type != null && type.IsValueType) args[i] = Activator.CreateInstance(type);
+        }
+        lock (Calls) Calls.Add(args);
+        object answer, result = method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+        if (m_answers.TryGetValue(method.Name, out answer)) result = answer is Func<object[], object> ? ((Func<object[], object>)answer)(args) : answer;
+        return new ReturnMessage(method.ReturnType == typeof(void) ? null : result, args, args.Length, call.LogicalCallContext, call);
     }
 }

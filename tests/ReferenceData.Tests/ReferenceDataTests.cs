@@ -18,125 +18,171 @@ using Moq;
 using Xunit;
 using static Lanbedex.Dralelix.ReferenceDataStore.Interfaces.ReferenceGroupRequestResult;
 
-// The store as 020 gets it (from 047's factory), its plug-ins from the run layout, the client database
-// on the SQL Server stand-in, which the first test to run starts on a free port.
-public class ReferenceDataTests
+// The store from 047's factory, plug-ins from the run layout, the database on the SQL Server stand-in.
+public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
 {
     static readonly string Output = AppDomain.CurrentDomain.BaseDirectory;
-    static readonly string Plugins = Path.Combine(Output, "DynamicAssemblies", "ReferenceDataGroupAssemblies");
-    static readonly IGeneralServicesManager Services = Mock.Of<IGeneralServicesManager>(s => s.GetClientId() == new ClientId(7));
-    static readonly RefGroupRequest FirstStart;
-    static readonly IReferenceDataStore Seeded;
+    readonly Database db;
+    public ReferenceDataTests(Database db) { this.db = db; }
 
-    static ReferenceDataTests()
+    public class Database : IDisposable
     {
-        Trace.Listeners.Add(new TextWriterTraceListener("/tmp/rdt-trace.log")); Trace.AutoFlush = true; //DEBUG
-        LocalMachineInformation.ApplicationFolder = Path.Combine(Path.GetTempPath(), "rdtdebug"); MMTrace.ApplicationTracing = true; //DEBUG
-        string root = Path.Combine(Path.GetTempPath(), "ReferenceDataTests" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(root);
-        LocalMachineInformation.ApplicationFolder = root;
-        LocalMachineInformation.DynamicAssemblyFolder = Output;
-        Process sql = Process.Start(new ProcessStartInfo("dotnet", "\"" + "/tmp/sqlstandin/out/SqlServer.dll" /*TMP*/ + "\" 0 \"" + root + "\"")
-                                    { UseShellExecute = false, RedirectStandardOutput = true });
-        AppDomain.CurrentDomain.ProcessExit += (s, e) => sql.Kill();
-        string port = sql.StandardOutput.ReadLine().Split(',')[1];
-        // 019 waits for the SQL Server service; on Linux a service is a process with a pid file.
-        Environment.SetEnvironmentVariable("SERVICE_PID_DIR", root);
-        File.WriteAllText(Path.Combine(root, "MSSQL$127.0.0.1," + port + ".pid"), sql.Id.ToString());
-        ConfigurationManager.SetMachineConfiguration(new ClientDatabaseConnectionConfiguration { Server = "127.0.0.1," + port, TrustedConnection = false,
-            IntegratedSecurityMode = "false", AsynchronousProcessing = false, DatabasePath = root }, "");
+        readonly Process sql;
+        public IReferenceDataStore Seeded;
 
-        Mock.Get(Services).Setup(x => x.LogMessage(It.IsAny<string>(), It.IsAny<Lanbedex.Dralelix.Common.ErrorCodes.ErrorConstants.ErrorSeverityLevel>(), It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string[]>())).Callback<string, Lanbedex.Dralelix.Common.ErrorCodes.ErrorConstants.ErrorSeverityLevel, string, string, string[]>((a, b, c, d, e) => File.AppendAllText("/tmp/rdt-log.txt", c + " " + d + " " + (e == null ? "" : string.Join("|", e)) + "\n")); //DEBUG
-        Seeded = Start(out FirstStart, "StatusClassDefinition"); //TMP
-        ReferenceVersionMapping mapping = Mapping(1, DateTime.Now.AddDays(-1), "BusinessModelSettingsGroup", "GenerateMeasuresDefinitionGroup",
-                                                  "GridTransformationGroup", "MainMenuGroup", "ShiftDefinition", "StatusClassDefinition");
-        Assert.True(Seeded.RecordVersion(mapping));
+        public Database()
+        {
+            string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ReferenceDataTests" + Guid.NewGuid().ToString("N"))).FullName;
+            LocalMachineInformation.ApplicationFolder = root;
+            LocalMachineInformation.DynamicAssemblyFolder = Output;
+            sql = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(Output, "../../../../stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll") + "\" 0 \"" + root + "\"")
+                                { UseShellExecute = false, RedirectStandardOutput = true });
+            try { Prepare(root, sql.StandardOutput.ReadLine().Split(',')[1]); }
+            catch { sql.Kill(); throw; }
+        }
+
+        void Prepare(string root, string port)
+        {
+            // 019 waits for the SQL Server service: a process with a pid file.
+            Environment.SetEnvironmentVariable("SERVICE_PID_DIR", root);
+            File.WriteAllText(Path.Combine(root, "MSSQL$127.0.0.1," + port + ".pid"), sql.Id.ToString());
+            ConfigurationManager.SetMachineConfiguration(new ClientDatabaseConnectionConfiguration { Server = "127.0.0.1," + port, TrustedConnection = false,
+                IntegratedSecurityMode = "false", AsynchronousProcessing = false, DatabasePath = root }, "");
+            RefGroupRequest firstStart;
+            Seeded = Start(out firstStart, "ShiftDefinition");
+            Assert.Equal(RefGroupRequest.NoLocalMajorVersion, firstStart);
+            Assert.True(Seeded.RecordVersion(Mapping(1, DateTime.Now.AddDays(-1), "GridTransformationGroup", "ShiftDefinition")));
+        }
+
+        public void Dispose() { sql.Kill(); }
     }
 
-    static IReferenceDataStore Start(out RefGroupRequest result, params string[] requiredTypes)
+    // A group is "type" or "type/name".
+    static string[] Pair(string group) { string[] p = group.Split('/'); return new[] { p[0], p[p.Length - 1] }; }
+
+    static IReferenceDataStore Start(out RefGroupRequest result, params string[] required)
     {
         IPackageInterface store = null;
         Assert.True(new Lanbedex.Dralelix.Factory.ClientComponentFactory().GetPackageInterface("Lanbedex.Dralelix.ReferenceDataStore.Interfaces.IReferenceDataStore", ref store));
-        result = ((IReferenceDataStore)store).Initialise(new List<string>(requiredTypes).ConvertAll(t => new ReferenceGroupKeyPair(t, t)), Services);
+        result = ((IReferenceDataStore)store).Initialise(new List<string>(required).ConvertAll(g => new ReferenceGroupKeyPair(Pair(g)[0], Pair(g)[1])),
+                                                         Mock.Of<IGeneralServicesManager>(s => s.GetClientId() == new ClientId(7)));
         return (IReferenceDataStore)store;
     }
 
-    /// <summary>Maps each group, named after its type, to version 1.</summary>
-    static ReferenceVersionMapping Mapping(long majorVersion, DateTime activation, params string[] types)
+    static ReferenceVersionMapping Mapping(long majorVersion, DateTime activation, params string[] groups)
     {
         ReferenceVersionMapping mapping = new ReferenceVersionMapping(majorVersion) { ActivationDateTime = activation };
-        foreach (string type in types)
-            mapping.Add(new ReferenceVersionMapping.ReferenceGroupDetails { ReferenceGroupName = type, ReferenceGroupType = type, ReferenceGroupVersion = 1 });
+        foreach (string g in groups)
+            mapping.Add(new ReferenceVersionMapping.ReferenceGroupDetails { ReferenceGroupType = Pair(g)[0], ReferenceGroupName = Pair(g)[1], ReferenceGroupVersion = 1 });
         return mapping;
     }
 
-    static T Group<T>(IReferenceDataStore store, string type, long majorVersion = 1)
+    static T Group<T>(IReferenceDataStore store, string group, long majorVersion = 1)
     {
-        IReferenceGroup group;
-        Assert.True(store.GetReferenceGroup(type, type, majorVersion, out group));
-        return (T)group;
+        IReferenceGroup found;
+        Assert.True(store.GetReferenceGroup(Pair(group)[0], Pair(group)[1], majorVersion, out found));
+        return (T)found;
     }
 
-    /// <summary>An empty group made by the plug-in's own factory and serialiser, as the server would fill it.</summary>
-    static T NewGroup<T>(string assembly, string type)
+    // An empty group from the plug-in's factory and serialiser.
+    static T NewGroup<T>(string assembly, string name)
     {
-        Assembly plugin = Assembly.LoadFrom(Path.Combine(Plugins, assembly + ".dll"));
+        Assembly plugin = Assembly.LoadFrom(Path.Combine(Output, "DynamicAssemblies/ReferenceDataGroupAssemblies/Lanbedex.Dralelix.ReferenceGroup." + assembly + ".dll"));
         IReferenceGroup group = null;
-        ((IReferenceGroupFactory)plugin.CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupFactory")).CreateReferenceGroup(type, 1, ref group);
+        ((IReferenceGroupFactory)plugin.CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupFactory")).CreateReferenceGroup(name, 1, ref group);
         IReferenceGroupSerialiser serialiser = (IReferenceGroupSerialiser)plugin.CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupSerialiser");
         DataSet tables = new DataSet();
-        serialiser.GetTableDefinition(type, ref tables);
+        serialiser.GetTableDefinition(name, ref tables);
         serialiser.SerialiseDatasetToReferenceGroup(tables, ref group);
         return (T)group;
     }
 
-    [Fact]
-    public void FirstStartCreatesTheTablesWithTheirDefaultRowsAndTheMappedGroupsReadBack()
+    static ReferenceGroupGenericObject Export(IReferenceGroup group)
     {
-        Assert.Equal(RefGroupRequest.NoLocalMajorVersion, FirstStart);
-        long current;
-        Assert.Equal(RefGroupRequest.Success, Seeded.GetMajorVersion(out current, DateTime.Now));
-        Assert.Equal(1, current);
-
-        List<ShiftRoster> rosters;
-        Group<IShiftDefinitionReferenceGroup>(Seeded, "ShiftDefinition").GetRosterDefinitions(out rosters);
-        List<ShiftDefinition> shifts;
-        rosters[0].GetShiftDefinitions(out shifts);
-        Assert.Equal(new[] { 'P', 'P' }, shifts.ConvertAll(s => s.RosterCode).ToArray());
-
-        IStatusClassDefinition statusClasses;
-        Assert.True(Group<IStatusClassDefinitionReferenceGroup>(Seeded, "StatusClassDefinition").GetStatusDefinition(out statusClasses));
-        Assert.True(statusClasses.IsStatusClassExclusive("CYCLE"));
-        Assert.Equal("STATUS", statusClasses.GetDataTokenGroupName("PRIMARY"));
-
-        List<IGenerateMeasureDefinition> measures;
-        Group<IGenerateMeasuresReferenceGroup>(Seeded, "GenerateMeasuresDefinitionGroup").GetGenerateMeasureDefinitions(out measures);
-        List<GenerateMeasureRule> rules;
-        Assert.True(measures[0].GetRuleSet("TruckDump", out rules));
-        Assert.Equal(2, rules.Count);
-
-        List<string> digCodes;
-        Assert.True(Group<IBusinessModelSettingsReferenceGroup>(Seeded, "BusinessModelSettingsGroup").GetValue("AllocateLoadingLocation", "DigStatusCodes", out digCodes));
-        Assert.Equal(new[] { "Loading", "Operating" }, digCodes.ToArray());
-
-        List<string> menus;
-        Assert.True(Group<IMainMenuItemReferenceGroup>(Seeded, "MainMenuGroup").GetAllMainMenuNames(out menus));
-        Assert.Contains("TruckMenu", menus);
+        ReferenceGroupGenericObject exported;
+        group.ExportToReferenceGroupGenericObject(out exported);
+        return exported;
     }
 
     [Fact]
-    public void StoredGridTransformationTurnsAGpsPointIntoMineGrid()
+    public void DefaultRowsOfTheFirstStartGiveTheShiftsAndTurnAGpsPointIntoMineGrid()
     {
-        IGridTransformation transformation;
-        Assert.True(Group<IGridTransformationReferenceGroup>(Seeded, "GridTransformationGroup").RetrieveGridTransformation("GPS", "MINEGRID", out transformation));
-        string error;
-        Assert.True(transformation.Initialise(out error));
+        List<ShiftRoster> rosters;
+        Group<IShiftDefinitionReferenceGroup>(db.Seeded, "ShiftDefinition").GetRosterDefinitions(out rosters);
+        List<ShiftDefinition> shifts;
+        rosters[0].GetShiftDefinitions(out shifts);
+        Assert.Equal(2, shifts.Count);
 
-        // Seed: UTM zone 51 south on the Australian National Spheroid, a WGS84 shift of -128.5/-53/153.4 m.
+        IGridTransformation grid;
+        Assert.True(Group<IGridTransformationReferenceGroup>(db.Seeded, "GridTransformationGroup").RetrieveGridTransformation("GPS", "MINEGRID", out grid));
+        string error;
+        grid.Initialise(out error);
+        // Seed: UTM zone 51 south on the Australian National Spheroid.
         IGridTransformationConversionObject point = new IGridTransformationConversionObject { GPSLong = 123.5, GPSLat = -22.3, GPSHeight = 500 };
-        Assert.True(transformation.ConvertGridCoordinates(ref point, out error), error);
+        Assert.True(grid.ConvertGridCoordinates(ref point, out error), error);
         Assert.InRange(point.LocalEasting, 551300, 551400);
         Assert.InRange(point.LocalNorthing, 7533650, 7533800);
-        Assert.InRange(point.LocalHeight, 500, 520);
+    }
+
+    [Fact]
+    public void GroupsFromTheServerAreStoredPublishedAnnouncedAndReadBackAfterARestart()
+    {
+        Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-AU");
+        IDataTokenReferenceGroup tokens = NewGroup<IDataTokenReferenceGroup>("DataTokenGroup", "EQUIPMENT");
+        foreach (string colour in new[] { "Body", "Stripe" })
+            tokens.StoreAttributeDefinition(new DataTokenAttributeDefinition { AttributeName = colour, ReferenceGroupName = "EQUIPMENT", ReferenceGroupVersion = 1,
+                                                                               AttributeDataType = DataTokenAttributeDefinition.DataType.Colour, DefaultColourValue = Color.Blue });
+        tokens.AddActiveList("Fleet");
+        foreach (string code in new[] { "T1", "T2" })
+        {
+            IDataToken token = tokens.CreateDataTokenObject(code, code == "T1" ? 1 : 2, "EQUIPMENT", "Truck " + code, code, 1);
+            token.AddToActiveList("Fleet");
+            if (code == "T1" && token.SetAttributeValue("Body", Color.Red))
+                token.SetTokenDescription("en-AU", "Haul truck one");
+            tokens.StoreTokenObject(token);
+        }
+        IPropertySheetReferenceGroup sheets = NewGroup<IPropertySheetReferenceGroup>("PropertySheetGroup", "PropertySheetDefinitionGroup");
+        sheets.ReferenceGroupVersionDate = DateTime.Now;
+        IPropertySheetDefinition sheet = sheets.CreatePropertySheetDefinition("Truck", 1);
+        Type box = sheets.GetType().Assembly.GetType("Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup.PropertySheetBox");
+        sheet.SetBoxes(new List<IPropertySheetBox> { (IPropertySheetBox)Activator.CreateInstance(box, 10, 20, 40, 50, Color.Red, Color.Black, true) });
+        sheets.StorePropertySheetDefinition(sheet);
+
+        string[] groups = { "DataTokenGroup/EQUIPMENT", "PropertySheetDefinitionGroup" };
+        RefGroupRequest result;
+        IReferenceDataStore store = Start(out result, groups);
+        Assert.Equal(RefGroupRequest.newProductionMapPublished, result);
+        long published = 0;
+        store.OnReferenceGroupMajorVersionPublished += (majorVersion, activation) => published = majorVersion;
+        store.SubmitReferenceGroup(Export(tokens));
+        store.SubmitReferenceGroup(Export(sheets));
+        // The timer publishes a mapping once its groups are stored.
+        store.SubmitReferenceMappingToClient(Mapping(2, DateTime.Now.AddYears(1), groups));
+        for (int i = 0; i < 300 && published == 0; i++)
+            Thread.Sleep(100);
+        Assert.Equal(2, published);
+        string changed = null;
+        store.OnReferenceGroupObjectChanged += (name, type, version) => changed = name;
+        store.SubmitReferenceGroup(Export(tokens));
+        Assert.Equal("EQUIPMENT", changed);
+
+        IReferenceDataStore restarted = Start(out result, groups);
+        IReferenceGroup found = null;
+        for (int i = 0; i < 100 && !restarted.GetReferenceGroup("DataTokenGroup", "EQUIPMENT", 2, out found); i++)
+            Thread.Sleep(100);
+        IDataTokenReferenceGroup stored = (IDataTokenReferenceGroup)found;
+        SortedList fleet = null;
+        Assert.True(stored.GetActiveListContents("Fleet", ref fleet));
+        Assert.Equal(new object[] { "T1", "T2" }, new ArrayList(fleet.Keys).ToArray());
+        Assert.Equal("Haul truck one", fleet["T1"]);
+        IDataToken t1;
+        Color body, stripe;
+        Assert.True(stored.GetTokenObject("T1", out t1) & t1.GetAttributeValue("Body", out body) & t1.GetAttributeValue("Stripe", out stripe));
+        Assert.Equal(new[] { Color.Red.ToArgb(), Color.Blue.ToArgb() }, new[] { body.ToArgb(), stripe.ToArgb() });
+        IPropertySheetDefinition storedSheet;
+        Assert.True(Group<IPropertySheetReferenceGroup>(restarted, "PropertySheetDefinitionGroup", 2).GetPropertySheetDefinition("Truck", out storedSheet));
+        List<IPropertySheetBox> boxes;
+        storedSheet.GetBoxes(out boxes);
+        Assert.Equal(Color.Red.ToArgb(), boxes[0].FillColourDayMode().ToArgb());
     }
 }

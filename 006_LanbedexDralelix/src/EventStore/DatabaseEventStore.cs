@@ -8,7 +8,7 @@ using Lanbedex.Dralelix.Common.Database;
 
 using Lanbedex.Dralelix.ClientDatabase;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
-using Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
+using static Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
 using Lanbedex.Dralelix.EventStore.Interfaces;		
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
 using Lanbedex.Dralelix.ClientComponentFactoryInterface;
@@ -303,8 +303,8 @@ namespace Lanbedex.Dralelix.EventStore
 				//Update
 				if(setMessageProcessStateUnprocessedToPending == true)
 				{
-					int unProcessedState = (int)MessageProcessedState.MessageUnProcessed;
-					int pendingProccessState = (int)MessageProcessedState.MessagePendingProcess;
+					int unProcessedState = (int)MessageProcessedState.Unprocessed;
+					int pendingProccessState = (int)MessageProcessedState.Pending;
 					
 					string sql = "UPDATE " + m_EventHeaderTable +
 						" SET MessageProcessState = " + pendingProccessState.ToString() +
@@ -494,9 +494,9 @@ namespace Lanbedex.Dralelix.EventStore
 			// Both failure states go back to unprocessed, so those events are offered again by the
 			// next GetEvents call that moves unprocessed events to pending.
 			string sqlHeader = "UPDATE " + m_EventHeaderTable +
-				" SET MessageProcessState = " + (int)MessageProcessedState.MessageUnProcessed +
-				" WHERE MessageProcessState = " + (int)MessageProcessedState.MessageFailedPreProcessing +
-				" OR MessageProcessState = " + (int)MessageProcessedState.MessageFailedProcessing + " ";
+				" SET MessageProcessState = " + (int)MessageProcessedState.Unprocessed +
+				" WHERE MessageProcessState = " + (int)MessageProcessedState.FailedToBeAcknowledged +
+				" OR MessageProcessState = " + (int)MessageProcessedState.FailedToProcessAtServer + " ";
 
 			IDbConnection con = null;
 			lock(m_operationLock)
@@ -531,8 +531,8 @@ namespace Lanbedex.Dralelix.EventStore
 			// This undoes the pending mark set by GetEvents, for example when a hand-off did not
 			// finish. Events in other states are not affected.
 			string sqlHeader = "UPDATE " + m_EventHeaderTable +
-				" SET MessageProcessState = " + (int)MessageProcessedState.MessageUnProcessed +
-				" WHERE MessageProcessState = " + (int)MessageProcessedState.MessagePendingProcess + " ";
+				" SET MessageProcessState = " + (int)MessageProcessedState.Unprocessed +
+				" WHERE MessageProcessState = " + (int)MessageProcessedState.Pending + " ";
 
 			IDbConnection con = null;
 			lock(m_operationLock)
@@ -586,7 +586,7 @@ namespace Lanbedex.Dralelix.EventStore
 					// Marking events as deleted removes their rows outright instead of storing the
 					// deleted state. Elements are removed first, and both deletes share one
 					// transaction.
-					if ( mps== MessageProcessedState.MessageDeleted) // Delete
+					if ( mps== MessageProcessedState.Processed) // Delete
 					{
 						// Bulk Delete
 						string sqlHeader = "";
@@ -671,8 +671,8 @@ namespace Lanbedex.Dralelix.EventStore
 					DataTable dtElement = new DataTable(); 
 					DatabaseCommand.FillDataAdapter(daElement,dtElement);
 					string filter = null;
-					// The newest MaxEvents headers are always kept. Of the older ones, only those
-					// already marked deleted are removed. For example, with MaxEvents 5 and 8
+					// The newest MaxEvents headers are always kept. Of the older ones, all but those
+					// pending (being sent) are removed. For example, with MaxEvents 5 and 8
 					// matching events, only rows 5 to 7 are checked.
 					for(int index = limit ; index < dtHeader.Rows.Count ; index ++)
 					{
@@ -681,7 +681,7 @@ namespace Lanbedex.Dralelix.EventStore
 						// Assumes the column holds a non-null int. A DBNull value here throws an
 						// InvalidCastException.
 						int messageProcessState = (int)drHeader[FIELD_EH_MESSAGE_PROCESS_STATE];
-						if( messageProcessState == (int)MessageProcessedState.MessageDeleted)
+						if( messageProcessState != (int)MessageProcessedState.Pending)
 						{
 							
 							filter = "EventKey = " + ((long)drHeader["EventKey"]);
@@ -837,30 +837,30 @@ namespace Lanbedex.Dralelix.EventStore
 			// mps is treated as a set of bit flags, and each flag present adds one OR term. For
 			// example, unprocessed plus pending gives "WHERE MessageProcessState = <unprocessed>
 			// OR MessageProcessState = <pending>".
-			if( ((int)MessageProcessedState.MessageUnProcessed & (int)mps) > 0 )
+			if( ((int)MessageProcessedState.Unprocessed & (int)mps) > 0 )
 			{
 				sql = sql + "OR MessageProcessState = " +
-					(int)MessageProcessedState.MessageUnProcessed + " ";
+					(int)MessageProcessedState.Unprocessed + " ";
 			}
-			if( ((int)MessageProcessedState.MessagePendingProcess & (int)mps) > 0)
+			if( ((int)MessageProcessedState.Pending & (int)mps) > 0)
 			{
 				sql = sql + "OR MessageProcessState = " +
-					(int)MessageProcessedState.MessagePendingProcess + " ";
+					(int)MessageProcessedState.Pending + " ";
 			}
-			if( ((int)MessageProcessedState.MessageDeleted & (int)mps) > 0)
+			if( ((int)MessageProcessedState.Processed & (int)mps) > 0)
 			{
 				sql = sql + "OR MessageProcessState = " +
-					(int)MessageProcessedState.MessageDeleted + " ";
+					(int)MessageProcessedState.Processed + " ";
 			}
-			if( ((int)MessageProcessedState.MessageFailedPreProcessing & (int)mps) > 0)
+			if( ((int)MessageProcessedState.FailedToBeAcknowledged & (int)mps) > 0)
 			{
 				sql = sql + "OR MessageProcessState = " +
-					(int)MessageProcessedState.MessageFailedPreProcessing + " ";
+					(int)MessageProcessedState.FailedToBeAcknowledged + " ";
 			}
-			if( ((int)MessageProcessedState.MessageFailedProcessing & (int)mps) > 0)
+			if( ((int)MessageProcessedState.FailedToProcessAtServer & (int)mps) > 0)
 			{
 				sql = sql + "OR MessageProcessState = " +
-					(int)MessageProcessedState.MessageFailedProcessing + " ";
+					(int)MessageProcessedState.FailedToProcessAtServer + " ";
 			}
 
 			// get rid of the first 'OR' and insert a 'WHERE'
@@ -880,8 +880,8 @@ namespace Lanbedex.Dralelix.EventStore
 				// GetColumnIndex returns Columns.Count when the column is missing, so the indexer
 				// below would then throw.
 				int indexMsgProcessState = GetColumnIndex(FIELD_EH_MESSAGE_PROCESS_STATE, dt);
-				int unProcessedState = (int)MessageProcessedState.MessageUnProcessed;
-				int pendingProccessState = (int)MessageProcessedState.MessagePendingProcess;
+				int unProcessedState = (int)MessageProcessedState.Unprocessed;
+				int pendingProccessState = (int)MessageProcessedState.Pending;
 				
 				int maxRows = dt.Rows.Count;
 
@@ -1643,7 +1643,7 @@ namespace Lanbedex.Dralelix.EventStore
 		{
 			IDbCommand dc = con.CreateCommand();
 			
-			int deleted = (int)MessageProcessedState.MessageDeleted;
+			int deleted = (int)MessageProcessedState.Processed;
 
 			string filterMsgProcessState =m_EventHeaderTable +".MessageProcessState";
 			string filterLinkHeader = m_EventHeaderTable +".EventKey";
@@ -1797,15 +1797,17 @@ namespace Lanbedex.Dralelix.EventStore
 				")";
 
 			// Sql header
-			if (dataElement.ValueText == null)
-				dataElement.ValueText = "null";
+			// A null text is written as SQL null, unquoted, and the caller's element is left as it is.
+			string valueText = "null";
+			if (dataElement.ValueText != null)
+				valueText = quote + DatabaseUtilititiesSQL.EncodeSQLStringElement(dataElement.ValueText) + quote;
 
 			// The name and text are encoded because they sit inside quotes in the SQL text. The
 			// numeric value is written as its default string form.
 			string sqlInsertValues = " (" + quote + DatabaseUtilititiesSQL.EncodeSQLStringElement(dataElement.Name) + quote + comma + 
 				eventKey + comma +
 				elementDataType + comma + 
-				quote + DatabaseUtilititiesSQL.EncodeSQLStringElement(dataElement.ValueText) + quote + comma + 
+				valueText + comma + 
 				dataElement.ValueNumeric + 
 				")";
 	 

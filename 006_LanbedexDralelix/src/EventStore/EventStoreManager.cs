@@ -4,7 +4,7 @@ using System.Collections;
 using System.Reflection;
 
 using Lanbedex.Dralelix.Common;
-using Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
+using static Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
 using Lanbedex.Dralelix.ClientPackageInterface;
 using Lanbedex.Dralelix.ClientDatabase;
 using Lanbedex.Dralelix.EventStore.Interfaces;
@@ -91,7 +91,7 @@ namespace Lanbedex.Dralelix.EventStore
       public void AddEventPacket(EventPacket eventPacket, BusinessLogicState businessLogicState)
       {
          // New events always enter the store as unprocessed, whatever the caller intends.
-         MessageProcessedState mps = MessageProcessedState.MessageProcessedStateUNPROCESSED;
+         MessageProcessedState mps = MessageProcessedState.Unprocessed;
 
          try
          {
@@ -461,10 +461,10 @@ namespace Lanbedex.Dralelix.EventStore
             return false;
          }
 
-         // The count uses the filter's token, so for an "ALL" filter it counts across all tokens
-         // of that type. The check is strictly greater than, so with MaxEvents 10 it triggers at
-         // the eleventh stored event.
-         if (m_eventStore.GetNumberOfEvents(esf.EventType, esf.PrimaryToken) > esf.MaxEvents)
+         // The count uses the packet's token, the same rows ApplyFilter trims, so an "ALL" filter
+         // caps each token of that type. The check is strictly greater than, so with MaxEvents 10
+         // it triggers at the eleventh stored event.
+         if (m_eventStore.GetNumberOfEvents(esf.EventType, eventPacket.PrimaryToken) > esf.MaxEvents)
          {
             return true;
          }

@@ -96,7 +96,7 @@ namespace Lanbedex.Dralelix.ClientSubscriptionManager
 
         public void Subscribe(EventCategory eventCategory, string primaryToken, string primaryTokenReferenceGroup)
         {
-            this.Subscribe(eventCategory, new EventType(EventTypeCode.ALL), primaryToken, primaryTokenReferenceGroup);
+            this.Subscribe(eventCategory, new EventType(EventTypeCode.ALL_EVENTS), primaryToken, primaryTokenReferenceGroup);
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace Lanbedex.Dralelix.ClientSubscriptionManager
                     primaryTokenReferenceGroup = primaryTokenReferenceGroup.ToUpper();
                 }
 
-                string key = ClientSubscription.CreateKey(eventCategory, new EventType(EventTypeCode.ALL), primaryToken, primaryTokenReferenceGroup);
+                string key = ClientSubscription.CreateKey(eventCategory, new EventType(EventTypeCode.ALL_EVENTS), primaryToken, primaryTokenReferenceGroup);
 
                 lock (m_subscriptionQueue.SyncRoot)
                 {

@@ -17,8 +17,8 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
     {
         private bool ShouldProcessEvent(EventPacket eventPacket)
         {
-            if (eventPacket.EventType.EventTypeCode == EventTypeCode.EQUIPMENT_MATERIAL_RANGE_CLEARED ||
-                eventPacket.EventType.EventTypeCode == EventTypeCode.STOCKPILE_LEVEL_VIOLATION_CLEARED)
+            if (eventPacket.EventType.EventTypeCode == EventTypeCode.ALARM_CLEAR_EQUIPMENT_ALARM ||
+                eventPacket.EventType.EventTypeCode == EventTypeCode.ALARM_CLEAR_LOCATION_ALARM)
             {
                 return true;
             }
@@ -53,12 +53,12 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
                 eventPacket.GetDataElementValue("ALARMID", ref alarmId);
 
                 IBusinessObject businessObject = null;
-                BusinessObjectType objType = BusinessObjectType.EQUIPMENT;
+                BusinessObjectType objType = BusinessObjectType.haulUnit;
                 // Stockpile alarms live on locations, while material range alarms live on
                 // equipment, so the lookup type must match the one used when the alarm was raised.
-                if (eventPacket.EventType.EventTypeCode == EventTypeCode.STOCKPILE_LEVEL_VIOLATION_CLEARED)
+                if (eventPacket.EventType.EventTypeCode == EventTypeCode.ALARM_CLEAR_LOCATION_ALARM)
                 {
-                    objType = BusinessObjectType.LOCATION;
+                    objType = BusinessObjectType.location;
                 }
                 businessModel.GetBusinessObject(objType, objectToken, ref businessObject);
                 // An unknown token is skipped silently, with no error logged and the processed
@@ -77,7 +77,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
                 MMTrace.TraceError("Error processing Alarm Raised event: " + err.Message);
                 string messageId = "BUS_0003";
                 string messageDetails = err.ToString();
-                ErrorConstants.ErrorSeverityLevel errorSeverity = ErrorConstants.ErrorSeverityLevel.ERROR;
+                ErrorConstants.ErrorSeverityLevel errorSeverity = ErrorConstants.ErrorSeverityLevel.Critical;
                 string[] messageParams = new string[3];
                 messageParams[0] = eventPacket.EventType.ToString();         // EventTypeCode
                 messageParams[1] = eventPacket.EventTime.ToString();         // TimeStamp

@@ -10,20 +10,19 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
 {
     /// <summary>
     /// Raises rule-violation alarms on equipment or stockpile locations. STOCKPILE_DUMPED and
-    /// STOCKPILE_MINED are accepted by the filter and validation but have no case in ProcessEvent,
-    /// so they produce no alarm.
+    /// STOCKPILE_MINED have no event code in EventTypeCode, so they are left out of the filter.
     /// </summary>
     class EPEquipmentZoneAlarmRaisedEvents : EPAbstractBaseClass
     {
         private bool ShouldProcessEvent(EventPacket eventPacket)
         {
-            if (eventPacket.EventType.EventTypeCode == EventTypeCode.EQUIPMENT_MATERIAL_RANGE_VIOLATION ||
-                eventPacket.EventType.EventTypeCode == EventTypeCode.EQUIPMENT_NO_PRIMARY_OPERATOR_VIOLATION ||
-                eventPacket.EventType.EventTypeCode == EventTypeCode.EQUIPMENT_MISSED_DUMP ||
-                eventPacket.EventType.EventTypeCode == EventTypeCode.EQUIPMENT_OPERATOR_QUALIFICATION_VIOLATION ||
-                eventPacket.EventType.EventTypeCode == EventTypeCode.STOCKPILE_DUMPED ||
-                eventPacket.EventType.EventTypeCode == EventTypeCode.STOCKPILE_MINED ||
-                eventPacket.EventType.EventTypeCode == EventTypeCode.STOCKPILE_LEVEL_VIOLATION_ALARM)
+            if (eventPacket.EventType.EventTypeCode == EventTypeCode.ALARM_EQUIPMENT_MATERIAL_ZONE ||
+                eventPacket.EventType.EventTypeCode == EventTypeCode.ALARM_EQUIPMENT_NO_PRIMARY_OPERATOR ||
+                eventPacket.EventType.EventTypeCode == EventTypeCode.ALARM_EQUIPMENT_MISSED_DUMP_EVENT ||
+                eventPacket.EventType.EventTypeCode == EventTypeCode.ALARM_OPERATOR_QUALIFICATION_VIOLATION ||
+                //eventPacket.EventType.EventTypeCode == EventTypeCode.STOCKPILE_DUMPED ||
+                //eventPacket.EventType.EventTypeCode == EventTypeCode.STOCKPILE_MINED ||
+                eventPacket.EventType.EventTypeCode == EventTypeCode.ALARM_STOCKPILE_LEVEL_VIOLATION)
             {
                 return true;
             }
@@ -44,14 +43,14 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
 
 
             IBusinessObject machine = null;
-            BusinessObjectType objType = BusinessObjectType.EQUIPMENT;
+            BusinessObjectType objType = BusinessObjectType.haulUnit;
             // Stockpile level alarms are attached to a location; all other accepted types are
             // attached to equipment.
             if (
-                eventPacket.EventType.EventTypeCode == EventTypeCode.STOCKPILE_LEVEL_VIOLATION_ALARM
+                eventPacket.EventType.EventTypeCode == EventTypeCode.ALARM_STOCKPILE_LEVEL_VIOLATION
                 )
             {
-                objType = BusinessObjectType.LOCATION;
+                objType = BusinessObjectType.location;
             }
 
             if (!businessModel.GetBusinessObject(objType, eventPacket.PrimaryToken, ref machine))
@@ -60,7 +59,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
                 // events for the same unknown token log once; the event is rejected either way.
                 if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, objType))
                 {
-                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.ERROR, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
+                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
                 }
                 return false;
             }
@@ -79,19 +78,19 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
                 // and no count.
                 switch (eventPacket.EventType.EventTypeCode)
                 {
-                    case EventTypeCode.EQUIPMENT_MATERIAL_RANGE_VIOLATION:
+                    case EventTypeCode.ALARM_EQUIPMENT_MATERIAL_ZONE:
                         ProcessEquipmentMaterialZoneAlarmEvent(businessModel, eventPacket, ref numberOfProcessorsThatProcessedEvent);
                         break;
-                    case EventTypeCode.EQUIPMENT_NO_PRIMARY_OPERATOR_VIOLATION:
+                    case EventTypeCode.ALARM_EQUIPMENT_NO_PRIMARY_OPERATOR:
                         ProcessEquipmentNoPrimaryOperatorAlarmEvent(businessModel, eventPacket, ref numberOfProcessorsThatProcessedEvent);
                         break;
-                    case EventTypeCode.EQUIPMENT_MISSED_DUMP:
+                    case EventTypeCode.ALARM_EQUIPMENT_MISSED_DUMP_EVENT:
                         ProcessEquipmentMissedDumpAlarmEvent(businessModel, eventPacket, ref numberOfProcessorsThatProcessedEvent);
                         break;
-                    case EventTypeCode.EQUIPMENT_OPERATOR_QUALIFICATION_VIOLATION:
+                    case EventTypeCode.ALARM_OPERATOR_QUALIFICATION_VIOLATION:
                         ProcessEquipmentOperatorQualificationViolationAlarmEvent(businessModel, eventPacket, ref numberOfProcessorsThatProcessedEvent);
                         break;
-                    case EventTypeCode.STOCKPILE_LEVEL_VIOLATION_ALARM:
+                    case EventTypeCode.ALARM_STOCKPILE_LEVEL_VIOLATION:
                         ProcessStockpileLevelViolationAlarm(businessModel, eventPacket, ref numberOfProcessorsThatProcessedEvent);
                         break;
                     
@@ -102,7 +101,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
                 MMTrace.TraceError("Error processing Alarm Raised event: " + err.Message);
                 string messageId = "BUS_0003";
                 string messageDetails = err.ToString();
-                ErrorConstants.ErrorSeverityLevel errorSeverity = ErrorConstants.ErrorSeverityLevel.ERROR;
+                ErrorConstants.ErrorSeverityLevel errorSeverity = ErrorConstants.ErrorSeverityLevel.Critical;
                 string[] messageParams = new string[3];
                 messageParams[0] = eventPacket.EventType.ToString();         // EventTypeCode
                 messageParams[1] = eventPacket.EventTime.ToString();         // TimeStamp
@@ -147,7 +146,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
             // checks that the equipment exists before building the alarm.
             if (businessModel.GetBusinessObject(objectToken, ref machine))
             {
-                BMAlarmAbstract alarm = new BMAlarmMaterialZoneEntry(machine, sourceEventId, zoneToken, objectCode, materialCode, zoneCode, eventPacket.EventTime, BMAlarmPriority.HIGH, 
+                BMAlarmAbstract alarm = new BMAlarmMaterialZoneEntry(machine, sourceEventId, zoneToken, objectCode, materialCode, zoneCode, eventPacket.EventTime, BMAlarmPriority.High, 
                                                                      eventPacket.EditTimestamp, eventPacket.EventKey); 
                 machine.ProcessAlarmEvent(alarm);
                 numberOfProcessorsThatProcessedEvent++;
@@ -183,7 +182,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
             {
                 // The event key is passed both as the alarm's source id and as its event key,
                 // since this event carries no SOURCEEVENTID.
-                BMAlarmAbstract alarm = new BMAlarmStockpileLevel(machine, eventPacket.EventKey, objectToken, objectCode, minLevel, maxLevel, currentLevel, eventPacket.EventTime, BMAlarmPriority.MEDIUM, 
+                BMAlarmAbstract alarm = new BMAlarmStockpileLevel(machine, eventPacket.EventKey, objectToken, objectCode, minLevel, maxLevel, currentLevel, eventPacket.EventTime, BMAlarmPriority.Medium, 
                                                                   eventPacket.EditTimestamp, eventPacket.EventKey);
                 machine.ProcessAlarmEvent(alarm);
                 numberOfProcessorsThatProcessedEvent++;
@@ -223,7 +222,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
             // The lookup result is not checked; if no equipment is found, the call below throws
             // and the catch in ProcessEvent reports BUS_0003.
             businessModel.GetBusinessObject(objectToken, ref machine);
-            BMAlarmAbstract alarm = new BMAlarmMissedDumpEvent(machine, sourceEventId, zoneToken, objectCode, destinationCode, zoneCode, eventPacket.EventTime, BMAlarmPriority.MEDIUM, 
+            BMAlarmAbstract alarm = new BMAlarmMissedDumpEvent(machine, sourceEventId, zoneToken, objectCode, destinationCode, zoneCode, eventPacket.EventTime, BMAlarmPriority.Medium, 
                                                                eventPacket.EditTimestamp, eventPacket.EventKey);
             machine.ProcessAlarmEvent(alarm);
             numberOfProcessorsThatProcessedEvent++;            
@@ -250,7 +249,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
             // log the correct alarm, get a handle to the vehicle and log it to the vehicle
             IBusinessObjectEquipment machine = null;
             businessModel.GetBusinessObject(objectToken, ref machine);
-            BMAlarmAbstract alarm = new BMAlarmNoPrimaryOperator(machine, sourceEventId, objectCode, eventPacket.EventTime, BMAlarmPriority.LOW, 
+            BMAlarmAbstract alarm = new BMAlarmNoPrimaryOperator(machine, sourceEventId, objectCode, eventPacket.EventTime, BMAlarmPriority.Low, 
                                                                  eventPacket.EditTimestamp, eventPacket.EventKey);
             machine.ProcessAlarmEvent(alarm);
             numberOfProcessorsThatProcessedEvent++; 
@@ -287,7 +286,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AlarmEvents
             // log the correct alarm, get a handle to the vehicle and log it to the vehicle
             IBusinessObjectEquipment machine = null;
             businessModel.GetBusinessObject(objectToken, ref machine);
-            BMAlarmAbstract alarm = new BMAlarmOperatorQualification(machine, sourceEventId, operatorCode, roleCode, eventPacket.EventTime, BMAlarmPriority.HIGH, 
+            BMAlarmAbstract alarm = new BMAlarmOperatorQualification(machine, sourceEventId, operatorCode, roleCode, eventPacket.EventTime, BMAlarmPriority.High, 
                                                                      eventPacket.EditTimestamp, eventPacket.EventKey);
             machine.ProcessAlarmEvent(alarm);
             numberOfProcessorsThatProcessedEvent++; 

@@ -23,7 +23,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
         /// <returns></returns>
         private bool ShouldProcessEvent(EventPacket eventPacket)
         {
-            if(eventPacket.EventType.EventTypeCode == EventTypeCodes.CodeEquipmentAloctnLoc)
+            if(eventPacket.EventType.EventTypeCode == EventTypeCode.ALLOCATE_EQUIPMENT_TO_DESTINATION)
                 return true;
             
             return false;
@@ -42,21 +42,21 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
             string sourceObject = "";
             // DESTINATION holds a location token, or the marker "--?--", for which the location
             // lookup is skipped.
-            if (!eventPacket.GetDataElementValue("DESTINATION", out sourceObject))
+            if (!eventPacket.GetDataElementValue("DESTINATION", ref sourceObject))
             {
-                LogMessage(ErrorConstants.MessageCodes.MissingRequiredDataElement, "", ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                LogMessage(ErrorConstants.BUS_EVENT_PACKET_MISSING_DATA_ELEMENTS, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
                 return false;
             }
 
             IBusinessObject proposedAllocation = null;
             IBusinessObject proposedDeallocated = null;
             // The primary token must name equipment.
-            if (!businessModel.GetBusinessObject(BusinessObjectType.Equipment, eventPacket.PrimaryToken, out proposedAllocation))
+            if (!businessModel.GetBusinessObject(BusinessObjectType.haulUnit, eventPacket.PrimaryToken, ref proposedAllocation))
             {
                 //Add To Missing Tokens
-                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.Equipment))
+                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.haulUnit))
                 {
-                    LogMessage(ErrorConstants.MessageCodes.AllocationMissingResource, "", ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
+                    LogMessage(ErrorConstants.BUS_UNABLE_TO_CREATE_BUSINESS_OBJECTS, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
                 }
                 return false;
             }
@@ -65,12 +65,12 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
             // stored as the destination code.
             if (sourceObject != "--?--")
             {
-                if (!businessModel.GetBusinessObject(BusinessObjectType.Location, sourceObject, out proposedDeallocated))
+                if (!businessModel.GetBusinessObject(BusinessObjectType.location, sourceObject, ref proposedDeallocated))
                 {
                     //Add To Missing Tokens
-                    if (businessModel.FlagTokenAsKnownMissingToken(sourceObject, BusinessObjectType.Location))
+                    if (businessModel.FlagTokenAsKnownMissingToken(sourceObject, BusinessObjectType.location))
                     {
-                        LogMessage(ErrorConstants.MessageCodes.AllocationMissingResource, "", ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, sourceObject);
+                        LogMessage(ErrorConstants.BUS_UNABLE_TO_CREATE_BUSINESS_OBJECTS, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, sourceObject);
                     }
                     return false;
                 }
@@ -88,12 +88,12 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
                     return;
 
                 string sourceObject = "";
-                eventPacket.GetDataElementValue("DESTINATION", out sourceObject);
+                eventPacket.GetDataElementValue("DESTINATION", ref sourceObject);
 
                 IBusinessObject businessObject = null;
                 // The lookup result is not checked; a missing object causes an exception that the
                 // catch block logs.
-                businessModel.GetBusinessObject(BusinessObjectType.Equipment, eventPacket.PrimaryToken, out businessObject);
+                businessModel.GetBusinessObject(BusinessObjectType.haulUnit, eventPacket.PrimaryToken, ref businessObject);
 
                 //Add position reading to the object - IF it has one
                 PositionReading posReading = eventPacket.PositionReading;
@@ -106,7 +106,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
                 }
                 //Allocation boToken attribute is of type BusinessObjectType, but set
                 //to Location, as that is who is doing the alloction.
-                Allocation alloc = new Allocation(eventPacket.EventTime, (eventPacket.ClientId == businessModel.BMClientId), eventPacket.EventKey, isEditedEvent, sourceObject, BusinessObjectType.Location, false, eventPacket.EditTimestamp, eventPacket.ClientId);
+                Allocation alloc = new Allocation(eventPacket.EventTime, (eventPacket.ClientId == businessModel.BMClientId), eventPacket.EventKey, isEditedEvent, sourceObject, BusinessObjectType.location, false, eventPacket.EditTimestamp, eventPacket.ClientId);
                 businessObject.AddDestinationAllocationEvent(alloc);
                 numberOfProcessorsThatProcessedEvent++; 
             }
@@ -114,7 +114,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
             {
                 MMTrace.TraceError("Error processing Destination Allocation event: " + ex.Message);
 
-                this.LogMessage(ErrorConstants.MessageCodes.EventProcessorError, ex.ToString(), ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                this.LogMessage(ErrorConstants.BUS_EXCEPTION_WHILE_PROCESSING_EVENT, ex.ToString(), ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
             }
         }
         #endregion

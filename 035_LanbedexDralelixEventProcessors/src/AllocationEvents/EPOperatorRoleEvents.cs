@@ -24,7 +24,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
         /// <returns></returns>
         private bool ShouldProcessEvent(EventPacket eventPacket)
         {
-            if(eventPacket.EventType.EventTypeCode == EventTypeCodes.CodeChangeLeadOperator || eventPacket.EventType.EventTypeCode == EventTypeCodes.CodeChangeCrewOperator)
+            if(eventPacket.EventType.EventTypeCode == EventTypeCode.CHANGE_ROLE_PERSON_ALLOCATED_TO_EQUIPMENT || eventPacket.EventType.EventTypeCode == EventTypeCode.CHANGE_ROLE_PERSON_ALLOCATED_TO_LOCATION)
                 return true;
             
             return false;
@@ -54,21 +54,21 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
             string roleStr;//New Role value.
             // A missing person is logged only when FlagTokenAsKnownMissingToken returns true, so
             // the same token is not reported on every event, but the event fails each time.
-            if(!businessModel.GetBusinessObject(eventPacket.PrimaryToken, out person))
+            if(!businessModel.GetBusinessObject(eventPacket.PrimaryToken, ref person))
             {
                 //Add To Missing Tokens
-                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.Person))
+                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.person))
                 {
-                    LogMessage(ErrorConstants.MessageCodes.AllocationMissingResource, "", ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken   );
+                    LogMessage(ErrorConstants.BUS_UNABLE_TO_CREATE_BUSINESS_OBJECTS, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken   );
                 }
                 return false;
             }
 
             roleStr = "";
             // The role text is not checked against any list here; only its presence is required.
-            if(!eventPacket.GetDataElementValue("ROLE", out roleStr))
+            if(!eventPacket.GetDataElementValue("ROLE", ref roleStr))
             {
-                LogMessage(ErrorConstants.MessageCodes.MissingRequiredDataElement, "", ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
+                LogMessage(ErrorConstants.BUS_EVENT_PACKET_MISSING_DATA_ELEMENTS, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
                 return false;
             }
 
@@ -92,10 +92,10 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
                 Exception ex = new Exception("Can't process event " + eventPacket.EventType.EventTypeId.ToString());
 
                 IBusinessObjectPerson person = null;
-                businessModel.GetBusinessObject(eventPacket.PrimaryToken, out person);
+                businessModel.GetBusinessObject(eventPacket.PrimaryToken, ref person);
 
                 string roleStr = "";
-                eventPacket.GetDataElementValue("ROLE", out roleStr);//The Role that the person has changed to.
+                eventPacket.GetDataElementValue("ROLE", ref roleStr);//The Role that the person has changed to.
 
                 //Add position reading to the object - IF it has one
                 PositionReading posReading = eventPacket.PositionReading;
@@ -121,7 +121,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
             {
                 MMTrace.TraceError("Error processing ChangeOperatorRole event: " + ex.Message);
 
-                this.LogMessage(ErrorConstants.MessageCodes.EventProcessorError, ex.ToString(), ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                this.LogMessage(ErrorConstants.BUS_EXCEPTION_WHILE_PROCESSING_EVENT, ex.ToString(), ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
             }
         }
         #endregion

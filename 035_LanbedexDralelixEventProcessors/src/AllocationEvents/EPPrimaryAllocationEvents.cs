@@ -23,11 +23,11 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
         /// <returns></returns>
         private bool ShouldProcessEvent(EventPacket eventPacket)
         {
-            if((eventPacket.EventType.EventTypeCode == EventTypeCodes.CodeLocationPrimaryAloctn) ||
-               (eventPacket.EventType.EventTypeCode == EventTypeCodes.CodeEquipmentPrimaryAloctn) ||
-               (eventPacket.EventType.EventTypeCode == EventTypeCodes.CodePersonPrimaryAloctnEqmt) ||
-               (eventPacket.EventType.EventTypeCode == EventTypeCodes.CodePersonPrimaryAloctnLoc) ||
-               (eventPacket.EventType.EventTypeCode == EventTypeCodes.CodePersonPrimaryAllocation))
+            if((eventPacket.EventType.EventTypeCode == EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION) ||
+               (eventPacket.EventType.EventTypeCode == EventTypeCode.ALLOCATE_EQUIPMENT_TO_EQUIPMENT) ||
+               (eventPacket.EventType.EventTypeCode == EventTypeCode.ALLOCATE_PRIMARY_OPERATOR_TO_EQUIPMENT) ||
+               (eventPacket.EventType.EventTypeCode == EventTypeCode.ALLOCATE_PERSON_TO_LOCATION) ||
+               (eventPacket.EventType.EventTypeCode == EventTypeCode.ALLOCATE_SECONDARY_OPERATOR_TO_EQUIPMENT))
                 return true;
             
             return false;
@@ -43,14 +43,14 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
                 return true;
 
             //Check PrimaryToken exists
-            BusinessObjectType proposedPrimaryType = BusinessObjectType.Location;
-            BusinessObjectType proposedAllocationType = BusinessObjectType.Location;
+            BusinessObjectType proposedPrimaryType = BusinessObjectType.location;
+            BusinessObjectType proposedAllocationType = BusinessObjectType.location;
             // For example, CodePersonPrimaryAloctnLoc gives a Person primary and a Location
             // allocation, so the token is read from LOCATION.
             GetBusinessObjectTypes(eventPacket.EventType, ref proposedPrimaryType, ref proposedAllocationType);
 
             string allocationObjectDataElement = "";
-            if (proposedAllocationType == BusinessObjectType.Location)
+            if (proposedAllocationType == BusinessObjectType.location)
             {
                 allocationObjectDataElement = "LOCATION";
             }
@@ -61,30 +61,30 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
 
             //Check allocation object exists
             string allocationObject = "";
-            if (!eventPacket.GetDataElementValue(allocationObjectDataElement, out allocationObject))
+            if (!eventPacket.GetDataElementValue(allocationObjectDataElement, ref allocationObject))
             {
-                LogMessage(ErrorConstants.MessageCodes.MissingRequiredDataElement, "", ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                LogMessage(ErrorConstants.BUS_EVENT_PACKET_MISSING_DATA_ELEMENTS, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
                 return false;
             }
 
             IBusinessObject proposedPrimary = null;
             IBusinessObject proposedAllocated = null;
             // The primary object must exist first, and only then is the allocation target checked.
-            if (!businessModel.GetBusinessObject(proposedPrimaryType, eventPacket.PrimaryToken, out proposedPrimary))
+            if (!businessModel.GetBusinessObject(proposedPrimaryType, eventPacket.PrimaryToken, ref proposedPrimary))
             {
                 //Add To Missing Tokens
                 if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, proposedPrimaryType))
                 {
-                    LogMessage(ErrorConstants.MessageCodes.AllocationMissingResource, "", ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
+                    LogMessage(ErrorConstants.BUS_UNABLE_TO_CREATE_BUSINESS_OBJECTS, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
                 }
                 return false;
             }
-            if (!businessModel.GetBusinessObject(proposedAllocationType, allocationObject, out proposedAllocated))
+            if (!businessModel.GetBusinessObject(proposedAllocationType, allocationObject, ref proposedAllocated))
             {
                 //Add To Missing Tokens
                 if (businessModel.FlagTokenAsKnownMissingToken(allocationObject, proposedAllocationType))
                 {
-                    LogMessage(ErrorConstants.MessageCodes.AllocationMissingResource, "", ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, allocationObject);
+                    LogMessage(ErrorConstants.BUS_UNABLE_TO_CREATE_BUSINESS_OBJECTS, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, allocationObject);
                 }
                 return false;
             }
@@ -102,12 +102,12 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
 
                 Exception ex = new Exception("Can't process event " + eventPacket.EventType.EventTypeId.ToString());
 
-                BusinessObjectType proposedPrimaryType = BusinessObjectType.Location;
-                BusinessObjectType proposedAllocationType = BusinessObjectType.Location;
+                BusinessObjectType proposedPrimaryType = BusinessObjectType.location;
+                BusinessObjectType proposedAllocationType = BusinessObjectType.location;
                 GetBusinessObjectTypes(eventPacket.EventType, ref proposedPrimaryType, ref proposedAllocationType);
 
                 string allocationObjectDataElement = "";
-                if (proposedAllocationType == BusinessObjectType.Location)
+                if (proposedAllocationType == BusinessObjectType.location)
                 {
                     allocationObjectDataElement = "LOCATION";
                 }
@@ -117,7 +117,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
                 }
 
                 string allocationObject = "";
-                eventPacket.GetDataElementValue(allocationObjectDataElement, out allocationObject);
+                eventPacket.GetDataElementValue(allocationObjectDataElement, ref allocationObject);
 
                 //Need to find +- Add allocation event to primary in case that shows up after
                 //this one.
@@ -128,8 +128,8 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
 
                 // The target lookup result is not checked, so a missing target causes an exception
                 // when primaryEQ.Code is read.
-                businessModel.GetBusinessObject(proposedPrimaryType, eventPacket.PrimaryToken, out primaryAO);
-                businessModel.GetBusinessObject(proposedAllocationType, allocationObject, out primaryEQ);
+                businessModel.GetBusinessObject(proposedPrimaryType, eventPacket.PrimaryToken, ref primaryAO);
+                businessModel.GetBusinessObject(proposedAllocationType, allocationObject, ref primaryEQ);
                 // A missing primary object exits quietly with a trace warning, without logging a
                 // message or incrementing the count.
                 if (primaryAO == null)
@@ -151,13 +151,13 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
                 //Create the allocation
                 Allocation alloc = new Allocation(eventPacket.EventTime, (eventPacket.ClientId == businessModel.BMClientId), eventPacket.EventKey, isEditedEvent, primaryEQ.Code, primaryEQ.Type, false, eventPacket.EditTimestamp, eventPacket.ClientId);
                 //Create an Operator role event if this object is operator and it is the correct node type.
-                if (proposedPrimaryType == BusinessObjectType.Person)
+                if (proposedPrimaryType == BusinessObjectType.person)
                 {
                     string role = string.Empty;
                     OperatorRoleEvent roleEvent = null;
                     // ROLE is optional for people; without it, roleEvent stays null and role stays
                     // empty.
-                    if (eventPacket.GetDataElementValue("ROLE", out role))
+                    if (eventPacket.GetDataElementValue("ROLE", ref role))
                     {
                         roleEvent = new OperatorRoleEvent(eventPacket.EventKey, eventPacket.EventTime,
                                                                       (eventPacket.ClientId == businessModel.BMClientId),
@@ -167,7 +167,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
                     ((IBusinessObjectPerson)primaryAO).AddPrimaryAllocationEvent(alloc, roleEvent);
 
                     //Check if this should cause a state change in qualification state on any equipment obejct it is allocated to.
-                    if (primaryEQ.Type == BusinessObjectType.Equipment)
+                    if (primaryEQ.Type == BusinessObjectType.haulUnit)
                     {
                         (primaryEQ as IBusinessObjectEquipment).CheckOperatorAllocationIsQualified(eventPacket.EventKey, (eventPacket.ClientId == businessModel.BMClientId),
                                                       eventPacket.EventTime, primaryAO.Code, role);
@@ -185,7 +185,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
                 MMTrace.TraceError("Error processing PrimaryAllocation event: " + ex.Message);
                 // Stops in debug builds, then logs as the other processors do.
                 MMDebug.Assert(false);
-                this.LogMessage(ErrorConstants.MessageCodes.EventProcessorError, ex.ToString(), ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                this.LogMessage(ErrorConstants.BUS_EXCEPTION_WHILE_PROCESSING_EVENT, ex.ToString(), ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
             }
         }
 
@@ -195,21 +195,21 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
         #region Private Methods
         private void GetBusinessObjectTypes(EventType eventType, ref BusinessObjectType primaryObjectType, ref BusinessObjectType allocationObjectType)
         {
-            primaryObjectType = BusinessObjectType.Location;
+            primaryObjectType = BusinessObjectType.location;
             // Both types are set below on every path, so these defaults are always overwritten.
-            allocationObjectType = BusinessObjectType.Location; //Note: Location so a fetch ends up at Location/AreaLocation.
+            allocationObjectType = BusinessObjectType.location; //Note: Location so a fetch ends up at Location/AreaLocation.
 
             //Primary Type
-            if (eventType.EventTypeCode == EventTypeCodes.CodeEquipmentPrimaryAloctn || eventType.EventTypeCode == EventTypeCodes.CodeLocationPrimaryAloctn)
-                primaryObjectType = BusinessObjectType.Equipment;
+            if (eventType.EventTypeCode == EventTypeCode.ALLOCATE_EQUIPMENT_TO_EQUIPMENT || eventType.EventTypeCode == EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION)
+                primaryObjectType = BusinessObjectType.haulUnit;
             else
-                primaryObjectType = BusinessObjectType.Person;
+                primaryObjectType = BusinessObjectType.person;
 
             //Allocation Type
-            if (eventType.EventTypeCode == EventTypeCodes.CodeLocationPrimaryAloctn || eventType.EventTypeCode == EventTypeCodes.CodePersonPrimaryAloctnLoc)
-                allocationObjectType = BusinessObjectType.Location;
+            if (eventType.EventTypeCode == EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION || eventType.EventTypeCode == EventTypeCode.ALLOCATE_PERSON_TO_LOCATION)
+                allocationObjectType = BusinessObjectType.location;
             else
-                allocationObjectType = BusinessObjectType.Equipment;
+                allocationObjectType = BusinessObjectType.haulUnit;
 
         }
         #endregion

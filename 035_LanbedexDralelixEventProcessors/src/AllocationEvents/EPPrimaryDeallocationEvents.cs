@@ -22,7 +22,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
         /// <returns></returns>
         private bool ShouldProcessEvent(EventPacket eventPacket)
         {
-            if( (eventPacket.EventType.EventTypeCode == EventTypeCodes.CodeEquipmentShiftEnd) || (eventPacket.EventType.EventTypeCode == EventTypeCodes.CodeLocationShiftEnd) )
+            if( (eventPacket.EventType.EventTypeCode == EventTypeCode.DEALLOCATE_PERSON_FROM_EQUIPMENT) || (eventPacket.EventType.EventTypeCode == EventTypeCode.DEALLOCATE_PERSON_FROM_LOCATION) )
                 return true;
             
             return false;
@@ -41,23 +41,23 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
             string boChildToken = "";
             // Any code other than location shift end is treated as equipment; ShouldProcessEvent
             // limits this to the two shift-end codes.
-            BusinessObjectType boType = BusinessObjectType.Location; 
-            if(eventPacket.EventType.EventTypeCode == EventTypeCodes.CodeLocationShiftEnd)
+            BusinessObjectType boType = BusinessObjectType.location; 
+            if(eventPacket.EventType.EventTypeCode == EventTypeCode.DEALLOCATE_PERSON_FROM_LOCATION)
             {
                 boChildToken = "LOCATION";
-                boType = BusinessObjectType.Location;
+                boType = BusinessObjectType.location;
             }
             else
             {
                 boChildToken = "EQUIPMENT";
-                boType = BusinessObjectType.Equipment;
+                boType = BusinessObjectType.haulUnit;
             }
 
             string boToken = "";
             // The data element name matches the object type, LOCATION or EQUIPMENT.
-            if(!eventPacket.GetDataElementValue(boChildToken, out boToken))
+            if(!eventPacket.GetDataElementValue(boChildToken, ref boToken))
             {
-                LogMessage(ErrorConstants.MessageCodes.MissingRequiredDataElement, "", ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                LogMessage(ErrorConstants.BUS_EVENT_PACKET_MISSING_DATA_ELEMENTS, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
                 return false;
             }
 
@@ -65,24 +65,24 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
             IBusinessObject proposedDeallocated = null;
             // The primary token must name a person; the released object is checked only for
             // existence.
-            if(!businessModel.GetBusinessObject(BusinessObjectType.Person, eventPacket.PrimaryToken, out proposedPrimary))
+            if(!businessModel.GetBusinessObject(BusinessObjectType.person, eventPacket.PrimaryToken, ref proposedPrimary))
             {
                 //Add To Missing Tokens
-                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.Person))
+                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.person))
                 {
-                    LogMessage(ErrorConstants.MessageCodes.AllocationMissingResource, "", ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
+                    LogMessage(ErrorConstants.BUS_UNABLE_TO_CREATE_BUSINESS_OBJECTS, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
                 }
                 return false;
             }
 
             // The released object is looked up only to confirm it exists and is not used after
             // this check.
-            if(!businessModel.GetBusinessObject(boType, boToken, out proposedDeallocated))
+            if(!businessModel.GetBusinessObject(boType, boToken, ref proposedDeallocated))
             {
                 //Add To Missing Tokens
                 if (businessModel.FlagTokenAsKnownMissingToken(boToken, boType))
                 {
-                    LogMessage(ErrorConstants.MessageCodes.AllocationMissingResource, "", ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, boToken);
+                    LogMessage(ErrorConstants.BUS_UNABLE_TO_CREATE_BUSINESS_OBJECTS, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, boToken);
                 }
                 return false;
             }
@@ -103,27 +103,27 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
 
                 // This repeats the type choice from ValidateEvent, because ProcessEvent does not
                 // receive its results.
-                BusinessObjectType boType = BusinessObjectType.Location;
+                BusinessObjectType boType = BusinessObjectType.location;
                 string boParendDataElement = "";
-                if (eventPacket.EventType.EventTypeCode == EventTypeCodes.CodeLocationShiftEnd)
+                if (eventPacket.EventType.EventTypeCode == EventTypeCode.DEALLOCATE_PERSON_FROM_LOCATION)
                 {
-                    boType = BusinessObjectType.Location;
-                    eventPacket.GetDataElementValue("LOCATION", out boParendDataElement);
+                    boType = BusinessObjectType.location;
+                    eventPacket.GetDataElementValue("LOCATION", ref boParendDataElement);
                 }
                 else
                 {
-                    eventPacket.GetDataElementValue("EQUIPMENT", out boParendDataElement);
-                    boType = BusinessObjectType.Equipment;
+                    eventPacket.GetDataElementValue("EQUIPMENT", ref boParendDataElement);
+                    boType = BusinessObjectType.haulUnit;
                 }
 
                 IBusinessObject boPrimary = null, boChild = null;
                 // Unlike the other processors, ProcessEvent checks again that both objects exist
                 // and throws so the catch block logs the failure.
-                if (!businessModel.GetBusinessObject(BusinessObjectType.Person, eventPacket.PrimaryToken, out boPrimary) || !businessModel.GetBusinessObject(boType, boParendDataElement, out boChild))
+                if (!businessModel.GetBusinessObject(BusinessObjectType.person, eventPacket.PrimaryToken, ref boPrimary) || !businessModel.GetBusinessObject(boType, boParendDataElement, ref boChild))
                     throw ex;
 
                 //Add the deallocation event to the business object
-                Allocation alloc = new Allocation(eventPacket.EventTime, (eventPacket.ClientId == businessModel.BMClientId), eventPacket.EventKey, isEditedEvent, "", BusinessObjectType.Location, true, eventPacket.EditTimestamp, eventPacket.ClientId);
+                Allocation alloc = new Allocation(eventPacket.EventTime, (eventPacket.ClientId == businessModel.BMClientId), eventPacket.EventKey, isEditedEvent, "", BusinessObjectType.location, true, eventPacket.EditTimestamp, eventPacket.ClientId);
                 boPrimary.AddPrimaryAllocationEvent(alloc);
                 numberOfProcessorsThatProcessedEvent++; 
             }
@@ -131,7 +131,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
             {
                 MMTrace.TraceError("Error processing PrimaryAllocation event: " + ex.Message);
 
-                this.LogMessage(ErrorConstants.MessageCodes.EventProcessorError, ex.ToString(), ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                this.LogMessage(ErrorConstants.BUS_EXCEPTION_WHILE_PROCESSING_EVENT, ex.ToString(), ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
             }
         }
         #endregion

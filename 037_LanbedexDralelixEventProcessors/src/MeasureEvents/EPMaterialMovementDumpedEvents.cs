@@ -54,7 +54,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
                 !eventPacket.GetDataElementValue("MEASURECODE", ref materialCode) ||
                 !eventPacket.GetDataElementValue("MEASUREVALUE", ref materialWeight))
             {
-                LogMessage("BUS_0002", "", ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                LogMessage("BUS_0002", "", ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
 
                 MMTrace.TraceWarning("Event '" + eventPacket.EventType + "', '" + eventPacket.EventTime + "', '" + eventPacket.PrimaryToken + "' is missing fields for the event");
 
@@ -64,10 +64,10 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
             IBusinessObjectEquipment businessObjectEquipment = null;
             if (!businessModel.GetBusinessObject(eventPacket.PrimaryToken, ref businessObjectEquipment))
             {
-                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.EQUIPMENT))
+                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.haulUnit))
                 {
                     // SQL event processors can be re-started lots of times :)
-                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
+                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
 
                     MMTrace.TraceWarning("Equipment or Location business object doesn't exist for Event '" + eventPacket.EventType + "', '" + eventPacket.EventTime + "', '" + eventPacket.PrimaryToken + "'");
                 }
@@ -85,14 +85,14 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
             IBusinessObject businessObject = null;
             // Both the hauling equipment and the destination location must exist, since
             // ProcessEvent uses both without null checks.
-            if (!businessModel.GetBusinessObject(BusinessObjectType.LOCATION, destination, ref businessObject))
+            if (!businessModel.GetBusinessObject(BusinessObjectType.location, destination, ref businessObject))
             {
                 // For a missing destination the location code, not the equipment token, is flagged
                 // and reported.
-                if (businessModel.FlagTokenAsKnownMissingToken(destination, BusinessObjectType.LOCATION))
+                if (businessModel.FlagTokenAsKnownMissingToken(destination, BusinessObjectType.location))
                 {
                     // SQL event processors can be re-started lots of times :)
-                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, destination);
+                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, destination);
 
                     MMTrace.TraceWarning("Equipment or Location business object doesn't exist for Event '" + eventPacket.EventType + "', '" + eventPacket.EventTime + "', '" + destination + "'");
                 }
@@ -177,7 +177,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
                 // trace it and move on
                 MMTrace.TraceError("Error processing MaterialMovementDumpedEvent: " + exception.Message);
 
-                LogMessage("BUS_0003", exception.ToString(), ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                LogMessage("BUS_0003", exception.ToString(), ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
             }
         }
     }

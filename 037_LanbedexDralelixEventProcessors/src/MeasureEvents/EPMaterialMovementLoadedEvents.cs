@@ -45,7 +45,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
                 !eventPacket.GetDataElementValue("MEASURECODE", ref materialCode) ||
                 !eventPacket.GetDataElementValue("MEASUREVALUE", ref materialWeight))
             {
-                LogMessage("BUS_0002", "", ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                LogMessage("BUS_0002", "", ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
 
                 MMTrace.TraceWarning("Event '" + eventPacket.EventType + "', '" + eventPacket.EventTime + "', '" + eventPacket.PrimaryToken + "' is missing fields for the event");
 
@@ -56,10 +56,10 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
             // The primary token is the haul unit that receives the load.
             if (!businessModel.GetBusinessObject(eventPacket.PrimaryToken, ref businessObjectEquipment))
             {
-                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.EQUIPMENT))
+                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.haulUnit))
                 {
                     // SQL event processors can be re-started lots of times :)
-                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
+                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
 
                     MMTrace.TraceWarning("Equipment or Location business object doesn't exist for Event '" + eventPacket.EventType + "', '" + eventPacket.EventTime + "', '" + eventPacket.PrimaryToken + "'");
                 }
@@ -72,10 +72,10 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
             // its own code.
             if (!businessModel.GetBusinessObject(source, ref loaderEquipment))
             {
-                if (businessModel.FlagTokenAsKnownMissingToken(source, BusinessObjectType.EQUIPMENT))
+                if (businessModel.FlagTokenAsKnownMissingToken(source, BusinessObjectType.haulUnit))
                 {
                     // SQL event processors can be re-started lots of times :)
-                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, source);
+                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, source);
 
                     MMTrace.TraceWarning("Equipment or Location business object doesn't exist for Event '" + eventPacket.EventType + "', '" + eventPacket.EventTime + "', '" + source + "'");
                 }
@@ -146,7 +146,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
                 // trace it and move on
                 MMTrace.TraceError("Error processing MaterialMovementLoadedEvent: " + exception.Message);
 
-                LogMessage("BUS_0003", exception.ToString(), ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                LogMessage("BUS_0003", exception.ToString(), ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
             }
         }
     }

@@ -16,7 +16,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents {
         #region Private methods
 
         private bool ShouldProcessEvent(EventPacket eventPacket) {
-            if ((int)eventPacket.EventType.EventTypeCode == (int)BusinessObjectEventType.SetMaterialMovementQuantity)
+            if ((int)eventPacket.EventType.EventTypeCode == (int)EventTypeCode.RECORD_SET_MATERIAL_MOVEMENT_QUANTITY_ON_EQUIPMENT)
                 return true;
 
             return false;
@@ -40,10 +40,10 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents {
             double measureValue = 0;
             
 
-            if (!eventPacket.GetDataElementValue(EventPacket.EventPacketConstants.DataElementMeasureCode, ref measureCode) || !eventPacket.GetDataElementValue(EventPacket.EventPacketConstants.DataElementMeasureValue, ref measureValue))
+            if (!eventPacket.GetDataElementValue(DataElement.MEASURECODE, ref measureCode) || !eventPacket.GetDataElementValue(DataElement.MEASUREVALUE, ref measureValue))
             {
-                LogMessage(ErrorConstants.BMMissingDataElementsError, null,
-                    		ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(),
+                LogMessage(ErrorConstants.BUS_EVENT_PACKET_MISSING_DATA_ELEMENTS, null,
+                    		ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(),
                     		eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
 
                 return false;
@@ -54,9 +54,9 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents {
             {
                 // The reference error is logged only when the flag call returns true, so a token
                 // already flagged as missing is not reported again.
-                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.Machine))
-                    LogMessage(ErrorConstants.BMBusinessObjectReferenceError, null,
-                        		ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(),
+                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.haulUnit))
+                    LogMessage(ErrorConstants.BUS_UNABLE_TO_CREATE_BUSINESS_OBJECTS, null,
+                        		ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(),
                         		eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
                 
                 return false;
@@ -78,8 +78,8 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents {
                 
                 // Return values are ignored here because ProcessEvent relies on ValidateEvent
                 // having already rejected packets without these elements.
-                eventPacket.GetDataElementValue(EventPacket.EventPacketConstants.DataElementMeasureCode, ref measureCode);
-                eventPacket.GetDataElementValue(EventPacket.EventPacketConstants.DataElementMeasureValue, ref measureValue);
+                eventPacket.GetDataElementValue(DataElement.MEASURECODE, ref measureCode);
+                eventPacket.GetDataElementValue(DataElement.MEASUREVALUE, ref measureValue);
 
                 IBusinessObjectEquipment busEq = null;
                 // busEq is not null-checked. An unknown token makes the following calls throw, and
@@ -110,8 +110,8 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents {
                 // Exceptions are traced and logged but not rethrown, so one bad event does not
                 // stop the other processors.
                 MMTrace.TraceError("Error processing SetCurrentMovementQuantity: " + ex.Message);
-                LogMessage(ErrorConstants.BMBusinessModelErrorWhileProcessingEvent, ex.ToString(),
-                    		ErrorConstants.ErrorSeverityLevel.Error, eventPacket.EventType.ToString(),
+                LogMessage(ErrorConstants.BUS_EXCEPTION_WHILE_PROCESSING_EVENT, ex.ToString(),
+                    		ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(),
                     		eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
             }
         }

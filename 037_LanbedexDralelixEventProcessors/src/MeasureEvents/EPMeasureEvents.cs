@@ -66,7 +66,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
                 if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, businessObjectType))
                 {
                     // SQL event processors can be re-started lots of times :)
-                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
+                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
 
                     MMTrace.TraceWarning("Equipment or Location business object doesn't exist for Event '" + eventPacket.EventType + "', '" + eventPacket.EventTime + "', '" + eventPacket.PrimaryToken + "'");
                 }
@@ -82,7 +82,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
             if (!eventPacket.GetDataElementValue("MEASURECODE", ref measureCode) ||
                 !eventPacket.GetDataElementValue("MEASUREVALUE", ref measureValue))
             {
-                LogMessage("BUS_0002", "", ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                LogMessage("BUS_0002", "", ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
 
                 MMTrace.TraceWarning("Event '" + eventPacket.EventType + "', '" + eventPacket.EventTime + "', '" + eventPacket.PrimaryToken + "' is missing fields for the event");
 
@@ -135,7 +135,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
                 System.DateTime measureTime = eventPacket.EventTime;
                 // Readings from sources whose name starts with "PLM" are back-dated two minutes;
                 // an event at 10:05 is stored as 10:03. The comparison is culture-sensitive.
-                if (eventPacket.EventSource.StartsWith("PLM", System.StringComparison.CurrentCulture)) 
+                if (eventPacket.EventSource != null && eventPacket.EventSource.StartsWith("PLM", System.StringComparison.CurrentCulture)) 
                 {
                     measureTime = measureTime.AddMinutes(-2.0d);
                 }
@@ -155,7 +155,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
                 // trace it and move on
                 MMTrace.TraceError("Error processing MeasureEvent: " + exception.Message);
 
-                LogMessage("BUS_0003", exception.ToString(), ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                LogMessage("BUS_0003", exception.ToString(), ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
             }
         }
 
@@ -165,24 +165,24 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
         /// </summary>
         private BusinessObjectType GetBusinessObjectClassification(EventType eventType)
         {
-            BusinessObjectType businessObjectType = BusinessObjectType.LOCATION;
+            BusinessObjectType businessObjectType = BusinessObjectType.location;
 
             if (((int)eventType.EventTypeCode == EVENTTYPECODE_EQUIPMENTMEASUREEVENT) ||
                 ((int)eventType.EventTypeCode == EVENTTYPECODE_EQUIPMENTACTUALMEASUREEVENT))
             {
                 // equipment
-                businessObjectType = BusinessObjectType.EQUIPMENT;
+                businessObjectType = BusinessObjectType.haulUnit;
             }
             else if (((int)eventType.EventTypeCode == EVENTTYPECODE_LOCATIONMEASUREEVENT) ||
                      ((int)eventType.EventTypeCode == EVENTTYPECODE_LOCATIONACTUALMEASUREEVENT))
             {
                 // location
-                businessObjectType = BusinessObjectType.LOCATION;
+                businessObjectType = BusinessObjectType.location;
             }
             else
             {
                 // personnel
-                businessObjectType = BusinessObjectType.PERSONNEL;
+                businessObjectType = BusinessObjectType.person;
             }
 
             return businessObjectType;

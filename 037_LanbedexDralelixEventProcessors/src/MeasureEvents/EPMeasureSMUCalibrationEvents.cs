@@ -43,7 +43,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
                 !eventPacket.GetDataElementValue("ABSOLUTEREADING", ref absoluteReading)
                 )
             {
-                LogMessage("BUS_0002", "", ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                LogMessage("BUS_0002", "", ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
 
                 MMTrace.TraceWarning("Event '" + eventPacket.EventType + "', '" + eventPacket.EventTime + "', '" + eventPacket.PrimaryToken + "' is missing fields for the event");
 
@@ -55,10 +55,10 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
             // equipment.
             if (!businessModel.GetBusinessObject(eventPacket.PrimaryToken, ref businessObjectEquipment))
             {
-                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.EQUIPMENT))
+                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.haulUnit))
                 {
                     // SQL event processors can be re-started lots of times :)
-                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
+                    LogMessage("BUS_0001", "", ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken);
 
                     MMTrace.TraceWarning("Equipment or Location business object doesn't exist for Event '" + eventPacket.EventType + "', '" + eventPacket.EventTime + "', '" + eventPacket.PrimaryToken + "'");
                 }
@@ -119,7 +119,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
                 // trace it and move on
                 MMTrace.TraceError("Error processing SMU Cailbration: " + exception.Message);
 
-                LogMessage("BUS_0003", exception.ToString(), ErrorConstants.ErrorSeverityLevel.WARNING, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
+                LogMessage("BUS_0003", exception.ToString(), ErrorConstants.ErrorSeverityLevel.Warning, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken);
             }
         }
     }

@@ -6,7 +6,7 @@ using Lanbedex.Dralelix.EventProcessors.Interfaces;
 namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
 {
     /// <summary>
-    /// Fans each event out to all four processors; each processor ignores event types it does not
+    /// Fans each event out to all five processors; each processor ignores event types it does not
     /// own.
     /// </summary>
     public class EventProcessorGroupMeasure : IEventProcessorGroup
@@ -20,6 +20,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
         private EPMeasureSMUCalibrationEvents m_SMUCalibrationEventProcessor;
         private EPMaterialMovementLoadedEvents m_materialMovementsLoadedProcessor;
         private EPMeasureEvents m_measureProcessor;
+        private EPMaterialMovementSetQuantityEvents m_setQuantityProcessor;
 
         /// <summary>
         /// Must be called before ValidateEvent or ProcessEvent, which use the processor fields
@@ -38,6 +39,9 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
 
             m_SMUCalibrationEventProcessor = new EPMeasureSMUCalibrationEvents();
             m_SMUCalibrationEventProcessor.OnLogMessage += new EPLogMessageDelegate(this.OnEPLoggedMessage);
+
+            m_setQuantityProcessor = new EPMaterialMovementSetQuantityEvents();
+            m_setQuantityProcessor.OnLogMessage += new EPLogMessageDelegate(this.OnEPLoggedMessage);
         }
 
         /// <summary>
@@ -62,7 +66,8 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
             return m_materialMovementsDumpedProcessor.ValidateEvent(ref businessObjectPool, eventPacket) &&
                 m_materialMovementsLoadedProcessor.ValidateEvent(ref businessObjectPool, eventPacket) &&
                 m_measureProcessor.ValidateEvent(ref businessObjectPool, eventPacket) &&
-                m_SMUCalibrationEventProcessor.ValidateEvent(ref businessObjectPool, eventPacket);
+                m_SMUCalibrationEventProcessor.ValidateEvent(ref businessObjectPool, eventPacket) &&
+                m_setQuantityProcessor.ValidateEvent(ref businessObjectPool, eventPacket);
         }
 
         /// <summary>
@@ -76,6 +81,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents
             m_materialMovementsLoadedProcessor.ProcessEvent(ref businessObjectPool, eventPacket, isAnEditedEvent, ref numberOfProcessorsThatProcessedEvent);
             m_measureProcessor.ProcessEvent(ref businessObjectPool, eventPacket, isAnEditedEvent, ref numberOfProcessorsThatProcessedEvent);
             m_SMUCalibrationEventProcessor.ProcessEvent(ref businessObjectPool, eventPacket, isAnEditedEvent, ref numberOfProcessorsThatProcessedEvent);
+            m_setQuantityProcessor.ProcessEvent(ref businessObjectPool, eventPacket, isAnEditedEvent, ref numberOfProcessorsThatProcessedEvent);
         }
     }
 }

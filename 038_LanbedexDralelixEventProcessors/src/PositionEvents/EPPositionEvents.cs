@@ -28,7 +28,7 @@ namespace Lanbedex.Dralelix.EventProcessors.PositionEvents
 		/// </summary>
 		private bool ShouldProcessEvent( EventPacket eventPacket )
 		{
-			if( eventPacket.EventType.EventTypeCode == MachinePositionEventTypeCode || eventPacket.EventType.EventTypeCode == DrillerPositionEventTypeCode )
+			if( (int)eventPacket.EventType.EventTypeCode == MachinePositionEventTypeCode || (int)eventPacket.EventType.EventTypeCode == DrillerPositionEventTypeCode )
 			{
 				return true;
 			}
@@ -48,25 +48,25 @@ namespace Lanbedex.Dralelix.EventProcessors.PositionEvents
 
 			// If we are processing a Machine position, we need the machine
 			// if we are processing a Driller position, we need the driller
-            BusinessObjectType businessObjectType = BusinessObjectType.MachineObject;
-			if( eventPacket.EventType.EventTypeCode == MachinePositionEventTypeCode )
+            BusinessObjectType businessObjectType = BusinessObjectType.haulUnit;
+			if( (int)eventPacket.EventType.EventTypeCode == MachinePositionEventTypeCode )
 			{
-				businessObjectType = BusinessObjectType.MachineObject;
+				businessObjectType = BusinessObjectType.haulUnit;
 			}
-			else if( eventPacket.EventType.EventTypeCode == DrillerPositionEventTypeCode )
+			else if( (int)eventPacket.EventType.EventTypeCode == DrillerPositionEventTypeCode )
 			{
-				businessObjectType = BusinessObjectType.DrillerObject;
+				businessObjectType = BusinessObjectType.person;
 			}
 
 			IBusinessObject baseObject = null;
 			// The primary token must resolve to a machine for a machine position event, or to a
 			// driller for a driller position event.
-			if( businessModel.GetBusinessObject( businessObjectType, eventPacket.PrimaryToken, out baseObject ) == false )
+			if( businessModel.GetBusinessObject( businessObjectType, eventPacket.PrimaryToken, ref baseObject ) == false )
 			{
 				// Log the fact that the id token was not found. It might be a locked token.
 				if( businessModel.FlagTokenAsKnownMissingToken( eventPacket.PrimaryToken, businessObjectType ) )
 				{
-					this.LogMessage( UnknownTokenMessageCode, "", ErrorConstants.ErrorSeverityLevel.MajorError, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken );
+					this.LogMessage( UnknownTokenMessageCode, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken, eventPacket.PrimaryToken );
 				}
 				return false;
 			}
@@ -74,7 +74,7 @@ namespace Lanbedex.Dralelix.EventProcessors.PositionEvents
 			// The event packet MUST have a position reading
 			if( eventPacket.PositionReading == null )
 			{
-				this.LogMessage( MissingPositionReadingMessageCode, "", ErrorConstants.ErrorSeverityLevel.MajorError, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken );
+				this.LogMessage( MissingPositionReadingMessageCode, "", ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken );
 				return false;
 			}
 
@@ -96,19 +96,19 @@ namespace Lanbedex.Dralelix.EventProcessors.PositionEvents
 
 				// If we are processing a Machine position, we need the machine
 				// if we are processing a Driller position, we need the driller
-                BusinessObjectType businessObjectType = BusinessObjectType.MachineObject;
-				if( eventPacket.EventType.EventTypeCode == MachinePositionEventTypeCode )
+                BusinessObjectType businessObjectType = BusinessObjectType.haulUnit;
+				if( (int)eventPacket.EventType.EventTypeCode == MachinePositionEventTypeCode )
 				{
-					businessObjectType = BusinessObjectType.MachineObject;
+					businessObjectType = BusinessObjectType.haulUnit;
 				}
-				else if( eventPacket.EventType.EventTypeCode == DrillerPositionEventTypeCode )
+				else if( (int)eventPacket.EventType.EventTypeCode == DrillerPositionEventTypeCode )
 				{
-					businessObjectType = BusinessObjectType.DrillerObject;
+					businessObjectType = BusinessObjectType.person;
 				}
 
 				// Get the object 
 				IBusinessObject businessObject = null;
-				businessMode.GetBusinessObject( businessObjectType, eventPacket.PrimaryToken, out businessObject );
+				businessMode.GetBusinessObject( businessObjectType, eventPacket.PrimaryToken, ref businessObject );
 
 				// Set the position arguments on the event
 				PositionReading positionReading = eventPacket.PositionReading;
@@ -130,7 +130,7 @@ namespace Lanbedex.Dralelix.EventProcessors.PositionEvents
 			catch( Exception ex )
 			{
 				MMTrace.TraceError( "Error processing Position event: " + ex.Message );
-                this.LogMessage(ProcessEventExceptionMessageCode, ex.ToString(), ErrorConstants.ErrorSeverityLevel.MajorError, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken );
+                this.LogMessage(ProcessEventExceptionMessageCode, ex.ToString(), ErrorConstants.ErrorSeverityLevel.Critical, eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken );
 			}
 		}
 		#endregion

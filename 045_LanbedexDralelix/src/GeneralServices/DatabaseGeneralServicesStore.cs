@@ -326,7 +326,7 @@ namespace Lanbedex.Dralelix.GeneralServices
         /// <returns>0 on success, 3 on failure</returns>
         private LogMessageResult RunSqlQuery( IDbConnection connObject, string sqlquery )
         {
-            LogMessageResult retval = LogMessageResult.FAIL;
+            LogMessageResult retval = LogMessageResult.FailurePermanent;
 
             try
             {
@@ -339,7 +339,7 @@ namespace Lanbedex.Dralelix.GeneralServices
                 IDbCommand ICommand = DatabaseCommand.GetDatabaseCommand( sqlquery, connObject );
                 connObject.Open();
                 ICommand.ExecuteNonQuery();
-                retval = LogMessageResult.SUCCESS;
+                retval = LogMessageResult.Success;
             }
             catch ( SqlException sqlException )
             {
@@ -402,7 +402,7 @@ namespace Lanbedex.Dralelix.GeneralServices
                 + packet.ClientId.Identifier + "', '"
                 + EscapeSqlLiteral( packet.UserName ) + "', '"
                 + messageId + "', '0', '"
-                + MessageProcessedStateConstants.MessageProcessedState.UNPROCESSED.ToString() + "' )";
+                + MessageProcessedStateConstants.MessageProcessedState.Unprocessed.ToString() + "' )";
             return returnObj;
         }
 
@@ -511,9 +511,9 @@ namespace Lanbedex.Dralelix.GeneralServices
 
 						if ( SetUnprocessedToProcessd )
 						{
-							if ( messageTable.Rows[i]["MessageProcessState"].ToString() == MessageProcessedStateConstants.MessageProcessedState.UNPROCESSED.ToString() )
+							if ( messageTable.Rows[i]["MessageProcessState"].ToString() == MessageProcessedStateConstants.MessageProcessedState.Unprocessed.ToString() )
 							{
-								messageTable.Rows[i]["MessageProcessState"] = MessageProcessedStateConstants.MessageProcessedState.PROCESSING;
+								messageTable.Rows[i]["MessageProcessState"] = MessageProcessedStateConstants.MessageProcessedState.Pending;
 							}
 						}
                     }
@@ -619,8 +619,8 @@ namespace Lanbedex.Dralelix.GeneralServices
 							  + messageTable +".ShiftId= '"
 							  + shiftId 
 							  + "' and ( " + messageTable +".MessageProcessState = '" 
-							  + MessageProcessedStateConstants.MessageProcessedState.PROCESSED.ToString() 
-							  + "' OR " + messageTable + ".MessageProcessState = '" + MessageProcessedStateConstants.MessageProcessedState.REPORT_GENERATED.ToString()
+							  + MessageProcessedStateConstants.MessageProcessedState.Processed.ToString() 
+							  + "' OR " + messageTable + ".MessageProcessState = '" + MessageProcessedStateConstants.MessageProcessedState.Processed.ToString()
 							  + "' ) and " + messageTable + ".MessageLogId = " + messageParam + ".MessageLogId)";
 
 			// Then we need to do the messages.
@@ -629,10 +629,10 @@ namespace Lanbedex.Dralelix.GeneralServices
 							  + messageTable + ".ShiftId= '"
 							  + shiftId 
 							  + "' and ( " + messageTable +".MessageProcessState = '" 
-							  + MessageProcessedStateConstants.MessageProcessedState.PROCESSED.ToString() 
+							  + MessageProcessedStateConstants.MessageProcessedState.Processed.ToString() 
 							  + "' OR " 
 							  + messageTable +".MessageProcessState = '" 
-							  + MessageProcessedStateConstants.MessageProcessedState.REPORT_GENERATED.ToString() 
+							  + MessageProcessedStateConstants.MessageProcessedState.Processed.ToString() 
 							  + "' )";
 		}
 
@@ -654,9 +654,9 @@ namespace Lanbedex.Dralelix.GeneralServices
 
 			string updateString = "update " + m_tableIdentifier + "ClientMessageLog set DeleteWhenProcessed = '1' where ShiftId = '" 
 								  + shiftId + "' and ( MessageProcessState != '"
-								  + MessageProcessedStateConstants.MessageProcessedState.PROCESSED.ToString()
+								  + MessageProcessedStateConstants.MessageProcessedState.Processed.ToString()
 								  + "' and MessageProcessState != '"
-								  + MessageProcessedStateConstants.MessageProcessedState.REPORT_GENERATED.ToString() + "' )";
+								  + MessageProcessedStateConstants.MessageProcessedState.Processed.ToString() + "' )";
 
 			MMTrace.TraceInformation( "Unsubscribe shift update command: " + updateString );
 
@@ -667,7 +667,7 @@ namespace Lanbedex.Dralelix.GeneralServices
         /// Gets the next parameter id from the database. If no message parameter have been depoisted
         /// against the message 0 will be returned. If there has been parameters deposited against a
         /// message the parameterId will be the msb received plus 1, and LogMessageResult will be 
-        /// LogMessageResult.SUCCESS.
+        /// LogMessageResult.Success.
         /// </summary>
         /// <param name="parameterId">The parameter id to get (output)</param>
         /// <returns></returns>
@@ -678,7 +678,7 @@ namespace Lanbedex.Dralelix.GeneralServices
                 throw new InvalidClientIdentifierException( "The GeneralServciesStore client identifier has not been initalised." );
             }
 
-            LogMessageResult retVal = LogMessageResult.FAIL;
+            LogMessageResult retVal = LogMessageResult.FailurePermanent;
             IDataReader iDataReader = null;
 
             // Get the connection object.
@@ -698,19 +698,19 @@ namespace Lanbedex.Dralelix.GeneralServices
                     if ( iDataReader.IsDBNull(0) )
                     {
                         parameterId = 0;
-                        retVal = LogMessageResult.SUCCESS;
+                        retVal = LogMessageResult.Success;
                     }
                     else
                     {
                         parameterId = Convert.ToInt32( iDataReader.GetValue(0).ToString() );
                         parameterId = parameterId + 1;
-                        retVal = LogMessageResult.SUCCESS;
+                        retVal = LogMessageResult.Success;
                     }
                 }
                 else
                 {
                     parameterId = 0;
-                    retVal = LogMessageResult.SUCCESS;
+                    retVal = LogMessageResult.Success;
                 }
             }
             catch ( InvalidOperationException e )
@@ -769,7 +769,7 @@ namespace Lanbedex.Dralelix.GeneralServices
                 }
                 messageIds.Remove( messageIds.Length - 1, 1 );
 
-                if ( newState == MessageProcessedStateConstants.MessageProcessedState.PROCESSED )
+                if ( newState == MessageProcessedStateConstants.MessageProcessedState.Processed )
                 {
                     IDbTransaction transaction = DatabaseCommand.GetTransaction( connObject );
 
@@ -840,11 +840,11 @@ namespace Lanbedex.Dralelix.GeneralServices
                 // Build the update query.
                 string tName = m_tableIdentifier + "ClientMessageLog";
                 string messageString = "Update " + tName + " Set MessageProcessState = '" 
-                    + MessageProcessedStateConstants.MessageProcessedState.UNPROCESSED 
+                    + MessageProcessedStateConstants.MessageProcessedState.Unprocessed 
                     + "' Where MessageProcessState = '" 
-                    + MessageProcessedStateConstants.MessageProcessedState.ERROR
+                    + MessageProcessedStateConstants.MessageProcessedState.FailedToProcessAtServer
                     + "' OR MessageProcessState = '"
-                    + MessageProcessedStateConstants.MessageProcessedState.ERROR_DO_NOT_RETRY
+                    + MessageProcessedStateConstants.MessageProcessedState.FailedToBeAcknowledged
                     + "'";
 
                 MMTrace.TraceInformation( messageString );
@@ -893,9 +893,9 @@ namespace Lanbedex.Dralelix.GeneralServices
                 // Build the update query.
                 string tName = m_tableIdentifier + "ClientMessageLog";
                 string messageString = "Update " + tName + " Set MessageProcessState = '" 
-                    + MessageProcessedStateConstants.MessageProcessedState.UNPROCESSED
+                    + MessageProcessedStateConstants.MessageProcessedState.Unprocessed
                     + "' Where MessageProcessState = '" 
-                    + MessageProcessedStateConstants.MessageProcessedState.PROCESSING
+                    + MessageProcessedStateConstants.MessageProcessedState.Pending
                     + "'";
 
 
@@ -1032,6 +1032,13 @@ namespace Lanbedex.Dralelix.GeneralServices
                 MMTrace.TraceError( "An error occurred while trying to store the client id: " + e.Message );
                 throw e;
             }
+            finally
+            {
+                if ( connObject != null )
+                {
+                    connObject.Close();
+                }
+            }
             
             return retVal;
         }
@@ -1129,11 +1136,14 @@ namespace Lanbedex.Dralelix.GeneralServices
                         MMTrace.TraceError( commitExc.ToString() );
                         trans.Rollback();
                         errorString = commitExc.Message;
-                        throw commitExc;
                     }
                 }
                 finally
                 {
+                    if ( connObject != null )
+                    {
+                        connObject.Close();
+                    }
                 }
             }
 
@@ -1154,7 +1164,7 @@ namespace Lanbedex.Dralelix.GeneralServices
             if ( table.ToUpper() == "MESSAGE" )
             {
                 command.CommandText = "DELETE FROM " + m_tableIdentifier + "ClientMessageLog WHERE MessageProcessState = '"
-                    + MessageProcessedStateConstants.MessageProcessedState.PROCESSED
+                    + MessageProcessedStateConstants.MessageProcessedState.Processed
                     + "' AND LogDateTime < '" + DatabaseUtilititiesSQL.ConvertToSQLInsertFormat(filterTime) + "'";
             }
             else if ( table.ToUpper() == "PARAMETER" )
@@ -1166,7 +1176,7 @@ namespace Lanbedex.Dralelix.GeneralServices
 				command.CommandText = "DELETE FROM " + paramIdentifier + " WHERE Exists(SELECT "
 					+ msgIdentifier + ".ClientId FROM " + msgIdentifier
 					+ " WHERE " + msgIdentifier + ".MessageProcessState = '"
-                    + MessageProcessedStateConstants.MessageProcessedState.PROCESSED
+                    + MessageProcessedStateConstants.MessageProcessedState.Processed
 					+ "' AND " + logMsgId + " = " + paramMsgId + " AND LogDateTime < '"
 					+ DatabaseUtilititiesSQL.ConvertToSQLInsertFormat(filterTime) + "')";
             }

@@ -10,7 +10,7 @@ using Lanbedex.Dralelix.NotificationPacketFactory;
 using Lanbedex.Dralelix.ClientComponentFactoryInterface;
 using Lanbedex.Dralelix.ClientPackageInterface;
 using Lanbedex.Dralelix.NotificationPacketFactory.Interfaces;
-using Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
+using static Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
 using System.Threading;
 using Lanbedex.Dralelix.Common.Resources;
 using Lanbedex.Dralelix.Common;
@@ -174,7 +174,16 @@ namespace Lanbedex.Dralelix.GeneralServices
 
         public void SetNotificationProccessState(List<NotificationPacketKey> notificationKeys, MessageProcessedState messageProcessedState)
         {
-
+            lock (this.m_notificationPacketList)
+            {
+                foreach (NotificationPacketKey key in notificationKeys)
+                {
+                    if (this.m_notificationPacketList.ContainsKey(key.Key))
+                    {
+                        this.m_notificationPacketList[key.Key].MessageProcessState = messageProcessedState;
+                    }
+                }
+            }
         }
 
         public void LogMessage(string moduleId, ErrorConstants.ErrorSeverityLevel severity, string messageCode, string messageDetails)
@@ -326,7 +335,7 @@ namespace Lanbedex.Dralelix.GeneralServices
         /// Applies server acknowledgements to the queued packets. Keys not in the list are ignored.
         /// The list is read here without the lock the GetNotifications methods take. Subscribers
         /// get only the packets that were found, with their new state; a packet that is in both
-        /// lists appears twice and ends up Failed.
+        /// lists appears twice and ends up Failed. The acknowledged packets then leave the queue.
         /// </summary>
         public void HandleCommsNotificationAckRecieved(List<NotificationPacketKey> succededNotificationKeys,
             List<NotificationPacketKey> failedNotificationKeys)
@@ -338,17 +347,25 @@ namespace Lanbedex.Dralelix.GeneralServices
             {
                 if (this.m_notificationPacketList.ContainsKey(key.Key))
                 {
-                    this.m_notificationPacketList[key.Key].MessageProcessState = MessageProcessedState.Successful;
+                    this.m_notificationPacketList[key.Key].MessageProcessState = MessageProcessedState.Processed;
                     updates.Add(this.m_notificationPacketList[key.Key]);
                 }
             }
 
-            foreach (NotificationPacketKey key in failedNotificationKeys)
+            foreach (NotificationPacketKey key in failedNotificationKeys ?? new List<NotificationPacketKey>())
             {
                 if (this.m_notificationPacketList.ContainsKey(key.Key))
                 {
-                    this.m_notificationPacketList[key.Key].MessageProcessState = MessageProcessedState.Failed;
+                    this.m_notificationPacketList[key.Key].MessageProcessState = MessageProcessedState.FailedToProcessAtServer;
                     updates.Add(this.m_notificationPacketList[key.Key]);
+                }
+            }
+
+            lock (this.m_notificationPacketList)
+            {
+                foreach (NotificationPacketWrapper update in updates)
+                {
+                    this.m_notificationPacketList.Remove(update.WrappedNotificationPacket.Key.Key);
                 }
             }
 
@@ -663,7 +680,7 @@ namespace Lanbedex.Dralelix.GeneralServices
             {
                 foreach (NotificationPacketWrapper packet in this.m_notificationPacketList.Values)
                 {
-                    if (setNotificationProcessStateUnprocessedToPending && packet.MessageProcessState == MessageProcessedState.UnProcessed)
+                    if (setNotificationProcessStateUnprocessedToPending && packet.MessageProcessState == MessageProcessedState.Unprocessed)
                     {
                         packet.MessageProcessState = MessageProcessedState.Pending;
                     }
@@ -689,7 +706,7 @@ namespace Lanbedex.Dralelix.GeneralServices
                 {
                     if (packet.MessageProcessState == state)
                     {
-                        if (setNotificationProcessStateUnprocessedToPending && packet.MessageProcessState == MessageProcessedState.UnProcessed)
+                        if (setNotificationProcessStateUnprocessedToPending && packet.MessageProcessState == MessageProcessedState.Unprocessed)
                         {
                             packet.MessageProcessState = MessageProcessedState.Pending;
                         }
@@ -731,7 +748,7 @@ namespace Lanbedex.Dralelix.GeneralServices
                         break;
                     }
 
-                    if (setNotificationProcessStateUnprocessedToPending && packet.MessageProcessState == MessageProcessedState.UnProcessed)
+                    if (setNotificationProcessStateUnprocessedToPending && packet.MessageProcessState == MessageProcessedState.Unprocessed)
                     {
                         packet.MessageProcessState = MessageProcessedState.Pending;
                     }
@@ -766,7 +783,7 @@ namespace Lanbedex.Dralelix.GeneralServices
 
                     if (packet.MessageProcessState == state)
                     {
-                        if (setNotificationProcessStateUnprocessedToPending && packet.MessageProcessState == MessageProcessedState.UnProcessed)
+                        if (setNotificationProcessStateUnprocessedToPending && packet.MessageProcessState == MessageProcessedState.Unprocessed)
                         {
                             packet.MessageProcessState = MessageProcessedState.Pending;
                         }

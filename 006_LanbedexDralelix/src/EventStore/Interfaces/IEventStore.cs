@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic; 
 
-using Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
+using static Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
 

@@ -2,6 +2,7 @@ using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.EventProcessors.Interfaces;
+using ErrorCodes = Lanbedex.Dralelix.Common.ErrorCodes;
 using System;
 
 namespace Lanbedex.Dralelix.EventProcessor.AttributeEvents
@@ -18,9 +19,9 @@ namespace Lanbedex.Dralelix.EventProcessor.AttributeEvents
         /// </summary>
         private bool ShouldProcessEvent(EventPacket eventPacket)
         {
-            if (eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITTRUCKATTRIBUTE || eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITLOADERATTRIBUTE ||
-                eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITEXCAVATORATTRIBUTE || eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITCOPYER ||
-                eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITBLOCK || eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITDATAFALLATTRIBUTE)
+            if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT || eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT ||
+                eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT || eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_EQUIPMENT ||
+                eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_EQUIPMENT || eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_SYSTEM_ATTRIBUTE)
                 return true;
             return false;
         }
@@ -34,19 +35,19 @@ namespace Lanbedex.Dralelix.EventProcessor.AttributeEvents
                 return true;
 
             // Site-wide attribute edits name no machine, so there is no token to look up.
-            if (eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITDATAFALLATTRIBUTE)
+            if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_SYSTEM_ATTRIBUTE)
                 return true;
 
             // Loader is the fallback type; the branches below replace it for truck, block and
             // excavator codes.
-            BusinessObjectType businessObjectType = BusinessObjectType.Loader;
+            BusinessObjectType businessObjectType = BusinessObjectType.haulUnit;
 
-            if (eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITTRUCKATTRIBUTE || eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITBLOCK)
-                businessObjectType = BusinessObjectType.Truck;
-            else if (eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITEXCAVATORATTRIBUTE)
-                businessObjectType = BusinessObjectType.Excavator;
-            else if (eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITLOADERATTRIBUTE || eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITCOPYER)
-                businessObjectType = BusinessObjectType.Loader;
+            if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT || eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_EQUIPMENT)
+                businessObjectType = BusinessObjectType.haulUnit;
+            else if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT)
+                businessObjectType = BusinessObjectType.haulUnit;
+            else if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT || eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_EQUIPMENT)
+                businessObjectType = BusinessObjectType.haulUnit;
 
             IBusinessObject temporaryBusinessObject = null;
             // An unknown machine fails validation. The error is logged only when the token is
@@ -56,7 +57,7 @@ namespace Lanbedex.Dralelix.EventProcessor.AttributeEvents
                 if (((IBusinessModelReader)businessModel).FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, businessObjectType))
                 {
                     //Add ErrorCode
-                    this.LogMessage("BUS_0001", eventPacket.PrimaryToken, ErrorCodes.ErrorConstants.ErrorSeverityLevel.Electable, new string[] { eventPacket.EventType + "", eventPacket.EventTime + "", eventPacket.PrimaryToken, eventPacket.PrimaryToken });
+                    this.LogMessage("BUS_0001", eventPacket.PrimaryToken, ErrorCodes.ErrorConstants.ErrorSeverityLevel.Critical, new string[] { eventPacket.EventType + "", eventPacket.EventTime + "", eventPacket.PrimaryToken, eventPacket.PrimaryToken });
                 }
                 return false;
             }
@@ -73,21 +74,21 @@ namespace Lanbedex.Dralelix.EventProcessor.AttributeEvents
 
                 // This mapping must match the one in ValidateEvent, or processing would look up a
                 // different machine type than the one validated.
-                BusinessObjectType businessObjectType = BusinessObjectType.Loader;
+                BusinessObjectType businessObjectType = BusinessObjectType.haulUnit;
 
-                if (eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITTRUCKATTRIBUTE || eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITBLOCK)
-                    businessObjectType = BusinessObjectType.Truck;
-                else if (eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITEXCAVATORATTRIBUTE)
-                    businessObjectType = BusinessObjectType.Excavator;
-                else if (eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITLOADERATTRIBUTE || eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITCOPYER)
-                    businessObjectType = BusinessObjectType.Loader;
+                if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT || eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_EQUIPMENT)
+                    businessObjectType = BusinessObjectType.haulUnit;
+                else if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT)
+                    businessObjectType = BusinessObjectType.haulUnit;
+                else if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT || eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_EQUIPMENT)
+                    businessObjectType = BusinessObjectType.haulUnit;
 
                 //Extract the attribute details
                 string attributeName = "";
                 Object attributeValue = "";
                 // Material loads carry only a material element, so the attribute name is fixed to
                 // "Material" for them.
-                if (eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITCOPYER || eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITBLOCK)
+                if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_EQUIPMENT || eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_MATERIAL_TYPE_AGAINST_EQUIPMENT)
                 {
                     attributeName = "Material";
                     eventPacket.GetDataElementValue("MATERIAL", ref attributeValue);
@@ -105,7 +106,7 @@ namespace Lanbedex.Dralelix.EventProcessor.AttributeEvents
 
                 // Site-wide edits skip the machine lookup and position handling, leaving
                 // businessObject null.
-                if (eventPacket.EventType.EventTypeCode != DataEntryTypes.msgEDITDATAFALLATTRIBUTE)
+                if (eventPacket.EventType.EventTypeCode != EventTypeCode.RECORD_ATTRIBUTE_SYSTEM_ATTRIBUTE)
                 {
                     // The result is not checked; a machine missing here makes the calls below
                     // throw, and the catch logs it.
@@ -124,14 +125,14 @@ namespace Lanbedex.Dralelix.EventProcessor.AttributeEvents
 
                     // Events from sources starting with "PLM" are back-dated two minutes, e.g.
                     // 10:05 is stored as 10:03.
-                    if(eventPacket.EventSource.StartsWith("PLM"))
+                    if(eventPacket.EventSource != null && eventPacket.EventSource.StartsWith("PLM"))
                         eventTime = eventTime.AddMinutes(-2);
                 }
                 // The third argument is true only when the event came from the same client as the
                 // business model.
                 AttributeValueEvent attributeEvent = new AttributeValueEvent(eventPacket.EventKey, eventTime, eventPacket.ClientId == businessModel.BMClientId, isEditedEvent, attributeName, attributeValue, eventPacket.EditTimestamp, eventPacket.ClientId);
 
-                if (eventPacket.EventType.EventTypeCode == DataEntryTypes.msgEDITDATAFALLATTRIBUTE)
+                if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_ATTRIBUTE_SYSTEM_ATTRIBUTE)
                 {
                     businessModel.AddSystemAttributeValueChange(attributeEvent);
                 }
@@ -149,7 +150,7 @@ namespace Lanbedex.Dralelix.EventProcessor.AttributeEvents
                 // Errors are logged and swallowed, so one bad event does not stop the pipeline and
                 // is not counted as processed.
                 MMTrace.TraceError("Error processing Attribute Change event: " + e.Message);
-                this.LogMessage("BUS_0003", e.ToString(), ErrorCodes.ErrorConstants.ErrorSeverityLevel.Electable, new string[] { eventPacket.EventType + "", eventPacket.EventTime + "", eventPacket.PrimaryToken });
+                this.LogMessage("BUS_0003", e.ToString(), ErrorCodes.ErrorConstants.ErrorSeverityLevel.Critical, new string[] { eventPacket.EventType + "", eventPacket.EventTime + "", eventPacket.PrimaryToken });
             }
         }
     }

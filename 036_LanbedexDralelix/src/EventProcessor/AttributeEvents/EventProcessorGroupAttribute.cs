@@ -2,6 +2,7 @@ using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.EventProcessors.Interfaces;
+using ErrorCodes = Lanbedex.Dralelix.Common.ErrorCodes;
 using System;
 
 namespace Lanbedex.Dralelix.EventProcessor.AttributeEvents

@@ -19,12 +19,12 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
         {
             // Gate shared by ValidateEvent and ProcessEvent so events outside these six codes pass
             // straight through untouched.
-            if ((eventPacket.EventType.EventTypeCode == EventType.PIT_TON_STATUS) || 
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_TON_CYCLECHANGE) ||
-                        (eventPacket.EventType.EventTypeCode == EventType.PIT_DIG_STATUS) ||
-                        (eventPacket.EventType.EventTypeCode == EventType.PIT_DIG_CYCLECHANGE) ||
-            (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_STATUS) ||
-                        (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_CYCLECHANGE))
+            if ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_EQUIPMENT) || 
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_EQUIPMENT) ||
+                        (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_LOCATION) ||
+                        (eventPacket.EventType.EventTypeCode == EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_LOCATION) ||
+            (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_PERSON) ||
+                        (eventPacket.EventType.EventTypeCode == EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_PERSON))
             {
                 return true;
             }
@@ -46,22 +46,22 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
 
             // Fallback only; the six accepted codes each set the kind explicitly below, so this
             // value is never used as is.
-            BusinessObjectType businessObjectType = BusinessObjectType.Operator;
+            BusinessObjectType businessObjectType = BusinessObjectType.person;
 
-            if ((eventPacket.EventType.EventTypeCode == EventType.PIT_TON_STATUS) ||
-            (eventPacket.EventType.EventTypeCode == EventType.PIT_TON_CYCLECHANGE))
+            if ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_EQUIPMENT) ||
+            (eventPacket.EventType.EventTypeCode == EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_EQUIPMENT))
             {
-                businessObjectType = BusinessObjectType.Equipment;
+                businessObjectType = BusinessObjectType.haulUnit;
             }
-            else if ((eventPacket.EventType.EventTypeCode == EventType.PIT_DIG_STATUS) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_DIG_CYCLECHANGE))
+            else if ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_LOCATION) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_LOCATION))
             {
-                businessObjectType = BusinessObjectType.Driver;
+                businessObjectType = BusinessObjectType.location;
             }
-            else if ((eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_STATUS) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_CYCLECHANGE))
+            else if ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_PERSON) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_PERSON))
             {
-                businessObjectType = BusinessObjectType.Operator;
+                businessObjectType = BusinessObjectType.person;
             }
 
             IBusinessObject businessObject = null;
@@ -106,22 +106,22 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
                     return;
                 }
 
-                BusinessObjectType businessObjectType = BusinessObjectType.Operator;
+                BusinessObjectType businessObjectType = BusinessObjectType.person;
 
-                if ((eventPacket.EventType.EventTypeCode == EventType.PIT_TON_STATUS) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_TON_CYCLECHANGE))
+                if ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_EQUIPMENT) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_EQUIPMENT))
                 {
-                    businessObjectType = BusinessObjectType.Equipment;
+                    businessObjectType = BusinessObjectType.haulUnit;
                 }
-                else if ((eventPacket.EventType.EventTypeCode == EventType.PIT_DIG_STATUS) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_DIG_CYCLECHANGE))
+                else if ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_LOCATION) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_LOCATION))
                 {
-                    businessObjectType = BusinessObjectType.Driver;
+                    businessObjectType = BusinessObjectType.location;
                 }
-                else if ((eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_STATUS) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_CYCLECHANGE))
+                else if ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_PERSON) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.REMOVE_NONEXCLUSIVE_STATUS_FROM_PERSON))
                 {
-                    businessObjectType = BusinessObjectType.Operator;
+                    businessObjectType = BusinessObjectType.person;
                 }
 
                 IBusinessObject businessObject = null;
@@ -149,9 +149,9 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
                 eventPacket.GetDataElementValue("STATUSCLASS", ref statusClass);
 
                 // Only the *_STATUS codes mark a cycle start; the *_CYCLECHANGE codes pass false.
-                bool cycleStart = ((eventPacket.EventType.EventTypeCode == EventType.PIT_TON_STATUS) ||
-                    (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_STATUS) ||
-                    (eventPacket.EventType.EventTypeCode == EventType.PIT_DIG_STATUS));
+                bool cycleStart = ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_EQUIPMENT) ||
+                    (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_PERSON) ||
+                    (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_LOCATION));
                 // The third argument is true when the event came from the same client as the
                 // business model.
                 StatusChangeEvent statusChangeEvent = new StatusChangeEvent(eventPacket.EventKey, eventPacket.EventTime, (eventPacket.ClientId == businessMode.BMClientId),
@@ -192,8 +192,8 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
         //***********************************************************************
         private bool ShouldProcessEvent(EventPacket eventPacket)
         {
-            if ((eventPacket.EventType.EventTypeCode == EventType.LOADER_CONTFEED_START) ||
-                 (eventPacket.EventType.EventTypeCode == EventType.LOADER_CONTFEED_END))
+            if ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_START_CONTINUOUS_LOADING_CYCLE) ||
+                 (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_END_CONTINUOUS_LOADING_CYCLE))
             {
                 return true;
             }
@@ -218,7 +218,7 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
             // reject the event.
             if (!businessModel.GetBusinessObject(eventPacket.PrimaryToken, ref businessObject))
             {
-                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.Equipment))
+                if (businessModel.FlagTokenAsKnownMissingToken(eventPacket.PrimaryToken, BusinessObjectType.haulUnit))
                 {
                     string messageCode = "BUS_0001";
                     string messageDetails = "";
@@ -270,7 +270,7 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
 
                 // ShouldProcessEvent admits only START and END, so the else branch is always an
                 // END event.
-                if (eventPacket.EventType.EventTypeCode == EventType.LOADER_CONTFEED_START)
+                if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_START_CONTINUOUS_LOADING_CYCLE)
                 {
                     StartContinuousLoadEvent startContinuousLoadEvent = new StartContinuousLoadEvent(
                         eventPacket.EventTime, (eventPacket.ClientId == businessMode.BMClientId),
@@ -320,11 +320,11 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
         //***********************************************************************
         private bool ShouldProcessEvent(EventPacket eventPacket)
         {
-            if ((eventPacket.EventType.EventTypeCode == EventType.PIT_TON_EXCLSTATUS) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_DIG_EXCLSTATUS) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_EXCLSTATUS) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_TON_EXCLSTATCHANGE) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_EXCLSTATCHANGE))
+            if ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_LOCATION) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_PERSON) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_PRIMARY_STATUS_AGAINST_EQUIPMENT) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_CYCLE_STATUS_AGAINST_EQUIPMENT))
             {
                 return true;
             }
@@ -343,23 +343,23 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
             }
 
             // Fallback only; all five accepted codes set the kind explicitly below.
-            BusinessObjectType businessObjectType = BusinessObjectType.Operator;
+            BusinessObjectType businessObjectType = BusinessObjectType.person;
 
             // Both exclusive status-change codes, including the UTE one, resolve against
             // equipment, while PIT_UTE_EXCLSTATUS resolves against an operator.
-            if ((eventPacket.EventType.EventTypeCode == EventType.PIT_TON_EXCLSTATUS) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_TON_EXCLSTATCHANGE) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_EXCLSTATCHANGE))
+            if ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_PRIMARY_STATUS_AGAINST_EQUIPMENT) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_CYCLE_STATUS_AGAINST_EQUIPMENT))
             {
-                businessObjectType = BusinessObjectType.Equipment;
+                businessObjectType = BusinessObjectType.haulUnit;
             }
-            else if (eventPacket.EventType.EventTypeCode == EventType.PIT_DIG_EXCLSTATUS)
+            else if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_LOCATION)
             {
-                businessObjectType = BusinessObjectType.Driver;
+                businessObjectType = BusinessObjectType.location;
             }
-            else if (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_EXCLSTATUS)
+            else if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_PERSON)
             {
-                businessObjectType = BusinessObjectType.Operator;
+                businessObjectType = BusinessObjectType.person;
             }
 
             IBusinessObject businessObject = null;
@@ -400,21 +400,21 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
                     return;
                 }
 
-                BusinessObjectType businessObjectType = BusinessObjectType.Operator;
+                BusinessObjectType businessObjectType = BusinessObjectType.person;
 
-                if ((eventPacket.EventType.EventTypeCode == EventType.PIT_TON_EXCLSTATUS) ||
-                    (eventPacket.EventType.EventTypeCode == EventType.PIT_TON_EXCLSTATCHANGE) ||
-                (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_EXCLSTATCHANGE))
+                if ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT) ||
+                    (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_PRIMARY_STATUS_AGAINST_EQUIPMENT) ||
+                (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_CYCLE_STATUS_AGAINST_EQUIPMENT))
                 {
-                    businessObjectType = BusinessObjectType.Equipment;
+                    businessObjectType = BusinessObjectType.haulUnit;
                 }
-                else if (eventPacket.EventType.EventTypeCode == EventType.PIT_DIG_EXCLSTATUS)
+                else if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_LOCATION)
                 {
-                    businessObjectType = BusinessObjectType.Driver;
+                    businessObjectType = BusinessObjectType.location;
                 }
-                else if (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_EXCLSTATUS)
+                else if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_PERSON)
                 {
-                    businessObjectType = BusinessObjectType.Operator;
+                    businessObjectType = BusinessObjectType.person;
                 }
 
                 IBusinessObject businessObject = null;
@@ -439,11 +439,11 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
 
                 // The status-change codes carry a fixed class instead of reading STATUSCLASS from
                 // the packet.
-                if (eventPacket.EventType.EventTypeCode == EventType.PIT_TON_EXCLSTATCHANGE)
+                if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_PRIMARY_STATUS_AGAINST_EQUIPMENT)
                 {
                     statusClass = "PRIMARY";
                 }
-                else if (eventPacket.EventType.EventTypeCode == EventType.PIT_UTE_EXCLSTATCHANGE)
+                else if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_CYCLE_STATUS_AGAINST_EQUIPMENT)
                 {
                     statusClass = "CYCLE";
                 }

@@ -1,7 +1,7 @@
 using System;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.Common;
-using Lanbedex.Dralelix.Common.DistanceConverter;
+using static Lanbedex.Dralelix.Common.DistanceConverter;
 using Lanbedex.Dralelix.Common.ErrorCodes;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.EventProcessors.Interfaces;
@@ -16,7 +16,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
     {
         private bool ShouldProcessEvent(EventPacket eventPacket)
         {
-            if (eventPacket.EventType.EventTypeCode == EventTypeCodes.HAUL_DISTANCE_CALIBRATION)
+            if (eventPacket.EventType.EventTypeCode == EventTypeCode.SYSTEM_CALIBRATE_HAUL_DISTANCE)
             {
                 return true;
             }
@@ -47,7 +47,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
                 //outdated version of the dispatch client and should be notified via the logging system.
                 LogMessage("BUS_0002",
                                   string.Empty,
-                                  ErrorConstants.ErrorSeverityLevel.Error,
+                                  ErrorConstants.ErrorSeverityLevel.Critical,
                                   new string[]{
                                                                 eventPacket.EventType.ToString(),
                                                                 eventPacket.EventTime.ToString(),
@@ -62,7 +62,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
                 //outdated version of the dispatch client and should be notified via the logging system.
                 LogMessage("BUS_0002",
                                   string.Empty,
-                                  ErrorConstants.ErrorSeverityLevel.Error,
+                                  ErrorConstants.ErrorSeverityLevel.Critical,
                                   new string[]{
                                                                 eventPacket.EventType.ToString(),
                                                                 eventPacket.EventTime.ToString(),
@@ -78,7 +78,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
                 //outdated version of the dispatch client and should be notified via the logging system.
                 LogMessage("BUS_0002",
                                   string.Empty,
-                                  ErrorConstants.ErrorSeverityLevel.Error,
+                                  ErrorConstants.ErrorSeverityLevel.Critical,
                                   new string[]{
                                                                 eventPacket.EventType.ToString(),
                                                                 eventPacket.EventTime.ToString(),
@@ -152,7 +152,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
                 // stream.
                 LogMessage("BUS_0003",
                            exc.ToString(),
-                           ErrorConstants.ErrorSeverityLevel.Error,
+                           ErrorConstants.ErrorSeverityLevel.Critical,
                            new string[] { eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken });
             }
         }

@@ -19,8 +19,8 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
         /// </summary>
         private bool ShouldProcessEvent(EventPacket eventPacket)
         {
-            if (eventPacket.EventType.EventTypeCode == EventTypeCodes.SHIFT_START ||
-                eventPacket.EventType.EventTypeCode == EventTypeCodes.SHIFT_END)
+            if (eventPacket.EventType.EventTypeCode == EventTypeCode.SHIFT_START ||
+                eventPacket.EventType.EventTypeCode == EventTypeCode.SHIFT_END)
             {
                 return true;
             }
@@ -43,7 +43,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
             {
                 LogMessage("BUS_0002",
                                   string.Empty,
-                                  ErrorConstants.ErrorSeverityLevel.Error,
+                                  ErrorConstants.ErrorSeverityLevel.Critical,
                                   new string[]{
                                                                    eventPacket.EventType.ToString(),
                                                                    eventPacket.EventTime.ToString(),
@@ -62,7 +62,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
             {
                 LogMessage("BUS_0002",
                                   string.Empty,
-                                  ErrorConstants.ErrorSeverityLevel.Error,
+                                  ErrorConstants.ErrorSeverityLevel.Critical,
                                   new string[]{
                                                                 eventPacket.EventType.ToString(),
                                                                 eventPacket.EventTime.ToString(),
@@ -72,13 +72,13 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
 
             string crew = "";
             // Only shift start carries a crew. Shift end is valid without one.
-            if (eventPacket.EventType.EventTypeCode == EventTypeCodes.SHIFT_START)
+            if (eventPacket.EventType.EventTypeCode == EventTypeCode.SHIFT_START)
             {
                 if (!eventPacket.GetDataElementValue("CREW", ref crew))
                 {
                     LogMessage("BUS_0002",
                                       string.Empty,
-                                      ErrorConstants.ErrorSeverityLevel.Error,
+                                      ErrorConstants.ErrorSeverityLevel.Critical,
                                       new string[]{
                                                                 eventPacket.EventType.ToString(),
                                                                 eventPacket.EventTime.ToString(),
@@ -114,7 +114,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
                 eventPacket.GetDataElementValue("SHIFTROSTER", ref sr);
                 eventPacket.GetDataElementValue("SHIFTNUMBER", ref sn);
                 
-                if (eventPacket.EventType.EventTypeCode == EventTypeCodes.SHIFT_START)
+                if (eventPacket.EventType.EventTypeCode == EventTypeCode.SHIFT_START)
                 {
                     eventPacket.GetDataElementValue("CREW", ref crew);
 
@@ -137,7 +137,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
 
                 // A separate test rather than an else. An event type cannot be both, so at most
                 // one record is added.
-                if (eventPacket.EventType.EventTypeCode == EventTypeCodes.SHIFT_END)
+                if (eventPacket.EventType.EventTypeCode == EventTypeCode.SHIFT_END)
                 {
                     // The argument order differs from ShiftStartBusinessEvent: here the edited
                     // flag comes before the roster, and the roster before the shift number.
@@ -165,7 +165,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
                 // caller sees no exception.
                 LogMessage("BUS_0003",
                                   exc.ToString(),
-                                  ErrorConstants.ErrorSeverityLevel.Error,
+                                  ErrorConstants.ErrorSeverityLevel.Critical,
                                   new string[] { eventPacket.EventType.ToString(), eventPacket.EventTime.ToString(), eventPacket.PrimaryToken });
             }
 

@@ -42,6 +42,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
         public event EPLogMessageDelegate OnLogMessage;
 
         private EPShiftEvents m_shiftEventsProcessor;
+        private EPHaulDistanceEvents m_haulDistanceEventsProcessor;
 
         //The inner event processors pass messages that need to be logged on to the host app via OnLogMessage.
         #endregion
@@ -49,7 +50,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
         /// <summary>
         /// Initialise()
         /// 
-        /// This creates the internal event processor and hooks up its log messages
+        /// This creates the internal event processors and hooks up their log messages
         /// </summary>
         public void Initialise()
         {
@@ -60,6 +61,9 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
             // Subscribed once per call. Calling Initialise again replaces the processor but leaves
             // the old processor's handler attached.
             m_shiftEventsProcessor.OnLogMessage += new EPLogMessageDelegate(OnEPLoggedMessage);
+
+            m_haulDistanceEventsProcessor = new EPHaulDistanceEvents();
+            m_haulDistanceEventsProcessor.OnLogMessage += new EPLogMessageDelegate(OnEPLoggedMessage);
         }
 
 
@@ -86,9 +90,9 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
         /// </summary>
         public bool ValidateEvent(ref IBusinessModel businessObjectPool, EventPacket eventPacket)
         {
-            // The result comes only from the shift processor. Events it does not handle come back
-            // true.
-            return m_shiftEventsProcessor.ValidateEvent(ref businessObjectPool, eventPacket);
+            // Each processor returns true for events it does not handle.
+            return m_shiftEventsProcessor.ValidateEvent(ref businessObjectPool, eventPacket) &&
+                m_haulDistanceEventsProcessor.ValidateEvent(ref businessObjectPool, eventPacket);
         }
 
         #endregion
@@ -101,6 +105,7 @@ namespace Lanbedex.Dralelix.EventProcessor.SystemEvents
                 // The shift processor catches its own exceptions, so this catch only sees failures
                 // outside that try block.
                 m_shiftEventsProcessor.ProcessEvent(ref businessObjectPool, eventPacket, isAnEditedEvent, ref numberOfProcessorsThatProcessedEvent);
+                m_haulDistanceEventsProcessor.ProcessEvent(ref businessObjectPool, eventPacket, ref numberOfProcessorsThatProcessedEvent);
             }
             catch (Exception exc)
             {

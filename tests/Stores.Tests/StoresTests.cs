@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using Lanbedex.Dralelix.ClientComponentFactoryInterface;
+using Lanbedex.Dralelix.ClientDatabase;
+using Lanbedex.Dralelix.ClientPackageInterface;
+using Lanbedex.Dralelix.ClientSubscriptionManager.Interfaces;
+using Lanbedex.Dralelix.Common;
+using Lanbedex.Dralelix.Common.ErrorCodes;
+using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
+using Lanbedex.Dralelix.EventStore.Interfaces;
+using Lanbedex.Dralelix.GeneralServices.Interfaces;
+using Xunit;
+using static Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
+
+// The event store, general services and subscription manager, loaded from their plug-ins as 020
+// loads them, on the client database kept by the SQL Server stand-in.
+public class StoresTests : IClassFixture<StoresTests.StandIn>
+{
+    static readonly string Output = AppDomain.CurrentDomain.BaseDirectory;
+    static uint s_nextClientId = 100;
+
+    // The SQL Server stand-in on a free port, registered as the service 019 waits for.
+    public class StandIn : IDisposable
+    {
+        readonly Process m_sql;
+
+        public StandIn()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "StoresTests" + Guid.NewGuid().ToString("N"));
+            LocalMachineInformation.ApplicationFolder = folder;
+            LocalMachineInformation.DynamicAssemblyFolder = Output;
+            foreach (string file in Directory.GetFiles(Path.Combine(Output, "Configuration")))
+                File.Copy(file, Path.Combine(ConfigurationManager.GetMachineConfigurationFolderPath(), Path.GetFileName(file)));
+
+            m_sql = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.GetFullPath(Path.Combine(Output,
+                "../../../../stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll")) + "\" 0 \"" + folder + "\"")
+                { UseShellExecute = false, RedirectStandardOutput = true });
+            ClientDatabaseConnectionConfiguration config = (ClientDatabaseConnectionConfiguration)
+                ConfigurationManager.GetMachineConfiguration(new ClientDatabaseConnectionConfiguration(), "");
+            config.Server = "127.0.0.1," + m_sql.StandardOutput.ReadLine().Split(',')[1].Split(' ')[0];
+            ConfigurationManager.SetMachineConfiguration(config, "");
+            Environment.SetEnvironmentVariable("SERVICE_PID_DIR", folder);
+            File.WriteAllText(Path.Combine(folder, "MSSQL$" + config.Server + ".pid"), m_sql.Id.ToString());
+        }
+
+        public void Dispose() { m_sql.Kill(); }
+    }
+
+    static T Load<T>(string dll, string interfaceName) where T : class
+    {
+        Assembly assembly = Assembly.LoadFrom(Path.Combine(Output, "DynamicAssemblies", "ClientComponentAssemblies", dll));
+        IClientComponentFactory factory = (IClientComponentFactory)assembly.CreateInstance("Lanbedex.Dralelix.Factory.ClientComponentFactory");
+        Assert.Equal(interfaceName, factory.GetPackageInterfaceName);
+        IPackageInterface package = null;
+        Assert.True(factory.GetPackageInterface(interfaceName, ref package));
+        return (T)package;
+    }
+
+    // The start's order: IsClientIdSet, the id from the server, SetClientId, Initialise.
+    static IGeneralServicesManager StartGeneralServices()
+    {
+        IGeneralServicesManager gsm = Load<IGeneralServicesManager>("Lanbedex.Dralelix.GeneralServices.dll",
+            "Lanbedex.Dralelix.GeneralServices.Interfaces.IGeneralServicesManager");
+        uint id = s_nextClientId++;
+        Assert.False(gsm.IsClientIdSet("profile" + id, "TEST"));
+        gsm.SetClientId(new ClientId(id));
+        gsm.Initialise("profile" + id, "TEST");
+        return gsm;
+    }
+
+    static IEventStoreManager StartEventStore()
+    {
+        IEventStoreManager esm = Load<IEventStoreManager>("Lanbedex.Dralelix.EventStore.dll",
+            "Lanbedex.Dralelix.EventStore.Interfaces.IEventStoreManager");
+        esm.Initialise(StartGeneralServices());
+        return esm;
+    }
+
+    static EventPacket Event(int sequence, string token)
+    {
+        return new EventPacket(DateTime.Now.AddMinutes(sequence), new ClientId(1), sequence, token, "Equipment", 3,
+            new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "Test", null,
+            new[] { new DataElement("LOCATION", "PIT1"), new DataElement("TONNES", 12.5) });
+    }
+
+    static List<EventPacketKey> Keys(EventPacketSet set)
+    {
+        List<EventPacketKey> keys = new List<EventPacketKey>();
+        foreach (EventPacket packet in set)
+            keys.Add(new EventPacketKey { EventKey = packet.EventKey });
+        return keys;
+    }
+
+    [Fact]
+    public void StoredEventIsHandedOutOnceAndAcknowledgementDeletesIt()
+    {
+        IEventStoreManager store = StartEventStore();
+        store.AddEventPacket(Event(2, "TRUCK2"), BusinessLogicState.Pass);
+        store.AddEventPacket(Event(1, "TRUCK1"), BusinessLogicState.Pass);
+
+        EventPacketSet events = store.GetEvents(true, MessageProcessedState.Unprocessed, 10);
+        Assert.Equal(new[] { "TRUCK1", "TRUCK2" }, new[] { ((EventPacket)events[0]).PrimaryToken, ((EventPacket)events[1]).PrimaryToken });
+        string location = null;
+        Assert.True(((EventPacket)events[0]).GetDataElementValue("LOCATION", ref location));
+        Assert.Equal("PIT1", location);
+        Assert.Empty(store.GetEvents(true, MessageProcessedState.Unprocessed, 10));
+        Assert.Equal(2, store.GetNumberOfEvents(MessageProcessedState.Pending));
+
+        store.SetMessageProcessedState(Keys(events), MessageProcessedState.Processed);
+        Assert.Equal(0, store.GetNumberOfEvents());
+    }
+
+    [Fact]
+    public void EventsTheServerFailedAreRequeued()
+    {
+        IEventStoreManager store = StartEventStore();
+        store.AddEventPacket(Event(1, "TRUCK1"), BusinessLogicState.Pass);
+        store.AddEventPacket(Event(2, "TRUCK1"), BusinessLogicState.Pass);
+        EventPacketSet events = store.GetEvents(true, MessageProcessedState.Unprocessed, 10);
+
+        store.SetMessageProcessedState(Keys(events).GetRange(0, 1), MessageProcessedState.FailedToProcessAtServer);
+        store.SetMessageProcessedState(Keys(events).GetRange(1, 1), MessageProcessedState.FailedToBeAcknowledged);
+        store.ResetFailedMessageProcessedStateToUnProcessed();
+
+        Assert.Equal(2, store.GetEvents(true, MessageProcessedState.Unprocessed, 10).Count);
+    }
+
+    [Fact]
+    public void CapOnAnEventTypeRemovesTheOldestEvents()
+    {
+        IEventStoreManager store = StartEventStore();
+        store.AddFilter(new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), 2);
+        for (int i = 1; i <= 4; i++)
+            store.AddEventPacket(Event(i, "TRUCK1"), BusinessLogicState.Pass);
+
+        EventPacketSet kept = store.GetEvents(false, MessageProcessedState.Unprocessed, 10);
+        Assert.Equal(2, kept.Count);
+        Assert.Equal(3, ((EventPacket)kept[0]).EventSequence);
+    }
+
+    [Fact]
+    public void LoggedMessageIsHandedOutForUploadAndMarkedSent()
+    {
+        IGeneralServicesManager gsm = StartGeneralServices();
+        LogMessagePacket raised = null;
+        gsm.OnMessageReceived += packet => raised = packet;
+        gsm.LogMessage("GSS", ErrorConstants.ErrorSeverityLevel.Warning, "GSS_0002", "not found", new[] { "42", "x" });
+        Assert.Equal("GSS_0002", raised.MessageCode);
+
+        LogMessagePacketSet upload = gsm.GetMessages(true, MessageProcessedState.Unprocessed, 10);
+        LogMessagePacket sent = (LogMessagePacket)Assert.Single(upload);
+        Assert.Equal(new[] { "42", "x" }, sent.MessageParams);
+        Assert.Empty(gsm.GetMessages(true, MessageProcessedState.Unprocessed, 10));
+
+        gsm.SetMessageProcessedState(new List<LogMessagePacketKey> { sent.MessageKey }, MessageProcessedState.Processed);
+        Assert.Single(gsm.GetMessages(false, MessageProcessedState.Processed, 10));
+    }
+
+    [Fact]
+    public void SubscriptionsAreHandedOutWithTheClientId()
+    {
+        IClientSubscriptionManager subscriptions = Load<IClientSubscriptionManager>("Lanbedex.Dralelix.ClientSubscriptionManager.dll",
+            "Lanbedex.Dralelix.ClientSubscriptionManager.Interfaces.IClientSubscriptionManager");
+        subscriptions.Initialise(new ClientId(9));
+        subscriptions.Subscribe(new EventCategory(EventCategoryCode.ALL), "TRUCK1", "Equipment");
+
+        ClientSubscribedItem item = (ClientSubscribedItem)Assert.Single(subscriptions.GetSubscriptions(true, MessageProcessedState.Unprocessed));
+        Assert.Equal(9u, item.ClientRequestId.ClientId.Identifier);
+        Assert.Equal("TRUCK1", item.PrimaryToken);
+        Assert.Empty(subscriptions.GetSubscriptions(true, MessageProcessedState.Unprocessed));
+    }
+}
