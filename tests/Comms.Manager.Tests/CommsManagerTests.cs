@@ -38,7 +38,7 @@ public class ServersFixture : IDisposable
         m_servers = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port)
             { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
         while (!m_servers.StandardOutput.ReadLine().Contains("listening")) { }
-        new Thread(() => { while (m_servers.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+        new Thread(() => { string l; while ((l = m_servers.StandardOutput.ReadLine()) != null) File.AppendAllText("/tmp/scratch/server.log", l + "\n"); }) { IsBackground = true }.Start();
 
         LocalMachineInformation.ApplicationFolder = Path.Combine(Path.GetTempPath(), "CommsManagerTests" + Guid.NewGuid().ToString("N"));
         foreach (string tag in new[] { "EventServerConnectionManager", "GeneralServicesConnectionManager", "ReferenceDataServerConnectionManager", "BusinessModelConnectionManager" })

@@ -26,10 +26,11 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
     public class StandIn : IDisposable
     {
         readonly Process m_sql;
+        readonly string m_folder;
 
         public StandIn()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "StoresTests" + Guid.NewGuid().ToString("N"));
+            string folder = m_folder = Path.Combine(Path.GetTempPath(), "StoresTests" + Guid.NewGuid().ToString("N"));
             LocalMachineInformation.ApplicationFolder = folder;
             LocalMachineInformation.DynamicAssemblyFolder = Output;
             foreach (string file in Directory.GetFiles(Path.Combine(Output, "Configuration")))
@@ -46,7 +47,12 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
             File.WriteAllText(Path.Combine(folder, "MSSQL$" + config.Server + ".pid"), m_sql.Id.ToString());
         }
 
-        public void Dispose() { m_sql.Kill(); }
+        public void Dispose()
+        {
+            m_sql.Kill();
+            m_sql.WaitForExit();
+            Directory.Delete(m_folder, true);
+        }
     }
 
     static T Load<T>(string dll, string interfaceName) where T : class
@@ -157,6 +163,28 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
 
         gsm.SetMessageProcessedState(new List<LogMessagePacketKey> { sent.MessageKey }, MessageProcessedState.Processed);
         Assert.Single(gsm.GetMessages(false, MessageProcessedState.Processed, 10));
+    }
+
+    [Fact]
+    public void SubmittedNotificationLeavesTheQueueOnceTheServerAcknowledgesIt()
+    {
+        IGeneralServicesManager gsm = StartGeneralServices();
+        gsm.RegisterConnectionDelegate(() => true);
+        List<NotificationPacketWrapper> acknowledged = null;
+        gsm.OnNotificationPacketReceivedByServer += packets => acknowledged = packets;
+        NotificationPacket packet = gsm.NotificationPacketFactory.CreateNotificationOkMessage(gsm.GetClientId(), DateTime.Now,
+            "TRUCK1", "MDU", DateTime.Now.AddHours(1), "Report to the workshop");
+        Assert.True(gsm.SubmitNotificationPacket(packet));
+        Assert.Single(gsm.GetNotifications(true, MessageProcessedState.Unprocessed, 10));
+
+        // As 031 does on the server's reply: state first, then the acknowledgement with no failed list.
+        List<NotificationPacketKey> keys = new List<NotificationPacketKey> { packet.Key };
+        gsm.SetNotificationProccessState(keys, MessageProcessedState.Processed);
+        gsm.HandleCommsNotificationAckRecieved(keys, null);
+
+        Assert.Equal(MessageProcessedState.Processed, Assert.Single(acknowledged).MessageProcessState);
+        Assert.Empty(gsm.GetNotifications(false));
+        Assert.True(gsm.SubmitNotificationPacket(packet));
     }
 
     [Fact]
