@@ -151,6 +151,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         private int NumberOfBusinessObjects()
         {
+            // The count is refreshed when the cache is rebuilt, so objects added since are counted.
+            if (m_allBusinessObjectCacheIsDirty)
+                return AllBusinessObjects.Count;
             return m_numberOfBusinessObjects;
         }
 

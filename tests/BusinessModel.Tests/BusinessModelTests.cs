@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Threading;
 using Lanbedex.Dralelix.BusinessObjectModel;
@@ -8,8 +9,10 @@ using Lanbedex.Dralelix.ClientComponentFactoryInterface;
 using Lanbedex.Dralelix.ClientPackageInterface;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
+using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
 using Lanbedex.Dralelix.EventPacketFactory.Interfaces;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
+using Lanbedex.Dralelix.ReferenceGroup;
 using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
 using Moq;
 using Xunit;
@@ -26,6 +29,20 @@ public class BusinessModelTests
         Directory.CreateDirectory(Root + "\\DynamicAssemblies\\EventProcessorAssemblies\\");
     }
 
+    // The EQUIPMENT reference group the model reads its equipment from, built by the data token group plug-in.
+    static IReferenceGroup Fleet()
+    {
+        IReferenceGroup group = null;
+        new ReferenceGroupFactory().CreateReferenceGroup("EQUIPMENT", 1, ref group);
+        DataSet tables = new DataSet();
+        new ReferenceGroupSerialiser().GetTableDefinition("EQUIPMENT", ref tables);
+        new ReferenceGroupSerialiser().SerialiseDatasetToReferenceGroup(tables, ref group);
+        IDataTokenReferenceGroup tokens = (IDataTokenReferenceGroup)group;
+        foreach (string code in new[] { "TRK01", "TRK02", "TRK03" })
+            tokens.StoreTokenObject(tokens.CreateDataTokenObject(code, code[4] - '0', "EQUIPMENT", "Truck " + code, code, 1));
+        return group;
+    }
+
     // As the client layer's start does: the model's plug-in factory hands out the manager, which
     // builds the real-time model (a client id of its own per test keeps the snapshots apart).
     static IBusinessModelManager StartManager(uint clientId)
@@ -37,7 +54,10 @@ public class BusinessModelTests
 
         Mock<IGeneralServicesManager> services = new Mock<IGeneralServicesManager>();
         services.Setup(s => s.GetClientId()).Returns(new ClientId(clientId));
-        IReferenceDataStore store = new Mock<IReferenceDataStore>().Object;
+        IReferenceGroup fleet = Fleet();
+        Mock<IReferenceDataStore> reference = new Mock<IReferenceDataStore>();
+        reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "EQUIPMENT", It.IsAny<long>(), out fleet)).Returns(true);
+        IReferenceDataStore store = reference.Object;
         IBusinessModelManager manager = (IBusinessModelManager)package;
         manager.Initialise(ref store, false, new Mock<IEventPacketFactory>().Object, services.Object, "TEST");
         return manager;

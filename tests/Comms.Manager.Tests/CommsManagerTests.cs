@@ -41,6 +41,8 @@ public class ServersFixture : IDisposable
         new Thread(() => { string l; while ((l = m_servers.StandardOutput.ReadLine()) != null) File.AppendAllText("/tmp/scratch/server.log", l + "\n"); }) { IsBackground = true }.Start();
 
         LocalMachineInformation.ApplicationFolder = Path.Combine(Path.GetTempPath(), "CommsManagerTests" + Guid.NewGuid().ToString("N"));
+        ConfigurationManager.SetMachineConfiguration(new MMTrace.TracingConfiguration { ApplicationTracing = true }, "");
+        System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener("/tmp/scratch/client.log")); System.Diagnostics.Trace.AutoFlush = true;
         foreach (string tag in new[] { "EventServerConnectionManager", "GeneralServicesConnectionManager", "ReferenceDataServerConnectionManager", "BusinessModelConnectionManager" })
         {
             ConfigurationManager.SetMachineConfiguration(new ClientConnectionConfigurationRemoting { ServerAddress = "127.0.0.1", PortNumber = port, PollInterval = 1 }, tag);

@@ -26,11 +26,10 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
     public class StandIn : IDisposable
     {
         readonly Process m_sql;
-        readonly string m_folder;
 
         public StandIn()
         {
-            string folder = m_folder = Path.Combine(Path.GetTempPath(), "StoresTests" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "StoresTests" + Guid.NewGuid().ToString("N"));
             LocalMachineInformation.ApplicationFolder = folder;
             LocalMachineInformation.DynamicAssemblyFolder = Output;
             foreach (string file in Directory.GetFiles(Path.Combine(Output, "Configuration")))
@@ -47,29 +46,24 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
             File.WriteAllText(Path.Combine(folder, "MSSQL$" + config.Server + ".pid"), m_sql.Id.ToString());
         }
 
-        public void Dispose()
-        {
-            m_sql.Kill();
-            m_sql.WaitForExit();
-            Directory.Delete(m_folder, true);
-        }
+        public void Dispose() { m_sql.Kill(); }
     }
 
-    static T Load<T>(string dll, string interfaceName) where T : class
+    // As 020 loads a plug-in: the factory type by name, keyed by the full name of the interface it serves.
+    static T Load<T>(string part) where T : class
     {
-        Assembly assembly = Assembly.LoadFrom(Path.Combine(Output, "DynamicAssemblies", "ClientComponentAssemblies", dll));
+        Assembly assembly = Assembly.LoadFrom(Path.Combine(Output, "DynamicAssemblies", "ClientComponentAssemblies", "Lanbedex.Dralelix." + part + ".dll"));
         IClientComponentFactory factory = (IClientComponentFactory)assembly.CreateInstance("Lanbedex.Dralelix.Factory.ClientComponentFactory");
-        Assert.Equal(interfaceName, factory.GetPackageInterfaceName);
+        Assert.Equal(typeof(T).FullName, factory.GetPackageInterfaceName);
         IPackageInterface package = null;
-        Assert.True(factory.GetPackageInterface(interfaceName, ref package));
+        Assert.True(factory.GetPackageInterface(typeof(T).FullName, ref package));
         return (T)package;
     }
 
     // The start's order: IsClientIdSet, the id from the server, SetClientId, Initialise.
     static IGeneralServicesManager StartGeneralServices()
     {
-        IGeneralServicesManager gsm = Load<IGeneralServicesManager>("Lanbedex.Dralelix.GeneralServices.dll",
-            "Lanbedex.Dralelix.GeneralServices.Interfaces.IGeneralServicesManager");
+        IGeneralServicesManager gsm = Load<IGeneralServicesManager>("GeneralServices");
         uint id = s_nextClientId++;
         Assert.False(gsm.IsClientIdSet("profile" + id, "TEST"));
         gsm.SetClientId(new ClientId(id));
@@ -79,8 +73,7 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
 
     static IEventStoreManager StartEventStore()
     {
-        IEventStoreManager esm = Load<IEventStoreManager>("Lanbedex.Dralelix.EventStore.dll",
-            "Lanbedex.Dralelix.EventStore.Interfaces.IEventStoreManager");
+        IEventStoreManager esm = Load<IEventStoreManager>("EventStore");
         esm.Initialise(StartGeneralServices());
         return esm;
     }
@@ -190,8 +183,7 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
     [Fact]
     public void SubscriptionsAreHandedOutWithTheClientId()
     {
-        IClientSubscriptionManager subscriptions = Load<IClientSubscriptionManager>("Lanbedex.Dralelix.ClientSubscriptionManager.dll",
-            "Lanbedex.Dralelix.ClientSubscriptionManager.Interfaces.IClientSubscriptionManager");
+        IClientSubscriptionManager subscriptions = Load<IClientSubscriptionManager>("ClientSubscriptionManager");
         subscriptions.Initialise(new ClientId(9));
         subscriptions.Subscribe(new EventCategory(EventCategoryCode.ALL), "TRUCK1", "Equipment");
 
