@@ -295,7 +295,7 @@ namespace SqlServerStandIn
                     Add(new Token(Tk.Raw, s.GlobalVariable(k.Text), k.Space));
                     continue;
                 }
-                if (k.Kind == Tk.Str && k.Text.IndexOf(':') > 0 && TryDate(k.Text, out var date))
+                if (k.Kind == Tk.Str && (k.Text.IndexOf(':') > 0 || MonthName.IsMatch(k.Text)) && TryDate(k.Text, out var date))
                 {
                     Add(new Token(Tk.Str, Canon(date), k.Space));
                     continue;
@@ -432,12 +432,19 @@ namespace SqlServerStandIn
             "yyyy-MM-dd HH:mm:ss.fff", "yyyyMMdd H:mm:ss.FFFFFFF", "yyyyMMdd H:mm:ss", "yyyyMMdd H:mm",
             "yyyy-MM-dd H:mm:ss.FFFFFFF", "yyyy-MM-dd H:mm:ss", "yyyy-MM-dd H:mm", "yyyy-MM-ddTH:mm:ss.FFFFFFF", "yyyy-MM-ddTH:mm:ss",
             "M/d/yyyy H:mm:ss.FFFFFFF", "M/d/yyyy H:mm:ss", "M/d/yyyy H:mm", "M/d/yyyy h:mm:ss tt", "M/d/yyyy h:mm tt",
-            "M.d.yyyy H:mm:ss", "M.d.yyyy H:mm", "M-d-yyyy H:mm:ss", "M-d-yyyy H:mm", "yyyy-MM-dd", "yyyyMMdd", "M/d/yyyy"
+            "M.d.yyyy H:mm:ss", "M.d.yyyy H:mm", "M-d-yyyy H:mm:ss", "M-d-yyyy H:mm", "yyyy-MM-dd", "yyyyMMdd", "M/d/yyyy",
+            "d-MMM-yy", "d-MMM-yyyy", "H:mm", "H:mm:ss"
         };
 
-        /// <summary>Reads a date the way SQL Server (us_english, mdy) reads a character string.</summary>
-        public static bool TryDate(string s, out DateTime d) =>
-            DateTime.TryParseExact(s.Trim(), DateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out d) && d.Year >= 1753;
+        static readonly System.Text.RegularExpressions.Regex MonthName = new System.Text.RegularExpressions.Regex(@"^\s*\d{1,2}-[A-Za-z]{3}-\d{2,4}\s*$");
+
+        /// <summary>Reads a date the way SQL Server (us_english, mdy) reads a character string; a time alone falls on 1900-01-01.</summary>
+        public static bool TryDate(string s, out DateTime d)
+        {
+            if (!DateTime.TryParseExact(s.Trim(), DateFormats, CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault, out d)) return false;
+            if (d.Date == DateTime.MinValue.Date) d = new DateTime(1900, 1, 1).Add(d.TimeOfDay);
+            return d.Year >= 1753;
+        }
 
         /// <summary>SQL Server datetime keeps 1/300 s; dates are stored as sortable text at that precision.</summary>
         public static DateTime Round300(DateTime d)

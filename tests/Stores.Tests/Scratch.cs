@@ -43,7 +43,7 @@ public partial class ScratchTests : IClassFixture<StoresTests.StandIn>
         Assert.Equal(2, esm.GetEvents(true, DateTime.Now.AddMinutes(-100)).Count);
         Assert.Equal(1, esm.GetEvents(false, 1).Count);
         Assert.Equal(2, esm.GetEvents(true, MessageProcessedState.Pending).Count);
-        esm.SetBusinessLogicState(((EventPacket)esm.GetEvents(false)[0]).EventPacketKey, BusinessLogicState.Fail);
+        esm.SetBusinessLogicState(new EventPacketKey { EventKey = ((EventPacket)esm.GetEvents(false)[0]).EventKey }, BusinessLogicState.Fail);
         Assert.Equal(2, esm.GetNumberOfEventsInLocalStore(gsm.GetClientId()));
         Assert.Equal(2, esm.GetNumberOfEvents(DateTime.Now.AddMinutes(-100)));
         Assert.Equal(1, esm.GetNumberOfEvents(new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "T2"));
