@@ -128,4 +128,22 @@ public class BusinessModelTests
         Assert.Equal("DELAY", Equipment(second.GetRealTimeBusinessModel(), "TRK03").GetPrimaryStatus().Code);
         second.CloseDownBusinessModel();
     }
+
+    [Fact]
+    public void AlarmOnEquipmentIsRaisedByTheModelAndStaysActive()
+    {
+        IBusinessModelManager manager = StartManager(4);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        IBMAlarm raised = null;
+        model.OnAlarmRaised += (sender, alarm) => raised = alarm;
+        IBusinessObjectEquipment truck = Equipment(model, "TRK01");
+
+        truck.ProcessAlarmEvent(new BMAlarmNoPrimaryOperator(truck, 41, "Truck TRK01", Start, BMAlarmPriority.High, 0, 41));
+
+        List<IBMAlarm> active;
+        truck.GetActiveAlarms(out active);
+        Assert.Equal(BMAlarmNoPrimaryOperator.ConstructAlarmId(41), raised.AlarmId);
+        Assert.Same(raised, Assert.Single(active));
+        manager.CloseDownBusinessModel();
+    }
 }

@@ -38,11 +38,9 @@ public class ServersFixture : IDisposable
         m_servers = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port)
             { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
         while (!m_servers.StandardOutput.ReadLine().Contains("listening")) { }
-        new Thread(() => { string l; while ((l = m_servers.StandardOutput.ReadLine()) != null) File.AppendAllText("/tmp/scratch/server.log", l + "\n"); }) { IsBackground = true }.Start();
+        new Thread(() => { while (m_servers.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
 
         LocalMachineInformation.ApplicationFolder = Path.Combine(Path.GetTempPath(), "CommsManagerTests" + Guid.NewGuid().ToString("N"));
-        ConfigurationManager.SetMachineConfiguration(new MMTrace.TracingConfiguration { ApplicationTracing = true }, "");
-        System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener("/tmp/scratch/client.log")); System.Diagnostics.Trace.AutoFlush = true;
         foreach (string tag in new[] { "EventServerConnectionManager", "GeneralServicesConnectionManager", "ReferenceDataServerConnectionManager", "BusinessModelConnectionManager" })
         {
             ConfigurationManager.SetMachineConfiguration(new ClientConnectionConfigurationRemoting { ServerAddress = "127.0.0.1", PortNumber = port, PollInterval = 1 }, tag);
@@ -82,16 +80,18 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
 
     private static ICommunicationsManager ConnectEvents(string equipment, Mock<IEventStoreManager> store, Mock<IClientSubscriptionManager> subscriptions)
     {
-        ICommunicationsManager manager = Connect(equipment, new Mock<IGeneralServicesManager>());
+        Mock<IGeneralServicesManager> gsm = new Mock<IGeneralServicesManager>();
+        ICommunicationsManager manager = Connect(equipment, gsm);
         store.Setup(s => s.GetEvents(true, State.Unprocessed, It.IsAny<int>())).Returns(new EventPacketSet());
         subscriptions.Setup(s => s.GetSubscriptions(true, State.Unprocessed)).Returns(new ClientSubscribedItemSet());
         manager.EnableEventCommunications(store.Object, subscriptions.Object, null, null, null, null, false);
+        manager.SetClientId(gsm.Object.GetClientId());
         return manager;
     }
 
     private static EventPacket NewEvent(ClientId clientId)
     {
-        return new EventPacket(DateTime.Now, clientId, 1, "TRUCK1", "DataTokenGroup.EQUIPMENT", 1, new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST", null, new DataElement[0]);
+        return new EventPacket(DateTime.Now, clientId, 1, "TRUCK1", "DataTokenGroup.EQUIPMENT", 1, new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST", new PositionReading(), new DataElement[0]);
     }
 
     [Fact]
@@ -185,7 +185,7 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         Mock<IGeneralServicesManager> gsm = new Mock<IGeneralServicesManager>();
         ManualResetEvent acknowledged = new ManualResetEvent(false);
         ICommunicationsManager manager = Connect("TRUCK4", gsm);
-        LogMessagePacket message = new LogMessagePacket("CCM", "user", DateTime.Now, new string[0], "Information", "CCM_0001", "details", gsm.Object.GetClientId(), null, 1);
+        LogMessagePacket message = new LogMessagePacket("CCM", "user", DateTime.Now, new string[0], "Information", "CCM_0001", "details", gsm.Object.GetClientId(), new ShiftId("1"), 1);
         gsm.SetupSequence(g => g.GetMessages(true, State.Unprocessed, It.IsAny<int>())).Returns(new LogMessagePacketSet { message }).Returns((LogMessagePacketSet)null);
         gsm.Setup(g => g.SetMessageProcessedState(It.Is<List<LogMessagePacketKey>>(k => k.Contains(message.MessageKey)), State.Processed)).Callback(() => acknowledged.Set());
 

@@ -105,7 +105,7 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
         }
 
         /// <summary>
-        /// A recovery model other than SIMPLE is traced and logged at HIGH severity. Every
+        /// A recovery model other than SIMPLE is traced and logged at Critical severity. Every
         /// exception, including one from the general services logger, is traced and swallowed, so
         /// start-up is never stopped here.
         /// </summary>
@@ -119,22 +119,22 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
                 if (databaseRecoveryModel.ToUpper() != "SIMPLE")
                 {
                     string strMessage = "The client database's Recovery Model property is set to " + databaseRecoveryModel + ".This should be set to SIMPLE otherwise the database log file might grow indefinately.";
-                    MMTrace.TraceError(strMessage, TraceCategory.ERROR);
+                    MMTrace.TraceError(strMessage, TraceCategory.Error);
                     m_generalServicesInstance.LogMessage("CLIENT_LAYER_OBECT_BUILDER",
-                                                        ErrorConstants.ErrorSeverityLevel.HIGH,
+                                                        ErrorConstants.ErrorSeverityLevel.Critical,
                                                         "MDU_0132", strMessage);
                 }
                 if (databaseRecoveryModel.ToUpper() != "SIMPLE")
                 {
                     if (setRMToSimple)
                     {
-                        DatabaseConnection.SetDatabaseProperty("RECOVERY", "SIMPLESIMON");
+                        DatabaseConnection.SetDatabaseProperty("RECOVERY", "SIMPLE");
                     }
                 }
             }
             catch (Exception ee)
             {
-                MMTrace.TraceError(ee.ToString(), TraceCategory.EXCEPTION);
+                MMTrace.TraceError(ee.ToString(), TraceCategory.Exception);
             }
         }
         #region Communications Event Handlers
@@ -172,7 +172,7 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
                 // is done. Checking the flag first avoids the queue query when auto start is off.
                 if (m_autoStartNewShift && !this.IsClientSynchronisingWithEventServer())
                 {
-                    MMTrace.TraceInformation("ClientLayerObjectBuilder_OnCurrentShiftStarted: Calling m_communicationsManager.SetCurrentShift for the shift " + shift.ToString(), TraceCategory.EXCEPTION);
+                    MMTrace.TraceInformation("ClientLayerObjectBuilder_OnCurrentShiftStarted: Calling m_communicationsManager.SetCurrentShift for the shift " + shift.ToString(), TraceCategory.Exception);
                     m_communicationsManager.SetCurrentShift(shift);
                 }
             }
@@ -288,7 +288,7 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
             }
             catch (Exception ee)
             {
-                MMTrace.TraceError(ee.ToString(), TraceCategory.EXCEPTION);
+                MMTrace.TraceError(ee.ToString(), TraceCategory.Exception);
                 // Any failure, including components not yet loaded, is reported as not
                 // synchronising. The timer callback treats that as caught up and raises the
                 // finished notification.
@@ -463,7 +463,7 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
 
             if (!m_currentlySynchronisingWithEventServer)
             {
-                MMTrace.TraceInformation("ClientLayerObjectBuilder.OnGetEventServerEventsRequestSent: Stopping SynchronisationStateTimer!", TraceCategory.GENERAL);
+                MMTrace.TraceInformation("ClientLayerObjectBuilder.OnGetEventServerEventsRequestSent: Stopping SynchronisationStateTimer!", TraceCategory.General);
 
                 // Stopping the timer here keeps a check left over from an earlier completion from
                 // reporting "finished" in the middle of a new catch-up.
@@ -500,7 +500,7 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
                         tagsString += s + ", ";
                     }
                 }
-                MMTrace.TraceInformation("ClientLayerObjectBuilder.OnGetEventServerEventsComplete called: Request tags are: " + tagsString, TraceCategory.GENERAL);
+                MMTrace.TraceInformation("ClientLayerObjectBuilder.OnGetEventServerEventsComplete called: Request tags are: " + tagsString, TraceCategory.General);
 
                 lock (m_pendingSynchronisationRequestTags)
                 {
@@ -518,20 +518,20 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
 
                 if (SynchronisationStateChanged == null)
                 {
-                    MMTrace.TraceError("ClientLayerObjectBuilder.OnGetEventServerEventsComplete: OnEventServerSynchronisationStateChanged not wired up!", TraceCategory.GENERAL);
+                    MMTrace.TraceError("ClientLayerObjectBuilder.OnGetEventServerEventsComplete: OnEventServerSynchronisationStateChanged not wired up!", TraceCategory.General);
                     return;
                 }
 
                 m_currentlySynchronisingWithEventServer = false;
 
-                MMTrace.TraceInformation("ClientLayerObjectBuilder: Starting SynchronisationStateTimer", TraceCategory.GENERAL);
+                MMTrace.TraceInformation("ClientLayerObjectBuilder: Starting SynchronisationStateTimer", TraceCategory.General);
                 // The first check comes 5000 ms after completion, then one every 5000 ms until a
                 // check finds the client caught up.
                 m_checkSynchronisationStateTimer.Change(5000, 5000);
             }
             catch (Exception ex)
             {
-                MMTrace.TraceError(ex.ToString(), TraceCategory.EXCEPTION);
+                MMTrace.TraceError(ex.ToString(), TraceCategory.Exception);
             }
         }
 
@@ -556,7 +556,7 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
 
                     if (!IsClientSynchronisingWithEventServer())
                     {
-                        MMTrace.TraceInformation("ClientLayerObjectBuilder.OnSynchronisationStateTimerFired: Stoping the SynchronisationStateTimer!", TraceCategory.GENERAL);
+                        MMTrace.TraceInformation("ClientLayerObjectBuilder.OnSynchronisationStateTimerFired: Stoping the SynchronisationStateTimer!", TraceCategory.General);
                         m_checkSynchronisationStateTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
 
                         List<string> tags = null;
@@ -579,7 +579,7 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
                             }
                         }
 
-                        MMTrace.TraceInformation("ClientLayerObjectBuilder.OnSynchronisationStateTimerFired: Raising OnEventServerSynchronisationStateChanged. Flag is false, tags are " + tagsString, TraceCategory.GENERAL);
+                        MMTrace.TraceInformation("ClientLayerObjectBuilder.OnSynchronisationStateTimerFired: Raising OnEventServerSynchronisationStateChanged. Flag is false, tags are " + tagsString, TraceCategory.General);
 
                         foreach (SyncStateChangedDelegate subscriber in SynchronisationStateChanged.GetInvocationList())
                         {
@@ -594,7 +594,7 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
                                 Shift currentShift;
                                 reader.GetCurrentShift(out currentShift);
 
-                                MMTrace.TraceInformation("ClientLayerObjectBuilder.OnSynchronisationStateTimerFired: Queried current shift. Current shift is " + (currentShift == null ? "null" : currentShift.ShiftDescription), TraceCategory.GENERAL);
+                                MMTrace.TraceInformation("ClientLayerObjectBuilder.OnSynchronisationStateTimerFired: Queried current shift. Current shift is " + (currentShift == null ? "null" : currentShift.ShiftDescription), TraceCategory.General);
 
                                 if (currentShift != null)
                                 {
@@ -613,7 +613,7 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
                 }
                 catch (Exception ex)
                 {
-                    MMTrace.TraceError(ex.ToString(), TraceCategory.EXCEPTION);
+                    MMTrace.TraceError(ex.ToString(), TraceCategory.Exception);
                 }
                 finally
                 {
@@ -678,8 +678,8 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
                     {
                         item = new ClientSubscribedItem();
                         item.ClientRequestId = new ClientRequestId(clientId);
-                        item.EventCategory = new EventCategory(EventCategoryCode.ALL_CATEGORIES);
-                        item.EventType = new EventType(EventTypeCode.ALL_EVENT_TYPES);
+                        item.EventCategory = new EventCategory(EventCategoryCode.ALL);
+                        item.EventType = new EventType(EventTypeCode.ALL_EVENTS);
 
                         item.PrimaryToken = s;
                         item.PrimaryTokenReferenceGroup = "EQUIPMENT";

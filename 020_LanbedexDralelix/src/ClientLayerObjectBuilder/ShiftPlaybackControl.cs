@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Lanbedex.Dralelix.BusinessObjectModel.EventObjects;
 using SerialisationObjects = Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.ClientLayerObjectBuilder.Interfaces;
