@@ -1,10 +1,10 @@
 using System;
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 4)]
+[StructLayout(LayoutKind.Sequential)]
 internal struct GcHandleWrapper
 {
-    private int m_handle;
+    private unsafe void* m_handle;
 
     /// <summary>
     /// Allocates a second, independent handle to the same object; source and target must each be
@@ -14,7 +14,7 @@ internal struct GcHandleWrapper
     {
         GCHandle source = GCHandle.FromIntPtr(new IntPtr(pSource->m_handle));
         IntPtr copy = GCHandle.ToIntPtr(GCHandle.Alloc(source.Target));
-        pTarget->m_handle = copy.ToInt32();
+        pTarget->m_handle = copy.ToPointer();
     }
 
     /// <summary>
@@ -24,6 +24,6 @@ internal struct GcHandleWrapper
     {
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(pHandle->m_handle));
         handle.Free();
-        pHandle->m_handle = 0;
+        pHandle->m_handle = null;
     }
 }

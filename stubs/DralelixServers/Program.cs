@@ -2,7 +2,7 @@
 // not in the tree). Start: mono DralelixServers.exe [port | esPort gsPort rdPort bmPort] [--data folder]
 // One port serves all four URIs; four ports give each server its own (defaults 18809-18812, the
 // ports in Configuration/ClientConnectionConfigurationRemoting.xml). Binds 127.0.0.1 only and runs
-// until its standard input closes or it is stopped.
+// until it is stopped.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -60,10 +60,7 @@ namespace DralelixServers
             Console.WriteLine("DralelixServers listening on 127.0.0.1 port(s) " + string.Join(", ", ports.ConvertAll(p => p.ToString()).ToArray()));
             Console.Out.Flush();
 
-            // Runs until standard input closes (the starter ends it) or the process is stopped.
-            while (Console.In.ReadLine() != null)
-            {
-            }
+            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             return 0;
         }
     }

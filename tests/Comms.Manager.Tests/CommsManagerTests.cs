@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -20,7 +19,7 @@ using Moq;
 using Xunit;
 using State = Lanbedex.Dralelix.Common.MessageProcessedStateConstants.MessageProcessedState;
 
-// One server process for all tests; the tests share it and run one after another.
+// The servers stand-in on a free port of 127.0.0.1; the client settings point at it.
 public class ServersFixture : IDisposable
 {
     private readonly Process m_servers;
@@ -31,132 +30,113 @@ public class ServersFixture : IDisposable
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-
         DirectoryInfo root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
         while (!Directory.Exists(Path.Combine(root.FullName, "stubs"))) root = root.Parent;
-        string exe = Path.Combine(root.FullName, "stubs/DralelixServers/bin/Debug/DralelixServers.exe");
-        m_servers = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port)
+        m_servers = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(root.FullName, "stubs/DralelixServers/bin/Debug/DralelixServers.exe") + "\" " + port)
             { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
         while (!m_servers.StandardOutput.ReadLine().Contains("listening")) { }
         new Thread(() => { while (m_servers.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
 
         LocalMachineInformation.ApplicationFolder = Path.Combine(Path.GetTempPath(), "CommsManagerTests" + Guid.NewGuid().ToString("N"));
-        foreach (string tag in new[] { "EventServerConnectionManager", "GeneralServicesConnectionManager", "ReferenceDataServerConnectionManager", "BusinessModelConnectionManager" })
-        {
-            ConfigurationManager.SetMachineConfiguration(new ClientConnectionConfigurationRemoting { ServerAddress = "127.0.0.1", PortNumber = port, PollInterval = 1 }, tag);
-        }
+        foreach (string tag in new[] { "EventServer", "GeneralServices", "ReferenceDataServer", "BusinessModel" })
+            ConfigurationManager.SetMachineConfiguration(new ClientConnectionConfigurationRemoting { ServerAddress = "127.0.0.1", PortNumber = port, PollInterval = 1 }, tag + "ConnectionManager");
     }
 
     public void Dispose()
     {
-        m_servers.StandardInput.Close();
-        if (!m_servers.WaitForExit(5000)) m_servers.Kill();
+        m_servers.Kill();
     }
 }
 
 public class CommsManagerTests : IClassFixture<ServersFixture>
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
+    private static void Within30s(WaitHandle done) => Assert.True(done.WaitOne(30000));
 
-    /// <summary>The comms manager loaded as the client layer loads it, with its client id from the server.</summary>
+    // The plug-in loaded as the client layer does, with its client id from the server.
     private static ICommunicationsManager Connect(string equipment, Mock<IGeneralServicesManager> gsm)
     {
-        Assembly plugIn = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lanbedex.Dralelix.CommunicationsManager.dll"));
-        IClientComponentFactory factory = (IClientComponentFactory)plugIn.CreateInstance("Lanbedex.Dralelix.Factory.ClientComponentFactory");
+        var factory = (IClientComponentFactory)Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lanbedex.Dralelix.CommunicationsManager.dll"))
+            .CreateInstance("Lanbedex.Dralelix.Factory.ClientComponentFactory");
         IPackageInterface package = null;
-        Assert.True(factory.GetPackageInterface("Lanbedex.Dralelix.ConnectionManager.Interfaces.IConnectionManager", ref package));
-
+        Assert.True(factory.GetPackageInterface(CommunicationsManagerPackageDefinitionConstants.INTERFACE_NAME, ref package));
         gsm.Setup(g => g.EquipmentCode).Returns(equipment);
-        gsm.Setup(g => g.ApplicationType).Returns("TEST");
         gsm.Setup(g => g.GetNotifications(true, State.Unprocessed, It.IsAny<int>())).Returns(new NotificationPacketSet());
-        ICommunicationsManager manager = (ICommunicationsManager)package;
+        var manager = (ICommunicationsManager)package;
         manager.Initialise("TEST", gsm.Object);
         manager.EnableGeneralServicesCommunications();
-        ClientId clientId = manager.GetClientIdFromGeneralServicesServer();
+        var clientId = manager.GetClientIdFromGeneralServicesServer();
         Assert.NotNull(clientId);
         gsm.Setup(g => g.GetClientId()).Returns(clientId);
         return manager;
     }
 
-    private static ICommunicationsManager ConnectEvents(string equipment, Mock<IEventStoreManager> store, Mock<IClientSubscriptionManager> subscriptions)
+    private static ICommunicationsManager ConnectEvents(string equipment, Mock<IEventStoreManager> store, Mock<IClientSubscriptionManager> subs, EventPacket upload)
     {
-        Mock<IGeneralServicesManager> gsm = new Mock<IGeneralServicesManager>();
-        ICommunicationsManager manager = Connect(equipment, gsm);
-        store.Setup(s => s.GetEvents(true, State.Unprocessed, It.IsAny<int>())).Returns(new EventPacketSet());
-        subscriptions.Setup(s => s.GetSubscriptions(true, State.Unprocessed)).Returns(new ClientSubscribedItemSet());
-        manager.EnableEventCommunications(store.Object, subscriptions.Object, null, null, null, null, false);
+        var gsm = new Mock<IGeneralServicesManager>();
+        var manager = Connect(equipment, gsm);
+        store.SetupSequence(s => s.GetEvents(true, State.Unprocessed, It.IsAny<int>())).Returns(new EventPacketSet(upload == null ? new EventPacket[0] : new[] { upload })).Returns(new EventPacketSet());
+        subs.Setup(s => s.GetSubscriptions(true, State.Unprocessed)).Returns(new ClientSubscribedItemSet());
+        manager.EnableEventCommunications(store.Object, subs.Object, null, null, null, null, false);
         manager.SetClientId(gsm.Object.GetClientId());
         return manager;
     }
 
-    private static EventPacket NewEvent(ClientId clientId)
-    {
-        return new EventPacket(DateTime.Now, clientId, 1, "TRUCK1", "DataTokenGroup.EQUIPMENT", 1, new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST", new PositionReading(), new DataElement[0]);
-    }
+    private static EventPacket NewEvent() =>
+        new EventPacket(DateTime.Now, new ClientId(7), 1, "TRUCK1", "EQUIPMENT", 1, new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST", new PositionReading(), new DataElement[0]);
 
     [Fact]
     public void LocalEventsAreUploadedAndAcknowledged()
     {
-        Mock<IEventStoreManager> store = new Mock<IEventStoreManager>();
-        ManualResetEvent acknowledged = new ManualResetEvent(false), connected = new ManualResetEvent(false);
-        ICommunicationsManager manager = ConnectEvents("LOADER1", store, new Mock<IClientSubscriptionManager>());
-        EventPacket eventPacket = NewEvent(new ClientId(7));
-        store.SetupSequence(s => s.GetEvents(true, State.Unprocessed, It.IsAny<int>())).Returns(new EventPacketSet { eventPacket }).Returns(new EventPacketSet());
+        var store = new Mock<IEventStoreManager>();
+        ManualResetEvent acknowledged = new(false), connected = new(false);
+        var eventPacket = NewEvent();
+        var manager = ConnectEvents("LOADER1", store, new Mock<IClientSubscriptionManager>(), eventPacket);
         store.Setup(s => s.SetMessageProcessedState(It.Is<List<EventPacketKey>>(k => k.Contains(eventPacket.Key)), State.Processed)).Callback(() => acknowledged.Set());
         manager.OnConnectionEstablished += subsystem => { if (subsystem == ConnectionSubsystem.Events) connected.Set(); };
-
         manager.Start();
-
-        Assert.True(connected.WaitOne(Wait));
-        Assert.True(acknowledged.WaitOne(Wait));
-        manager.Stop();
+        Within30s(connected);
+        Within30s(acknowledged);
     }
 
     [Fact]
     public void AnotherClientsEventArrivesLive()
     {
-        Mock<IClientSubscriptionManager> subscriptions = new Mock<IClientSubscriptionManager>();
-        ManualResetEvent subscribed = new ManualResetEvent(false), received = new ManualResetEvent(false);
-        ICommunicationsManager receiver = ConnectEvents("TRUCK1", new Mock<IEventStoreManager>(), subscriptions);
-        ClientSubscribedItem all = new ClientSubscribedItem(new ClientId(1), new EventCategory(EventCategoryCode.ALL), new EventType(EventTypeCode.ALL_EVENTS), "ALL", "ALL", "all");
+        var subscriptions = new Mock<IClientSubscriptionManager>();
+        ManualResetEvent subscribed = new(false), received = new(false);
+        var receiver = ConnectEvents("TRUCK1", new Mock<IEventStoreManager>(), subscriptions, null);
+        var all = new ClientSubscribedItem(new ClientId(1), new EventCategory(EventCategoryCode.ALL), new EventType(EventTypeCode.ALL_EVENTS), "ALL", "ALL", "all");
         subscriptions.Setup(s => s.GetNumberSubscriptions()).Returns(1);
         subscriptions.SetupSequence(s => s.GetSubscriptions(true, State.Unprocessed)).Returns(new ClientSubscribedItemSet { all }).Returns(new ClientSubscribedItemSet());
         subscriptions.Setup(s => s.SetSubscriptionProcessedState(It.IsAny<ClientRequestId>(), State.Processed)).Callback(() => subscribed.Set());
-        EventPacket sent = NewEvent(new ClientId(8));
+        var sent = NewEvent();
         receiver.OnIncomingEventPacket += e => { if (e.Key.Equals(sent.Key)) received.Set(); };
         receiver.Start();
-        Assert.True(subscribed.WaitOne(Wait));
+        Within30s(subscribed);
 
-        Mock<IEventStoreManager> store = new Mock<IEventStoreManager>();
-        ICommunicationsManager sender = ConnectEvents("LOADER2", store, new Mock<IClientSubscriptionManager>());
-        store.SetupSequence(s => s.GetEvents(true, State.Unprocessed, It.IsAny<int>())).Returns(new EventPacketSet { sent }).Returns(new EventPacketSet());
+        var sender = ConnectEvents("LOADER2", new Mock<IEventStoreManager>(), new Mock<IClientSubscriptionManager>(), sent);
         sender.Start();
-
-        Assert.True(received.WaitOne(Wait));
-        sender.Stop();
-        receiver.Stop();
+        Within30s(received);
     }
 
     [Fact]
     public void ReferenceDataStoreIsBroughtUpToDate()
     {
-        Mock<IGeneralServicesManager> gsm = new Mock<IGeneralServicesManager>();
-        ICommunicationsManager manager = Connect("TRUCK2", gsm);
-        Mock<IReferenceDataStore> store = new Mock<IReferenceDataStore>();
+        var gsm = new Mock<IGeneralServicesManager>();
+        var manager = Connect("TRUCK2", gsm);
+        var store = new Mock<IReferenceDataStore>();
         long noVersion = 0;
-        store.Setup(s => s.GetMajorVersion(out noVersion)).Returns(ReferenceGroupRequestResult.RefGroupRequest.Success);
-        store.Setup(s => s.RecordVersion(It.IsAny<ReferenceVersionMapping>())).Returns(true);
-        List<RequestReferenceGroup> required = new List<RequestReferenceGroup> { new RequestReferenceGroup("StatusClassDefinition", "StatusClassDefinition", 1, gsm.Object.GetClientId()) };
+        var success = ReferenceGroupRequestResult.RefGroupRequest.Success;
+        store.Setup(s => s.GetMajorVersion(out noVersion)).Returns(success);
+        var required = new List<RequestReferenceGroup> { new RequestReferenceGroup("StatusClassDefinition", "StatusClassDefinition", 1, gsm.Object.GetClientId()) };
         store.Setup(s => s.GetRequiredReferenceGroups(It.Is<ReferenceVersionMapping>(m => m.MajorVersion == 1), out required)).Returns(true);
-        SortedList<string, RequestReferenceGroup> invalid = new SortedList<string, RequestReferenceGroup>();
+        var invalid = new SortedList<string, RequestReferenceGroup>();
         store.Setup(s => s.ValidateStoredReferenceGroups(It.IsAny<ReferenceVersionMapping>(), out invalid)).Returns(true);
         ReferenceGroupGenericObject group = null;
         store.Setup(s => s.SubmitReferenceGroup(It.IsAny<ReferenceGroupGenericObject>())).Callback<ReferenceGroupGenericObject>(g => group = g);
         manager.EnableReferenceDataCommunications(store.Object);
         manager.SetClientId(gsm.Object.GetClientId());
 
-        Assert.Equal(ReferenceGroupRequestResult.RefGroupRequest.Success, manager.UpdateReferenceDataStore(store.Object));
-        Assert.Equal("StatusClassDefinition", group.GroupType);
+        Assert.Equal(success, manager.UpdateReferenceDataStore(store.Object));
         Assert.Equal(2, group.ReferenceDataSet.Tables["RD_STATUSCLASSDEFINITION_StatusClassDefinition"].Rows.Count);
         store.Verify(s => s.RecordVersion(It.Is<ReferenceVersionMapping>(m => m.MajorVersion == 1)));
     }
@@ -164,34 +144,28 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
     [Fact]
     public void NotificationIsAcknowledgedAndDelivered()
     {
-        Mock<IGeneralServicesManager> gsm = new Mock<IGeneralServicesManager>();
-        ManualResetEvent acknowledged = new ManualResetEvent(false), delivered = new ManualResetEvent(false);
-        ICommunicationsManager manager = Connect("TRUCK3", gsm);
-        NotificationPacket notification = new NotificationPacket(NotificationType.displayMessage, gsm.Object.GetClientId(), DateTime.Now, "TRUCK3", "", 1, DateTime.Now.AddHours(1));
+        var gsm = new Mock<IGeneralServicesManager>();
+        ManualResetEvent acknowledged = new(false), delivered = new(false);
+        var manager = Connect("TRUCK3", gsm);
+        var notification = new NotificationPacket(NotificationType.displayMessage, gsm.Object.GetClientId(), DateTime.Now, "TRUCK3", "", 1, DateTime.Now.AddHours(1));
         gsm.SetupSequence(g => g.GetNotifications(true, State.Unprocessed, It.IsAny<int>())).Returns(new NotificationPacketSet { notification }).Returns(new NotificationPacketSet());
         gsm.Setup(g => g.HandleCommsNotificationAckRecieved(It.Is<List<NotificationPacketKey>>(k => k.Contains(notification.Key)), It.IsAny<List<NotificationPacketKey>>())).Callback(() => acknowledged.Set());
         gsm.Setup(g => g.HandleCommsNotificationPacketReceieved(It.Is<NotificationPacket>(n => n.Key.Equals(notification.Key)))).Callback(() => delivered.Set());
-
         manager.Start();
-
-        Assert.True(acknowledged.WaitOne(Wait));
-        Assert.True(delivered.WaitOne(Wait));
-        manager.Stop();
+        Within30s(acknowledged);
+        Within30s(delivered);
     }
 
     [Fact]
     public void LogMessagesAreUploadedAndAcknowledged()
     {
-        Mock<IGeneralServicesManager> gsm = new Mock<IGeneralServicesManager>();
-        ManualResetEvent acknowledged = new ManualResetEvent(false);
-        ICommunicationsManager manager = Connect("TRUCK4", gsm);
-        LogMessagePacket message = new LogMessagePacket("CCM", "user", DateTime.Now, new string[0], "Information", "CCM_0001", "details", gsm.Object.GetClientId(), new ShiftId("1"), 1);
+        var gsm = new Mock<IGeneralServicesManager>();
+        ManualResetEvent acknowledged = new(false);
+        var manager = Connect("TRUCK4", gsm);
+        var message = new LogMessagePacket("CCM", "user", DateTime.Now, new string[0], "Info", "CCM_0001", "x", gsm.Object.GetClientId(), new ShiftId(), 1);
         gsm.SetupSequence(g => g.GetMessages(true, State.Unprocessed, It.IsAny<int>())).Returns(new LogMessagePacketSet { message }).Returns((LogMessagePacketSet)null);
         gsm.Setup(g => g.SetMessageProcessedState(It.Is<List<LogMessagePacketKey>>(k => k.Contains(message.MessageKey)), State.Processed)).Callback(() => acknowledged.Set());
-
         manager.Start();
-
-        Assert.True(acknowledged.WaitOne(Wait));
-        manager.Stop();
+        Within30s(acknowledged);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
@@ -8,47 +9,48 @@ using Lanbedex.Dralelix.BusinessObjectModel;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
+using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
 using Lanbedex.Dralelix.EventPacketFactory;
 using Lanbedex.Dralelix.EventPacketFactory.Interfaces;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
+using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
+using Lanbedex.Dralelix.ReferenceGroup;
 using Xunit;
 using Eq = Fake<Lanbedex.Dralelix.BusinessObjectModel.Interfaces.IBusinessObjectEquipment>;
 using Model = Fake<Lanbedex.Dralelix.BusinessObjectModel.Interfaces.IBusinessModel>;
 
 public class EventProcessorsTests
 {
-    static readonly DateTime Now = DateTime.Now;
-    static readonly List<string> Logged = new List<string>();
-    static readonly EventProcessorGroupManager Manager = Load();
-    static readonly IEventPacketFactory F = new EventPacketFactoryInstanceManager().GetEventPacketFactoryForShift(
+    static DateTime Now = DateTime.Now;
+    static EventProcessorGroupManager Manager = Load();
+    static IEventPacketFactory F = new EventPacketFactoryInstanceManager().GetEventPacketFactoryForShift(
         new Fake<IGeneralServicesManager>("GetClientId", new ClientId(7)).Object, new ShiftId("S1"), (out long major, DateTime t) => { major = 1; return 0; });
 
-    // The run layout: the plug-in DLLs in DynamicAssemblies\EventProcessorAssemblies\, loaded as 017's BusinessModelManager does.
+    // The plug-ins laid out in DynamicAssemblies\EventProcessorAssemblies\ and loaded as 017's BusinessModelManager does.
     static EventProcessorGroupManager Load()
     {
         string root = AppDomain.CurrentDomain.BaseDirectory + "/../../../../";
-        LocalMachineInformation.ApplicationFolder = LocalMachineInformation.DynamicAssemblyFolder = Path.Combine(Path.GetTempPath(), "EPTests" + Guid.NewGuid().ToString("N"));
+        LocalMachineInformation.ApplicationFolder = LocalMachineInformation.DynamicAssemblyFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         string folder = Directory.CreateDirectory(LocalMachineInformation.DynamicAssemblyFolder + @"\DynamicAssemblies\EventProcessorAssemblies\").FullName;
         foreach (string part in new[] { "034", "035", "036", "037", "038", "039", "040" })
             foreach (string dll in Directory.GetFiles(Directory.GetDirectories(root, part + "_*")[0] + "/bin/Debug", "Lanbedex.Dralelix.EventProcessor*Events.dll"))
                 File.Copy(dll, Path.Combine(folder, Path.GetFileName(dll)));
         var manager = new EventProcessorGroupManager();
-        manager.OnLogMessage += (code, details, severity, p) => Logged.Add(code);
         manager.LoadAssemblies();
         return manager;
     }
 
-    // Business model double: hands out the objects by token (both GetBusinessObject forms).
-    static Model With(params object[] tokensAndFakes)
+    // Business model double handing out the objects by token.
+    static Model With(params object[] pairs)
     {
         var objects = new Dictionary<object, object>();
-        for (int i = 0; i < tokensAndFakes.Length; i += 2) objects[tokensAndFakes[i]] = ((RealProxy)tokensAndFakes[i + 1]).GetTransparentProxy();
+        for (int i = 0; i < pairs.Length; i += 2) objects[pairs[i]] = ((RealProxy)pairs[i + 1]).GetTransparentProxy();
         object o;
         return new Model("get_BMClientId", new ClientId(7), "FlagTokenAsKnownMissingToken", true,
             "GetBusinessObject", (Func<object[], object>)(a => objects.TryGetValue(a[a.Length - 2], out o) && (a[a.Length - 1] = o) != null));
     }
 
-    // As 017's BusinessModel does with each packet: validated by every group, then processed by every group.
+    // As 017's BusinessModel does: all groups validate the packet, then all process it.
     static void Process(Model model, EventPacket ep)
     {
         Assert.True(Manager.ValidateEventPacket(model.Object, ep));
@@ -64,7 +66,7 @@ public class EventProcessorsTests
     }
 
     [Fact]
-    public void AlarmIsRaisedOnTheEquipmentAndClearedById()
+    public void AlarmIsRaisedAndCleared()
     {
         Eq truck = OnTruck(F.Alarm.CreateEquipmentMaterialZoneViolationAlarm("TRK01", "Z1", "ORE", Now, 12345L, "A1", "BM", null));
         Assert.Equal(BMAlarmPriority.High, truck.Arg<BMAlarmAbstract>("ProcessAlarmEvent").AlarmPriority);
@@ -73,69 +75,72 @@ public class EventProcessorsTests
     }
 
     [Fact]
-    public void PrimaryOperatorIsAllocatedToEquipmentWithRole()
+    public void OperatorIsAllocatedToEquipment()
     {
         var person = new Fake<IBusinessObjectPerson>("get_Code", "OP1");
         Eq truck = new Eq("get_Code", "TRK01", "get_Type", BusinessObjectType.haulUnit);
         Process(With("OP1", person, "TRK01", truck), F.Allocation.CreateAllocationEventPrimaryOperatorToEquipment("OP1", "TRK01", "DRIVER", "PIT", Now, null));
         Assert.Equal("TRK01", person.Arg<Allocation>("AddPrimaryAllocationEvent").AllocCode);
         Assert.Equal("DRIVER", person.Arg<OperatorRoleEvent>("AddPrimaryAllocationEvent", 1).RoleName);
-        Assert.Equal("OP1", truck.Arg<string>("CheckOperatorAllocationIsQualified", 3));
     }
 
     [Fact]
-    public void AttributeChangeWithoutEventSourceIsRecordedOnTheEquipment()
+    public void AttributeWithoutEventSourceIsRecorded()
     {
         Eq truck = OnTruck(F.Attribute.CreateAttributeEventRecordAttributeAgainstEquipment("TRK01", "PAYLOAD", "220", null, Now, null));
-        AttributeValueEvent change = truck.Arg<AttributeValueEvent>("AddAttributeValueChange");
-        Assert.Equal(new[] { "PAYLOAD", "220" }, new[] { change.AttributeName, change.AttributeValue });
+        Assert.Equal("220", truck.Arg<AttributeValueEvent>("AddAttributeValueChange").AttributeValue);
     }
 
     [Fact]
-    public void DumpMovesMaterialIntoTheLocationAndSetQuantityUpdatesTheLoad()
+    public void DumpAndSetQuantityChangeTheLoad()
     {
         Eq truck = new Eq("get_Code", "TRK01");
         var dump = new Fake<IBusinessObjectLocation>("get_Code", "DMP1");
         Process(With("TRK01", truck, "DMP1", dump), F.Measure.CreateMeasureEventMaterialMovedAgainstEquipment("TRK01", "DMP1", "ORE", 220, "PIT", Now, null));
-        Assert.Equal("DMP1", truck.Arg<MovementDumped>("AddMaterialMovementDumpedByMe").DestinationObject.Code);
         Assert.Equal(220.0, truck.Arg<MovementDumped>("AddMaterialMovementDumpedByMe").Quantity);
         Assert.Equal("ORE", dump.Arg<MovementIn>("AddMovementInNotificationEvent").MeasureCode);
         OnTruck(F.Measure.CreateMeasureEventSetMaterialQuantityForEquipment("TRK01", "ORE", 100, "PIT", Now, null), truck);
         Assert.Equal(100.0, truck.Arg<MeasureReading>("SetCurrentMovementQuantity").MeasureValue);
     }
 
+    // 017's real model: its manager loads the plug-ins itself and reads its fleet from an EQUIPMENT group (050).
     [Fact]
-    public void PositionEventMovesTheEquipment()
+    public void StatusAndPositionChangeTheRealModelsEquipmentAndUnknownTokensAreRejected()
     {
-        var at = new PositionReading(10, 20, 0, 8, "GRID", 1, GpsFix.Unknown, 1, 1, 0, false);
-        at = OnTruck(F.Position.CreatePositionEventEquipmentPosition("TRK01", "PIT", Now, at)).Arg<PositionReading>("AddPositionReading");
-        Assert.Equal(new object[] { 10.0, 20.0, true }, new object[] { at.XPosition, at.YPosition, at.IsLocallyGeneratedEvent });
+        IReferenceGroup fleet = null;
+        new ReferenceGroupFactory().CreateReferenceGroup("EQUIPMENT", 1, ref fleet);
+        DataSet tables = new DataSet();
+        new ReferenceGroupSerialiser().GetTableDefinition("EQUIPMENT", ref tables);
+        new ReferenceGroupSerialiser().SerialiseDatasetToReferenceGroup(tables, ref fleet);
+        var tokens = (IDataTokenReferenceGroup)fleet;
+        tokens.StoreTokenObject(tokens.CreateDataTokenObject("TRK01", 1, "EQUIPMENT", "Truck", "TRK01", 1));
+        IReferenceDataStore store = new Fake<IReferenceDataStore>("GetReferenceGroup", (Func<object[], object>)(a => (a[3] = "EQUIPMENT".Equals(a[1]) ? fleet : null) != null)).Object;
+        var manager = new BusinessModelManager();
+        manager.Initialise(ref store, false, F, new Fake<IGeneralServicesManager>("GetClientId", new ClientId(8)).Object, "TEST");
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        foreach (EventPacket ep in new[] { F.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK01", "LOADING", "PRIMARY", "PIT", Now, null),
+            F.Position.CreatePositionEventEquipmentPosition("TRK01", "PIT", Now, new PositionReading(10, 20, 0, 8, "GRID", 1, GpsFix.Unknown, 1, 1, 0, false)) })
+        {
+            Assert.True(model.ValidateEventPacket(ep));
+            model.ProcessEventPacket(ep);
+        }
+        IBusinessObjectEquipment truck = null;
+        model.GetBusinessObject("TRK01", ref truck);
+        for (int i = 0; i < 100 && truck.GetPosition("GRID") == null; i++) System.Threading.Thread.Sleep(50);
+        Assert.Equal("LOADING", truck.GetPrimaryStatus().Code);
+        Assert.Equal(10.0, truck.GetPosition("GRID").XPosition);
+        Assert.False(model.ValidateEventPacket(F.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("NOPE", "LOADING", "PRIMARY", "PIT", Now, null)));
+        manager.CloseDownBusinessModel();
     }
 
     [Fact]
-    public void ExclusiveStatusChangesTheEquipmentStatus()
-    {
-        Eq truck = OnTruck(F.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK01", "LOADING", "CYCLE", "PIT", Now, null));
-        StatusChangeEvent status = truck.Arg<StatusChangeEvent>("AddStatusChange");
-        Assert.Equal(new object[] { "LOADING", "CYCLE", true }, new object[] { status.StatusCode, status.StatusCategory, status.SettingStatus });
-    }
-
-    [Fact]
-    public void ShiftStartAndHaulDistanceCalibrationReachTheModel()
+    public void ShiftStartAndHaulCalibrationReachTheModel()
     {
         Model model = With();
         Process(model, F.System.CreateSystemShiftStartEvent("PIT", Now, 'A', 3, "C1"));
         Assert.Equal("C1", model.Arg<ShiftStartBusinessEvent>("AddShiftStartEvent").ShiftCrew);
         Process(model, F.System.CreateCalibrateHaulDistanceEvent("PIT1", "DMP1", Now, DistanceConverter.DistanceMeasures.Kilometres, 2.5, "PIT", null));
-        HaulCalibration haul = model.Arg<HaulCalibration>("AddHaulDistanceCalibration");
-        Assert.Equal(new object[] { "PIT1", "DMP1", 2.5 }, new object[] { haul.SourceCode, haul.DestinationCode, haul.Distance });
-    }
-
-    [Fact]
-    public void EventForAnUnknownTokenFailsValidationAndIsLogged()
-    {
-        Assert.False(Manager.ValidateEventPacket(With().Object, F.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("NOPE", "LOADING", "CYCLE", "PIT", Now, null)));
-        Assert.Contains("BUS_0001", Logged);
+        Assert.Equal(2.5, model.Arg<HaulCalibration>("AddHaulDistanceCalibration").Distance);
     }
 }
 

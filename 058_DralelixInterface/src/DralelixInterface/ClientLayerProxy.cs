@@ -32,7 +32,7 @@ namespace DralelixInterface
             // Sets the default configuration folder before the loader instance is fetched.
             ConfigurationManager.SetDefaultConfigurationFolderPath();
 
-            ClientLayerObjectBuilderLoader objectBuilderLoader = ClientLayerObjectBuilderLoader.Instance();
+            IClientLayerObjectBuilder objectBuilderLoader = ClientLayerObjectBuilderLoader.Instance();
             
             m_pComponentBuilder = objectBuilderLoader;
         }
@@ -72,7 +72,7 @@ namespace DralelixInterface
 
             m_pComponentBuilder.GetCommunicationsManagerInstance().Start();
             // Subscribes to every event category.
-            var eventCategory = new EventCategory(EventCategoryCode.All);
+            var eventCategory = new EventCategory(EventCategoryCode.ALL);
             m_pComponentBuilder.GetSubscriptionManager().Subscribe(eventCategory);
 
             m_pComponentBuilder.OnStatusMessage -= new StatusMessageDelegate(OnStatusMessage);
@@ -87,7 +87,7 @@ namespace DralelixInterface
                 this.ReferenceDataConnected = true;
                 break;
             }
-            case ConnectionSubsystem.EventServer: {
+            case ConnectionSubsystem.Events: {
                 this.EventServerConnected = true;
                 break;
             }
@@ -108,7 +108,7 @@ namespace DralelixInterface
                 this.ReferenceDataConnected = false;
                 break;
             }
-            case ConnectionSubsystem.EventServer: {
+            case ConnectionSubsystem.Events: {
                 this.EventServerConnected = false;
                 break;
             }

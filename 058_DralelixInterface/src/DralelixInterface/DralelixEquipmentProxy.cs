@@ -20,6 +20,18 @@ namespace DralelixInterface
         private Dictionary<string, IBMProperty> m_pPropertyMap;
 
         /// <summary>
+        /// Creates the equipment's critical section and hands it to the native equipment, which
+        /// holds it while the host reads values and while changes are passed on.
+        /// </summary>
+        public unsafe DralelixEquipmentProxy(DralelixEquipment* pEquipment)
+        {
+            m_pEquipment = pEquipment;
+            m_pCriticalSection = (_RTL_CRITICAL_SECTION*)Module1.@new(sizeof(_RTL_CRITICAL_SECTION));
+            Module1.InitializeCriticalSection(m_pCriticalSection);
+            pEquipment->m_pCriticalSection = m_pCriticalSection;
+        }
+
+        /// <summary>
         /// Deletes the same native block as Dispose(true), so call one or the other, never both.
         /// </summary>
         private unsafe void DestroyCriticalSection()

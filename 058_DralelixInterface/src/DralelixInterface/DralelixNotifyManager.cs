@@ -98,8 +98,8 @@ namespace DralelixInterface
             pRef.OnReferenceGroupObjectChanged -= new OnReferenceGroupObjectChangedDelegate(OnReferenceGroupObjectChanged);
             pRef.OnReferenceGroupMajorVersionPublished -= new OnReferenceGroupMajorVersionPublishedDelegate(this.OnReferenceGroupMajorVersionPublished);
 
-            // The map is destroyed and freed under m_equipmentLock and the pointer nulled, so a
-            // second Destruct call skips the release.
+            // The map and the list are destroyed and freed under m_equipmentLock and the pointers
+            // nulled, so a second Destruct call skips the release.
             lock (m_equipmentLock)
             {
                 // callee of this function doesn't deallocate e-table, allocated in constructor, so do it here
@@ -108,6 +108,12 @@ namespace DralelixInterface
                     m_pEquipmentMap->Destroy();
                     Marshal.FreeHGlobal((IntPtr)m_pEquipmentMap);
                     m_pEquipmentMap = null;
+                }
+                if (m_pEquipmentLists != null)
+                {
+                    m_pEquipmentLists->Destroy();
+                    Marshal.FreeHGlobal((IntPtr)m_pEquipmentLists);
+                    m_pEquipmentLists = null;
                 }
             }
         }
@@ -242,10 +248,9 @@ namespace DralelixInterface
             // connect to server
             pClientBuilder.GetCommunicationsManagerInstance().Start();
 
-            // subscribe to the equipment category
-            EventCategory category = new EventCategory(EventCategoryCode.VIZEX_DEV);
-            // Equipment events arrive only for this category; the subscription is made after the
-            // communications manager has been started.
+            // subscribe to every event category
+            EventCategory category = new EventCategory(EventCategoryCode.ALL);
+            // The subscription is made after the communications manager has been started.
             pClientBuilder.GetSubscriptionManager().Subscribe(category);
 
             pClientBuilder.OnStatusMessage -= new StatusMessageDelegate(this.OnStatusMessage);
@@ -256,15 +261,15 @@ namespace DralelixInterface
         {
             // A subsystem other than these three leaves every flag unchanged, but the native
             // connection check still runs.
-            if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.EVENT_SERVER)
+            if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.Events)
             {
                 EventServerConnected = true;
             }
-            else if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.GENERAL_SERVICES)
+            else if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.GeneralServices)
             {
                 GeneralServicesConnected = true;
             }
-            else if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.REFERENCE_DATA_SERVICES)
+            else if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.ReferenceData)
             {
                 ReferenceDataConnected = true;
             }
@@ -277,15 +282,15 @@ namespace DralelixInterface
         {
             // Mirrors OnConnectionEstablished: only the matching flag is cleared, and the native
             // check always runs.
-            if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.EVENT_SERVER)
+            if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.Events)
             {
                 EventServerConnected = false;
             }
-            else if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.GENERAL_SERVICES)
+            else if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.GeneralServices)
             {
                 GeneralServicesConnected = false;
             }
-            else if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.REFERENCE_DATA_SERVICES)
+            else if (connectionSubsystem == Lanbedex.Dralelix.CommunicationsManager.Interfaces.ConnectionSubsystem.ReferenceData)
             {
                 ReferenceDataConnected = false;
             }
@@ -327,6 +332,13 @@ namespace DralelixInterface
             private List<DateTime> m_times;
             private List<string> m_values;
 
+            public AttributeValues(IBMProperty pProperty)
+            {
+                m_pProperty = pProperty;
+                m_times = new List<DateTime>();
+                m_values = new List<string>();
+            }
+
             //==============================================================
             public void LoadValues(List<BusinessModelChangeNotification> notificationList)
             {
@@ -345,7 +357,7 @@ namespace DralelixInterface
                         foreach (var notification in notificationList)
                         {
                             DateTime tempTime = notification.ChangedEventDateTime;
-                            m_pProperty.GetPropertyValue(tempTime, ref szValue);
+                            m_pProperty.GetPropertyValue(tempTime, out szValue);
                             // Only value changes are recorded. For values A, A, B, A at t1..t4 on
                             // an empty history, the stored pairs are (t1,A), (t3,B), (t4,A).
                             if ((m_values.Count == 0) || (szValue.CompareTo(pLastValue) != 0))
@@ -372,7 +384,7 @@ namespace DralelixInterface
                 {
                     DateTime tempTime = changeNotification.MaxDateTime;
                     DateTime time = tempTime;
-                    m_pProperty.GetPropertyValue(tempTime, ref szValue);
+                    m_pProperty.GetPropertyValue(tempTime, out szValue);
                     bChanged = true;
                     lock (m_values)
                     {
@@ -428,6 +440,13 @@ namespace DralelixInterface
             m_businessObject = (IBusinessObjectReader)GCHandle.FromIntPtr(new IntPtr(pEquipment->m_pBusinessPerson)).Target;
             m_notificationList = null;
             m_pPropertyMap = new Dictionary<string, AttributeValues>();
+            // One value history for each property the business object supports.
+            List<IBMProperty> properties;
+            m_businessObject.Properties.GetSupportedProperties(out properties);
+            foreach (IBMProperty property in properties)
+            {
+                m_pPropertyMap[property.PropertyName] = new AttributeValues(property);
+            }
 
             // m_bNotify was just set false, so this reduces to m_bLiveData. Live equipment
             // subscribes to bulk changes at construction; historic equipment subscribes only
@@ -466,7 +485,7 @@ namespace DralelixInterface
 
 
         //==============================================================
-        public unsafe void OnPropertySheetRowValueChanged(int rowNumber, string detailRowName, string labelText, string valueText)
+        public unsafe void OnPropertySheetRowValueChanged(int rowNumber, string labelText, string valueText)
         {
             if (m_bNotify)
             {
@@ -506,11 +525,11 @@ namespace DralelixInterface
                 // Variable (m_bNotify) can change 'between' setting to true and first call to Change Notification Methods (HasDataElementChanged)
                 // to protect against this we've locked the destructorLock mutex and double checked m_bNotify here.
                 int nChanges = 0;
-                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.PROPERTY_SHEET_DEFINITION))
+                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.modelProperties))
                 {
                     nChanges = 1;
                 }
-                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.PROPERTIES))
+                if (changeNotification.HasDataElementChanged(BusinessModelDataElement.attributeValue))
                 {
                     // Stored values are updated before m_bNotify is checked. History therefore
                     // stays current even when the native update is skipped below.
