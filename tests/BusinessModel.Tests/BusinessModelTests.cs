@@ -10,6 +10,7 @@ using Lanbedex.Dralelix.ClientPackageInterface;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
+using Lanbedex.Dralelix.EventPacketFactory;
 using Lanbedex.Dralelix.EventPacketFactory.Interfaces;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
 using Lanbedex.Dralelix.ReferenceGroup;
@@ -26,7 +27,24 @@ public class BusinessModelTests
     {
         LocalMachineInformation.ApplicationFolder = Root;
         LocalMachineInformation.DynamicAssemblyFolder = Root;
-        Directory.CreateDirectory(Root + "\\DynamicAssemblies\\EventProcessorAssemblies\\");
+        // The run layout: the event processor plug-ins in DynamicAssemblies\EventProcessorAssemblies\.
+        string folder = Directory.CreateDirectory(Root + "\\DynamicAssemblies\\EventProcessorAssemblies\\").FullName;
+        foreach (string part in new[] { "034", "035", "036", "037", "038", "039", "040" })
+            foreach (string dll in Directory.GetFiles(Directory.GetDirectories(AppDomain.CurrentDomain.BaseDirectory + "/../../../../", part + "_*")[0] + "/bin/Debug", "*Events.dll"))
+                File.Copy(dll, Path.Combine(folder, Path.GetFileName(dll)));
+        Other = Packets(Services(99));
+    }
+
+    static IGeneralServicesManager Services(uint clientId)
+    {
+        Mock<IGeneralServicesManager> services = new Mock<IGeneralServicesManager>();
+        services.Setup(s => s.GetClientId()).Returns(new ClientId(clientId));
+        return services.Object;
+    }
+
+    static IEventPacketFactory Packets(IGeneralServicesManager services)
+    {
+        return new EventPacketFactoryInstanceManager().GetEventPacketFactoryForShift(services, new ShiftId("S1"), (out long major, DateTime t) => { major = 1; return 0; });
     }
 
     // The EQUIPMENT reference group the model reads its equipment from, built by the data token group plug-in.
@@ -52,14 +70,13 @@ public class BusinessModelTests
         IPackageInterface package = null;
         Assert.True(factory.GetPackageInterface(BusinessModelPackageDefinitionConstants.INTERFACE_NAME, ref package));
 
-        Mock<IGeneralServicesManager> services = new Mock<IGeneralServicesManager>();
-        services.Setup(s => s.GetClientId()).Returns(new ClientId(clientId));
+        IGeneralServicesManager services = Services(clientId);
         IReferenceGroup fleet = Fleet();
         Mock<IReferenceDataStore> reference = new Mock<IReferenceDataStore>();
         reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "EQUIPMENT", It.IsAny<long>(), out fleet)).Returns(true);
         IReferenceDataStore store = reference.Object;
         IBusinessModelManager manager = (IBusinessModelManager)package;
-        manager.Initialise(ref store, false, new Mock<IEventPacketFactory>().Object, services.Object, "TEST");
+        manager.Initialise(ref store, false, Packets(services), services, "TEST");
         return manager;
     }
 
@@ -70,9 +87,18 @@ public class BusinessModelTests
         return equipment;
     }
 
-    static StatusChangeEvent Status(long key, string status)
+    // Events as they arrive from another client: handed to the model, applied by the processor plug-ins.
+    static readonly IEventPacketFactory Other;
+
+    static void Apply(IBusinessModel model, params EventPacket[] events)
     {
-        return new StatusChangeEvent(key, Start, false, false, status, "PRIMARY", false, 0, new ClientId(1));
+        bool referenceDataFound;
+        model.ProcessEventPacketBatch(new EventPacketSet(events), new EventPacketSet(), 0, out referenceDataFound);
+    }
+
+    static EventPacket Status(string equipment, string status)
+    {
+        return Other.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment(equipment, status, "PRIMARY", "PIT", Start, null);
     }
 
     static bool WaitFor(Func<bool> condition)
@@ -82,17 +108,17 @@ public class BusinessModelTests
     }
 
     [Fact]
-    public void StatusChangeIsReadBackAndNotified()
+    public void StatusEventIsAppliedByItsProcessorReadBackAndNotified()
     {
         IBusinessModelManager manager = StartManager(1);
         IBusinessModel model = manager.GetRealTimeBusinessModel();
         List<BusinessModelChangeNotification> seen = new List<BusinessModelChangeNotification>();
         model.OnBusinessObjectChanged += (sender, n) => { lock (seen) seen.Add(n); };
 
-        IBusinessObjectEquipment truck = Equipment(model, "TRK01");
-        truck.AddStatusChange(Status(11, "LOADING"));
+        Apply(model, Status("TRK01", "LOADING"));
 
-        Assert.Equal("LOADING", truck.GetPrimaryStatus().Code);
+        IBusinessObjectEquipment truck = Equipment(model, "TRK01");
+        Assert.True(WaitFor(() => truck.GetPrimaryStatus().Code == "LOADING"));
         Assert.True(WaitFor(() => { lock (seen) return seen.Exists(n => n.HasDataElementChanged(BusinessModelDataElement.status)); }));
         manager.CloseDownBusinessModel();
     }
@@ -102,8 +128,9 @@ public class BusinessModelTests
     {
         IBusinessModelManager manager = StartManager(2);
         IBusinessModel model = manager.GetRealTimeBusinessModel();
-        Equipment(model, "TRK01").AddMeasure(new MeasureReading(21, Start, false, "TONNES", 100, false, 0, new ClientId(1)));
-        Equipment(model, "TRK02").AddMeasure(new MeasureReading(22, Start.AddMinutes(5), false, "TONNES", 50, false, 0, new ClientId(1)));
+        Apply(model, Other.Measure.CreateMeasureEventSummedMeasureAgainstEquipment("TRK01", "TONNES", 100, "PIT", Start, null),
+            Other.Measure.CreateMeasureEventSummedMeasureAgainstEquipment("TRK02", "TONNES", 50, "PIT", Start.AddMinutes(5), null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
 
         BusinessObjectQuery query = model.CreateQueryObject(BusinessObjectQueryType.totalSummedMeasure);
         query.SetParameter(BusinessObjectQueryParameters.measureCode, "TONNES");
@@ -121,7 +148,9 @@ public class BusinessModelTests
     public void SnapshotTakenAtCloseDownIsRestoredAtTheNextStart()
     {
         IBusinessModelManager first = StartManager(3);
-        Equipment(first.GetRealTimeBusinessModel(), "TRK03").AddStatusChange(Status(31, "DELAY"));
+        IBusinessModel model = first.GetRealTimeBusinessModel();
+        Apply(model, Status("TRK03", "DELAY"));
+        Assert.True(WaitFor(() => Equipment(model, "TRK03").GetPrimaryStatus().Code == "DELAY"));
         first.CloseDownBusinessModel();
 
         IBusinessModelManager second = StartManager(3);
@@ -136,14 +165,28 @@ public class BusinessModelTests
         IBusinessModel model = manager.GetRealTimeBusinessModel();
         IBMAlarm raised = null;
         model.OnAlarmRaised += (sender, alarm) => raised = alarm;
-        IBusinessObjectEquipment truck = Equipment(model, "TRK01");
+        string alarmId = BMAlarmNoPrimaryOperator.ConstructAlarmId(41);
 
-        truck.ProcessAlarmEvent(new BMAlarmNoPrimaryOperator(truck, 41, "Truck TRK01", Start, BMAlarmPriority.High, 0, 41));
+        Apply(model, Other.Alarm.CreateEquipmentNoPrimaryOperatornAlarmEvent("TRK01", Start, 41, alarmId, "BM", null));
 
+        Assert.True(WaitFor(() => raised != null));
         List<IBMAlarm> active;
-        truck.GetActiveAlarms(out active);
-        Assert.Equal(BMAlarmNoPrimaryOperator.ConstructAlarmId(41), raised.AlarmId);
-        Assert.Same(raised, Assert.Single(active));
+        Equipment(model, "TRK01").GetActiveAlarms(out active);
+        Assert.Equal(alarmId, Assert.Single(active).AlarmId);
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
+    public void ShiftStartEventIsSeenByShiftListeners()
+    {
+        IBusinessModelManager manager = StartManager(5);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        bool changed = false;
+        model.OnShiftInformationChanged += () => changed = true;
+
+        Apply(model, Other.System.CreateSystemShiftStartEvent("PIT", Start, 'A', 1, "C1"));
+
+        Assert.True(WaitFor(() => changed));
         manager.CloseDownBusinessModel();
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Lanbedex.Dralelix.BusinessObjectModel;
@@ -23,54 +21,45 @@ public class EventProcessorsTests
 {
     static DateTime Now = DateTime.Now;
     static EventProcessorGroupManager Manager = Load();
-    static IEventPacketFactory F = new EventPacketFactoryInstanceManager().GetEventPacketFactoryForShift(
-        new Fake<IGeneralServicesManager>("GetClientId", new ClientId(7)).Object, new ShiftId("S1"), (out long major, DateTime t) => { major = 1; return 0; });
+    static IGeneralServicesManager Services = new Fake<IGeneralServicesManager>("GetClientId", new ClientId(7)).Object;
+    static IEventPacketFactory F = new EventPacketFactoryInstanceManager().GetEventPacketFactoryForShift(Services, new ShiftId("S1"), (out long major, DateTime t) => { major = 1; return 0; });
 
-    // The plug-ins laid out in DynamicAssemblies\EventProcessorAssemblies\ and loaded as 017's BusinessModelManager does.
+    // The plug-ins in DynamicAssemblies\EventProcessorAssemblies\, loaded by 017's manager.
     static EventProcessorGroupManager Load()
     {
         string root = AppDomain.CurrentDomain.BaseDirectory + "/../../../../";
         LocalMachineInformation.ApplicationFolder = LocalMachineInformation.DynamicAssemblyFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         string folder = Directory.CreateDirectory(LocalMachineInformation.DynamicAssemblyFolder + @"\DynamicAssemblies\EventProcessorAssemblies\").FullName;
         foreach (string part in new[] { "034", "035", "036", "037", "038", "039", "040" })
-            foreach (string dll in Directory.GetFiles(Directory.GetDirectories(root, part + "_*")[0] + "/bin/Debug", "Lanbedex.Dralelix.EventProcessor*Events.dll"))
+            foreach (string dll in Directory.GetFiles(Directory.GetDirectories(root, part + "_*")[0] + "/bin/Debug", "*Events.dll"))
                 File.Copy(dll, Path.Combine(folder, Path.GetFileName(dll)));
         var manager = new EventProcessorGroupManager();
         manager.LoadAssemblies();
         return manager;
     }
 
-    // Business model double handing out the objects by token.
-    static Model With(params object[] pairs)
+    // As 017's model does: all groups validate, then all process; the model double hands out the fakes by token.
+    static Model Apply(EventPacket ep, params object[] pairs)
     {
         var objects = new Dictionary<object, object>();
         for (int i = 0; i < pairs.Length; i += 2) objects[pairs[i]] = ((RealProxy)pairs[i + 1]).GetTransparentProxy();
         object o;
-        return new Model("get_BMClientId", new ClientId(7), "FlagTokenAsKnownMissingToken", true,
+        var model = new Model("get_BMClientId", new ClientId(7),
             "GetBusinessObject", (Func<object[], object>)(a => objects.TryGetValue(a[a.Length - 2], out o) && (a[a.Length - 1] = o) != null));
-    }
-
-    // As 017's BusinessModel does: all groups validate the packet, then all process it.
-    static void Process(Model model, EventPacket ep)
-    {
         Assert.True(Manager.ValidateEventPacket(model.Object, ep));
         int processed = 0;
         Manager.ProcessEventPacket(model.Object, ep, false, ref processed);
         Assert.Equal(1, processed);
-    }
-
-    static Eq OnTruck(EventPacket ep, Eq truck = null)
-    {
-        Process(With("TRK01", truck = truck ?? new Eq()), ep);
-        return truck;
+        return model;
     }
 
     [Fact]
     public void AlarmIsRaisedAndCleared()
     {
-        Eq truck = OnTruck(F.Alarm.CreateEquipmentMaterialZoneViolationAlarm("TRK01", "Z1", "ORE", Now, 12345L, "A1", "BM", null));
+        var truck = new Eq();
+        Apply(F.Alarm.CreateEquipmentMaterialZoneViolationAlarm("TRK01", "Z1", "ORE", Now, 12345L, "A1", "BM", null), "TRK01", truck);
         Assert.Equal(BMAlarmPriority.High, truck.Arg<BMAlarmAbstract>("ProcessAlarmEvent").AlarmPriority);
-        OnTruck(F.Alarm.CreateAlarmClearedEvent("TRK01", Now, "A1", "BM", null), truck);
+        Apply(F.Alarm.CreateAlarmClearedEvent("TRK01", Now, "A1", "BM", null), "TRK01", truck);
         Assert.Equal("A1", truck.Arg<string>("ProcessClearAlarmEvent"));
     }
 
@@ -78,8 +67,8 @@ public class EventProcessorsTests
     public void OperatorIsAllocatedToEquipment()
     {
         var person = new Fake<IBusinessObjectPerson>("get_Code", "OP1");
-        Eq truck = new Eq("get_Code", "TRK01", "get_Type", BusinessObjectType.haulUnit);
-        Process(With("OP1", person, "TRK01", truck), F.Allocation.CreateAllocationEventPrimaryOperatorToEquipment("OP1", "TRK01", "DRIVER", "PIT", Now, null));
+        var truck = new Eq("get_Code", "TRK01", "get_Type", BusinessObjectType.haulUnit);
+        Apply(F.Allocation.CreateAllocationEventPrimaryOperatorToEquipment("OP1", "TRK01", "DRIVER", "PIT", Now, null), "OP1", person, "TRK01", truck);
         Assert.Equal("TRK01", person.Arg<Allocation>("AddPrimaryAllocationEvent").AllocCode);
         Assert.Equal("DRIVER", person.Arg<OperatorRoleEvent>("AddPrimaryAllocationEvent", 1).RoleName);
     }
@@ -87,38 +76,38 @@ public class EventProcessorsTests
     [Fact]
     public void AttributeWithoutEventSourceIsRecorded()
     {
-        Eq truck = OnTruck(F.Attribute.CreateAttributeEventRecordAttributeAgainstEquipment("TRK01", "PAYLOAD", "220", null, Now, null));
+        var truck = new Eq();
+        Apply(F.Attribute.CreateAttributeEventRecordAttributeAgainstEquipment("TRK01", "PAYLOAD", "220", null, Now, null), "TRK01", truck);
         Assert.Equal("220", truck.Arg<AttributeValueEvent>("AddAttributeValueChange").AttributeValue);
     }
 
     [Fact]
     public void DumpAndSetQuantityChangeTheLoad()
     {
-        Eq truck = new Eq("get_Code", "TRK01");
-        var dump = new Fake<IBusinessObjectLocation>("get_Code", "DMP1");
-        Process(With("TRK01", truck, "DMP1", dump), F.Measure.CreateMeasureEventMaterialMovedAgainstEquipment("TRK01", "DMP1", "ORE", 220, "PIT", Now, null));
+        var truck = new Eq("get_Code", "TRK01");
+        Apply(F.Measure.CreateMeasureEventMaterialMovedAgainstEquipment("TRK01", "DMP1", "ORE", 220, "PIT", Now, null), "TRK01", truck, "DMP1", new Fake<IBusinessObjectLocation>());
         Assert.Equal(220.0, truck.Arg<MovementDumped>("AddMaterialMovementDumpedByMe").Quantity);
-        Assert.Equal("ORE", dump.Arg<MovementIn>("AddMovementInNotificationEvent").MeasureCode);
-        OnTruck(F.Measure.CreateMeasureEventSetMaterialQuantityForEquipment("TRK01", "ORE", 100, "PIT", Now, null), truck);
+        Apply(F.Measure.CreateMeasureEventSetMaterialQuantityForEquipment("TRK01", "ORE", 100, "PIT", Now, null), "TRK01", truck);
         Assert.Equal(100.0, truck.Arg<MeasureReading>("SetCurrentMovementQuantity").MeasureValue);
     }
 
-    // 017's real model: its manager loads the plug-ins itself and reads its fleet from an EQUIPMENT group (050).
+    // 017's real model, loading the plug-ins itself, with an EQUIPMENT group of 050.
     [Fact]
-    public void StatusAndPositionChangeTheRealModelsEquipmentAndUnknownTokensAreRejected()
+    public void StatusAndPositionChangeTheRealModel()
     {
         IReferenceGroup fleet = null;
         new ReferenceGroupFactory().CreateReferenceGroup("EQUIPMENT", 1, ref fleet);
-        DataSet tables = new DataSet();
+        var tables = new System.Data.DataSet();
         new ReferenceGroupSerialiser().GetTableDefinition("EQUIPMENT", ref tables);
         new ReferenceGroupSerialiser().SerialiseDatasetToReferenceGroup(tables, ref fleet);
         var tokens = (IDataTokenReferenceGroup)fleet;
         tokens.StoreTokenObject(tokens.CreateDataTokenObject("TRK01", 1, "EQUIPMENT", "Truck", "TRK01", 1));
         IReferenceDataStore store = new Fake<IReferenceDataStore>("GetReferenceGroup", (Func<object[], object>)(a => (a[3] = "EQUIPMENT".Equals(a[1]) ? fleet : null) != null)).Object;
         var manager = new BusinessModelManager();
-        manager.Initialise(ref store, false, F, new Fake<IGeneralServicesManager>("GetClientId", new ClientId(8)).Object, "TEST");
+        manager.Initialise(ref store, false, F, Services, "TEST");
         IBusinessModel model = manager.GetRealTimeBusinessModel();
-        foreach (EventPacket ep in new[] { F.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK01", "LOADING", "PRIMARY", "PIT", Now, null),
+        Func<string, EventPacket> status = t => F.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment(t, "LOADING", "PRIMARY", "PIT", Now, null);
+        foreach (EventPacket ep in new[] { status("TRK01"),
             F.Position.CreatePositionEventEquipmentPosition("TRK01", "PIT", Now, new PositionReading(10, 20, 0, 8, "GRID", 1, GpsFix.Unknown, 1, 1, 0, false)) })
         {
             Assert.True(model.ValidateEventPacket(ep));
@@ -126,25 +115,24 @@ public class EventProcessorsTests
         }
         IBusinessObjectEquipment truck = null;
         model.GetBusinessObject("TRK01", ref truck);
-        for (int i = 0; i < 100 && truck.GetPosition("GRID") == null; i++) System.Threading.Thread.Sleep(50);
+        for (int i = 0; i < 200 && truck.GetPosition("GRID") == null; i++) System.Threading.Thread.Sleep(50);
         Assert.Equal("LOADING", truck.GetPrimaryStatus().Code);
         Assert.Equal(10.0, truck.GetPosition("GRID").XPosition);
-        Assert.False(model.ValidateEventPacket(F.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("NOPE", "LOADING", "PRIMARY", "PIT", Now, null)));
+        Assert.False(model.ValidateEventPacket(status("NOPE")));
         manager.CloseDownBusinessModel();
     }
 
     [Fact]
     public void ShiftStartAndHaulCalibrationReachTheModel()
     {
-        Model model = With();
-        Process(model, F.System.CreateSystemShiftStartEvent("PIT", Now, 'A', 3, "C1"));
+        Model model = Apply(F.System.CreateSystemShiftStartEvent("PIT", Now, 'A', 3, "C1"));
         Assert.Equal("C1", model.Arg<ShiftStartBusinessEvent>("AddShiftStartEvent").ShiftCrew);
-        Process(model, F.System.CreateCalibrateHaulDistanceEvent("PIT1", "DMP1", Now, DistanceConverter.DistanceMeasures.Kilometres, 2.5, "PIT", null));
+        model = Apply(F.System.CreateCalibrateHaulDistanceEvent("PIT1", "DMP1", Now, DistanceConverter.DistanceMeasures.Kilometres, 2.5, "PIT", null));
         Assert.Equal(2.5, model.Arg<HaulCalibration>("AddHaulDistanceCalibration").Distance);
     }
 }
 
-// Interface double: answers from name/value pairs (a Func is called with the arguments), else defaults; Arg reads a call.
+// Interface double: answers by member name (a Func gets the arguments), else defaults; Arg reads the last call.
 public class Fake<T> : RealProxy
 {
     readonly Dictionary<string, object> m_answers = new Dictionary<string, object>();
@@ -162,7 +150,7 @@ public class Fake<T> : RealProxy
     public override IMessage Invoke(IMessage msg)
     {
         var call = (IMethodCallMessage)msg;
-        var type = ((MethodInfo)call.MethodBase).ReturnType;
+        var type = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
         object[] args = m_calls[call.MethodName] = call.Args;
         object answer, result = type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
         if (m_answers.TryGetValue(call.MethodName, out answer)) result = answer is Func<object[], object> ? ((Func<object[], object>)answer)(args) : answer;

@@ -45,7 +45,7 @@ namespace Lanbedex.Dralelix.EventProcessors.AllocationEvents
             //Check PrimaryToken exists
             BusinessObjectType proposedPrimaryType = BusinessObjectType.location;
             BusinessObjectType proposedAllocationType = BusinessObjectType.location;
-            // For example, CodePersonPrimaryAloctnLoc gives a Person primary and a Location
+            // For example, ALLOCATE_PERSON_TO_LOCATION gives a Person primary and a Location
             // allocation, so the token is read from LOCATION.
             GetBusinessObjectTypes(eventPacket.EventType, ref proposedPrimaryType, ref proposedAllocationType);
 

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using DralelixInterface;
+using Lanbedex.Dralelix.ClientDatabase;
+using Lanbedex.Dralelix.ClientLayerObjectBuilder.Exceptions;
+using Lanbedex.Dralelix.ClientLayerObjectBuilder.Interfaces;
+using Lanbedex.Dralelix.Common;
+using Lanbedex.Dralelix.Factory;
+using Xunit;
+
+// The start as the host does it: DralelixInterface's entry, the loader and the builder's Initialise
+// with the plug-ins build.sh lays out in run/, on the SQL Server and Dralelix server stand-ins.
+public class StartTests : IDisposable
+{
+    static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+    static readonly string Run = Path.Combine(Root, "run");
+    readonly string m_folder = Path.Combine(Path.GetTempPath(), "StartTests" + Guid.NewGuid().ToString("N"));
+    readonly List<Process> m_standIns = new List<Process>();
+
+    static StartTests()
+    {
+        // The plug-ins' own references lie beside the host in the run folder.
+        AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+        {
+            string file = Path.Combine(Run, new AssemblyName(e.Name).Name + ".dll");
+            return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+        };
+    }
+
+    string StartStandIn(string program, string arguments)
+    {
+        Process p = Process.Start(new ProcessStartInfo(program, arguments)
+            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+        m_standIns.Add(p);
+        string line;
+        while (!(line = p.StandardOutput.ReadLine()).Contains("listening")) { }
+        return line;
+    }
+
+    [Fact]
+    public void HostConnectsAndLoadsHistoricData()
+    {
+        LocalMachineInformation.ApplicationFolder = m_folder;
+        LocalMachineInformation.DynamicAssemblyFolder = Run;
+        string settings = ConfigurationManager.GetMachineConfigurationFolderPath();
+        foreach (string file in Directory.GetFiles(Path.Combine(Run, "Lanbedex", "DRALELIX", "Configuration")))
+            File.Copy(file, Path.Combine(settings, Path.GetFileName(file)));
+
+        string sql = StartStandIn("dotnet", "\"" + Path.Combine(Root, "stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll") + "\" 0 \"" + m_folder + "\"");
+        ClientDatabaseConnectionConfiguration database = (ClientDatabaseConnectionConfiguration)
+            ConfigurationManager.GetMachineConfiguration(new ClientDatabaseConnectionConfiguration(), "");
+        database.Server = "127.0.0.1," + sql.Split(',')[1].Split(' ')[0];
+        ConfigurationManager.SetMachineConfiguration(database, "");
+        Environment.SetEnvironmentVariable("SERVICE_PID_DIR", m_folder);
+        File.WriteAllText(Path.Combine(m_folder, "MSSQL$" + database.Server + ".pid"), m_standIns[0].Id.ToString());
+
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        StartStandIn("mono", "\"" + Path.Combine(Run, "DralelixServers.exe") + "\" " + port);
+        foreach (string server in new[] { "EventServer", "GeneralServices", "ReferenceDataServer", "BusinessModel" })
+        {
+            ClientConnectionConfigurationRemoting remoting = (ClientConnectionConfigurationRemoting)
+                ConfigurationManager.GetMachineConfiguration(new ClientConnectionConfigurationRemoting(), server + "ConnectionManager");
+            remoting.PortNumber = port;
+            ConfigurationManager.SetMachineConfiguration(remoting, server + "ConnectionManager");
+        }
+
+        ManualResetEvent connected = new ManualResetEvent(false), loaded = new ManualResetEvent(false);
+        IntPtr clientLayer = DralelixInterfaceDLL.CreateClientLayer(status => { },
+            (eventServer, generalServices, referenceData) => { if (eventServer && generalServices && referenceData) connected.Set(); });
+        DralelixInterfaceDLL.Connect(clientLayer);
+        Assert.True(connected.WaitOne(TimeSpan.FromSeconds(30)));
+
+        DralelixInterfaceDLL.LoadHistoricData(clientLayer, DateTime.Now.AddHours(-1), DateTime.Now, () => loaded.Set());
+        Assert.True(loaded.WaitOne(TimeSpan.FromSeconds(60)));
+        Assert.True(DralelixInterfaceDLL.IsHistoricDataLoaded(clientLayer));
+        DralelixInterfaceDLL.ReleaseClientLayer(clientLayer);
+    }
+
+    [Fact]
+    public void MissingComponentStopsTheStart()
+    {
+        Directory.CreateDirectory(Path.Combine(m_folder, "DynamicAssemblies", "ClientComponentAssemblies"));
+        LocalMachineInformation.DynamicAssemblyFolder = m_folder;
+        IClientLayerObjectBuilder builder = null;
+        new ClientLayerInterfaceFactory().GetInterface(ref builder);
+        Assert.Throws<ClientComponentInterfaceMissingException>(() => builder.Initialise("VIZEX", "Default", false));
+    }
+
+    public void Dispose()
+    {
+        foreach (Process p in m_standIns) p.Kill();
+        if (Directory.Exists(m_folder)) Directory.Delete(m_folder, true);
+    }
+}
