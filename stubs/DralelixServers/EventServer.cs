@@ -1,6 +1,7 @@
 // Stand-in for the Dralelix event server (not in the tree): keeps every event clients submit (in
 // memory), acknowledges each submitted set, keeps each client's subscriptions, sends new events on
 // to the other subscribed clients and answers history and synchronisation requests in chunks.
+// Submitted events also go to the business model server's model.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +23,11 @@ namespace DralelixServers
         {
         }
 
+        /// <summary>
+        /// Raised with each submitted event set once it is kept, before it is acknowledged.
+        /// </summary>
+        public event Action<EventPacketSet> OnEventSetSubmitted;
+
         protected override void Handle(uint clientId, object transportPacket)
         {
             EventServerTransportPacket packet = transportPacket as EventServerTransportPacket;
@@ -42,6 +48,11 @@ namespace DralelixServers
                         {
                             m_events[eventPacket.EventKey] = eventPacket;
                         }
+                    }
+                    Action<EventPacketSet> submittedHandler = OnEventSetSubmitted;
+                    if (submittedHandler != null)
+                    {
+                        submittedHandler(submitted);
                     }
                     Send(clientId, new EventServerTransportPacket(EventServerTransportPacket.MessageType.SubmitEventAck,
                         new EventPacketResult(((EventPacket)submitted[0]).Key, new List<EventPacketKey>())));

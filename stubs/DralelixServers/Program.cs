@@ -52,10 +52,12 @@ namespace DralelixServers
             }
 
             ServerState state = new ServerState();
-            RemotingServices.Marshal(new EventServer(state), RemotingConstants.EventServerRemoteUri);
+            EventServer eventServer = new EventServer(state);
+            ReferenceDataServer referenceDataServer = new ReferenceDataServer(state, dataFolder);
+            RemotingServices.Marshal(eventServer, RemotingConstants.EventServerRemoteUri);
             RemotingServices.Marshal(new GeneralServicesServer(state), RemotingConstants.GeneralServicesRemoteUri);
-            RemotingServices.Marshal(new ReferenceDataServer(state, dataFolder), RemotingConstants.ReferenceDataRemoteUri);
-            RemotingServices.Marshal(new BusinessModelServer(state), RemotingConstants.BusinessModelServerRemoteUri);
+            RemotingServices.Marshal(referenceDataServer, RemotingConstants.ReferenceDataRemoteUri);
+            RemotingServices.Marshal(new BusinessModelServer(state, eventServer, referenceDataServer), RemotingConstants.BusinessModelServerRemoteUri);
 
             Console.WriteLine("DralelixServers listening on 127.0.0.1 port(s) " + string.Join(", ", ports.ConvertAll(p => p.ToString()).ToArray()));
             Console.Out.Flush();

@@ -2,7 +2,8 @@
 // of the reference data from the files in its data folder (Mapping.xml: the major version and its
 // groups, each with its version, checksum and DataSet file written by the group's own export).
 // Answers the latest major version, its mapping, groups and checksum checks; when Mapping.xml
-// changes it tells the clients about the new major version.
+// changes it tells the clients about the new major version. The business model server's model
+// reads its reference groups from here too.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -181,7 +182,35 @@ namespace DralelixServers
 
         private ReferenceGroupGenericObject GetGroup(RequestReferenceGroup request)
         {
-            PublishedGroup published = Find(request.ReferenceGroupType, request.ReferenceGroupName, request.ReferenceGroupVersion);
+            return Read(Find(request.ReferenceGroupType, request.ReferenceGroupName, request.ReferenceGroupVersion));
+        }
+
+        /// <summary>
+        /// The published major version (-1 for none) and its activation time.
+        /// </summary>
+        public long GetMajorVersion(out DateTime activation)
+        {
+            lock (m_lock)
+            {
+                activation = m_activation;
+                return m_majorVersion;
+            }
+        }
+
+        /// <summary>
+        /// The group of that type and name in the published major version, or null.
+        /// </summary>
+        public ReferenceGroupGenericObject GetPublishedGroup(string type, string name)
+        {
+            lock (m_lock)
+            {
+                return Read(m_groups.Find(published => string.Equals(published.Type, type, StringComparison.OrdinalIgnoreCase) &&
+                                                       string.Equals(published.Name, name, StringComparison.OrdinalIgnoreCase)));
+            }
+        }
+
+        private ReferenceGroupGenericObject Read(PublishedGroup published)
+        {
             if (published == null)
             {
                 return null;

@@ -6,12 +6,15 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using Lanbedex.Dralelix.BusinessObjectModel;
+using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.ClientComponentFactoryInterface;
 using Lanbedex.Dralelix.ClientPackageInterface;
 using Lanbedex.Dralelix.ClientSubscriptionManager.Interfaces;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.CommunicationsManager.Interfaces;
+using Lanbedex.Dralelix.EventPacketFactory;
 using Lanbedex.Dralelix.EventStore.Interfaces;
 using Lanbedex.Dralelix.GeneralServices.Interfaces;
 using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
@@ -139,6 +142,43 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         Assert.Equal(success, manager.UpdateReferenceDataStore(store.Object));
         Assert.Equal(2, group.ReferenceDataSet.Tables["RD_STATUSCLASSDEFINITION_StatusClassDefinition"].Rows.Count);
         store.Verify(s => s.RecordVersion(It.Is<ReferenceVersionMapping>(m => m.MajorVersion == 1)));
+    }
+
+    // The servers stand-in answers with its 017 model, fed through its event server.
+    [Fact]
+    public void BusinessModelQueryIsAnsweredByTheServersModel()
+    {
+        var store = new Mock<IEventStoreManager>();
+        ManualResetEvent stored = new(false), answered = new(false);
+        DateTime time = DateTime.Now.AddHours(-1);
+        var tonnes = new EventPacketFactoryInstanceManager().GetEventPacketFactoryForShift(Mock.Of<IGeneralServicesManager>(g => g.GetClientId() == new ClientId(7)), new ShiftId("S1"), (out long major, DateTime t) => { major = 1; return 0; })
+            .Measure.CreateMeasureEventSummedMeasureAgainstEquipment("TRK01", "TONNES", 100, "PIT", time, null);
+        var sender = ConnectEvents("LOADER3", store, new Mock<IClientSubscriptionManager>(), tonnes);
+        store.Setup(s => s.SetMessageProcessedState(It.IsAny<List<EventPacketKey>>(), State.Processed)).Callback(() => stored.Set());
+        sender.Start();
+        Within30s(stored);
+
+        // The client's lightweight model (no plug-ins) hands its query to 031.
+        var gsm = new Mock<IGeneralServicesManager>();
+        var manager = Connect("LOADER4", gsm);
+        Directory.CreateDirectory((LocalMachineInformation.DynamicAssemblyFolder = LocalMachineInformation.ApplicationFolder) + @"\DynamicAssemblies\EventProcessorAssemblies\");
+        IReferenceDataStore noReferenceData = new Mock<IReferenceDataStore>().Object;
+        var models = new BusinessModelManager();
+        models.Initialise(ref noReferenceData, true, null, gsm.Object, "TEST");
+        IBusinessModel model = models.GetRealTimeBusinessModel();
+        BusinessObjectQuery query = model.CreateQueryObject(BusinessObjectQueryType.totalSummedMeasure);
+        query.SetParameter(BusinessObjectQueryParameters.measureCode, "TONNES");
+        query.StartDateTime = time.AddMinutes(-1);
+        query.EndDateTime = time.AddMinutes(1);
+        double total = 0;
+        model.OnQueryResultReturned += (submitted, id, result) => { result.GetResult(ref total); answered.Set(); };
+        model.SubmitQueryAsync("tonnes", query);
+        manager.EnableBusinessModelServerCommunications(model);
+        manager.SetClientId(gsm.Object.GetClientId());
+        manager.Start();
+        Within30s(answered);
+        Assert.Equal(100, total);
+        models.CloseDownBusinessModel();
     }
 
     [Fact]

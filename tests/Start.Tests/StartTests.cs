@@ -40,6 +40,7 @@ public class StartTests : IDisposable
         m_standIns.Add(p);
         string line;
         while (!(line = p.StandardOutput.ReadLine()).Contains("listening")) { }
+        new Thread(() => p.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
         return line;
     }
 

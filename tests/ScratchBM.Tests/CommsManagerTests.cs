@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using Lanbedex.Dralelix.BusinessObjectModel;
+using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
+using Lanbedex.Dralelix.ClientComponentFactoryInterface;
+using Lanbedex.Dralelix.ClientPackageInterface;
+using Lanbedex.Dralelix.ClientSubscriptionManager.Interfaces;
+using Lanbedex.Dralelix.Common;
+using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
+using Lanbedex.Dralelix.CommunicationsManager.Interfaces;
+using Lanbedex.Dralelix.EventPacketFactory;
+using Lanbedex.Dralelix.EventStore.Interfaces;
+using Lanbedex.Dralelix.GeneralServices.Interfaces;
+using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
+using Moq;
+using Xunit;
+using State = Lanbedex.Dralelix.Common.MessageProcessedStateConstants.MessageProcessedState;
+
+// The servers stand-in on a free port of 127.0.0.1; the client settings point at it.
+public class ServersFixture : IDisposable
+{
+    private readonly Process m_servers;
+
+    public ServersFixture()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        DirectoryInfo root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(root.FullName, "stubs"))) root = root.Parent;
+        m_servers = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(root.FullName, "stubs/DralelixServers/bin/Debug/DralelixServers.exe") + "\" " + port)
+            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true });
+        while (!m_servers.StandardOutput.ReadLine().Contains("listening")) { }
+        new Thread(() => { string l; while ((l = m_servers.StandardError.ReadLine()) != null) { System.IO.File.AppendAllText("/tmp/scratch_servers.log", "ERR " + l + "\n"); } }) { IsBackground = true }.Start();
+        new Thread(() => { string l; while ((l = m_servers.StandardOutput.ReadLine()) != null) { System.IO.File.AppendAllText("/tmp/scratch_servers.log", l + "\n"); } }) { IsBackground = true }.Start();
+
+        LocalMachineInformation.ApplicationFolder = Path.Combine(Path.GetTempPath(), "CommsManagerTests" + Guid.NewGuid().ToString("N"));
+        foreach (string tag in new[] { "EventServer", "GeneralServices", "ReferenceDataServer", "BusinessModel" })
+            ConfigurationManager.SetMachineConfiguration(new ClientConnectionConfigurationRemoting { ServerAddress = "127.0.0.1", PortNumber = port, PollInterval = 1 }, tag + "ConnectionManager");
+    }
+
+    public void Dispose()
+    {
+        m_servers.Kill();
+    }
+}
+
+public class CommsManagerTests : IClassFixture<ServersFixture>
+{
+    private static void Within30s(WaitHandle done) => Assert.True(done.WaitOne(30000));
+
+    // The plug-in loaded as the client layer does, with its client id from the server.
+    private static ICommunicationsManager Connect(string equipment, Mock<IGeneralServicesManager> gsm)
+    {
+        var factory = (IClientComponentFactory)Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lanbedex.Dralelix.CommunicationsManager.dll"))
+            .CreateInstance("Lanbedex.Dralelix.Factory.ClientComponentFactory");
+        IPackageInterface package = null;
+        Assert.True(factory.GetPackageInterface(CommunicationsManagerPackageDefinitionConstants.INTERFACE_NAME, ref package));
+        gsm.Setup(g => g.EquipmentCode).Returns(equipment);
+        gsm.Setup(g => g.GetNotifications(true, State.Unprocessed, It.IsAny<int>())).Returns(new NotificationPacketSet());
+        var manager = (ICommunicationsManager)package;
+        manager.Initialise("TEST", gsm.Object);
+        manager.EnableGeneralServicesCommunications();
+        var clientId = manager.GetClientIdFromGeneralServicesServer();
+        Assert.NotNull(clientId);
+        gsm.Setup(g => g.GetClientId()).Returns(clientId);
+        return manager;
+    }
+
+    private static ICommunicationsManager ConnectEvents(string equipment, Mock<IEventStoreManager> store, Mock<IClientSubscriptionManager> subs, EventPacket upload)
+    {
+        var gsm = new Mock<IGeneralServicesManager>();
+        var manager = Connect(equipment, gsm);
+        store.SetupSequence(s => s.GetEvents(true, State.Unprocessed, It.IsAny<int>())).Returns(new EventPacketSet(upload == null ? new EventPacket[0] : new[] { upload })).Returns(new EventPacketSet());
+        subs.Setup(s => s.GetSubscriptions(true, State.Unprocessed)).Returns(new ClientSubscribedItemSet());
+        manager.EnableEventCommunications(store.Object, subs.Object, null, null, null, null, false);
+        manager.SetClientId(gsm.Object.GetClientId());
+        return manager;
+    }
+
+    private static EventPacket NewEvent() =>
+        new EventPacket(DateTime.Now, new ClientId(7), 1, "TRUCK1", "EQUIPMENT", 1, new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST", new PositionReading(), new DataElement[0]);
+
+    [Fact]
+    public void LocalEventsAreUploadedAndAcknowledged()
+    {
+        var store = new Mock<IEventStoreManager>();
+        ManualResetEvent acknowledged = new(false), connected = new(false);
+        var eventPacket = NewEvent();
+        var manager = ConnectEvents("LOADER1", store, new Mock<IClientSubscriptionManager>(), eventPacket);
+        store.Setup(s => s.SetMessageProcessedState(It.Is<List<EventPacketKey>>(k => k.Contains(eventPacket.Key)), State.Processed)).Callback(() => acknowledged.Set());
+        manager.OnConnectionEstablished += subsystem => { if (subsystem == ConnectionSubsystem.Events) connected.Set(); };
+        manager.Start();
+        Within30s(connected);
+        Within30s(acknowledged);
+    }
+
+    [Fact]
+    public void AnotherClientsEventArrivesLive()
+    {
+        var subscriptions = new Mock<IClientSubscriptionManager>();
+        ManualResetEvent subscribed = new(false), received = new(false);
+        var receiver = ConnectEvents("TRUCK1", new Mock<IEventStoreManager>(), subscriptions, null);
+        var all = new ClientSubscribedItem(new ClientId(1), new EventCategory(EventCategoryCode.ALL), new EventType(EventTypeCode.ALL_EVENTS), "ALL", "ALL", "all");
+        subscriptions.Setup(s => s.GetNumberSubscriptions()).Returns(1);
+        subscriptions.SetupSequence(s => s.GetSubscriptions(true, State.Unprocessed)).Returns(new ClientSubscribedItemSet { all }).Returns(new ClientSubscribedItemSet());
+        subscriptions.Setup(s => s.SetSubscriptionProcessedState(It.IsAny<ClientRequestId>(), State.Processed)).Callback(() => subscribed.Set());
+        var sent = NewEvent();
+        receiver.OnIncomingEventPacket += e => { if (e.Key.Equals(sent.Key)) received.Set(); };
+        receiver.Start();
+        Within30s(subscribed);
+
+        var sender = ConnectEvents("LOADER2", new Mock<IEventStoreManager>(), new Mock<IClientSubscriptionManager>(), sent);
+        sender.Start();
+        Within30s(received);
+    }
+
+    [Fact]
+    public void ReferenceDataStoreIsBroughtUpToDate()
+    {
+        var gsm = new Mock<IGeneralServicesManager>();
+        var manager = Connect("TRUCK2", gsm);
+        var store = new Mock<IReferenceDataStore>();
+        long noVersion = 0;
+        var success = ReferenceGroupRequestResult.RefGroupRequest.Success;
+        store.Setup(s => s.GetMajorVersion(out noVersion)).Returns(success);
+        var required = new List<RequestReferenceGroup> { new RequestReferenceGroup("StatusClassDefinition", "StatusClassDefinition", 1, gsm.Object.GetClientId()) };
+        store.Setup(s => s.GetRequiredReferenceGroups(It.Is<ReferenceVersionMapping>(m => m.MajorVersion == 1), out required)).Returns(true);
+        var invalid = new SortedList<string, RequestReferenceGroup>();
+        store.Setup(s => s.ValidateStoredReferenceGroups(It.IsAny<ReferenceVersionMapping>(), out invalid)).Returns(true);
+        ReferenceGroupGenericObject group = null;
+        store.Setup(s => s.SubmitReferenceGroup(It.IsAny<ReferenceGroupGenericObject>())).Callback<ReferenceGroupGenericObject>(g => group = g);
+        manager.EnableReferenceDataCommunications(store.Object);
+        manager.SetClientId(gsm.Object.GetClientId());
+
+        Assert.Equal(success, manager.UpdateReferenceDataStore(store.Object));
+        Assert.Equal(2, group.ReferenceDataSet.Tables["RD_STATUSCLASSDEFINITION_StatusClassDefinition"].Rows.Count);
+        store.Verify(s => s.RecordVersion(It.Is<ReferenceVersionMapping>(m => m.MajorVersion == 1)));
+    }
+
+    // The servers stand-in answers with its 017 model, fed through its event server.
+    [Fact]
+    public void BusinessModelQueryIsAnsweredByTheServersModel()
+    {
+        var store = new Mock<IEventStoreManager>();
+        ManualResetEvent stored = new(false), answered = new(false);
+        DateTime time = DateTime.Now.AddHours(-1);
+        var tonnes = new EventPacketFactoryInstanceManager().GetEventPacketFactoryForShift(Mock.Of<IGeneralServicesManager>(g => g.GetClientId() == new ClientId(7)), new ShiftId("S1"), (out long major, DateTime t) => { major = 1; return 0; })
+            .Measure.CreateMeasureEventSummedMeasureAgainstEquipment("TRK01", "TONNES", 100, "PIT", time, null);
+        var sender = ConnectEvents("LOADER3", store, new Mock<IClientSubscriptionManager>(), tonnes);
+        store.Setup(s => s.SetMessageProcessedState(It.IsAny<List<EventPacketKey>>(), State.Processed)).Callback(() => stored.Set());
+        sender.Start();
+        Within30s(stored);
+
+        // The client's lightweight model (no plug-ins) hands its query to 031.
+        var gsm = new Mock<IGeneralServicesManager>();
+        var manager = Connect("TRK01", gsm); gsm.Setup(g => g.ApplicationType).Returns("MDU");
+        Directory.CreateDirectory((LocalMachineInformation.DynamicAssemblyFolder = LocalMachineInformation.ApplicationFolder) + @"\DynamicAssemblies\EventProcessorAssemblies\");
+        IReferenceDataStore noReferenceData = new Mock<IReferenceDataStore>().Object;
+        var models = new BusinessModelManager();
+        models.Initialise(ref noReferenceData, true, null, gsm.Object, "TEST");
+        IBusinessModel model = models.GetRealTimeBusinessModel();
+        BusinessObjectQuery query = model.CreateQueryObject(BusinessObjectQueryType.totalSummedMeasure);
+        query.SetParameter(BusinessObjectQueryParameters.measureCode, "TONNES");
+        query.StartDateTime = time.AddMinutes(-1);
+        query.EndDateTime = time.AddMinutes(1);
+        double total = 0;
+        model.OnQueryResultReturned += (submitted, id, result) => { result.GetResult(ref total); answered.Set(); };
+        model.SubmitQueryAsync("tonnes", query);
+        manager.EnableBusinessModelServerCommunications(model);
+        manager.SetClientId(gsm.Object.GetClientId());
+        manager.Start();
+        Within30s(answered);
+        Assert.Equal(100, total);
+        for (int i = 0; i < 30; i++) { Thread.Sleep(1000); ((ICommunicationsManager)manager).OnPollingTasks(); }
+        System.IO.File.WriteAllText("/tmp/scratch_gsm.log", string.Join("\n", gsm.Invocations));
+        models.CloseDownBusinessModel();
+    }
+
+    [Fact]
+    public void NotificationIsAcknowledgedAndDelivered()
+    {
+        var gsm = new Mock<IGeneralServicesManager>();
+        ManualResetEvent acknowledged = new(false), delivered = new(false);
+        var manager = Connect("TRUCK3", gsm);
+        var notification = new NotificationPacket(NotificationType.displayMessage, gsm.Object.GetClientId(), DateTime.Now, "TRUCK3", "", 1, DateTime.Now.AddHours(1));
+        gsm.SetupSequence(g => g.GetNotifications(true, State.Unprocessed, It.IsAny<int>())).Returns(new NotificationPacketSet { notification }).Returns(new NotificationPacketSet());
+        gsm.Setup(g => g.HandleCommsNotificationAckRecieved(It.Is<List<NotificationPacketKey>>(k => k.Contains(notification.Key)), It.IsAny<List<NotificationPacketKey>>())).Callback(() => acknowledged.Set());
+        gsm.Setup(g => g.HandleCommsNotificationPacketReceieved(It.Is<NotificationPacket>(n => n.Key.Equals(notification.Key)))).Callback(() => delivered.Set());
+        manager.Start();
+        Within30s(acknowledged);
+        Within30s(delivered);
+    }
+
+    [Fact]
+    public void LogMessagesAreUploadedAndAcknowledged()
+    {
+        var gsm = new Mock<IGeneralServicesManager>();
+        ManualResetEvent acknowledged = new(false);
+        var manager = Connect("TRUCK4", gsm);
+        var message = new LogMessagePacket("CCM", "user", DateTime.Now, new string[0], "Info", "CCM_0001", "x", gsm.Object.GetClientId(), new ShiftId(), 1);
+        gsm.SetupSequence(g => g.GetMessages(true, State.Unprocessed, It.IsAny<int>())).Returns(new LogMessagePacketSet { message }).Returns((LogMessagePacketSet)null);
+        gsm.Setup(g => g.SetMessageProcessedState(It.Is<List<LogMessagePacketKey>>(k => k.Contains(message.MessageKey)), State.Processed)).Callback(() => acknowledged.Set());
+        manager.Start();
+        Within30s(acknowledged);
+    }
+}
