@@ -26,8 +26,8 @@ namespace DralelixServers
 
         public BusinessModelServer(ServerState state, EventServer eventServer, ReferenceDataServer referenceData) : base("BusinessModelServer", state)
         {
-            // A fresh folder each run for the model's snapshot and plug-ins: the events it is fed
-            // are kept in memory only.
+            // A fresh folder each run for the model's snapshot and plug-ins, removed once the model
+            // has loaded them: the events it is fed are kept in memory only.
             string root = Path.Combine(Path.GetTempPath(), "DralelixServers" + Process.GetCurrentProcess().Id, "BusinessModelServer");
             LocalMachineInformation.ApplicationFolder = LocalMachineInformation.DynamicAssemblyFolder = root;
             string plugInFolder = Directory.CreateDirectory(root + @"\DynamicAssemblies\EventProcessorAssemblies\").FullName;
@@ -43,6 +43,7 @@ namespace DralelixServers
             manager.Initialise(ref store, false, new EventPacketFactoryInstanceManager().GetEventPacketFactoryForShift(generalServices, new ShiftId(), store.GetMajorVersion),
                                generalServices, "BUSINESSMODELSERVER");
             m_model = manager.GetRealTimeBusinessModel();
+            Directory.Delete(Path.GetDirectoryName(root), true);
             eventServer.OnEventSetSubmitted += ProcessEvents;
         }
 
