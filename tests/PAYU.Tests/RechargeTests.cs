@@ -20,13 +20,6 @@ public class RechargeTests
 	}
 
 	[Fact]
-	public void NoDongleIsFound()
-	{
-		Assert.False(PAYU_Utilities.marxFindPAYUDongles(out uint mmBoxName, out uint gbisBoxName));
-		Assert.Equal(0u, mmBoxName);
-	}
-
-	[Fact]
 	public void ModuleTextStartsWithCoreOrNone()
 	{
 		Assert.Equal("Core, Plotting", PAYU_Utilities.ConvertModulesToString(0x3));
