@@ -94,6 +94,10 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
             businessModel.OnCurrentShiftStarted += new OnShiftChangedDelegate(ClientLayerObjectBuilder_OnCurrentShiftStarted);
 
             m_eventRouterInstance.Initialise(ref m_communicationsManager, m_generalServicesInstance, ref m_subscriptionManagerInstance, ref m_eventStoreManager, ref m_businessModelManagerInstance, m_eventPacketFactory, businessModel.GetProcessedEvents);
+            // The router feeds the real-time model, and the events the event server sends come in through the router.
+            m_eventRouterInstance.GetRealTimeEventFeeder().RegisterBusinessModel(businessModel);
+            m_communicationsManager.OnIncomingEventPacket += new EventPacketDelegate(m_eventRouterInstance.SubmitServerEvent);
+            m_communicationsManager.OnIncomingPacketSetBatch += new EventPacketSetDelegate(m_eventRouterInstance.SubmitServerBatchEvent);
 
             m_communicationsManager.EnableEventCommunications(m_eventStoreManager,
                                                               m_subscriptionManagerInstance,
