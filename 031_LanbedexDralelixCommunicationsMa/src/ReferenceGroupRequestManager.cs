@@ -41,7 +41,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
         private const int SERVER_CONNECT_RETRY_COUNT = 20;
         private StatusMessageDelegate m_statusMessageHandler;
 
-        private event StatusMessageDelegate OnStatusMessage
+        internal event StatusMessageDelegate OnStatusMessage
         {
             // Synchronized accessors lock on this instance while the handler list changes.
             [MethodImpl(MethodImplOptions.Synchronized)]

@@ -33,26 +33,6 @@ namespace VizexHost
                 equipment => Show("equipment", equipment),
                 (equipment, flags) => Show("equipment changed (" + flags + ")", equipment));
 
-            if (Environment.GetEnvironmentVariable("PROBE") != null) {
-                Thread.Sleep(5000);
-                var b = Lanbedex.Dralelix.ClientLayerObjectBuilder.Loader.ClientLayerObjectBuilderLoader.Instance();
-                var ep = b.GetEventFactoryInstance().Attribute.CreateAttributeEventRecordAttributeAgainstEquipment("TRK01", "COLOUR", "RED", "TEST", DateTime.Now, null);
-                Console.WriteLine("PROBE submitting " + ep.EventKey);
-                var m = b.GetBusinessModelManagerInstance().GetRealTimeBusinessModel();
-                Console.WriteLine("PROBE accept=" + m.CanAcceptEvents + " state=" + m.GetCurrentBusinessModelState() + " pending=" + m.GetTotalPendingEventsCount() + " valid=" + m.ValidateEventPacket(ep));
-                m.OnBusinessObjectChangedBulk += (o, n) => Console.WriteLine("PROBE model bulk " + o.Code);
-                b.GetEventRoutingManagerInstance().SubmitEvent(ep);
-                for (int i = 0; i < 6; i++) {
-                    Thread.Sleep(1000);
-                    System.Collections.Hashtable h; m.GetProcessedEvents(out h);
-                    Console.WriteLine("PROBE accept=" + m.CanAcceptEvents + " state=" + m.GetCurrentBusinessModelState() + " pending=" + m.GetTotalPendingEventsCount() + " processed=" + h.Count + " has=" + h.ContainsKey(ep.EventKey));
-                    foreach (string f in new[]{"m_eventProcessingQueueLocalEvents","m_eventProcessingQueue","m_rejectedEventKeys","m_eventsCurrentlyBeingProcessed","m_eventsCurrentlyBeingProcessedIntoBusinessModelQueues","m_duplicateEventPacketQueue","m_processedEventsCollection"}) {
-                        var fi = m.GetType().GetField(f, System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance);
-                        object v = fi == null ? null : fi.GetValue(m);
-                        Console.WriteLine("  " + f + " = " + (v is System.Collections.ICollection ? ((System.Collections.ICollection)v).Count.ToString() : (v==null?"null":v.ToString())));
-                    }
-                }
-            }
             DateTime end = DateTime.Now;
             DateTime start = end.AddHours(-12);
             DralelixInterfaceDLL.LoadHistoricData(clientLayer, start, end, () =>

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Threading;
 using Lanbedex.Dralelix.ClientDatabase;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.Database;
@@ -11,16 +12,45 @@ using Lanbedex.Dralelix.Common.Graphics;
 using Lanbedex.Dralelix.Common.Resources;
 using Xunit;
 
-public class CommonTests
+public class CommonTests : IClassFixture<CommonTests.SqlServerStandIn>
 {
     static readonly string Output = AppDomain.CurrentDomain.BaseDirectory;
 
-    static CommonTests()
+    // The configuration folder under the application folder, as the start sets it, with the shipped
+    // settings; and the SQL Server stand-in on a free port, registered as the service 019 waits for.
+    public class SqlServerStandIn : IDisposable
     {
-        // The configuration folder lives under the application folder, as the start sets it.
-        LocalMachineInformation.ApplicationFolder = Path.Combine(Path.GetTempPath(), "CommonTests" + Guid.NewGuid().ToString("N"));
-        foreach (string file in Directory.GetFiles(Path.Combine(Output, "Configuration")))
-            File.Copy(file, Path.Combine(ConfigurationManager.GetMachineConfigurationFolderPath(), Path.GetFileName(file)));
+        public readonly ClientDatabaseConnectionConfiguration Shipped = new ClientDatabaseConnectionConfiguration();
+        readonly Process sql;
+
+        public SqlServerStandIn()
+        {
+            string folder = LocalMachineInformation.ApplicationFolder = Path.Combine(Path.GetTempPath(), "CommonTests" + Guid.NewGuid().ToString("N"));
+            foreach (string file in Directory.GetFiles(Path.Combine(Output, "Configuration")))
+                File.Copy(file, Path.Combine(ConfigurationManager.GetMachineConfigurationFolderPath(), Path.GetFileName(file)));
+            ConfigurationManager.GetMachineConfiguration(Shipped, "");
+
+            sql = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.GetFullPath(Path.Combine(Output,
+                "../../../../stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll")) + "\" 0 \"" + folder + "\"")
+                { UseShellExecute = false, RedirectStandardOutput = true });
+            var config = (ClientDatabaseConnectionConfiguration)ConfigurationManager.GetMachineConfiguration(new ClientDatabaseConnectionConfiguration(), "");
+            config.Server = "127.0.0.1," + sql.StandardOutput.ReadLine().Split(',')[1].Split(' ')[0];
+            ConfigurationManager.SetMachineConfiguration(config, "");
+            Environment.SetEnvironmentVariable("SERVICE_PID_DIR", folder);
+            File.WriteAllText(Path.Combine(folder, "MSSQL$" + config.Server + ".pid"), sql.Id.ToString());
+        }
+
+        public void Dispose()
+        {
+            sql.Kill();
+        }
+    }
+
+    readonly SqlServerStandIn standIn;
+
+    public CommonTests(SqlServerStandIn standIn)
+    {
+        this.standIn = standIn;
     }
 
     [Fact]
@@ -36,31 +66,43 @@ public class CommonTests
     [Fact]
     public void ClientDatabaseIsCreatedOnTheConfiguredServer()
     {
-        ClientDatabaseConnectionConfiguration config = (ClientDatabaseConnectionConfiguration)
-            ConfigurationManager.GetMachineConfiguration(new ClientDatabaseConnectionConfiguration(), "");
-        Assert.Equal("127.0.0.1,14330", config.Server);
-        Assert.False(config.AsynchronousProcessing);
-        Assert.Equal("DRALELIXClientDatabase", config.DatabaseName);
+        Assert.Equal("127.0.0.1,14330", standIn.Shipped.Server);
+        Assert.False(standIn.Shipped.AsynchronousProcessing);
+        Assert.Equal("DRALELIXClientDatabase", standIn.Shipped.DatabaseName);
 
-        // The SQL Server stand-in on a free port, registered as the service 019 waits for.
-        string folder = LocalMachineInformation.ApplicationFolder;
-        Process sql = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.GetFullPath(Path.Combine(Output,
-            "../../../../stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll")) + "\" 0 \"" + folder + "\"")
-            { UseShellExecute = false, RedirectStandardOutput = true });
-        try
-        {
-            config.Server = "127.0.0.1," + sql.StandardOutput.ReadLine().Split(',')[1].Split(' ')[0];
-            ConfigurationManager.SetMachineConfiguration(config, "");
-            Environment.SetEnvironmentVariable("SERVICE_PID_DIR", folder);
-            File.WriteAllText(Path.Combine(folder, "MSSQL$" + config.Server + ".pid"), sql.Id.ToString());
+        Assert.Equal(ConnectionState.Closed, DatabaseConnection.GetConnection().State);
+        using (IDbConnection again = DatabaseConnection.GetConnection())   // the second call finds the database
+            again.Open();
+        Assert.Equal("SIMPLE", DatabaseConnection.GetDatabaseProperty("Recovery"));
+        DatabaseConnection.SetDatabaseProperty("RECOVERY", "FULL");
+        Assert.Equal("FULL", DatabaseConnection.GetDatabaseProperty("Recovery"));
+    }
 
-            Assert.Equal(ConnectionState.Closed, DatabaseConnection.GetConnection().State);
-            Assert.Equal("SIMPLE", DatabaseConnection.GetDatabaseProperty("Recovery"));
-        }
-        finally
-        {
-            sql.Kill();
-        }
+    [Fact]
+    public void TableMadeFromADataSetTakesChangesThroughTheCommandBuilder()
+    {
+        DataTable truck = new DataSet().Tables.Add("Truck");
+        truck.Columns.Add("Token", typeof(string)).MaxLength = 20;
+        truck.Columns.Add("Payload", typeof(int));
+        truck.PrimaryKey = new[] { truck.Columns["Token"] };
+        IDbConnection connection = DatabaseConnection.GetConnection();
+
+        Assert.True(DatabaseUtilititiesSQL.CreateTable(connection, truck.DataSet));
+        Assert.True(DatabaseUtilititiesSQL.TableExists(connection, "Truck"));
+
+        IDbDataAdapter adapter = DatabaseCommand.GetDataAdapter("SELECT Token, Payload FROM Truck", connection);
+        DatabaseCommand.GetCommandBuilder(adapter);
+        DataTable rows = new DataTable(), stale = new DataTable();
+        DatabaseCommand.FillDataAdapter(adapter, rows);
+        rows.Rows.Add("T1", 100);
+        DatabaseCommand.UpdateDataAdapter(adapter, rows);
+        DatabaseCommand.FillDataAdapter(adapter, stale);
+        rows.Rows[0]["Payload"] = 150;
+        Assert.Equal(1, DatabaseCommand.UpdateDataAdapter(adapter, rows));
+
+        // The row changed since the stale copy was read: the UPDATE matches no row and is refused.
+        stale.Rows[0]["Payload"] = 90;
+        Assert.Throws<DBConcurrencyException>(() => DatabaseCommand.UpdateDataAdapter(adapter, stale));
     }
 
     [Fact]
@@ -74,6 +116,36 @@ public class CommonTests
         Assert.True(saved.CategoryGeneral);
         foreach (TraceCategory category in Enum.GetValues(typeof(TraceCategory)))
             MMTrace.GetTraceCategorySwitchState(category);
+    }
+
+    [Fact]
+    public void TracingFollowsTheMachineSettings()
+    {
+        ConfigurationManager.SetMachineConfiguration(new MMTrace.TracingConfiguration { ApplicationTracing = true, CategoryMDU = false }, "");
+        Assert.True(SpinWait.SpinUntil(() => MMTrace.ApplicationTracing, 5000));   // read, or read again once the file changes
+        StringWriter log = new StringWriter();
+        TraceListener listener = new TextWriterTraceListener(log);
+        Trace.Listeners.Add(listener);
+
+        MMTrace.TraceError(TraceCategory.MDU, "mdu {0}", 1);
+        MMTrace.TraceError(TraceCategory.Status, "status {0}", 2);
+
+        Trace.Listeners.Remove(listener);
+        Assert.DoesNotContain("mdu 1", log.ToString());
+        Assert.Contains("status 2", log.ToString());
+    }
+
+    [Fact]
+    public void StreamSurvivesCompression()
+    {
+        byte[] data = new byte[25000];
+        new Random(1).NextBytes(data);
+
+        byte[] compressed;
+        Assert.True(FileCompression.CompressStream(new MemoryStream(data), out compressed));
+        MemoryStream restored;
+        Assert.True(FileCompression.DecompressBuffer(compressed, out restored));
+        Assert.Equal(data, restored.ToArray());
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -25,38 +26,46 @@ using State = Lanbedex.Dralelix.Common.MessageProcessedStateConstants.MessagePro
 // The servers stand-in on a free port of 127.0.0.1; the client settings point at it.
 public class ServersFixture : IDisposable
 {
-    private readonly Process m_servers;
+    private Process m_servers;
+    private readonly int m_port;
 
     public ServersFixture()
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        int port = m_port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        DirectoryInfo root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(root.FullName, "stubs"))) root = root.Parent;
-        m_servers = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(root.FullName, "stubs/DralelixServers/bin/Debug/DralelixServers.exe") + "\" " + port)
-            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
-        while (!m_servers.StandardOutput.ReadLine().Contains("listening")) { }
-        new Thread(() => { while (m_servers.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+        StartServers();
 
         LocalMachineInformation.ApplicationFolder = Path.Combine(Path.GetTempPath(), "CommsManagerTests" + Guid.NewGuid().ToString("N"));
         foreach (string tag in new[] { "EventServer", "GeneralServices", "ReferenceDataServer", "BusinessModel" })
             ConfigurationManager.SetMachineConfiguration(new ClientConnectionConfigurationRemoting { ServerAddress = "127.0.0.1", PortNumber = port, PollInterval = 1 }, tag + "ConnectionManager");
     }
 
+    public void StartServers()
+    {
+        DirectoryInfo root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(root.FullName, "stubs"))) root = root.Parent;
+        m_servers = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(root.FullName, "stubs/DralelixServers/bin/Debug/DralelixServers.exe") + "\" " + m_port)
+            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+        while (!m_servers.StandardOutput.ReadLine().Contains("listening")) { }
+        new Thread(() => { while (m_servers.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+    }
+
     public void Dispose()
     {
         m_servers.Kill();
+        m_servers.WaitForExit();
     }
 }
 
+[Collection("servers")]
 public class CommsManagerTests : IClassFixture<ServersFixture>
 {
-    private static void Within30s(WaitHandle done) => Assert.True(done.WaitOne(30000));
+    internal static void Within30s(WaitHandle done) => Assert.True(done.WaitOne(30000));
 
     // The plug-in loaded as the client layer does, with its client id from the server.
-    private static ICommunicationsManager Connect(string equipment, Mock<IGeneralServicesManager> gsm)
+    internal static ICommunicationsManager Connect(string equipment, Mock<IGeneralServicesManager> gsm)
     {
         var factory = (IClientComponentFactory)Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lanbedex.Dralelix.CommunicationsManager.dll"))
             .CreateInstance("Lanbedex.Dralelix.Factory.ClientComponentFactory");
@@ -73,7 +82,7 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         return manager;
     }
 
-    private static ICommunicationsManager ConnectEvents(string equipment, Mock<IEventStoreManager> store, Mock<IClientSubscriptionManager> subs, EventPacket upload)
+    internal static ICommunicationsManager ConnectEvents(string equipment, Mock<IEventStoreManager> store, Mock<IClientSubscriptionManager> subs, EventPacket upload)
     {
         var gsm = new Mock<IGeneralServicesManager>();
         var manager = Connect(equipment, gsm);
@@ -84,21 +93,28 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         return manager;
     }
 
-    private static EventPacket NewEvent() =>
+    internal static EventPacket NewEvent() =>
         new EventPacket(DateTime.Now, new ClientId(7), 1, "TRUCK1", "EQUIPMENT", 1, new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST", new PositionReading(), new DataElement[0]);
 
+    // Uploaded, acknowledged, then loaded back with the history of its time range.
     [Fact]
-    public void LocalEventsAreUploadedAndAcknowledged()
+    public void LocalEventsAreUploadedAcknowledgedAndLoadedAsHistory()
     {
         var store = new Mock<IEventStoreManager>();
-        ManualResetEvent acknowledged = new(false), connected = new(false);
+        ManualResetEvent acknowledged = new(false), loaded = new(false);
         var eventPacket = NewEvent();
         var manager = ConnectEvents("LOADER1", store, new Mock<IClientSubscriptionManager>(), eventPacket);
         store.Setup(s => s.SetMessageProcessedState(It.Is<List<EventPacketKey>>(k => k.Contains(eventPacket.Key)), State.Processed)).Callback(() => acknowledged.Set());
-        manager.OnConnectionEstablished += subsystem => { if (subsystem == ConnectionSubsystem.Events) connected.Set(); };
         manager.Start();
-        Within30s(connected);
         Within30s(acknowledged);
+
+        long progress = 0;
+        manager.OnBatchEventProcessingProgressUpdate += (done, total) => progress = done;
+        manager.OnIncomingPacketSetBatch += set => { if (set.Cast<EventPacket>().Any(e => e.Key.Equals(eventPacket.Key))) loaded.Set(); };
+        var all = new ClientSubscribedItemSet { new ClientSubscribedItem(new ClientId(1), new EventCategory(EventCategoryCode.ALL), new EventType(EventTypeCode.ALL_EVENTS), "ALL", "ALL", "all") };
+        manager.GetEventServerEvents("history", EventRequestType.REALTIME, eventPacket.EventTime.AddMinutes(-1), eventPacket.EventTime.AddMinutes(1), false, all);
+        Within30s(loaded);
+        Assert.True(SpinWait.SpinUntil(() => progress > 0, 5000));
     }
 
     [Fact]
@@ -138,8 +154,11 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         store.Setup(s => s.SubmitReferenceGroup(It.IsAny<ReferenceGroupGenericObject>())).Callback<ReferenceGroupGenericObject>(g => group = g);
         manager.EnableReferenceDataCommunications(store.Object);
         manager.SetClientId(gsm.Object.GetClientId());
+        string status = null;
+        manager.OnStatusMessage += message => status = message;
 
         Assert.Equal(success, manager.UpdateReferenceDataStore(store.Object));
+        Assert.NotNull(status);
         Assert.Equal(2, group.ReferenceDataSet.Tables["RD_STATUSCLASSDEFINITION_StatusClassDefinition"].Rows.Count);
         store.Verify(s => s.RecordVersion(It.Is<ReferenceVersionMapping>(m => m.MajorVersion == 1)));
     }
@@ -207,5 +226,36 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         gsm.Setup(g => g.SetMessageProcessedState(It.Is<List<LogMessagePacketKey>>(k => k.Contains(message.MessageKey)), State.Processed)).Callback(() => acknowledged.Set());
         manager.Start();
         Within30s(acknowledged);
+    }
+}
+
+// Its own servers stand-in, which the test stops and starts again.
+[Collection("servers")]
+public class ReconnectTests : IClassFixture<ServersFixture>
+{
+    private readonly ServersFixture m_servers;
+
+    public ReconnectTests(ServersFixture servers) => m_servers = servers;
+
+    [Fact]
+    public void EachServerConnectsAndReconnectsAfterBeingLost()
+    {
+        var gsm = new Mock<IGeneralServicesManager>();
+        var manager = CommsManagerTests.Connect("TRUCK5", gsm);
+        manager.EnableEventCommunications(Mock.Of<IEventStoreManager>(), Mock.Of<IClientSubscriptionManager>(), null, null, null, null, false);
+        manager.EnableReferenceDataCommunications(Mock.Of<IReferenceDataStore>());
+        manager.EnableBusinessModelServerCommunications(Mock.Of<IBusinessModel>());
+        manager.SetClientId(gsm.Object.GetClientId());
+        HashSet<ConnectionSubsystem> up = new(), down = new();
+        manager.OnConnectionEstablished += subsystem => { lock (up) up.Add(subsystem); };
+        manager.OnConnectionLost += subsystem => { lock (down) down.Add(subsystem); };
+        manager.Start();
+        Assert.True(SpinWait.SpinUntil(() => up.Count == 4, 30000));
+
+        lock (up) up.Clear();
+        m_servers.Dispose();
+        Assert.True(SpinWait.SpinUntil(() => down.Count == 4, 30000));
+        m_servers.StartServers();
+        Assert.True(SpinWait.SpinUntil(() => up.Count == 4, 60000));
     }
 }

@@ -4,7 +4,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
 using System.Threading;
 using Belikov.GenuineChannels.GenuineTcp;
 using Lanbedex.Dralelix.Common.Communications;
@@ -77,6 +79,28 @@ public class CommsTests
 
             Assert.Equal(5, calculator.Add(2, 3));
             client.Dispose();
+        }
+    }
+
+    [Fact]
+    public void RemoteCallThroughTheCompressionSinks()
+    {
+        int port = FreePort();
+        var compression = new CompressionServerSinkProvider(null, null) { Next = new BinaryServerFormatterSinkProvider() };
+        var server = new TcpServerChannel(new Hashtable { { "name", "CompressedServer" }, { "port", port }, { "bindTo", "127.0.0.1" } }, compression);
+        ChannelServices.RegisterChannel(server, false);
+        try
+        {
+            RemotingServices.Marshal(new Calculator(), "Calculator");
+            RemoteObjectCreator.SetupClientRemoting();
+            var calculator = (Calculator)Activator.GetObject(typeof(Calculator), "tcp://127.0.0.1:" + port + "/Calculator");
+
+            Assert.Equal(5, calculator.Add(2, 3));
+        }
+        finally
+        {
+            RemoteObjectCreator.UnregisterChannel("ClientCompressProvider");
+            ChannelServices.UnregisterChannel(server);
         }
     }
 

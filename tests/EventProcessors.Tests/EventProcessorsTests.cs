@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Lanbedex.Dralelix.BusinessObjectModel;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
@@ -123,37 +122,12 @@ public class EventProcessorsTests
     }
 
     [Fact]
-    public void ShiftStartAndHaulCalibrationReachTheModel()
+    public void ShiftStartEndAndHaulCalibrationReachTheModel()
     {
         Model model = Apply(F.System.CreateSystemShiftStartEvent("PIT", Now, 'A', 3, "C1"));
         Assert.Equal("C1", model.Arg<ShiftStartBusinessEvent>("AddShiftStartEvent").ShiftCrew);
+        Assert.Equal('B', Apply(F.System.CreateSystemShiftEndEvent("PIT", Now, 'B', 2)).Arg<ShiftEndBusinessEvent>("AddShiftEndEvent").ShiftRosterCode);
         model = Apply(F.System.CreateCalibrateHaulDistanceEvent("PIT1", "DMP1", Now, DistanceConverter.DistanceMeasures.Kilometres, 2.5, "PIT", null));
         Assert.Equal(2.5, model.Arg<HaulCalibration>("AddHaulDistanceCalibration").Distance);
-    }
-}
-
-// Interface double: answers by member name (a Func gets the arguments), else defaults; Arg reads the last call.
-public class Fake<T> : RealProxy
-{
-    readonly Dictionary<string, object> m_answers = new Dictionary<string, object>();
-    readonly Dictionary<string, object[]> m_calls = new Dictionary<string, object[]>();
-
-    public Fake(params object[] answers) : base(typeof(T))
-    {
-        for (int i = 0; i < answers.Length; i += 2) m_answers[(string)answers[i]] = answers[i + 1];
-    }
-
-    public T Object { get { return (T)GetTransparentProxy(); } }
-
-    public A Arg<A>(string member, int index = 0) { return (A)m_calls[member][index]; }
-
-    public override IMessage Invoke(IMessage msg)
-    {
-        var call = (IMethodCallMessage)msg;
-        var type = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
-        object[] args = m_calls[call.MethodName] = call.Args;
-        object answer, result = type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
-        if (m_answers.TryGetValue(call.MethodName, out answer)) result = answer is Func<object[], object> ? ((Func<object[], object>)answer)(args) : answer;
-        return new ReturnMessage(type == typeof(void) ? null : result, args, args.Length, call.LogicalCallContext, call);
     }
 }

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.ClientComponentFactoryInterface;
@@ -27,10 +24,11 @@ public class EventsTests
 {
     static readonly string Temp = Path.Combine(Path.GetTempPath(), "EventsTests" + Guid.NewGuid().ToString("N"));
     static readonly DateTime Now = DateTime.Now;
+    static readonly Fake<ICommunicationsManager> Comms = new Fake<ICommunicationsManager>();
 
     static EventsTests() { LocalMachineInformation.ApplicationFolder = Temp; }
 
-    static CodeDescriptionPair Pair(string code) { return new CodeDescriptionPair(code, "", ""); }
+    static CodeDescriptionPair Pair(string code) => new CodeDescriptionPair(code, "", "");
 
     // As the client layer's start does: the plug-in's factory hands out the interface asked for by name.
     static T Plugin<T>(string assembly)
@@ -41,16 +39,13 @@ public class EventsTests
         return (T)package;
     }
 
-    static IGeneralServicesManager Services(string applicationType)
-    {
-        return new Fake<IGeneralServicesManager>("GetClientId", new ClientId(7), "get_ApplicationType", applicationType).Object;
-    }
+    static IGeneralServicesManager Services(string applicationType) =>
+        new Fake<IGeneralServicesManager>("GetClientId", new ClientId(7), "get_ApplicationType", applicationType).Object;
 
-    static IEventPacketFactory PacketFactory()
-    {
-        return Plugin<IEventPacketFactoryInstanceManager>("Lanbedex.Dralelix.EventPacketFactory")
-            .GetEventPacketFactoryForShift(Services("MDU"), new ShiftId("S1"), (out long major, DateTime t) => { major = 42; return 0; });
-    }
+    static IEventPacketFactory PacketFactory() => Plugin<IEventPacketFactoryInstanceManager>("Lanbedex.Dralelix.EventPacketFactory")
+        .GetEventPacketFactoryForShift(Services("MDU"), new ShiftId("S1"), (out long major, DateTime t) => { major = 42; return 0; });
+
+    static EventPacket ShiftEnd(DateTime time) => PacketFactory().System.CreateSystemShiftEndEvent("PIT", time, 'A', 1);
 
     static IEventRoutingManager Router(string applicationType, IBusinessModel model, Fake<IEventStoreManager> store, params string[] generators)
     {
@@ -59,7 +54,7 @@ public class EventsTests
         foreach (string part in generators)
             foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory + "/../../../../" + part + "_LanbedexDralelixEventGenerator/bin/Debug", "*.Assign*.dll"))
                 File.Copy(dll, Path.Combine(folder, Path.GetFileName(dll)));
-        ICommunicationsManager comms = null;
+        ICommunicationsManager comms = Comms.Object;
         IClientSubscriptionManager subscriptions = null;
         IEventStoreManager eventStore = store.Object;
         IBusinessModelManager models = new Fake<IBusinessModelManager>("GetRealTimeBusinessModel", model).Object;
@@ -68,11 +63,8 @@ public class EventsTests
         return router;
     }
 
-    static IBusinessModel Model(List<EventPacket> fed)
-    {
-        return new Fake<IBusinessModel>("get_CanAcceptEvents", true, "ValidateEventPacket", true,
-            "ProcessEventPacketBatch", (Do)(a => { lock (fed) fed.AddRange(((EventPacketSet)a[0]).Cast<EventPacket>()); return null; })).Object;
-    }
+    static IBusinessModel Model(List<EventPacket> fed) => new Fake<IBusinessModel>("get_CanAcceptEvents", true, "ValidateEventPacket", true,
+        "ProcessEventPacketBatch", (Do)(a => { lock (fed) fed.AddRange(((EventPacketSet)a[0]).Cast<EventPacket>()); return null; })).Object;
 
     static bool WaitFor(Func<bool> condition)
     {
@@ -89,11 +81,20 @@ public class EventsTests
         Assert.Equal(EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT, ep.EventType.EventTypeCode);
         Assert.Equal(new[] { "STATUS=LOADING", "STATUSCLASS=CYCLE", "7", "42" },
             ep.DataElement.Select(d => d.Name + "=" + d.ValueText).OrderBy(s => s).Concat(new[] { ep.ClientId.Identifier + "", ep.ReferenceDataVersion + "" }));
+        EventPacket alarm = factory.Alarm.CreateEquipmentMaterialZoneViolationAlarm("TRK01", "Z1", "ORE", Now, 12345678901L, "A1", "BM", null);
+        Assert.Equal(12345678901.0, alarm.DataElement.Single(d => d.Name == "SOURCEEVENTID").ValueNumeric);
         List<string> missing, superfluous;
-        Assert.All(new[] { ep, factory.Alarm.CreateEquipmentMaterialZoneViolationAlarm("TRK01", "Z1", "ORE", Now, 12345678901L, "A1", "BM", null),
-            factory.SIC.CreateSICEventRecordTaskWorkPlan("P1", 5, "S1", 10.0, "PIT", Now) },
-            p => Assert.True(factory.ValidateEventPacketDataElements(p, out missing, out superfluous)));
-        Assert.Equal(ep.EventSequence + 3, PacketFactory().System.CreateSystemShiftEndEvent("PIT", Now, 'A', 1).EventSequence);
+        // One packet per family: each validates, and each element it carries has a data type.
+        Assert.All(new[] { ep, alarm, factory.SIC.CreateSICEventRecordTaskWorkPlan("P1", 5, "S1", 10.0, "PIT", Now),
+            factory.Allocation.CreateAllocationEventPrimaryOperatorToEquipment("OP1", "TRK01", "DRIVER", "PIT", Now, null),
+            factory.Measure.CreateMeasureEventMaterialMovedAgainstEquipment("TRK01", "DMP1", "ORE", 220, "PIT", Now, null),
+            factory.Attribute.CreateAttributeEventRecordAttributeAgainstEquipment("TRK01", "PAYLOAD", "220", "PIT", Now, null),
+            factory.Position.CreatePositionEventPersonPosition("OP1", "PIT", Now, null),
+            factory.Notifications.CreateNotificationMessageResultEvent(12345678901L, 7, Now, Now, default(NotificationMessageResult), "TRK01", null),
+            factory.System.CreateCalibrateHaulDistanceEvent("PIT1", "DMP1", Now, DistanceConverter.DistanceMeasures.Kilometres, 2.5, "PIT", null) },
+            p => Assert.True(factory.ValidateEventPacketDataElements(p, out missing, out superfluous)
+                && p.DataElement.All(d => Enum.IsDefined(typeof(DataElementDataType), factory.GetDataElementDataType(p.EventType, d.Name)))));
+        Assert.Equal(ep.EventSequence + 9, ShiftEnd(Now).EventSequence);
     }
 
     [Fact]
@@ -106,13 +107,19 @@ public class EventsTests
         router.GetRealTimeEventFeeder().RegisterBusinessModel(model);
         router.GetRealTimeEventFeeder().RegisterBusinessModel(model);
         EventPacket local = PacketFactory().System.CreateSystemShiftStartEvent("PIT", Now, 'A', 1, "C1");
-        EventPacket server = PacketFactory().System.CreateSystemShiftEndEvent("PIT", Now, 'A', 1);
+        EventPacket server = ShiftEnd(Now);
 
         router.SubmitEvent(local);
         router.SubmitServerEvent(server);
 
         Assert.Equal(new object[] { local, BusinessLogicState.Pass }, store.Calls.Single());
         Assert.True(WaitFor(() => { lock (fed) return fed.SequenceEqual(new[] { local, server }); }));
+        router.GetRealTimeEventFeeder().DeregisterBusinessModel(model);
+        router.SubmitEvent(ShiftEnd(Now.AddSeconds(1)));
+        Assert.Equal(2, fed.Count);
+        // Sync from the server asks it for the period's events the model lacks.
+        router.SynchroniseEventsFromServer(Now.AddHours(-1), Now);
+        Assert.Equal(new object[] { Now.AddHours(-1), Now, true }, Comms.Calls.Last().Skip(2));
         router.Dispose();
     }
 
@@ -126,8 +133,8 @@ public class EventsTests
         feeder.RegisterBusinessModel(model);
         feeder.PauseEvents();
         feeder.CurrentEventDateTime = Now;
-        EventPacket soon = PacketFactory().System.CreateSystemShiftEndEvent("PIT", Now.AddSeconds(5), 'A', 1);
-        EventPacket later = PacketFactory().System.CreateSystemShiftEndEvent("PIT", Now.AddHours(1), 'A', 1);
+        EventPacket soon = ShiftEnd(Now.AddSeconds(5));
+        EventPacket later = ShiftEnd(Now.AddHours(1));
         router.SubmitEvent(soon);
         router.SubmitEvent(later);
         Assert.Empty(fed);
@@ -165,37 +172,5 @@ public class EventsTests
         Assert.Equal(new[] { EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT, allocation, EventTypeCode.ALLOCATE_EQUIPMENT_TO_DESTINATION, EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT }.OrderBy(c => c),
             store.Calls.Select(c => ((EventPacket)c[0]).EventType.EventTypeCode).OrderBy(c => c));
         router.Dispose();
-    }
-}
-
-// Test double of an interface, built from member-name/answer pairs: an answer is returned, or called
-// if it is a Func<object[], object> (which sets out/ref values in the arguments). Other members give
-// their default. Every call is recorded.
-public class Fake<T> : RealProxy
-{
-    readonly Dictionary<string, object> m_answers = new Dictionary<string, object>();
-    public readonly List<object[]> Calls = new List<object[]>();
-
-    public Fake(params object[] answers) : base(typeof(T))
-    {
-        for (int i = 0; i < answers.Length; i += 2) m_answers[(string)answers[i]] = answers[i + 1];
-    }
-
-    public T Object { get { return (T)GetTransparentProxy(); } }
-
-    public override IMessage Invoke(IMessage msg)
-    {
-        IMethodCallMessage call = (IMethodCallMessage)msg;
-        MethodInfo method = (MethodInfo)call.MethodBase;
-        object[] args = call.Args;
-        for (int i = 0; i < args.Length; i++)
-        {
-            Type type = method.GetParameters()[i].ParameterType.GetElementType();
-            if (args[i] == null && type != null && type.IsValueType) args[i] = Activator.CreateInstance(type);
-        }
-        lock (Calls) Calls.Add(args);
-        object answer, result = method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-        if (m_answers.TryGetValue(method.Name, out answer)) result = answer is Func<object[], object> ? ((Func<object[], object>)answer)(args) : answer;
-        return new ReturnMessage(method.ReturnType == typeof(void) ? null : result, args, args.Length, call.LogicalCallContext, call);
     }
 }

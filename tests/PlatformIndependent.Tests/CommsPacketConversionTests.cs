@@ -72,4 +72,34 @@ public class CommsPacketConversionTests
             EventServerTransportPacket.MessageType.UnsubscribeClient, item));
         Assert.False(((ClientSubscribedItem)es.Parameters[0]).IsActive);
     }
+
+    [Fact]
+    public void ClientIdRequestToGeneralServicesArrivesIntact()
+    {
+        var sent = new GeneralServicesTransportPacket(GeneralServicesTransportPacket.GeneralMessageType.RequestClientId,
+            new ClientIdParameters("PC1", "WINFORMS", "joe", "en-US", new DateTime(2020, 5, 1, 6, 0, 0)) { ClientId = new ClientId(7) });
+        sent.Key = 42;
+
+        var got = RoundTrip<GeneralServicesTransportPacket>(sent);
+
+        Assert.Equal(GeneralServicesTransportPacket.GeneralMessageType.RequestClientId, got.MessageType);
+        Assert.Equal(42, got.Key);
+        var parameters = (ClientIdParameters)got.Parameters[0];
+        Assert.Equal("joe", parameters.UserName);
+        Assert.Equal(new DateTime(2020, 5, 1, 6, 0, 0), parameters.RequestTime);
+    }
+
+    [Fact]
+    public void QueryToBusinessModelServerKeepsItsBytes()
+    {
+        var sent = new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.Enquiry,
+            new BusinessModelAsyncQueryPacket(new ClientId(7), new byte[] { 1, 2, 3 }));
+
+        var got = RoundTrip<BusinessModelServerTransportPacket>(sent);
+
+        Assert.Equal(BusinessModelServerTransportPacket.MessageType.Enquiry, got.Message);
+        var query = (BusinessModelAsyncQueryPacket)got.Parameters[0];
+        Assert.Equal(new byte[] { 1, 2, 3 }, query.Bytes);
+        Assert.Equal(sent.Parameters[0], query);
+    }
 }

@@ -5,6 +5,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Lanbedex.Dralelix.ClientDatabase;
@@ -51,7 +52,7 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
             RefGroupRequest firstStart;
             Seeded = Start(out firstStart, "ShiftDefinition");
             Assert.Equal(RefGroupRequest.NoLocalMajorVersion, firstStart);
-            Assert.True(Seeded.RecordVersion(Mapping(1, DateTime.Now.AddDays(-1), "GridTransformationGroup", "ShiftDefinition")));
+            Assert.True(Seeded.RecordVersion(Mapping(1, DateTime.Now.AddDays(-1), "GridTransformationGroup", "ShiftDefinition", "GenerateMeasuresDefinitionGroup", "StatusClassDefinition")));
         }
 
         public void Dispose() { sql.Kill(); }
@@ -122,6 +123,35 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         Assert.True(grid.ConvertGridCoordinates(ref point, out error), error);
         Assert.InRange(point.LocalEasting, 551300, 551400);
         Assert.InRange(point.LocalNorthing, 7533650, 7533800);
+
+        List<IGenerateMeasureDefinition> measures;
+        Group<IGenerateMeasuresReferenceGroup>(db.Seeded, "GenerateMeasuresDefinitionGroup").GetGenerateMeasureDefinitions(out measures);
+        List<GenerateMeasureRule> rules;
+        Assert.True(measures[0].GetRuleSet("TruckDump", out rules));
+        Assert.Equal(new[] { "Tonne", "Capacity", "Density" }, new[] { measures[0].DerivedMeasure, rules[0].AttributeName, rules[1].AttributeName });
+        IStatusClassDefinition statusClasses;
+        Assert.True(Group<IStatusClassDefinitionReferenceGroup>(db.Seeded, "StatusClassDefinition").GetStatusDefinition(out statusClasses));
+        Assert.True(statusClasses.IsStatusClassExclusive("PRIMARY"));
+        Assert.Equal("STATUS", statusClasses.GetDataTokenGroupName("CYCLE"));
+        // The roster's checksum is its last update (seed: 1 Jan 2007), as the server compares it.
+        ReferenceGroupChecksumValidationPacket checksums;
+        Assert.True(db.Seeded.RetrieveReferenceGroupChecksums(out checksums));
+        Assert.Equal(new DateTime(2007, 1, 1).Ticks, checksums.GetByIndex(0).Checksum);
+    }
+
+    [Fact]
+    public void AMajorVersionRequestIsHandedOutOnceAndClearedWhenProcessed()
+    {
+        List<RequestReferenceObject> requests;
+        Assert.False(db.Seeded.IsReferenceVersionLoaded(5, true));
+        Assert.True(db.Seeded.GetReferenceRequestsByType(out requests, RequestReferenceObject.RequestType.RequestMajorVersion));
+        Assert.Equal("MajorVersionRequest_5", Assert.Single(requests).UniqueString);
+        Assert.True(db.Seeded.GetReferenceRequestsByType(out requests, RequestReferenceObject.RequestType.RequestMajorVersion) && requests.Count == 0);
+        // Comms reports the reply under the same key: the request goes, so asking again queues a new one.
+        db.Seeded.UpdateReferenceRequestProcessState("MajorVersionRequest_5", MessageProcessedStateConstants.MessageProcessedState.Processed, null);
+        db.Seeded.IsReferenceVersionLoaded(5, true);
+        db.Seeded.GetReferenceRequestsByType(out requests, RequestReferenceObject.RequestType.RequestMajorVersion);
+        Assert.Single(requests);
     }
 
     [Fact]
@@ -147,8 +177,17 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         Type box = sheets.GetType().Assembly.GetType("Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup.PropertySheetBox");
         sheet.SetBoxes(new List<IPropertySheetBox> { (IPropertySheetBox)Activator.CreateInstance(box, 10, 20, 40, 50, Color.Red, Color.Black, true) });
         sheets.StorePropertySheetDefinition(sheet);
+        IBusinessModelSettingsReferenceGroup settings = NewGroup<IBusinessModelSettingsReferenceGroup>("BusinessModelSettings", "BusinessModelSettingsGroup");
+        settings.SetValue("AssignTruckDestination", "Routes", new List<string> { "A", "B" });
+        settings.SetValue("T1", "AssignTruckDestination", "Routes", new List<string> { "C", "D" });
+        IMainMenuItemReferenceGroup menus = NewGroup<IMainMenuItemReferenceGroup>("MainMenuGroup", "MainMenuGroup");
+        IMainMenu menu = menus.CreateNewMainMenu("TruckMenu");
+        IMainMenuItem item = menu.CreateNewMenuItem(1);
+        item.ShortcutButtonColour = Color.Red;
+        menu.AddMenuItem(item);
+        Assert.True(menus.StoreMainMenuObject(menu));
 
-        string[] groups = { "DataTokenGroup/EQUIPMENT", "PropertySheetDefinitionGroup" };
+        string[] groups = { "DataTokenGroup/EQUIPMENT", "PropertySheetDefinitionGroup", "BusinessModelSettingsGroup", "MainMenuGroup" };
         RefGroupRequest result;
         IReferenceDataStore store = Start(out result, groups);
         Assert.Equal(RefGroupRequest.newProductionMapPublished, result);
@@ -156,6 +195,8 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         store.OnReferenceGroupMajorVersionPublished += (majorVersion, activation) => published = majorVersion;
         store.SubmitReferenceGroup(Export(tokens));
         store.SubmitReferenceGroup(Export(sheets));
+        store.SubmitReferenceGroup(Export(settings));
+        store.SubmitReferenceGroup(Export(menus));
         // The timer publishes a mapping once its groups are stored.
         store.SubmitReferenceMappingToClient(Mapping(2, DateTime.Now.AddYears(1), groups));
         for (int i = 0; i < 300 && published == 0; i++)
@@ -184,5 +225,15 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         List<IPropertySheetBox> boxes;
         storedSheet.GetBoxes(out boxes);
         Assert.Equal(Color.Red.ToArgb(), boxes[0].FillColourDayMode().ToArgb());
+        // T1's own list, T2 falls back to the module's.
+        IBusinessModelSettingsReferenceGroup storedSettings = Group<IBusinessModelSettingsReferenceGroup>(restarted, "BusinessModelSettingsGroup", 2);
+        List<string> t1Routes, t2Routes;
+        Assert.True(storedSettings.GetValue("T1", "AssignTruckDestination", "Routes", out t1Routes) & storedSettings.GetValue("T2", "AssignTruckDestination", "Routes", out t2Routes));
+        Assert.Equal(new[] { "C", "D", "A", "B" }, t1Routes.Concat(t2Routes));
+        IMainMenu storedMenu;
+        Assert.True(Group<IMainMenuItemReferenceGroup>(restarted, "MainMenuGroup", 2).GetMainMenuObject("TruckMenu", out storedMenu));
+        SortedList<long, IMainMenuItem> items;
+        storedMenu.GetAllMenuItems(out items);
+        Assert.Equal(Color.Red.ToArgb(), items[1].ShortcutButtonColour.ToArgb());
     }
 }

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using Lanbedex.Dralelix.ClientComponentFactoryInterface;
 using Lanbedex.Dralelix.ClientDatabase;
 using Lanbedex.Dralelix.ClientPackageInterface;
@@ -105,26 +108,31 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
         string location = null;
         Assert.True(((EventPacket)events[0]).GetDataElementValue("LOCATION", ref location));
         Assert.Equal("PIT1", location);
+        Assert.Null(Array.Find(((EventPacket)events[0]).DataElement, e => e.Name == "TONNES").ValueText);
         Assert.Empty(store.GetEvents(true, MessageProcessedState.Unprocessed, 10));
         Assert.Equal(2, store.GetNumberOfEvents(MessageProcessedState.Pending));
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        Assert.Equal(1, store.GetNumberOfEvents(DateTime.Now.AddMinutes(1.5)));
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
         store.SetMessageProcessedState(Keys(events), MessageProcessedState.Processed);
         Assert.Equal(0, store.GetNumberOfEvents());
     }
 
     [Fact]
-    public void EventsTheServerFailedAreRequeued()
+    public void EventsTheServerFailedOrLeftPendingAreRequeued()
     {
         IEventStoreManager store = StartEventStore();
-        store.AddEventPacket(Event(1, "TRUCK1"), BusinessLogicState.Pass);
-        store.AddEventPacket(Event(2, "TRUCK1"), BusinessLogicState.Pass);
+        for (int i = 1; i <= 3; i++)
+            store.AddEventPacket(Event(i, "TRUCK1"), BusinessLogicState.Pass);
         EventPacketSet events = store.GetEvents(true, MessageProcessedState.Unprocessed, 10);
 
         store.SetMessageProcessedState(Keys(events).GetRange(0, 1), MessageProcessedState.FailedToProcessAtServer);
         store.SetMessageProcessedState(Keys(events).GetRange(1, 1), MessageProcessedState.FailedToBeAcknowledged);
         store.ResetFailedMessageProcessedStateToUnProcessed();
+        store.ResetPendingMessagesToUnProcessed();
 
-        Assert.Equal(2, store.GetEvents(true, MessageProcessedState.Unprocessed, 10).Count);
+        Assert.Equal(3, store.GetEvents(true, MessageProcessedState.Unprocessed, 10).Count);
     }
 
     [Fact]
@@ -156,6 +164,59 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
 
         gsm.SetMessageProcessedState(new List<LogMessagePacketKey> { sent.MessageKey }, MessageProcessedState.Processed);
         Assert.Single(gsm.GetMessages(false, MessageProcessedState.Processed, 10));
+    }
+
+    [Fact]
+    public void AfterARestartTheClientIdIsFoundAndOlderMessagesStillGoFirst()
+    {
+        IGeneralServicesManager first = StartGeneralServices();
+        for (int i = 0; i < 10; i++)
+            first.LogMessage("GSS", ErrorConstants.ErrorSeverityLevel.Information, "GSS_0001", "before");
+        Thread.Sleep(1000);
+
+        string profile = "profile" + first.GetClientId().Identifier;
+        IGeneralServicesManager again = Load<IGeneralServicesManager>("GeneralServices");
+        Assert.True(again.IsClientIdSet(profile, "TEST"));
+        again.Initialise(profile, "TEST");
+        again.LogMessage("GSS", ErrorConstants.ErrorSeverityLevel.Information, "GSS_0001", "after");
+        Assert.Equal("after", ((LogMessagePacket)again.GetMessages(false, MessageProcessedState.Unprocessed, 11)[10]).MessageDetails);
+    }
+
+    [Fact]
+    public void MessagesOfAnUnsubscribedShiftAreDeletedWithTheirParametersOnceProcessed()
+    {
+        IGeneralServicesManager gsm = StartGeneralServices();
+        gsm.LogMessage("GSS", ErrorConstants.ErrorSeverityLevel.Warning, "GSS_0002", "not found", new[] { "42" });
+        LogMessagePacket sent = (LogMessagePacket)Assert.Single(gsm.GetMessages(true, MessageProcessedState.Unprocessed, 10));
+        gsm.UnsubscribeShift(new ShiftId());
+        gsm.SetMessageProcessedState(new List<LogMessagePacketKey> { sent.MessageKey }, MessageProcessedState.Processed);
+
+        Assert.Empty(gsm.GetMessages(false));
+        using (IDbConnection con = DatabaseConnection.GetConnection())
+        {
+            con.Open();
+            IDbCommand count = con.CreateCommand();
+            count.CommandText = "SELECT COUNT(*) FROM client_" + gsm.GetClientId().Identifier + "_ClientMessageLogParameters";
+            Assert.Equal(0, Convert.ToInt32(count.ExecuteScalar()));
+        }
+    }
+
+    [Fact]
+    public void MessageCodeIsTranslatedThroughItsResourcePack()
+    {
+        Assert.Equal("Entity not found with guid: 42", StartGeneralServices().GetErrorString("GSS_0002", "GSS", new[] { "42" }));
+    }
+
+    [Fact]
+    public void IncomingNotificationIsPassedOnOnlyForThisApplication()
+    {
+        IGeneralServicesManager gsm = StartGeneralServices();
+        List<NotificationPacket> received = new List<NotificationPacket>();
+        gsm.OnNotificationPacketReceived += packet => received.Add(packet);
+        NotificationPacket mine = gsm.NotificationPacketFactory.CreateNotificationPing(gsm.GetClientId(), DateTime.Now, "TRUCK1", "TEST", DateTime.MaxValue);
+        gsm.HandleCommsNotificationPacketReceieved(mine);
+        gsm.HandleCommsNotificationPacketReceieved(gsm.NotificationPacketFactory.CreateNotificationPing(gsm.GetClientId(), DateTime.Now, "TRUCK1", "OTHER", DateTime.MaxValue));
+        Assert.Same(mine, Assert.Single(received));
     }
 
     [Fact]

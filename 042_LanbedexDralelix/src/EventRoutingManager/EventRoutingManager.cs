@@ -39,6 +39,7 @@ namespace Lanbedex.Dralelix.EventRoutingManager
         private IGeneralServicesManager m_genServices;
         private IEventStoreManager m_eventStoreManager;
         private IBusinessModelManager m_businessModelManager;
+        private ICommunicationsManager m_commsManager;
 
         private List<EventPacket> m_localEvents = new List<EventPacket>();
         private EventGeneratorManager m_eventGeneratorManager;
@@ -83,6 +84,7 @@ namespace Lanbedex.Dralelix.EventRoutingManager
             m_genServices = genServices;
             m_eventStoreManager = eventStoreManager;
             m_businessModelManager = businessModelManager;
+            m_commsManager = commsManager;
             
             //Initialise Event Generation Manager
             m_eventGeneratorManager = new EventGeneratorManager();
@@ -613,6 +615,10 @@ namespace Lanbedex.Dralelix.EventRoutingManager
 
                 IBusinessModel businessModel = m_businessModelManager.GetRealTimeBusinessModel();
                 businessModel.GetProcessedEvents(out processedSet);
+
+                // The server sends the events of the period that the model has not processed;
+                // they come back in through SubmitServerBatchEvent.
+                m_commsManager.GetEventServerEvents("SynchroniseEventsFromServer", EventRequestType.REALTIME, startDateTime, endDateTime, true);
             }
             catch (Exception e)
             {
