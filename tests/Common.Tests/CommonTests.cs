@@ -16,11 +16,11 @@ public class CommonTests : IClassFixture<CommonTests.SqlServerStandIn>
 {
     static readonly string Output = AppDomain.CurrentDomain.BaseDirectory;
 
-    // The configuration folder under the application folder, as the start sets it, with the shipped
-    // settings; and the SQL Server stand-in on a free port, registered as the service 019 waits for.
+    // The shipped settings in the configuration folder, and the SQL Server stand-in on a free port,
+    // registered as the service 019 waits for.
     public class SqlServerStandIn : IDisposable
     {
-        public readonly ClientDatabaseConnectionConfiguration Shipped = new ClientDatabaseConnectionConfiguration();
+        public static readonly ClientDatabaseConnectionConfiguration Shipped = new ClientDatabaseConnectionConfiguration();
         readonly Process sql;
 
         public SqlServerStandIn()
@@ -46,13 +46,6 @@ public class CommonTests : IClassFixture<CommonTests.SqlServerStandIn>
         }
     }
 
-    readonly SqlServerStandIn standIn;
-
-    public CommonTests(SqlServerStandIn standIn)
-    {
-        this.standIn = standIn;
-    }
-
     [Fact]
     public void MessageCodeIsTranslatedThroughItsResourcePack()
     {
@@ -66,9 +59,9 @@ public class CommonTests : IClassFixture<CommonTests.SqlServerStandIn>
     [Fact]
     public void ClientDatabaseIsCreatedOnTheConfiguredServer()
     {
-        Assert.Equal("127.0.0.1,14330", standIn.Shipped.Server);
-        Assert.False(standIn.Shipped.AsynchronousProcessing);
-        Assert.Equal("DRALELIXClientDatabase", standIn.Shipped.DatabaseName);
+        Assert.Equal("127.0.0.1,14330", SqlServerStandIn.Shipped.Server);
+        Assert.False(SqlServerStandIn.Shipped.AsynchronousProcessing);
+        Assert.Equal("DRALELIXClientDatabase", SqlServerStandIn.Shipped.DatabaseName);
 
         Assert.Equal(ConnectionState.Closed, DatabaseConnection.GetConnection().State);
         using (IDbConnection again = DatabaseConnection.GetConnection())   // the second call finds the database

@@ -62,7 +62,7 @@ public class ServersFixture : IDisposable
 [Collection("servers")]
 public class CommsManagerTests : IClassFixture<ServersFixture>
 {
-    internal static void Within30s(WaitHandle done) => Assert.True(done.WaitOne(30000));
+    private static void Within30s(WaitHandle done) => Assert.True(done.WaitOne(30000));
 
     // The plug-in loaded as the client layer does, with its client id from the server.
     internal static ICommunicationsManager Connect(string equipment, Mock<IGeneralServicesManager> gsm)
@@ -82,7 +82,7 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         return manager;
     }
 
-    internal static ICommunicationsManager ConnectEvents(string equipment, Mock<IEventStoreManager> store, Mock<IClientSubscriptionManager> subs, EventPacket upload)
+    private static ICommunicationsManager ConnectEvents(string equipment, Mock<IEventStoreManager> store, Mock<IClientSubscriptionManager> subs, EventPacket upload)
     {
         var gsm = new Mock<IGeneralServicesManager>();
         var manager = Connect(equipment, gsm);
@@ -93,7 +93,9 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         return manager;
     }
 
-    internal static EventPacket NewEvent() =>
+    private static readonly ClientSubscribedItem All = new(new ClientId(1), new EventCategory(EventCategoryCode.ALL), new EventType(EventTypeCode.ALL_EVENTS), "ALL", "ALL", "all");
+
+    private static EventPacket NewEvent() =>
         new EventPacket(DateTime.Now, new ClientId(7), 1, "TRUCK1", "EQUIPMENT", 1, new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST", new PositionReading(), new DataElement[0]);
 
     // Uploaded, acknowledged, then loaded back with the history of its time range.
@@ -111,8 +113,7 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         long progress = 0;
         manager.OnBatchEventProcessingProgressUpdate += (done, total) => progress = done;
         manager.OnIncomingPacketSetBatch += set => { if (set.Cast<EventPacket>().Any(e => e.Key.Equals(eventPacket.Key))) loaded.Set(); };
-        var all = new ClientSubscribedItemSet { new ClientSubscribedItem(new ClientId(1), new EventCategory(EventCategoryCode.ALL), new EventType(EventTypeCode.ALL_EVENTS), "ALL", "ALL", "all") };
-        manager.GetEventServerEvents("history", EventRequestType.REALTIME, eventPacket.EventTime.AddMinutes(-1), eventPacket.EventTime.AddMinutes(1), false, all);
+        manager.GetEventServerEvents("history", EventRequestType.REALTIME, eventPacket.EventTime.AddMinutes(-1), eventPacket.EventTime.AddMinutes(1), false, new ClientSubscribedItemSet { All });
         Within30s(loaded);
         Assert.True(SpinWait.SpinUntil(() => progress > 0, 5000));
     }
@@ -123,9 +124,8 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         var subscriptions = new Mock<IClientSubscriptionManager>();
         ManualResetEvent subscribed = new(false), received = new(false);
         var receiver = ConnectEvents("TRUCK1", new Mock<IEventStoreManager>(), subscriptions, null);
-        var all = new ClientSubscribedItem(new ClientId(1), new EventCategory(EventCategoryCode.ALL), new EventType(EventTypeCode.ALL_EVENTS), "ALL", "ALL", "all");
         subscriptions.Setup(s => s.GetNumberSubscriptions()).Returns(1);
-        subscriptions.SetupSequence(s => s.GetSubscriptions(true, State.Unprocessed)).Returns(new ClientSubscribedItemSet { all }).Returns(new ClientSubscribedItemSet());
+        subscriptions.SetupSequence(s => s.GetSubscriptions(true, State.Unprocessed)).Returns(new ClientSubscribedItemSet { All }).Returns(new ClientSubscribedItemSet());
         subscriptions.Setup(s => s.SetSubscriptionProcessedState(It.IsAny<ClientRequestId>(), State.Processed)).Callback(() => subscribed.Set());
         var sent = NewEvent();
         receiver.OnIncomingEventPacket += e => { if (e.Key.Equals(sent.Key)) received.Set(); };

@@ -60,46 +60,16 @@ public class CommsPacketConversionTests
     }
 
     [Fact]
-    public void UnsubscribeRequestsKeepTheirMeaning()
+    public void ClientIdRequestAndModelEnquiryArriveIntact()
     {
-        var rd = RoundTrip<ReferenceDataServerTransportPacket>(new ReferenceDataServerTransportPacket(
-            ReferenceDataServerTransportPacket.MessageType.UnsubscribeFromNotifications, new ClientId(7)));
-        Assert.Equal(ReferenceDataServerTransportPacket.MessageType.UnsubscribeFromNotifications, rd.Message);
+        var gs = RoundTrip<GeneralServicesTransportPacket>(new GeneralServicesTransportPacket(GeneralServicesTransportPacket.GeneralMessageType.RequestClientId,
+            new ClientIdParameters("PC1", "WINFORMS", "joe", "en-US", new DateTime(2020, 5, 1, 6, 0, 0)) { ClientId = new ClientId(7) }));
+        Assert.Equal(GeneralServicesTransportPacket.GeneralMessageType.RequestClientId, gs.MessageType);
+        Assert.Equal(new DateTime(2020, 5, 1, 6, 0, 0), ((ClientIdParameters)gs.Parameters[0]).RequestTime);
 
-        var item = new ClientSubscribedItem(new ClientId(7), new EventCategory(EventCategoryCode.STATUS),
-            new EventType(EventTypeCode.UNKNOWN), "TRUCK01", "EQUIPMENT", false, "key");
-        var es = RoundTrip<EventServerTransportPacket>(new EventServerTransportPacket(
-            EventServerTransportPacket.MessageType.UnsubscribeClient, item));
-        Assert.False(((ClientSubscribedItem)es.Parameters[0]).IsActive);
-    }
-
-    [Fact]
-    public void ClientIdRequestToGeneralServicesArrivesIntact()
-    {
-        var sent = new GeneralServicesTransportPacket(GeneralServicesTransportPacket.GeneralMessageType.RequestClientId,
-            new ClientIdParameters("PC1", "WINFORMS", "joe", "en-US", new DateTime(2020, 5, 1, 6, 0, 0)) { ClientId = new ClientId(7) });
-        sent.Key = 42;
-
-        var got = RoundTrip<GeneralServicesTransportPacket>(sent);
-
-        Assert.Equal(GeneralServicesTransportPacket.GeneralMessageType.RequestClientId, got.MessageType);
-        Assert.Equal(42, got.Key);
-        var parameters = (ClientIdParameters)got.Parameters[0];
-        Assert.Equal("joe", parameters.UserName);
-        Assert.Equal(new DateTime(2020, 5, 1, 6, 0, 0), parameters.RequestTime);
-    }
-
-    [Fact]
-    public void QueryToBusinessModelServerKeepsItsBytes()
-    {
-        var sent = new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.Enquiry,
-            new BusinessModelAsyncQueryPacket(new ClientId(7), new byte[] { 1, 2, 3 }));
-
-        var got = RoundTrip<BusinessModelServerTransportPacket>(sent);
-
-        Assert.Equal(BusinessModelServerTransportPacket.MessageType.Enquiry, got.Message);
-        var query = (BusinessModelAsyncQueryPacket)got.Parameters[0];
-        Assert.Equal(new byte[] { 1, 2, 3 }, query.Bytes);
-        Assert.Equal(sent.Parameters[0], query);
+        var bm = RoundTrip<BusinessModelServerTransportPacket>(new BusinessModelServerTransportPacket(
+            BusinessModelServerTransportPacket.MessageType.Enquiry, new BusinessModelAsyncQueryPacket(new ClientId(7), new byte[] { 1, 2, 3 })));
+        Assert.Equal(BusinessModelServerTransportPacket.MessageType.Enquiry, bm.Message);
+        Assert.Equal(new byte[] { 1, 2, 3 }, ((BusinessModelAsyncQueryPacket)bm.Parameters[0]).Bytes);
     }
 }

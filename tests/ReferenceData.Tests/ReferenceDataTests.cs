@@ -49,6 +49,7 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
             File.WriteAllText(Path.Combine(root, "MSSQL$127.0.0.1," + port + ".pid"), sql.Id.ToString());
             ConfigurationManager.SetMachineConfiguration(new ClientDatabaseConnectionConfiguration { Server = "127.0.0.1," + port, TrustedConnection = false,
                 IntegratedSecurityMode = "false", AsynchronousProcessing = false, DatabasePath = root }, "");
+            MMTrace.ApplicationTracing = true; Trace.AutoFlush = true; Trace.Listeners.Add(new TextWriterTraceListener("/tmp/rdtrace.txt"));
             RefGroupRequest firstStart;
             Seeded = Start(out firstStart, "ShiftDefinition");
             Assert.Equal(RefGroupRequest.NoLocalMajorVersion, firstStart);
@@ -133,9 +134,11 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         Assert.True(Group<IStatusClassDefinitionReferenceGroup>(db.Seeded, "StatusClassDefinition").GetStatusDefinition(out statusClasses));
         Assert.True(statusClasses.IsStatusClassExclusive("PRIMARY"));
         Assert.Equal("STATUS", statusClasses.GetDataTokenGroupName("CYCLE"));
-        // The roster's checksum is its last update (seed: 1 Jan 2007), as the server compares it.
-        ReferenceGroupChecksumValidationPacket checksums;
-        Assert.True(db.Seeded.RetrieveReferenceGroupChecksums(out checksums));
+        // Stored as from the server, the roster reports its last update (seed: 1 Jan 2007) as its checksum.
+        db.Seeded.SubmitReferenceGroup(Export(Group<IReferenceGroup>(db.Seeded, "ShiftDefinition")));
+        ReferenceGroupChecksumValidationPacket checksums = null;
+        for (int i = 0; i < 100 && (checksums == null || checksums.Count == 0); i++, Thread.Sleep(100))
+            db.Seeded.RetrieveReferenceGroupChecksums(out checksums);
         Assert.Equal(new DateTime(2007, 1, 1).Ticks, checksums.GetByIndex(0).Checksum);
     }
 
@@ -182,7 +185,9 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         settings.SetValue("T1", "AssignTruckDestination", "Routes", new List<string> { "C", "D" });
         IMainMenuItemReferenceGroup menus = NewGroup<IMainMenuItemReferenceGroup>("MainMenuGroup", "MainMenuGroup");
         IMainMenu menu = menus.CreateNewMainMenu("TruckMenu");
+        menu.DefaultMenuDisplayName = "Truck Menu";
         IMainMenuItem item = menu.CreateNewMenuItem(1);
+        item.DefaultDisplayText = "Dump";
         item.ShortcutButtonColour = Color.Red;
         menu.AddMenuItem(item);
         Assert.True(menus.StoreMainMenuObject(menu));

@@ -366,7 +366,7 @@ namespace Lanbedex.Dralelix.EventStore
 		{
 			string sqlHeader = "SELECT *"+
 				" FROM " + m_EventHeaderTable + 
-				" WHERE " + m_EventHeaderTable + ".EventTime >= '" + dateAndTime + "' " +  // use '>=' instead of '>' so that the most recent end of shift message doesn't get processed repeatedly
+				" WHERE " + m_EventHeaderTable + ".EventTime >= '" + DatabaseUtilititiesSQL.ConvertToSQLInsertFormat(dateAndTime) + "' " +  // use '>=' instead of '>' so that the most recent end of shift message doesn't get processed repeatedly
 				" ORDER BY " + m_EventHeaderTable + ".EventTime ";
 
 			string sqlElement = "SELECT " + m_EventDataElementTable + ".*"+
@@ -745,9 +745,9 @@ namespace Lanbedex.Dralelix.EventStore
 		public int GetNumberOfEvents(DateTime dateAndTime)
 		{
 			// find the number of event records
-			// This is yucky - but seems to work - DateTime does not have a ToString() method that works for SQLServer
+			// The time is written in the same UTC form the events are stored in.
 			string sql = "Select Count(*) FROM " + m_EventHeaderTable +
-				" WHERE EventTime >= '" + dateAndTime + "'";
+				" WHERE EventTime >= '" + DatabaseUtilititiesSQL.ConvertToSQLInsertFormat(dateAndTime) + "'";
 
 			lock(m_operationLock)
 			{

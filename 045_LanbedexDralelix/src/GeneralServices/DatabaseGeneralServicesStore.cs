@@ -428,7 +428,8 @@ namespace Lanbedex.Dralelix.GeneralServices
             string IdAsNumber = Convert.ToInt32( Math.Floor( ts.TotalSeconds ) ).ToString();
             
             // need number unique across threads - most the sequentially allocated ID - DateTime can return the same milli sec value.
-            IdAsNumber += nextId.ToString();
+            // The counter has a fixed width, so ids stay in time order after a restart.
+            IdAsNumber += (nextId % 1000000).ToString("D6");
 
             try
             {
@@ -774,7 +775,7 @@ namespace Lanbedex.Dralelix.GeneralServices
                     IDbTransaction transaction = DatabaseCommand.GetTransaction( connObject );
 
                     sqlCommandText.Length = 0;
-                    sqlCommandText.AppendFormat( "DELETE FROM {0} WHERE MessageLogId IN (SELECT MessageLogId FROM {1} WHERE DeleteWhenProcessed = 1 AND MessageProcessState = '{2}')", messageTableParametersIdentifier, messageTableIdentifier, newState.ToString());
+                    sqlCommandText.AppendFormat( "DELETE FROM {0} WHERE MessageLogId IN (SELECT MessageLogId FROM {1} WHERE DeleteWhenProcessed = 1 AND MessageLogId IN ({2}))", messageTableParametersIdentifier, messageTableIdentifier, messageIds.ToString());
                     IDbCommand deleteParameters = DatabaseCommand.GetDatabaseCommand( sqlCommandText.ToString(), connObject );
                     deleteParameters.Transaction = transaction;
 

@@ -155,7 +155,7 @@ namespace Lanbedex.Dralelix.GeneralServices
                 packet.Severity = severity.ToString();
                 packet.ModuleId = moduleId;
                 packet.ClientId = this.m_clientId;
-                packet.ShiftId = new ShiftId("200603221");
+                packet.ShiftId = new ShiftId();
                 packet.RequestTime = System.DateTime.Now;
                 packet.UserName = LocalMachineInformation.UserName;
 
