@@ -560,6 +560,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
             if (referenceDataStore != null)
             {
                 ReferenceGroupRequestManager referenceGroupRequestManager = new ReferenceGroupRequestManager(referenceDataStore, m_referenceGroupConnectionManager);
+                referenceGroupRequestManager.OnStatusMessage += ShowStatusMessage;
                 result = referenceGroupRequestManager.UpdateReferenceDataStore();
             }
 

@@ -846,6 +846,8 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                         {
                             del(eventPacketSetToSend);
                         }
+                        if (OnBatchEventProcessingProgressUpdate != null)
+                            OnBatchEventProcessingProgressUpdate(m_totalBatchEvents - eventPacketSet.Count, m_totalBatchEvents);
 
                         // sleep to allow the IO completion port thread the chance to be 
                         // allocated some processing time.  This fixes an issue that was causing freeze ups

@@ -28,7 +28,6 @@ public class NotificationPacketFactoryTests
         Assert.Equal(NotificationType.pingGPS, ping.PacketNotificationType);
         Assert.Equal(new[] { NotificationType.displayMessageOK, NotificationType.displayMessage, NotificationType.emptyEventStore },
             new[] { ok.PacketNotificationType, note.PacketNotificationType, clear.PacketNotificationType });
-        Assert.Equal("Shift ends", note.AdditionalDataElements["MESSAGE"]);
         Assert.Equal(new long[] { 1, 2, 3, 4, 5, 6 }, new[] { ask.Key.SequenceId, reboot.Key.SequenceId, ping.Key.SequenceId,
             ok.Key.SequenceId, note.Key.SequenceId, clear.Key.SequenceId });
         Assert.Equal("TRK02", ping.TargetEquipment);

@@ -53,7 +53,7 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
             RefGroupRequest firstStart;
             Seeded = Start(out firstStart, "ShiftDefinition");
             Assert.Equal(RefGroupRequest.NoLocalMajorVersion, firstStart);
-            Assert.True(Seeded.RecordVersion(Mapping(1, DateTime.Now.AddDays(-1), "GridTransformationGroup", "ShiftDefinition", "GenerateMeasuresDefinitionGroup", "StatusClassDefinition")));
+            Assert.True(Seeded.RecordVersion(Mapping(1, DateTime.Now.AddDays(-1), "GridTransformationGroup", "ShiftDefinition", "GenerateMeasuresDefinitionGroup", "StatusClassDefinition", "BusinessModelSettingsGroup")));
         }
 
         public void Dispose() { sql.Kill(); }
@@ -180,7 +180,8 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         Type box = sheets.GetType().Assembly.GetType("Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup.PropertySheetBox");
         sheet.SetBoxes(new List<IPropertySheetBox> { (IPropertySheetBox)Activator.CreateInstance(box, 10, 20, 40, 50, Color.Red, Color.Black, true) });
         sheets.StorePropertySheetDefinition(sheet);
-        IBusinessModelSettingsReferenceGroup settings = NewGroup<IBusinessModelSettingsReferenceGroup>("BusinessModelSettings", "BusinessModelSettingsGroup");
+        // The settings as the server would send them: the default rows plus a list with a per-equipment override.
+        IBusinessModelSettingsReferenceGroup settings = Group<IBusinessModelSettingsReferenceGroup>(db.Seeded, "BusinessModelSettingsGroup");
         settings.SetValue("AssignTruckDestination", "Routes", new List<string> { "A", "B" });
         settings.SetValue("T1", "AssignTruckDestination", "Routes", new List<string> { "C", "D" });
         IMainMenuItemReferenceGroup menus = NewGroup<IMainMenuItemReferenceGroup>("MainMenuGroup", "MainMenuGroup");

@@ -155,7 +155,7 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
         LogMessagePacket raised = null;
         gsm.OnMessageReceived += packet => raised = packet;
         gsm.LogMessage("GSS", ErrorConstants.ErrorSeverityLevel.Warning, "GSS_0002", "not found", new[] { "42", "x" });
-        Assert.Equal("GSS_0002", raised.MessageCode);
+        Assert.Equal("Entity not found with guid: 42", gsm.GetErrorString(raised));   // through its resource pack
 
         LogMessagePacketSet upload = gsm.GetMessages(true, MessageProcessedState.Unprocessed, 10);
         LogMessagePacket sent = (LogMessagePacket)Assert.Single(upload);
@@ -187,36 +187,27 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
     {
         IGeneralServicesManager gsm = StartGeneralServices();
         gsm.LogMessage("GSS", ErrorConstants.ErrorSeverityLevel.Warning, "GSS_0002", "not found", new[] { "42" });
-        LogMessagePacket sent = (LogMessagePacket)Assert.Single(gsm.GetMessages(true, MessageProcessedState.Unprocessed, 10));
+        LogMessagePacket sent = (LogMessagePacket)Assert.Single(gsm.GetMessages(true));
         gsm.UnsubscribeShift(new ShiftId());
         gsm.SetMessageProcessedState(new List<LogMessagePacketKey> { sent.MessageKey }, MessageProcessedState.Processed);
 
         Assert.Empty(gsm.GetMessages(false));
-        using (IDbConnection con = DatabaseConnection.GetConnection())
-        {
-            con.Open();
-            IDbCommand count = con.CreateCommand();
-            count.CommandText = "SELECT COUNT(*) FROM client_" + gsm.GetClientId().Identifier + "_ClientMessageLogParameters";
-            Assert.Equal(0, Convert.ToInt32(count.ExecuteScalar()));
-        }
-    }
-
-    [Fact]
-    public void MessageCodeIsTranslatedThroughItsResourcePack()
-    {
-        Assert.Equal("Entity not found with guid: 42", StartGeneralServices().GetErrorString("GSS_0002", "GSS", new[] { "42" }));
+        IDbConnection con = DatabaseConnection.GetConnection();
+        con.Open();
+        IDbCommand count = con.CreateCommand();
+        count.CommandText = "SELECT COUNT(*) FROM client_" + gsm.GetClientId().Identifier + "_ClientMessageLogParameters";
+        Assert.Equal(0, count.ExecuteScalar());
     }
 
     [Fact]
     public void IncomingNotificationIsPassedOnOnlyForThisApplication()
     {
         IGeneralServicesManager gsm = StartGeneralServices();
-        List<NotificationPacket> received = new List<NotificationPacket>();
-        gsm.OnNotificationPacketReceived += packet => received.Add(packet);
-        NotificationPacket mine = gsm.NotificationPacketFactory.CreateNotificationPing(gsm.GetClientId(), DateTime.Now, "TRUCK1", "TEST", DateTime.MaxValue);
-        gsm.HandleCommsNotificationPacketReceieved(mine);
-        gsm.HandleCommsNotificationPacketReceieved(gsm.NotificationPacketFactory.CreateNotificationPing(gsm.GetClientId(), DateTime.Now, "TRUCK1", "OTHER", DateTime.MaxValue));
-        Assert.Same(mine, Assert.Single(received));
+        List<string> received = new List<string>();
+        gsm.OnNotificationPacketReceived += packet => received.Add(packet.TargetAppplicationType);
+        foreach (string application in new[] { "TEST", "OTHER" })
+            gsm.HandleCommsNotificationPacketReceieved(gsm.NotificationPacketFactory.CreateNotificationPing(gsm.GetClientId(), DateTime.Now, "TRUCK1", application, DateTime.MaxValue));
+        Assert.Equal("TEST", Assert.Single(received));
     }
 
     [Fact]
