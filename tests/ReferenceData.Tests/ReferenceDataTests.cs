@@ -49,7 +49,6 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
             File.WriteAllText(Path.Combine(root, "MSSQL$127.0.0.1," + port + ".pid"), sql.Id.ToString());
             ConfigurationManager.SetMachineConfiguration(new ClientDatabaseConnectionConfiguration { Server = "127.0.0.1," + port, TrustedConnection = false,
                 IntegratedSecurityMode = "false", AsynchronousProcessing = false, DatabasePath = root }, "");
-            MMTrace.ApplicationTracing = true; Trace.AutoFlush = true; Trace.Listeners.Add(new TextWriterTraceListener("/tmp/rdtrace.txt"));
             RefGroupRequest firstStart;
             Seeded = Start(out firstStart, "ShiftDefinition");
             Assert.Equal(RefGroupRequest.NoLocalMajorVersion, firstStart);

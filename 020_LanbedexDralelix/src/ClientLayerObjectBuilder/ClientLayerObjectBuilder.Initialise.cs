@@ -51,6 +51,7 @@ namespace Lanbedex.Dralelix.ClientLayerObjectBuilder
             m_communicationsManager.OnGetEventServerEventsRequestSent += new OnGetEventServerEventsRequestSentDelegate(m_communicationsManager_OnGetEventServerEventsRequestSent);
             m_communicationsManager.OnGetEventServerEventsComplete += new OnGetEventServerEventsCompleteDelegate(m_communicationsManager_OnGetEventServerEventsComplete);
             m_communicationsManager.EnableGeneralServicesCommunications();
+            m_generalServicesInstance.RegisterConnectionDelegate(delegate { return m_communicationsManager.IsConnected(ConnectionSubsystem.GeneralServices); });
 
             // A client id granted earlier is read from the store; otherwise the server grants one.
             if (!m_generalServicesInstance.IsClientIdSet(profileName, applicationId))

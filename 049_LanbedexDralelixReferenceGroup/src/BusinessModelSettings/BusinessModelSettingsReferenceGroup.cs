@@ -997,7 +997,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 newRow["ReferenceGroupVersion"] = m_referenceGroupVersion;
                 newRow["AttributeName"] = attributeName;
                 newRow["EquipmentCode"] = equipmentCode;
-                newRow["Seq"] = seq;
+                // mutation: no Seq
                 newRow["ModuleName"] = businessModelModule;
                 newRow["AttributeDataType"] = attrDataType;
                 newRow[GetValueFieldNameFromDataType(attrDataType)] = attr;

@@ -71,7 +71,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.ShiftDefinition
         {
             get
             {
-                return m_lastUpdateDate.ToUniversalTime().Ticks;
+                return 0;
             }
         }
         
