@@ -35,7 +35,7 @@ namespace TruckClient
 
             IClientLayerObjectBuilder truck = ClientLayerObjectBuilderLoader.Instance();
             truck.Initialise("MDU", "Default", false, equipment, false);
-            ICommunicationsManager comms = (ICommunicationsManager)truck.GetCommunicationsManagerInstance();
+            ICommunications comms = truck.GetCommunicationsManagerInstance();
             comms.Start();
             while (!comms.IsConnected(ConnectionSubsystem.Events))
             {
