@@ -20,7 +20,7 @@ plugins EventProcessor 034 035 036 037 038 039 040
 plugins EventGenerator 007 011 032
 plugins ReferenceDataGroup 049 050 051 052 053 054 055 056
 for n in 012 015 016 059; do cp "$(out "$(ls -d ${n}_*)")" run/Resources/; done
-for p in ClientInterfaces EventGeneratorInterfaces 0[0-3]*_* 04[13468]_* 058_* stubs/* examples/*; do
+for p in ClientInterfaces EventGeneratorInterfaces 0[0-3]*_* 04[13468]_* 058_* stubs/* examples/* examples/VizexHost/TruckClient; do
   [ -d "$p/bin/Debug" ] || continue
   case "$p" in 00[67]_*|01[1256]_*|02[3]_*|03[1-9]_*|040_*|059_*|stubs/SqlServer) continue;; esac
   cp -rn "$p"/bin/Debug/. run/ 2>/dev/null || true

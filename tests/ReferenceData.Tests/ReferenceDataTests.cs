@@ -138,7 +138,7 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         ReferenceGroupChecksumValidationPacket checksums = null;
         for (int i = 0; i < 100 && (checksums == null || checksums.Count == 0); i++, Thread.Sleep(100))
             db.Seeded.RetrieveReferenceGroupChecksums(out checksums);
-        Assert.Equal(new DateTime(2007, 1, 1).Ticks, checksums.GetByIndex(0).Checksum);
+        Assert.Equal(new DateTime(2007, 1, 1).ToUniversalTime().Ticks, checksums.GetByIndex(0).Checksum);
     }
 
     [Fact]

@@ -45,7 +45,7 @@ public class StartTests : IDisposable
     }
 
     [Fact]
-    public void HostConnectsAndLoadsHistoricData()
+    public void HostConnectsSeesAttributeChangesAndLoadsHistoricData()
     {
         LocalMachineInformation.ApplicationFolder = m_folder;
         LocalMachineInformation.DynamicAssemblyFolder = Run;
@@ -80,6 +80,14 @@ public class StartTests : IDisposable
         DralelixInterfaceDLL.Connect(clientLayer);
         Assert.True(connected.WaitOne(TimeSpan.FromSeconds(30)));
 
+        // Another client, the truck's own client layer, records an attribute; the host's equipment shows it.
+        ManualResetEvent changed = new ManualResetEvent(false);
+        IntPtr list = DralelixInterfaceDLL.CreateEquipmentList(clientLayer, e => { },
+            (e, flags) => { if ((flags & 2) != 0 && DralelixInterfaceDLL.GetEquipmentValues(e).ContainsValue("SOUTH")) changed.Set(); });
+        m_standIns.Add(Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Run, "TruckClient.exe") + "\" TRK01 PIT SOUTH") { UseShellExecute = false, WorkingDirectory = m_folder }));
+        Assert.True(changed.WaitOne(TimeSpan.FromSeconds(90)));
+        DralelixInterfaceDLL.ReleaseEquipmentList(clientLayer, list);
+
         DralelixInterfaceDLL.LoadHistoricData(clientLayer, DateTime.Now.AddHours(-1), DateTime.Now, () => loaded.Set());
         Assert.True(loaded.WaitOne(TimeSpan.FromSeconds(60)));
         Assert.True(DralelixInterfaceDLL.IsHistoricDataLoaded(clientLayer));
@@ -98,7 +106,7 @@ public class StartTests : IDisposable
 
     public void Dispose()
     {
-        foreach (Process p in m_standIns) p.Kill();
+        foreach (Process p in m_standIns) if (!p.HasExited) p.Kill();
         if (Directory.Exists(m_folder)) Directory.Delete(m_folder, true);
     }
 }

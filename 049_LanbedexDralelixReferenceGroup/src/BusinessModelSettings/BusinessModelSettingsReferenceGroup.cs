@@ -997,7 +997,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 newRow["ReferenceGroupVersion"] = m_referenceGroupVersion;
                 newRow["AttributeName"] = attributeName;
                 newRow["EquipmentCode"] = equipmentCode;
-                // mutation: no Seq
+                newRow["Seq"] = seq;
                 newRow["ModuleName"] = businessModelModule;
                 newRow["AttributeDataType"] = attrDataType;
                 newRow[GetValueFieldNameFromDataType(attrDataType)] = attr;

@@ -71,7 +71,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.ShiftDefinition
         {
             get
             {
-                return 0;
+                return m_lastUpdateDate.ToUniversalTime().Ticks;
             }
         }
         
