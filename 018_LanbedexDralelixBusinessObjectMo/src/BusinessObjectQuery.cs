@@ -139,7 +139,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
       }
       /// <summary>
       /// Sets the value of the query parameter modelQueryName, modelValueName.
-      /// Valid query parameters for this overloaded version of SetParameter are PositionSystem, MeasureCode, StatusClass, AttributeName and RosterName.
+      /// Valid query parameters for this overloaded version of SetParameter are PositionSystem, MeasureCode, StatusClass, AttributeName, RosterName and PropertySheetName.
       /// </summary>
       /// <param name="parameterName">The parameter name.</param>
       /// <param name="parameterValue">The parameter value.</param>
@@ -150,7 +150,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
             || parameterName == BusinessObjectQueryParameters.measureCode
             || parameterName == BusinessObjectQueryParameters.statusClass
             || parameterName == BusinessObjectQueryParameters.attributeName
-            || parameterName == BusinessObjectQueryParameters.rosterName)
+            || parameterName == BusinessObjectQueryParameters.rosterName
+            || parameterName == BusinessObjectQueryParameters.propertySheetName)
             SetParameterInternal(parameterName, parameterValue);
          else
             throw new InvalidQueryParameterType();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
@@ -7,12 +8,15 @@ using System.Xml.Serialization;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces.Managed_Datasets.Schemas;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
+using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
+using Lanbedex.Dralelix.ReferenceDataStore.Interfaces;
+using Moq;
 using Xunit;
 
 public class BusinessModelInterfacesTests
 {
     [Fact]
-    public void EquipmentTransactionsDataSetHoldsRowsAndRoundTripsThroughXml()
+    public void TransactionDataSetsHoldRowsAndRoundTripThroughXml()
     {
         // Filled the way the business model fills it: by table and column name.
         var ds = new BMSchemaEquipmentTransactions();
@@ -51,6 +55,21 @@ public class BusinessModelInterfacesTests
         Assert.Equal(220.5, row.GetMeasureRows()[0].MeasureValue);
         Assert.Equal("Truck 1", ((BMSchemaEquipmentTransactions.Ref_PrimaryEquipmentRow)copy.Ref_PrimaryEquipment.Rows[0]).EquipmentDescription);
         Assert.True(row.IsLocationNull());
+
+        // The person transactions DataSet, written through its typed rows.
+        var people = new BMSchemaPersonTransactions();
+        people.Ref_Equipment.Rows.Add("TRK01", "Truck 1");
+        var shift = (BMSchemaPersonTransactions.PersonTransactionRow)people.PersonTransaction.NewRow();
+        shift.TransactionEventTime = start;
+        shift.Person = "P100";
+        shift.Equipment = "TRK01";
+        people.PersonTransaction.Rows.Add(shift);
+        var peopleXml = new StringWriter();
+        new XmlSerializer(typeof(BMSchemaPersonTransactions)).Serialize(peopleXml, people);
+        var peopleCopy = (BMSchemaPersonTransactions)new XmlSerializer(typeof(BMSchemaPersonTransactions)).Deserialize(new StringReader(peopleXml.ToString()));
+        var personRow = (BMSchemaPersonTransactions.PersonTransactionRow)peopleCopy.PersonTransaction.Rows[0];
+        Assert.Equal("P100", personRow.Person);
+        Assert.Equal("Truck 1", personRow.Ref_EquipmentRow.EquipmentDescription);
     }
 
     [Fact]
@@ -103,9 +122,57 @@ public class BusinessModelInterfacesTests
         Assert.False(flags.HasFlag(MeasureValidationFlags.smuHoursExceedsCalendarHours));
     }
 
+    [Fact]
+    public void PropertySheetRowTakesTextParametersFromItsDefinition()
+    {
+        // A sheet definition as the property sheet reference group hands it out: text values as strings.
+        var parameters = new SortedList { { "measureCode", "TONNES" }, { "statusCategory", "Delay" }, { "propertySheetName", "TRUCK" } };
+        var detail = new Mock<IPropertySheetDetail>();
+        detail.Setup(d => d.BusinessQueryObjectType).Returns("totalSummedMeasure");
+        detail.Setup(d => d.BusinessQueryObjectCategory).Returns("MEASURE");
+        detail.Setup(d => d.QuerySource).Returns(BMQuerySource.localBusinessModel);
+        detail.Setup(d => d.GetQueryParametersCollection(out parameters));
+        var details = new ArrayList { detail.Object };
+        var boxes = new List<IPropertySheetBox>();
+        var definition = new Mock<IPropertySheetDefinition>();
+        definition.Setup(d => d.GetDetailRowDefinitions(out details));
+        definition.Setup(d => d.GetBoxes(out boxes));
+        IPropertySheetDefinition sheet = definition.Object;
+        var group = new Mock<IPropertySheetReferenceGroup>();
+        group.Setup(g => g.GetPropertySheetDefinition("TRUCK", out sheet)).Returns(true);
+        IReferenceGroup referenceGroup = group.Object;
+        var store = new Mock<IReferenceDataReader>();
+        store.Setup(s => s.GetReferenceGroup("PropertySheetDefinitionGroup", "PropertySheetDefinitionGroup", It.IsAny<long>(), out referenceGroup)).Returns(true);
+        var query = new TextQuery();
+        var model = new Mock<IBusinessModelReader>();
+        model.Setup(m => m.CreateQueryObject(BusinessObjectQueryType.totalSummedMeasure)).Returns(query);
+
+        new BMPropertySheet().Initialise("TRUCK", store.Object, model.Object, "en");
+
+        Assert.Equal(new[] { "TONNES", "Delay", "TRUCK" }, new[] { query.Text(BusinessObjectQueryParameters.measureCode),
+            query.Text(BusinessObjectQueryParameters.statusClass), query.Text(BusinessObjectQueryParameters.propertySheetName) });
+    }
+
+    [Fact]
+    public void AlarmDescriptionsComeFromTheEmbeddedResources()
+    {
+        var now = new DateTime(2024, 5, 1, 6, 0, 0);
+        Assert.Equal("Truck 1 has no primary operator allocated.",
+            new BMAlarmNoPrimaryOperator(null, 42, "Truck 1", now, BMAlarmPriority.High, 0, 0).AlarmDescription);
+        Assert.StartsWith("Stockpile ROM level 5 is below",
+            new BMAlarmStockpileLevel(null, 43, "ROM", "ROM", 10, 100, 5, now, BMAlarmPriority.Low, 0, 0).AlarmDescription);
+    }
+
     // The smallest query: a text result, as the business model's text queries have.
     private class TextQuery : BusinessObjectQuery
     {
+        public string Text(BusinessObjectQueryParameters parameter)
+        {
+            string value = null;
+            GetParameter(parameter, ref value);
+            return value;
+        }
+
         protected override void SetDefaultValues()
         {
         }
