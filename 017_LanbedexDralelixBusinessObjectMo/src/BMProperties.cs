@@ -88,8 +88,6 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             BMProperty newProperty = null;
 
-            // Type.GetType needs a namespace-qualified name such as "System.String", so short
-            // names like "string" here give a null Type.
             newProperty = new BMProperty(m_attachedBusinessObject, "CODE", BusinessObjectResources.String_BusinessModelCode, typeof(string), BMPropertyCategory.general, 0);
             if (!m_supportedProperties.Contains(newProperty))
             {

@@ -47,17 +47,17 @@ public class BusinessModelTests
         return new EventPacketFactoryInstanceManager().GetEventPacketFactoryForShift(services, new ShiftId("S1"), (out long major, DateTime t) => { major = 1; return 0; });
     }
 
-    // The EQUIPMENT reference group the model reads its equipment from, built by the data token group plug-in.
-    static IReferenceGroup Fleet()
+    // A reference group the model reads its objects from (EQUIPMENT, LOCATION), built by the data token group plug-in.
+    static IReferenceGroup Tokens(string name, params string[] codes)
     {
         IReferenceGroup group = null;
-        new ReferenceGroupFactory().CreateReferenceGroup("EQUIPMENT", 1, ref group);
+        new ReferenceGroupFactory().CreateReferenceGroup(name, 1, ref group);
         DataSet tables = new DataSet();
-        new ReferenceGroupSerialiser().GetTableDefinition("EQUIPMENT", ref tables);
+        new ReferenceGroupSerialiser().GetTableDefinition(name, ref tables);
         new ReferenceGroupSerialiser().SerialiseDatasetToReferenceGroup(tables, ref group);
         IDataTokenReferenceGroup tokens = (IDataTokenReferenceGroup)group;
-        foreach (string code in new[] { "TRK01", "TRK02", "TRK03" })
-            tokens.StoreTokenObject(tokens.CreateDataTokenObject(code, code[4] - '0', "EQUIPMENT", "Truck " + code, code, 1));
+        foreach (string code in codes)
+            tokens.StoreTokenObject(tokens.CreateDataTokenObject(code, code[code.Length - 1] - '0', name, name + " " + code, code, 1));
         return group;
     }
 
@@ -71,9 +71,10 @@ public class BusinessModelTests
         Assert.True(factory.GetPackageInterface(BusinessModelPackageDefinitionConstants.INTERFACE_NAME, ref package));
 
         IGeneralServicesManager services = Services(clientId);
-        IReferenceGroup fleet = Fleet();
+        IReferenceGroup fleet = Tokens("EQUIPMENT", "TRK01", "TRK02", "TRK03"), locations = Tokens("LOCATION", "PIT1");
         Mock<IReferenceDataStore> reference = new Mock<IReferenceDataStore>();
         reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "EQUIPMENT", It.IsAny<long>(), out fleet)).Returns(true);
+        reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "LOCATION", It.IsAny<long>(), out locations)).Returns(true);
         IReferenceDataStore store = reference.Object;
         IBusinessModelManager manager = (IBusinessModelManager)package;
         manager.Initialise(ref store, false, Packets(services), services, "TEST");
@@ -124,7 +125,42 @@ public class BusinessModelTests
     }
 
     [Fact]
-    public void ModelQuerySumsAMeasureOverAllEquipment()
+    public void AllocationPositionAndMeasureEventsAreSeenInTheReads()
+    {
+        IBusinessModelManager manager = StartManager(6);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        List<IBMProperty> properties;
+        Equipment(model, "TRK02").Properties.GetSupportedProperties(out properties);
+        IBMProperty location = properties.Find(p => p.PropertyName == "LOCATION");
+        bool updated = false;
+        location.OnValueUpdated += (sender, e) => updated = true;
+
+        Apply(model, Other.Allocation.CreateAllocationEventEquipmentToLocation("TRK02", "PIT1", "PIT", Start, null),
+            // The model keeps no position older than 30 minutes.
+            Other.Position.CreatePositionEventEquipmentPosition("TRK02", "PIT", DateTime.Now, new PositionReading(10, 20, 0, 8, "GRID", 1, GpsFix.Unknown, 1, 1, 0, false)),
+            Other.Measure.CreateMeasureEventSummedMeasureAgainstEquipment("TRK02", "TONNES", 100, "PIT", Start, null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+
+        List<IBusinessObjectEquipment> fleet;
+        model.GetAllEquipmentBusinessObjects(out fleet);
+        IBusinessObjectEquipment truck = fleet.Find(e => e.Code == "TRK02");
+        Assert.Equal("PIT1", truck.GetPrimaryAllocation().Code);
+        IBusinessObjectLocation pit = null;
+        Assert.True(model.GetBusinessObject("PIT1", ref pit));
+        List<IBusinessObjectEquipment> atPit;
+        pit.GetAllocatedEquipment(out atPit);
+        Assert.Equal("TRK02", Assert.Single(atPit).Code);
+        string where;
+        location.GetPropertyValue(out where);
+        Assert.Equal("LOCATION PIT1", where);
+        Assert.True(WaitFor(() => updated));
+        Assert.Equal(20.0, truck.GetPosition("GRID").YPosition);
+        Assert.Equal(100, truck.GetMeasure("TONNES", Start.AddMinutes(-1), Start.AddMinutes(1)));
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
+    public void QueriesSumAMeasureSynchronouslyAndThroughTheAsyncTimer()
     {
         IBusinessModelManager manager = StartManager(2);
         IBusinessModel model = manager.GetRealTimeBusinessModel();
@@ -141,6 +177,19 @@ public class BusinessModelTests
         query.GetResult(ref total);
 
         Assert.Equal(100, total);
+
+        // The full model's 1 s timer runs a query submitted for later, answers it once and drops it.
+        int answers = 0;
+        model.OnQueryResultReturned += (submitted, id, answered) => { answered.GetResult(ref total); Interlocked.Increment(ref answers); };
+        BusinessObjectQuery later = Equipment(model, "TRK02").CreateQueryObject(BusinessObjectQueryType.totalSummedMeasure);
+        later.SetParameter(BusinessObjectQueryParameters.measureCode, "TONNES");
+        later.StartDateTime = Start;
+        later.EndDateTime = Start.AddMinutes(10);
+        model.SubmitQueryAsync("TRK02 TONNES", "TRK02", BusinessObjectType.haulUnit, later);
+        Assert.True(WaitFor(() => answers > 0));
+        Thread.Sleep(2500);
+        Assert.Equal(1, answers);
+        Assert.Equal(50, total);
         manager.CloseDownBusinessModel();
     }
 
@@ -187,6 +236,9 @@ public class BusinessModelTests
         Apply(model, Other.System.CreateSystemShiftStartEvent("PIT", Start, 'A', 1, "C1"));
 
         Assert.True(WaitFor(() => changed));
+        Shift current;
+        model.GetCurrentShift('A', out current);
+        Assert.Equal("C1", current.ShiftCrew);
         manager.CloseDownBusinessModel();
     }
 }
