@@ -105,6 +105,14 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         return exported;
     }
 
+    // Exported and brought back through the plug-in's factory, as the store imports a group from the server.
+    static T RoundTrip<T>(IReferenceGroup group)
+    {
+        IReferenceGroup imported;
+        Assert.True(((IReferenceGroupFactory)group.GetType().Assembly.CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupFactory")).CreateReferenceGroup(Export(group), out imported));
+        return (T)imported;
+    }
+
     [Fact]
     public void DefaultRowsOfTheFirstStartGiveTheShiftsAndTurnAGpsPointIntoMineGrid()
     {
@@ -123,6 +131,15 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         Assert.True(grid.ConvertGridCoordinates(ref point, out error), error);
         Assert.InRange(point.LocalEasting, 551300, 551400);
         Assert.InRange(point.LocalNorthing, 7533650, 7533800);
+        // Stored with a height adjustment, the same transformation gives heights that much higher.
+        grid.ToGridSystem = "PIT";
+        grid.HeightAdjustment = 10;
+        IGridTransformationReferenceGroup grids = NewGroup<IGridTransformationReferenceGroup>("GridTransformationGroup", "GridTransformationGroup");
+        IGridTransformation pit;
+        Assert.True(grids.StoreGridTransformationObject(grid) & grids.RetrieveGridTransformation("GPS", "PIT", out pit) && pit.Initialise(out error));
+        IGridTransformationConversionObject raised = new IGridTransformationConversionObject { GPSLong = 123.5, GPSLat = -22.3, GPSHeight = 500 };
+        Assert.True(pit.ConvertGridCoordinates(ref raised, out error), error);
+        Assert.Equal(point.LocalHeight + 10, raised.LocalHeight, 6);
 
         List<IGenerateMeasureDefinition> measures;
         Group<IGenerateMeasuresReferenceGroup>(db.Seeded, "GenerateMeasuresDefinitionGroup").GetGenerateMeasureDefinitions(out measures);
@@ -164,6 +181,10 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         foreach (string colour in new[] { "Body", "Stripe" })
             tokens.StoreAttributeDefinition(new DataTokenAttributeDefinition { AttributeName = colour, ReferenceGroupName = "EQUIPMENT", ReferenceGroupVersion = 1,
                                                                                AttributeDataType = DataTokenAttributeDefinition.DataType.Colour, DefaultColourValue = Color.Blue });
+        // Links to other token groups: one the mapping below lacks, then one it holds.
+        foreach (string[] link in new[] { new[] { "Area", "NOWHERE" }, new[] { "Zone", "LOCATION" } })
+            tokens.StoreAttributeDefinition(new DataTokenAttributeDefinition { AttributeName = link[0], ReferenceGroupName = "EQUIPMENT", ReferenceGroupVersion = 1,
+                                                                               AttributeDataType = DataTokenAttributeDefinition.DataType.Text, AssociatedDataTokenGroupName = link[1] });
         tokens.AddActiveList("Fleet");
         foreach (string code in new[] { "T1", "T2" })
         {
@@ -225,6 +246,10 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         Color body, stripe;
         Assert.True(stored.GetTokenObject("T1", out t1) & t1.GetAttributeValue("Body", out body) & t1.GetAttributeValue("Stripe", out stripe));
         Assert.Equal(new[] { Color.Red.ToArgb(), Color.Blue.ToArgb() }, new[] { body.ToArgb(), stripe.ToArgb() });
+        // The walk goes past the link missing from the mapping and asks for the other.
+        SortedList<string, RequestReferenceGroup> wanted;
+        Assert.True(restarted.ValidateStoredReferenceGroups(Mapping(2, DateTime.Now, "DataTokenGroup/EQUIPMENT", "DataTokenGroup/LOCATION"), out wanted));
+        Assert.Equal("LOCATION", Assert.Single(wanted).Value.ReferenceGroupName);
         IPropertySheetDefinition storedSheet;
         Assert.True(Group<IPropertySheetReferenceGroup>(restarted, "PropertySheetDefinitionGroup", 2).GetPropertySheetDefinition("Truck", out storedSheet));
         List<IPropertySheetBox> boxes;
@@ -240,5 +265,39 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         SortedList<long, IMainMenuItem> items;
         storedMenu.GetAllMenuItems(out items);
         Assert.Equal(Color.Red.ToArgb(), items[1].ShortcutButtonColour.ToArgb());
+    }
+
+    [Fact]
+    public void ExportKeepsTheGroupsImagesAndNamesItsTypeAndImportRestoresTheImages()
+    {
+        Bitmap picture = new Bitmap(3, 2);
+        IDataTokenReferenceGroup tokens = NewGroup<IDataTokenReferenceGroup>("DataTokenGroup", "EQUIPMENT");
+        tokens.StoreAttributeDefinition(new DataTokenAttributeDefinition { AttributeName = "Img_A", ReferenceGroupName = "EQUIPMENT", ReferenceGroupVersion = 1,
+                                                                           AttributeDataType = DataTokenAttributeDefinition.DataType.Image });
+        IDataToken token = tokens.CreateDataTokenObject("T1", 1, "EQUIPMENT", "Truck", "T1", 1);
+        token.SetAttributeValue("Img_A", picture);
+        tokens.StoreTokenObject(token);
+        IMainMenuItemReferenceGroup menus = NewGroup<IMainMenuItemReferenceGroup>("MainMenuGroup", "MainMenuGroup");
+        IMainMenu menu = menus.CreateNewMainMenu("TruckMenu");
+        menu.DefaultMenuDisplayName = "Truck Menu";
+        IMainMenuItem item = menu.CreateNewMenuItem(1);
+        item.DefaultDisplayText = "Dump";
+        item.DisplayImage = picture;
+        item.SetLocalisedDisplayImage("en-AU", new Bitmap(4, 2));
+        menu.AddMenuItem(item);
+        Assert.True(menus.StoreMainMenuObject(menu));
+        // The item's image and its localised one travel as parameters; the first export leaves them in the groups for the second.
+        Export(tokens);
+        Assert.Equal(2, Export(menus).GenericParameters.Length);
+        Bitmap image, localised;
+        Assert.True(RoundTrip<IDataTokenReferenceGroup>(tokens).GetTokenObject("T1", out token));
+        Assert.True(token.GetAttributeValue("Img_A", out image));
+        Assert.True(RoundTrip<IMainMenuItemReferenceGroup>(menus).GetMainMenuObject("TruckMenu", out menu));
+        SortedList<long, IMainMenuItem> items;
+        menu.GetAllMenuItems(out items);
+        items[1].GetLocalisedDisplayImage("en-AU", out localised);
+        Assert.Equal(new[] { 3, 3, 4 }, new[] { image.Width, items[1].DisplayImage.Width, localised.Width });
+        Assert.Equal(new[] { "BusinessModelSettingsGroup", "ShiftDefinition" },
+                     new[] { "BusinessModelSettingsGroup", "ShiftDefinition" }.Select(g => Export(Group<IReferenceGroup>(db.Seeded, g)).ReferenceDataSet.Tables["RerefernceGroupMetaData"].Rows[0]["ReferenceGroupType"]));
     }
 }
