@@ -72,7 +72,9 @@ namespace DralelixServers
 
         /// <summary>
         /// Message ids are counted per client queue, so a client without an id yet (0) cannot be
-        /// told apart from another and is not de-duplicated.
+        /// told apart from another and is not de-duplicated. A client's queue counts from 0 again
+        /// when its client layer starts again (a host that connects again keeps its client id), so
+        /// message 0 starts the client's count anew.
         /// </summary>
         private bool FirstTimeSeen(uint clientId, long messageId)
         {
@@ -87,6 +89,10 @@ namespace DralelixServers
                 {
                     handled = new HashSet<long>();
                     m_handledMessageIds.Add(clientId, handled);
+                }
+                if (messageId == 0)
+                {
+                    handled.Clear();
                 }
                 return handled.Add(messageId);
             }

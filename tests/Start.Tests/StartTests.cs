@@ -10,7 +10,9 @@ using DralelixInterface;
 using Lanbedex.Dralelix.ClientDatabase;
 using Lanbedex.Dralelix.ClientLayerObjectBuilder.Exceptions;
 using Lanbedex.Dralelix.ClientLayerObjectBuilder.Interfaces;
+using Lanbedex.Dralelix.ClientLayerObjectBuilder.Loader;
 using Lanbedex.Dralelix.Common;
+using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
 using Lanbedex.Dralelix.Factory;
 using Xunit;
 
@@ -45,7 +47,7 @@ public class StartTests : IDisposable
     }
 
     [Fact]
-    public void HostConnectsSeesAttributeChangesAndLoadsHistoricData()
+    public void HostConnectsPlaysBackSeesChangesLoadsHistoryAndReconnects()
     {
         LocalMachineInformation.ApplicationFolder = m_folder;
         LocalMachineInformation.DynamicAssemblyFolder = Run;
@@ -61,11 +63,17 @@ public class StartTests : IDisposable
         Environment.SetEnvironmentVariable("SERVICE_PID_DIR", m_folder);
         File.WriteAllText(Path.Combine(m_folder, "MSSQL$" + database.Server + ".pid"), m_standIns[0].Id.ToString());
 
+        // The servers publish the reference data of a folder of the test's own, to change it below.
+        string referenceFolder = Path.Combine(m_folder, "ReferenceData");
+        Directory.CreateDirectory(referenceFolder);
+        foreach (string file in Directory.GetFiles(Path.Combine(Run, "ReferenceData")))
+            File.Copy(file, Path.Combine(referenceFolder, Path.GetFileName(file)));
         TcpListener free = new TcpListener(IPAddress.Loopback, 0);
         free.Start();
         int port = ((IPEndPoint)free.LocalEndpoint).Port;
         free.Stop();
-        StartStandIn("mono", "\"" + Path.Combine(Run, "DralelixServers.exe") + "\" " + port);
+        StartStandIn("mono", "\"" + Path.Combine(Run, "DralelixServers.exe") + "\" " + port + " --data \"" + referenceFolder + "\"");
+        Process servers = m_standIns[1];
         foreach (string server in new[] { "EventServer", "GeneralServices", "ReferenceDataServer", "BusinessModel" })
         {
             ClientConnectionConfigurationRemoting remoting = (ClientConnectionConfigurationRemoting)
@@ -80,6 +88,22 @@ public class StartTests : IDisposable
         DralelixInterfaceDLL.Connect(clientLayer);
         Assert.True(connected.WaitOne(TimeSpan.FromSeconds(30)));
 
+        // Playback of a past shift: its events are loaded, it plays on from its start, and after a
+        // pause the feeder goes back to real time (the truck's change below is real time).
+        IClientLayerObjectBuilder builder = ClientLayerObjectBuilderLoader.Instance();
+        List<string> syncStates = new List<string>();
+        builder.OnEventServerSynchronisationStateChanged += (flag, tags) => { lock (syncStates) syncStates.Add(flag + ":" + string.Join(",", tags)); };
+        IShiftPlaybackControl playback = builder.GetEventPlaybackController();
+        DateTime start = DateTime.Now.AddMinutes(-30), end = start.AddMinutes(10);
+        Shift shift = new Shift(start, end, 'A', 1, new ShiftDefinition('A', 1, start, end, "A1", false), "C1");
+        Assert.True(playback.LoadShiftForPlayback(shift));
+        Assert.Equal(shift.ShiftStartDateTime, playback.GetCurrentPlaybackTime());
+        playback.Play(20);
+        Thread.Sleep(3000);
+        Assert.True(playback.GetCurrentPlaybackTime() >= shift.ShiftStartDateTime.AddSeconds(20));
+        playback.Pause();
+        playback.ResumeRealTimeProcessing();
+
         // Another client, the truck's own client layer, records an attribute; the host's equipment shows it.
         ManualResetEvent changed = new ManualResetEvent(false);
         IntPtr list = DralelixInterfaceDLL.CreateEquipmentList(clientLayer, e => { },
@@ -88,9 +112,38 @@ public class StartTests : IDisposable
         Assert.True(changed.WaitOne(TimeSpan.FromSeconds(90)));
         DralelixInterfaceDLL.ReleaseEquipmentList(clientLayer, list);
 
+        // Historic data: the request is reported as synchronising, then as done under its tag.
         DralelixInterfaceDLL.LoadHistoricData(clientLayer, DateTime.Now.AddHours(-1), DateTime.Now, () => loaded.Set());
         Assert.True(loaded.WaitOne(TimeSpan.FromSeconds(60)));
         Assert.True(DralelixInterfaceDLL.IsHistoricDataLoaded(clientLayer));
+        lock (syncStates)
+        {
+            Assert.Contains("True:vxh_1", syncStates);
+            Assert.Contains(syncStates, state => state.StartsWith("False:") && state.Contains("vxh_1"));
+        }
+
+        // A new major version of the reference data reaches the host's observer.
+        ManualResetEvent published = new ManualResetEvent(false);
+        IntPtr observer = DralelixInterfaceDLL.CreateReferenceDataObserver((name, type, version) => { },
+            (version, time) => { if (version == 2) published.Set(); });
+        string mapping = Path.Combine(referenceFolder, "Mapping.xml");
+        File.WriteAllText(mapping, File.ReadAllText(mapping).Replace("MajorVersion=\"1\"", "MajorVersion=\"2\""));
+        Assert.True(published.WaitOne(TimeSpan.FromSeconds(60)));
+        DralelixInterfaceDLL.ReleaseReferenceDataObserver(observer);
+        DralelixInterfaceDLL.ReleaseClientLayer(clientLayer);
+
+        // Released, the host can connect again; when the servers stop it is told the connections are lost.
+        connected.Reset();
+        ManualResetEvent lost = new ManualResetEvent(false);
+        clientLayer = DralelixInterfaceDLL.CreateClientLayer(status => { }, (eventServer, generalServices, referenceData) =>
+        {
+            if (eventServer && generalServices && referenceData) connected.Set();
+            if (!eventServer && !generalServices && !referenceData) lost.Set();
+        });
+        DralelixInterfaceDLL.Connect(clientLayer);
+        Assert.True(connected.WaitOne(TimeSpan.FromSeconds(30)));
+        servers.Kill();
+        Assert.True(lost.WaitOne(TimeSpan.FromSeconds(60)));
         DralelixInterfaceDLL.ReleaseClientLayer(clientLayer);
     }
 
