@@ -9,6 +9,8 @@ cd "$(dirname "$0")"
 [ -f run/VizexHost.exe ] || ./build.sh
 export MONO_IOMAP=all
 export SERVICE_PID_DIR="$PWD/run/services"
+# The servers' stand-in keeps nothing between starts (client ids among it), so the clients start afresh too.
+rm -rf run/ClientDatabase
 mkdir -p "$SERVICE_PID_DIR" run/ClientDatabase
 rm -f run/servers.in && mkfifo run/servers.in
 pids=()
