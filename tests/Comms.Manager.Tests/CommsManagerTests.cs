@@ -161,6 +161,14 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         Assert.NotNull(status);
         Assert.Equal(2, group.ReferenceDataSet.Tables["RD_STATUSCLASSDEFINITION_StatusClassDefinition"].Rows.Count);
         store.Verify(s => s.RecordVersion(It.Is<ReferenceVersionMapping>(m => m.MajorVersion == 1)));
+
+        // A mapping the store asks for is sent, and the reply clears the request under the store's key.
+        var asked = new List<RequestReferenceObject> { new RequestReferenceObject(RequestReferenceObject.RequestType.RequestMajorVersion, gsm.Object.GetClientId(), new object[] { 1L }) };
+        store.Setup(s => s.GetReferenceRequestsByType(out asked, RequestReferenceObject.RequestType.RequestMajorVersion)).Returns(true);
+        var cleared = new ManualResetEvent(false);
+        store.Setup(s => s.UpdateReferenceRequestProcessState(asked[0].UniqueString, State.Processed, It.IsAny<ReferenceGroupGenericObject>())).Callback(() => cleared.Set());
+        manager.Start();
+        Within30s(cleared);
     }
 
     // The servers stand-in answers with its 017 model, fed through its event server.
