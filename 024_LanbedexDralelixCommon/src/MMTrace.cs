@@ -454,20 +454,14 @@ namespace Lanbedex.Dralelix.Common
       CategoryBlockModelLookup = state;
     }
 
-    public static void SetTraceCategorySwitchState(TraceCategory traceCategory, bool state)
+    /// <summary>
+    /// The category whose switch traceCategory follows: categories without a switch of their own
+    /// follow General.
+    /// </summary>
+    private static TraceCategory SwitchCategory(TraceCategory traceCategory)
     {
       switch (traceCategory)
       {
-        case TraceCategory.Communications:
-          CategoryCommunications = state;
-          break;
-
-        case TraceCategory.DatabaseWriter:
-          CategoryDatabaseWriter = state;
-          break;
-
-        case TraceCategory.General:
-        // Categories without a switch of their own follow General.
         case TraceCategory.DataAccessLayer: case TraceCategory.Exception: case TraceCategory.Status:
         case TraceCategory.All: case TraceCategory.AppError: case TraceCategory.Application:
         case TraceCategory.ApplicationStartup: case TraceCategory.ApplicationTrace:
@@ -487,6 +481,26 @@ namespace Lanbedex.Dralelix.Common
         case TraceCategory.Subscription: case TraceCategory.System: case TraceCategory.TaskScheduler:
         case TraceCategory.TBD: case TraceCategory.Trace:
         case TraceCategory.TRACE_CATEGORY_REFERENCE_DATA_STORE_ENGINE:
+          return TraceCategory.General;
+
+        default:
+          return traceCategory;
+      }
+    }
+
+    public static void SetTraceCategorySwitchState(TraceCategory traceCategory, bool state)
+    {
+      switch (SwitchCategory(traceCategory))
+      {
+        case TraceCategory.Communications:
+          CategoryCommunications = state;
+          break;
+
+        case TraceCategory.DatabaseWriter:
+          CategoryDatabaseWriter = state;
+          break;
+
+        case TraceCategory.General:
           CategoryGeneral = state;
           break;
 
@@ -535,7 +549,7 @@ namespace Lanbedex.Dralelix.Common
     /// </summary>
     public static bool GetTraceCategorySwitchState(TraceCategory traceCategory)
     {
-      switch (traceCategory)
+      switch (SwitchCategory(traceCategory))
       {
         case TraceCategory.Communications:
           return m_categoryCommunications;
@@ -544,26 +558,6 @@ namespace Lanbedex.Dralelix.Common
           return m_categoryDbWriter;
 
         case TraceCategory.General:
-        // Categories without a switch of their own follow General.
-        case TraceCategory.DataAccessLayer: case TraceCategory.Exception: case TraceCategory.Status:
-        case TraceCategory.All: case TraceCategory.AppError: case TraceCategory.Application:
-        case TraceCategory.ApplicationStartup: case TraceCategory.ApplicationTrace:
-        case TraceCategory.ApplicationWarning: case TraceCategory.BMSyncCommsDetailed: case TraceCategory.BO:
-        case TraceCategory.BOMBusinessObjectFactory: case TraceCategory.BOMBusinessObjectModel:
-        case TraceCategory.BUSINESS_RULE: case TraceCategory.Business: case TraceCategory.BusinessObject:
-        case TraceCategory.BusinessObjectModel:
-        case TraceCategory.BusinessObjectModelBusinessObjectModelMeasure:
-        case TraceCategory.BusinessProcessing: case TraceCategory.Client: case TraceCategory.CommsManager:
-        case TraceCategory.CriticalError: case TraceCategory.Database: case TraceCategory.DataPersistence:
-        case TraceCategory.Debug: case TraceCategory.Default: case TraceCategory.Error:
-        case TraceCategory.EVENT_GENERATORS_ERROR_MESSAGE: case TraceCategory.EVENTGENERATORDETAIL:
-        case TraceCategory.ExceptionalEvent: case TraceCategory.FDCLOAnalysis: case TraceCategory.FrameWork:
-        case TraceCategory.Game: case TraceCategory.generalError: case TraceCategory.Information:
-        case TraceCategory.LOGIC: case TraceCategory.MiningModel: case TraceCategory.NORMAL:
-        case TraceCategory.PERFORMANCE: case TraceCategory.Reference: case TraceCategory.ReferenceGroup:
-        case TraceCategory.Subscription: case TraceCategory.System: case TraceCategory.TaskScheduler:
-        case TraceCategory.TBD: case TraceCategory.Trace:
-        case TraceCategory.TRACE_CATEGORY_REFERENCE_DATA_STORE_ENGINE:
           return m_categoryGeneral;
 
         case TraceCategory.SubscriptionManager:
