@@ -63,13 +63,14 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
                 // The cast throws InvalidCastException if the stream order does not match the
                 // writer.
                 var task = (DOMESICTask)parentFormatter.Deserialize(parentStream);
+                // The task comes back holding the pairs it was written with; they are dropped so
+                // that each pair read below is held once. If the task's list is null, this throws.
+                task.PrimaryEquipmentWithStatus.Clear();
 
 								var nEquipments = (int)parentFormatter.Deserialize(parentStream);
 								for (int j = 0; j < nEquipments; ++j)
 								{
 										var equipmentWithStatus = (SICEquipmentStatusPair)parentFormatter.Deserialize(parentStream);
-										// The pairs are appended to whatever list the deserialised
-										// task already holds. If that list is null, this throws.
 										task.PrimaryEquipmentWithStatus.Add(equipmentWithStatus);
 								}
 

@@ -3,11 +3,15 @@
 // its DynamicAssemblies\EventProcessorAssemblies\ folder), feeds it every event set the event
 // server accepts and answers the clients' async queries and synchronisation requests with what
 // the model computes, carrying each request's ClientRequestId back. The model has no processing
-// for enquiries, so they are accepted and not answered.
+// for enquiries, and the plan the real server keeps is not in the tree: enquiries are answered
+// from Plan.xml in the data folder (the planned personnel allocations or the short interval
+// control tasks whose window meets the enquiry's); other enquiries go back as they came.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using System.Xml;
 using Lanbedex.Dralelix.BusinessObjectModel;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.Common;
@@ -23,9 +27,11 @@ namespace DralelixServers
     public class BusinessModelServer : PollServer
     {
         private readonly IBusinessModel m_model;
+        private readonly string m_planFile;
 
-        public BusinessModelServer(ServerState state, EventServer eventServer, ReferenceDataServer referenceData) : base("BusinessModelServer", state)
+        public BusinessModelServer(ServerState state, EventServer eventServer, ReferenceDataServer referenceData, string dataFolder) : base("BusinessModelServer", state)
         {
+            m_planFile = Path.Combine(dataFolder, "Plan.xml");
             // A fresh folder each run for the model's snapshot and plug-ins, removed once the model
             // has loaded them: the events it is fed are kept in memory only.
             string root = Path.Combine(Path.GetTempPath(), "DralelixServers" + Process.GetCurrentProcess().Id, "BusinessModelServer");
@@ -80,6 +86,17 @@ namespace DralelixServers
                     Send(clientId, new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.QueryResult, queries));
                     break;
 
+                case BusinessModelServerTransportPacket.MessageType.Enquiry:
+                    BusinessModelEnquiryPacketSet enquiries = (BusinessModelEnquiryPacketSet)packet.Parameters[0];
+                    foreach (BusinessModelEnquiryPacket request in enquiries)
+                    {
+                        IAsyncBusinessModelEnquiry enquiry = m_model.DeSerializeAsyncBusinessModelEnquiry(request.Bytes);
+                        AnswerFromPlan(enquiry.EnquiryObject);
+                        request.Bytes = m_model.SerializeAsyncBusinessModelEnquiry(enquiry);
+                    }
+                    Send(clientId, new BusinessModelServerTransportPacket(BusinessModelServerTransportPacket.MessageType.EnquiryResult, enquiries));
+                    break;
+
                 case BusinessModelServerTransportPacket.MessageType.Sync:
                     foreach (BusinessModelSynchronisationPacket request in (BusinessModelSynchronisationPacketSet)packet.Parameters[0])
                     {
@@ -93,6 +110,71 @@ namespace DralelixServers
                     }
                     break;
             }
+        }
+
+        /// <summary>
+        /// Sets the plan's allocations (codes only: the client fills in the descriptions) or short
+        /// interval control tasks whose window meets the enquiry's on the enquiry.
+        /// </summary>
+        private void AnswerFromPlan(BusinessModelEnquiry enquiry)
+        {
+            DateTime start, end;
+            enquiry.GetParameter(EnquiryParameters.startPlanDateTime, out start);
+            enquiry.GetParameter(EnquiryParameters.endPlanDateTime, out end);
+            XmlDocument plan = new XmlDocument();
+            if (File.Exists(m_planFile))
+            {
+                plan.Load(m_planFile);
+            }
+            Log("BM: {0} enquiry {1} - {2}", enquiry.BusinessModelEnquiryType, start, end);
+
+            if (enquiry.BusinessModelEnquiryType == EnquiryType.requestPlannedPersonnelAllocation)
+            {
+                List<PlannedPersonAllocationTask> allocations = new List<PlannedPersonAllocationTask>();
+                foreach (XmlElement row in PlanRows(plan, "Allocation", start, end))
+                {
+                    PlannedPersonAllocationTask allocation = new PlannedPersonAllocationTask();
+                    allocation.PersonTokenCode = row.GetAttribute("Person");
+                    allocation.EquipmentTokenCode = row.GetAttribute("Equipment");
+                    allocation.RoleTokenCode = row.GetAttribute("Role");
+                    allocations.Add(allocation);
+                }
+                enquiry.SetParameter(EnquiryParameters.allocationList, allocations);
+            }
+            else if (enquiry.BusinessModelEnquiryType == EnquiryType.requestShortIntervalControlTasks)
+            {
+                DOMESICTaskList tasks = new DOMESICTaskList();
+                foreach (XmlElement row in PlanRows(plan, "SICTask", start, end))
+                {
+                    DOMESICTask task = new DOMESICTask(long.Parse(row.GetAttribute("Id")), row.GetAttribute("Description"), row.GetAttribute("Location"),
+                        row.GetAttribute("Destination"), row.GetAttribute("Material"), row.GetAttribute("Measure"), XmlConvert.ToDouble(row.GetAttribute("Target")),
+                        PlanTime(row, "Start"), PlanTime(row, "End"));
+                    foreach (XmlElement equipment in row.SelectNodes("PrimaryEquipment"))
+                    {
+                        task.PrimaryEquipmentWithStatus.Add(new SICEquipmentStatusPair(equipment.GetAttribute("Equipment"), equipment.GetAttribute("Status")));
+                    }
+                    tasks.Add(task);
+                }
+                enquiry.SetParameter(EnquiryParameters.sicTaskList, tasks);
+            }
+        }
+
+        private static List<XmlElement> PlanRows(XmlDocument plan, string name, DateTime start, DateTime end)
+        {
+            List<XmlElement> rows = new List<XmlElement>();
+            foreach (XmlElement row in plan.SelectNodes("/Plan/" + name))
+            {
+                if (PlanTime(row, "Start") <= end && PlanTime(row, "End") >= start)
+                {
+                    rows.Add(row);
+                }
+            }
+            return rows;
+        }
+
+        private static DateTime PlanTime(XmlElement row, string name)
+        {
+            return XmlConvert.ToDateTime(row.GetAttribute(name), XmlDateTimeSerializationMode.Local);
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace DralelixServers
             RemotingServices.Marshal(eventServer, RemotingConstants.EventServerRemoteUri);
             RemotingServices.Marshal(new GeneralServicesServer(state), RemotingConstants.GeneralServicesRemoteUri);
             RemotingServices.Marshal(referenceDataServer, RemotingConstants.ReferenceDataRemoteUri);
-            RemotingServices.Marshal(new BusinessModelServer(state, eventServer, referenceDataServer), RemotingConstants.BusinessModelServerRemoteUri);
+            RemotingServices.Marshal(new BusinessModelServer(state, eventServer, referenceDataServer, dataFolder), RemotingConstants.BusinessModelServerRemoteUri);
 
             Console.WriteLine("DralelixServers listening on 127.0.0.1 port(s) " + string.Join(", ", ports.ConvertAll(p => p.ToString()).ToArray()));
             Console.Out.Flush();

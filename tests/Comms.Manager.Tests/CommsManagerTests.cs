@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -14,6 +15,7 @@ using Lanbedex.Dralelix.ClientPackageInterface;
 using Lanbedex.Dralelix.ClientSubscriptionManager.Interfaces;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
+using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
 using Lanbedex.Dralelix.CommunicationsManager.Interfaces;
 using Lanbedex.Dralelix.EventPacketFactory;
 using Lanbedex.Dralelix.EventStore.Interfaces;
@@ -42,11 +44,20 @@ public class ServersFixture : IDisposable
             ConfigurationManager.SetMachineConfiguration(new ClientConnectionConfigurationRemoting { ServerAddress = "127.0.0.1", PortNumber = port, PollInterval = 1 }, tag + "ConnectionManager");
     }
 
+    // The stand-in's build folder: its plug-ins and its data folder (ReferenceData).
+    public static string Folder
+    {
+        get
+        {
+            DirectoryInfo root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(root.FullName, "stubs"))) root = root.Parent;
+            return Path.Combine(root.FullName, "stubs/DralelixServers/bin/Debug");
+        }
+    }
+
     public void StartServers()
     {
-        DirectoryInfo root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(root.FullName, "stubs"))) root = root.Parent;
-        m_servers = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(root.FullName, "stubs/DralelixServers/bin/Debug/DralelixServers.exe") + "\" " + m_port)
+        m_servers = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Folder, "DralelixServers.exe") + "\" " + m_port)
             { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
         while (!m_servers.StandardOutput.ReadLine().Contains("listening")) { }
         new Thread(() => { while (m_servers.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
@@ -205,6 +216,39 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         manager.Start();
         Within30s(answered);
         Assert.Equal(100, total);
+        models.CloseDownBusinessModel();
+    }
+
+    // The stand-in answers from the plan in its data folder; the client's model names the rows from the groups the stand-in publishes.
+    [Fact]
+    public void PlannedPersonnelAllocationIsAnsweredFromTheServersPlan()
+    {
+        var gsm = new Mock<IGeneralServicesManager>();
+        var manager = Connect("LOADER5", gsm);
+        var groups = (IReferenceGroupFactory)Assembly.LoadFrom(Path.Combine(ServersFixture.Folder, "Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup.dll")).CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupFactory");
+        var reference = new Mock<IReferenceDataStore>();
+        foreach (string name in new[] { "EQUIPMENT", "PERSON", "OPERATORROLE" })
+        {
+            var published = new DataSet();
+            published.ReadXml(Path.Combine(ServersFixture.Folder, "ReferenceData/DataTokenGroup_" + name + "_1.xml"), XmlReadMode.ReadSchema);
+            Assert.True(groups.CreateReferenceGroup(new ReferenceGroupGenericObject(published, "DataTokenGroup"), out IReferenceGroup group));
+            reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", name, It.IsAny<long>(), out group)).Returns(true);
+        }
+        Directory.CreateDirectory((LocalMachineInformation.DynamicAssemblyFolder = LocalMachineInformation.ApplicationFolder) + @"\DynamicAssemblies\EventProcessorAssemblies\");
+        IReferenceDataStore store = reference.Object;
+        var models = new BusinessModelManager();
+        models.Initialise(ref store, true, null, gsm.Object, "TEST");
+        IBusinessModel model = models.GetRealTimeBusinessModel();
+        List<PlannedPersonAllocationTask> planned = null;
+        ManualResetEvent answered = new(false);
+        model.OnPlannedPersonAllocationRequestReturn += allocations => { planned = allocations; answered.Set(); };
+        model.RequestPlannedPersonalAllocation(new DateTime(2026, 12, 15, 10, 0, 0));
+        manager.EnableBusinessModelServerCommunications(model);
+        manager.SetClientId(gsm.Object.GetClientId());
+        manager.Start();
+        Within30s(answered);
+        Assert.Equal(new[] { "Alice Brown, Truck TRK01, Operator", "Bob Smith, Truck TRK02, Operator", "Carol White, Loader 1, Trainee operator" },
+            planned.Select(a => a.PersonTokenDescription + ", " + a.EquipmentTokenDescription + ", " + a.RoleTokenDescription));
         models.CloseDownBusinessModel();
     }
 
