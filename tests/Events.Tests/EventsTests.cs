@@ -1,16 +1,20 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Xml;
+using Lanbedex.Dralelix.BusinessObjectModel;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.ClientComponentFactoryInterface;
 using Lanbedex.Dralelix.ClientPackageInterface;
 using Lanbedex.Dralelix.ClientSubscriptionManager.Interfaces;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects;
+using Lanbedex.Dralelix.Common.ReferenceGroup.Interfaces;
 using Lanbedex.Dralelix.CommunicationsManager.Interfaces;
 using Lanbedex.Dralelix.EventPacketFactory.Interfaces;
 using Lanbedex.Dralelix.EventRoutingManager.Interfaces;
@@ -24,6 +28,7 @@ public class EventsTests
 {
     static readonly string Temp = Path.Combine(Path.GetTempPath(), "EventsTests" + Guid.NewGuid().ToString("N"));
     static readonly DateTime Now = DateTime.Now;
+    static readonly string Run = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory + "/../../../../run");
     static readonly Fake<ICommunicationsManager> Comms = new Fake<ICommunicationsManager>();
 
     static EventsTests() { LocalMachineInformation.ApplicationFolder = Temp; }
@@ -172,5 +177,55 @@ public class EventsTests
         Assert.Equal(new[] { EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT, allocation, EventTypeCode.ALLOCATE_EQUIPMENT_TO_DESTINATION, EventTypeCode.RECORD_ATTRIBUTE_AGAINST_EQUIPMENT }.OrderBy(c => c),
             store.Calls.Select(c => ((EventPacket)c[0]).EventType.EventTypeCode).OrderBy(c => c));
         router.Dispose();
+    }
+
+    // The group the servers' stand-in publishes under that type and name (run/ReferenceData/Mapping.xml), brought
+    // back through its own plug-in from the run layout, as the store imports it.
+    static object Published(object[] a)
+    {
+        XmlDocument mapping = new XmlDocument();
+        mapping.Load(Path.Combine(Run, "ReferenceData", "Mapping.xml"));
+        XmlElement published = (XmlElement)mapping.SelectSingleNode("//Group[@Type='" + a[0] + "' and @Name='" + a[1] + "']");
+        if (published == null) return false;
+        DataSet data = new DataSet();
+        data.ReadXml(Path.Combine(Run, "ReferenceData", published.GetAttribute("File")), XmlReadMode.ReadSchema);
+        IReferenceGroup group = null;
+        return Directory.GetFiles(Path.Combine(Run, "DynamicAssemblies", "ReferenceDataGroupAssemblies"), "*.dll")
+            .Select(dll => (IReferenceGroupFactory)Assembly.LoadFrom(dll).CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupFactory"))
+            .Any(f => f.GetSupportedReferenceGroupType() == (string)a[0] && f.CreateReferenceGroup(new ReferenceGroupGenericObject(data, (string)a[0]), out group) && (a[3] = group) != null);
+    }
+
+    // A loader's model and router joined as the client layer joins them (MDU), on the run layout's plug-ins and the
+    // published reference data: its business model settings switch 007 on, so LDR01 starting to dig in ZBENCH1 is
+    // allocated to BENCH1.
+    [Fact]
+    public void PublishedSettingsHaveTheRoutersGeneratorAllocateADiggingLoaderToItsZonesLocation()
+    {
+        LocalMachineInformation.DynamicAssemblyFolder = Run;
+        IReferenceDataStore reference = new Fake<IReferenceDataStore>("GetReferenceGroup", (Do)Published,
+            "GetMajorVersion", (Do)(a => { a[0] = 42L; return ReferenceGroupRequestResult.RefGroupRequest.Success; })).Object;
+        IBusinessModelManager models = new BusinessModelManager();
+        models.Initialise(ref reference, false, PacketFactory(), Services("MDU"), "MDU");
+        IBusinessModel model = models.GetRealTimeBusinessModel();
+        ICommunicationsManager comms = Comms.Object;
+        IClientSubscriptionManager subscriptions = null;
+        Fake<IEventStoreManager> store = new Fake<IEventStoreManager>();
+        IEventStoreManager eventStore = store.Object;
+        IEventRoutingManager router = Plugin<IEventRoutingManager>("Lanbedex.Dralelix.EventRoutingManager");
+        router.Initialise(ref comms, Services("MDU"), ref subscriptions, ref eventStore, ref models, PacketFactory(), model.GetProcessedEvents);
+        router.GetRealTimeEventFeeder().RegisterBusinessModel(model);
+
+        router.SubmitEvent(PacketFactory().Position.CreatePositionEventEquipmentPosition("LDR01", "MDU", DateTime.Now,
+            new PositionReading { XPosition = 551350, YPosition = 7533720, PositionSystem = "MINEGRID" }));
+        IBusinessObjectReader ldr01 = null;
+        Assert.True(WaitFor(() => model.GetBusinessObject(BusinessObjectType.haulUnit, "LDR01", ref ldr01) && ldr01.GetPosition("MINEGRID", DateTime.MaxValue) != null));
+        router.SubmitEvent(PacketFactory().Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("LDR01", "LOADING", "CYCLE", "MDU", DateTime.Now, null));
+
+        string location = null;
+        Assert.True(store.Calls.Select(c => (EventPacket)c[0]).Single(ep => ep.EventType.EventTypeCode == EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION)
+            .GetDataElementValue("LOCATION", ref location));
+        Assert.Equal("BENCH1", location);
+        router.Dispose();
+        models.CloseDownBusinessModel();
     }
 }
