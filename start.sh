@@ -12,6 +12,9 @@ export SERVICE_PID_DIR="$PWD/run/services"
 # The servers' stand-in keeps nothing between starts (client ids among it), so the clients start afresh too.
 rm -rf run/ClientDatabase
 mkdir -p "$SERVICE_PID_DIR" run/ClientDatabase
+# The business model server's database (Configuration/DatabaseServerConfiguration.xml) for a client layer
+# initialised as BUSINESSMODELSERVER; its server's install would make it: an empty one.
+: > run/ClientDatabase/DRALELIXBusinessModelServer.sqlite
 rm -f run/servers.in && mkfifo run/servers.in
 pids=()
 stop() { exec 3>&- || true; for pid in "${pids[@]}"; do kill "$pid" 2>/dev/null || true; done; }
