@@ -116,11 +116,9 @@ public class StartTests : IDisposable
         DralelixInterfaceDLL.LoadHistoricData(clientLayer, DateTime.Now.AddHours(-1), DateTime.Now, () => loaded.Set());
         Assert.True(loaded.WaitOne(TimeSpan.FromSeconds(60)));
         Assert.True(DralelixInterfaceDLL.IsHistoricDataLoaded(clientLayer));
-        lock (syncStates)
-        {
-            Assert.Contains("True:vxh_1", syncStates);
-            Assert.Contains(syncStates, state => state.StartsWith("False:") && state.Contains("vxh_1"));
-        }
+        // The host's observer and this test's handler hear the finished state one after the other.
+        Assert.True(SpinWait.SpinUntil(() => { lock (syncStates) return syncStates.Exists(state => state.StartsWith("False:") && state.Contains("vxh_1")); }, 5000));
+        lock (syncStates) Assert.Contains("True:vxh_1", syncStates);
 
         // A new major version of the reference data reaches the host's observer.
         ManualResetEvent published = new ManualResetEvent(false);
