@@ -414,12 +414,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 					{
 						eventBefore = eventsBefore[last] as Allocation;
 
-						if (eventBefore.AllocType == BusinessObjectType.location)
+						if (locationEventBefore == null && eventBefore.AllocType == BusinessObjectType.location)
 						{
 							locationEventBefore = eventBefore;
 						}
 
-						if (eventBefore.AllocType == BusinessObjectType.haulUnit)
+						if (loadingEventBefore == null && eventBefore.AllocType == BusinessObjectType.haulUnit)
 						{
 							loadingEventBefore = eventBefore;
 						}

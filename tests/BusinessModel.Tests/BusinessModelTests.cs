@@ -160,6 +160,25 @@ public class BusinessModelTests
     }
 
     [Fact]
+    public void ClearingAWindowKeepsOnlyTheLatestEquipmentAllocationInIt()
+    {
+        IBusinessModelManager manager = StartManager(7);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        Apply(model, Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK03", "TRK01", "PIT", Start, null),
+            Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK03", "TRK02", "PIT", Start.AddMinutes(10), null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+        IBusinessObjectEquipment truck = Equipment(model, "TRK03");
+        Assert.Equal("TRK01", truck.GetPrimaryAllocation(Start.AddMinutes(5)).Code);
+
+        // As a shift's playback load does: the earlier allocation goes, the latest stays as the one before.
+        model.ClearEventsAfterGivenTime(Start.AddMinutes(-1));
+
+        Assert.Equal("--?--", truck.GetPrimaryAllocation(Start.AddMinutes(5)).Code);
+        Assert.Equal("TRK02", truck.GetPrimaryAllocation(Start.AddMinutes(11)).Code);
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
     public void QueriesSumAMeasureSynchronouslyAndThroughTheAsyncTimer()
     {
         IBusinessModelManager manager = StartManager(2);
