@@ -32,6 +32,7 @@ namespace LorbeRio {
         public int TotalBytesReceived;
         private int ExpectedStreamLength;
         private int bytes_to_read;
+        private int HeaderBytes;
         private byte _RxSerialType;
         private byte _RxEncryptType = 255;
         protected string _Url;
@@ -52,8 +53,10 @@ namespace LorbeRio {
         public void Dispose() {
 
             if(_Socket!=null) {
-                _Socket.Shutdown(SocketShutdown.Both);
-                System.Threading.Thread.Sleep(100);
+                if (_Socket.Connected) {
+                    _Socket.Shutdown(SocketShutdown.Both);
+                    System.Threading.Thread.Sleep(100);
+                }
                 _Socket.Close();
             }
         }
@@ -214,7 +217,7 @@ namespace LorbeRio {
 
                 lock (this) {
 
-                    if (this.TotalBytesReceived == 0)
+                    if (this.TotalBytesReceived == 0 && HeaderBytes == 0)
                         this.ResetReception();
 
                     TimeSpan ts = DateTime.Now - this.ReceptionStarted;
@@ -234,7 +237,16 @@ namespace LorbeRio {
                         return;
                     }
 
+                    if (this.TotalBytesReceived == 0 && HeaderBytes + BytesReceivedNow < 17) {
+                        HeaderBytes += BytesReceivedNow;
+                        bytes_to_read = 17 - HeaderBytes;
+                        SetupRecieveCallback(sock);
+                        return;
+                    }
+
                     if (this.TotalBytesReceived == 0) {
+                        BytesReceivedNow += HeaderBytes;
+                        HeaderBytes = 0;
                         SockUtil.GetPacketParams(_Buffer, out PacketNumRef, out KindOfData, out ExpectedStreamLength,
                             out _RxSerialType, out _RxEncryptType, out IsErrorByte, out PreambLen);
                         if (ExpectedStreamLength > BUFFER_SIZE)
@@ -284,7 +296,13 @@ namespace LorbeRio {
                 else
                     AddStatusMessage(status.error, "AsyncSockClient.OnReceivedData:" + se.Message, "method_OnReceivedData");
             }
-            catch (Exception exc) { AddStatusMessage(status.error, "AsyncSockClient.OnReceivedData:" + exc.Message, "method_OnReceivedData"); }
+            catch (Exception exc) {
+                AddStatusMessage(status.error, "AsyncSockClient.OnReceivedData:" + exc.Message, "method_OnReceivedData");
+                ResetReception();
+                Socket rs = (Socket)ar.AsyncState;
+                if (rs != null && rs.Connected)
+                    SetupRecieveCallback(rs);
+            }
         }
 
 
@@ -292,6 +310,7 @@ namespace LorbeRio {
             _RxEncryptType = 255;
             _RxSerialType = 0;
             bytes_to_read = 17;
+            HeaderBytes = 0;
 
             ExpectedStreamLength = 0;
             TotalBytesReceived = 0;
@@ -304,7 +323,7 @@ namespace LorbeRio {
 			string ss;
             try {
                 recieveData = new AsyncCallback(OnReceivedData);
-                sock.BeginReceive(_Buffer, 0, bytes_to_read, SocketFlags.None,
+                sock.BeginReceive(_Buffer, HeaderBytes, bytes_to_read, SocketFlags.None,
                      recieveData, sock);
             }
             catch (SocketException se) {
