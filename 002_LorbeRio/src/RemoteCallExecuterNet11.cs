@@ -13,7 +13,7 @@ namespace LorbeRio
 
             string TypeToExecuteStr = (string)receivedParams[0];
 
-            if (ObjectWithMethod.GetType().ToString() != TypeToExecuteStr) return;
+            if (!IsOfTypeName(ObjectWithMethod.GetType(), TypeToExecuteStr)) return;
 
             string MethodName = (string)receivedParams[1];
 
@@ -37,6 +37,15 @@ namespace LorbeRio
 
             SendResultBack(resultData);
         }
+
+		private static bool IsOfTypeName(Type t, string name)
+		{
+			for (Type b = t; b != null; b = b.BaseType)
+				if (b.ToString() == name) return true;
+			foreach (Type i in t.GetInterfaces())
+				if (i.ToString() == name) return true;
+			return false;
+		}
 
 		protected abstract void SendResultBack(CommunicationObject co);
 	}
