@@ -92,12 +92,14 @@ namespace Lanbedex.Dralelix.EventStore
       {
          // New events always enter the store as unprocessed, whatever the caller intends.
          MessageProcessedState mps = MessageProcessedState.Unprocessed;
+         bool stored = false;
 
          try
          {
             // The event is stored before the filter check, so the count compared against the cap
             // includes this new event.
             m_eventStore.StoreEvent(eventPacket, businessLogicState, mps);
+            stored = true;
 
             EventStoreFilter esf;
 
@@ -111,9 +113,11 @@ namespace Lanbedex.Dralelix.EventStore
          }
          catch (Exception e)
          {
-            // Failures are traced and swallowed, so a caller cannot tell whether the event was
-            // stored or the filter applied.
+            // A failure to store the event is passed on to the caller; once it is stored, a
+            // failure to apply the filter is only traced.
             MMTrace.TraceError("Error in EventStoreManager->AddEventPacket: " + e.Message);
+            if (!stored)
+               throw;
          }
       }
 
