@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Lanbedex.Dralelix.Common.Resources.BusinessModel;
 
 namespace Lanbedex.Dralelix.Common.Resources.ResourceInterface
@@ -21,7 +22,8 @@ namespace Lanbedex.Dralelix.Common.Resources.ResourceInterface
 
             try
             {
-                resouceMessage = BusinessModelResources.ResourceManager.GetString(messageCode);
+                resouceMessage = BusinessModelResources.ResourceManager.GetString(messageCode,
+                    string.IsNullOrEmpty(culture) ? null : CultureInfo.GetCultureInfo(culture));
 
                 // A missing or empty resource falls back to the code itself.
                 if (string.IsNullOrEmpty(resouceMessage))
