@@ -137,12 +137,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// <summary>
         /// Example: for a window from 23:57 to 00:07 the next day, both midnights are listed. A
         /// shift starting at 00:00 then yields 00:00 on the first day, which is out of range, and
-        /// 00:00 on the second day, which is kept. Two definitions with the same time of day give
-        /// the same key, and SortedList.Add then throws.
+        /// 00:00 on the second day, which is kept. Two definitions with the same time of day are
+        /// both kept, each under its own entry.
         /// </summary>
         private void ConstructPossibleShiftStartTimes(DateTime startDate, DateTime endDate, out SortedList<DateTime, ShiftDefinition> possibleShiftStartEventTimes)
         {
-            possibleShiftStartEventTimes = new SortedList<DateTime, ShiftDefinition>();
+            possibleShiftStartEventTimes = new SortedList<DateTime, ShiftDefinition>(new DuplicateTimeComparer());
 
             // Set to the midnight of the start date
             DateTime runningDate = new DateTime(startDate.Year, startDate.Month, startDate.Day, 0, 0, 0);
@@ -259,5 +259,17 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         long m_pendingUpdateOfHistoricShifts;
 
         bool m_polling;
+
+        /// <summary>
+        /// Orders by time but never reports two times as equal, so entries sharing a time are all kept.
+        /// </summary>
+        private class DuplicateTimeComparer : IComparer<DateTime>
+        {
+            public int Compare(DateTime x, DateTime y)
+            {
+                int result = x.CompareTo(y);
+                return result == 0 ? 1 : result;
+            }
+        }
     }
 }
