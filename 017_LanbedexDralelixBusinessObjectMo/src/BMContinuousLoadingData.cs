@@ -180,14 +180,20 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// </summary>
         public override bool RemoveEvent(long eventHashCode, ref DateTime eventDateTime)
         {
-            if (m_startLoadingEvents.ContainsKey(eventHashCode))
+            lock (m_startLoadingEvents)
             {
-                eventDateTime = m_startLoadingEvents[eventHashCode].EventDateTime;
+                if (m_startLoadingEvents.ContainsKey(eventHashCode))
+                {
+                    eventDateTime = m_startLoadingEvents[eventHashCode].EventDateTime;
+                }
             }
 
-            if (m_endLoadingEvents.ContainsKey(eventHashCode))
+            lock (m_endLoadingEvents)
             {
-                eventDateTime = m_endLoadingEvents[eventHashCode].EventDateTime;
+                if (m_endLoadingEvents.ContainsKey(eventHashCode))
+                {
+                    eventDateTime = m_endLoadingEvents[eventHashCode].EventDateTime;
+                }
             }
 
             return RemoveEvent(eventHashCode);
@@ -199,8 +205,14 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public override long TrimEvents(DateTime previousProtectedShiftEnd, DateTime startDateTime)
         {
             long removed = 0;
-            removed = m_startLoadingEvents.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
-            removed += m_endLoadingEvents.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+            lock (m_startLoadingEvents)
+            {
+                removed = m_startLoadingEvents.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+            }
+            lock (m_endLoadingEvents)
+            {
+                removed += m_endLoadingEvents.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+            }
 
             return removed;
         }
