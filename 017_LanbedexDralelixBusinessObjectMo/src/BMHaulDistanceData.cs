@@ -219,11 +219,14 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		{
 			// Records the time of the last matching event found before removing it; eventDateTime
 			// is left unchanged when nothing matches.
-			foreach (EventTimeLookupHashTable distHashtable in m_calibrationEventsBySource.Values)
+			lock (m_calibrationEventsBySource)
 			{
-				if (distHashtable.ContainsKey(eventHashCode))
+				foreach (EventTimeLookupHashTable distHashtable in m_calibrationEventsBySource.Values)
 				{
-					eventDateTime = distHashtable[eventHashCode].EventDateTime;
+					if (distHashtable.ContainsKey(eventHashCode))
+					{
+						eventDateTime = distHashtable[eventHashCode].EventDateTime;
+					}
 				}
 			}
 			return RemoveEvent (eventHashCode);
@@ -235,9 +238,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			Int64 numTrimmed = 0;
 
 			// Sums the counts trimmed from each pair's table; empty tables are kept.
-			foreach (EventTimeLookupHashTable calibHashtable in m_calibrationEventsBySource.Values)
+			lock (m_calibrationEventsBySource)
 			{
-				numTrimmed += calibHashtable.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+				foreach (EventTimeLookupHashTable calibHashtable in m_calibrationEventsBySource.Values)
+				{
+					numTrimmed += calibHashtable.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+				}
 			}
 
 			return numTrimmed;
