@@ -617,6 +617,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
 					qual=m_qualificationByQualificationCode[qualCode];
 				}
+				else
+					continue;
 
 				// get the active list
 				operatorRoleCodes=null;
@@ -672,6 +674,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
 					qual=m_qualificationByQualificationCode[qualCode];
 				}
+				else
+					continue;
 
 				// get activation date
 				if(!token.GetAttributeValue("ActivationDate", out activationDate))
