@@ -224,7 +224,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     List<IBusinessEvent> shiftEvents = null;
                     // Searches from midnight of the start's day up to the start itself, walking
-                    // backwards so the earliest start with the same shift number wins. For
+                    // backwards so the earliest start with the same shift number wins, stopping
+                    // at the nearest start of a different shift. For
                     // example, with starts at 00:10 and 00:30 for shift 3, the shift is reported
                     // as starting at 00:10. The search never reaches into the previous day.
                     m_shiftStartEvents[rosterName].GetElementsWithinTimeRange(shiftEvent.EventDateTime.Date, shiftEvent.EventDateTime, out shiftEvents);
@@ -237,6 +238,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                         // ShiftStartBusinessEvent instances.
                         if (tmpEvent.ShiftNumber == previousShiftStart.ShiftNumber)
                             shiftEvent = tmpEvent;
+                        else
+                            break;
                     }
                 }
             }
@@ -580,10 +583,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     if (table.ContainsKey(eventHashCode))
                         eventDateTime = table[eventHashCode].EventDateTime;
                 }
-                // RemoveEvent locks m_shiftStartEvents again while m_shiftEndEvents is held here,
-                // which is the reverse of the order used elsewhere.
-                return RemoveEvent(eventHashCode);
             }
+            // RemoveEvent runs after m_shiftEndEvents is released, so the locks are not taken in
+            // the reverse of the order used elsewhere.
+            return RemoveEvent(eventHashCode);
         }
 
         #region Getters
@@ -616,9 +619,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 }
                 else
                 {
-                    // The indexer throws KeyNotFoundException if there are start events but none
-                    // for roster 'P'.
-                    if (m_shiftStartEvents['P'].Count == 0)
+                    // Start events for roster 'P' that are missing or empty are reported as no
+                    // shifts.
+                    if (!m_shiftStartEvents.ContainsKey('P') || m_shiftStartEvents['P'].Count == 0)
                         MMTrace.TraceInformation("No Shifts");                    
                 }
 
