@@ -416,6 +416,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // This trims everything older than the oldest registered shift. When no shifts are
                 // registered, full stays at MinValue, so events from MinValue up to trimDateTime
                 // are trimmed.
+                full = DateTime.MinValue;
                 if (full < empty)
                 {
                     eventsRemoved += TrimEvents(full, empty, maximumPositionEventsToStore);
