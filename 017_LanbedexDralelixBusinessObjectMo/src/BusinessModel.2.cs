@@ -318,10 +318,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             for (int i = 0; i < conf.TotalProcessingThreads; i++)
             {
                 bool isLocalEventProcessingThread = (i < conf.TotalLocalEventProcessingThreads);
-                // A thread takes position events only while i plus the local thread count is below
-                // the position thread count. With 2 local and 5 position threads, i = 0, 1 and 2
-                // qualify, so threads 0 and 1 take both local and position events.
-                bool isPositionEventProcessingThread = (i + conf.TotalLocalEventProcessingThreads < conf.TotalPositionEventProcessingThreads);
+                // A thread takes position events only when it is not a local thread and i is below
+                // the local plus position thread count. With 2 local and 5 position threads,
+                // i = 2 to 6 qualify.
+                bool isPositionEventProcessingThread = (!isLocalEventProcessingThread && i < conf.TotalLocalEventProcessingThreads + conf.TotalPositionEventProcessingThreads);
 
                 bmptObject = new BusinessModelProcessThread(this, isPositionEventProcessingThread, isLocalEventProcessingThread,
                     true, (isLocalEventProcessingThread ? true : isPositionEventProcessingThread),
