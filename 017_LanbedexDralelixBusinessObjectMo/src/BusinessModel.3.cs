@@ -231,9 +231,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             string code = "--?--";
             lock (m_statusAttributes)
             {
-                if (m_statusAttributes.ContainsKey(statusCode))
+                BusinessModelAttributeData statusData;
+                if (m_statusAttributes.TryGetValue(statusCode, out statusData))
                 {
-                    m_statusAttributes[statusCode].GetAttributeValue(DateTime.MaxValue, "Group", out code);
+                    statusData.GetAttributeValue(DateTime.MaxValue, "Group", out code);
                 }
             }
             return code;
@@ -244,9 +245,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			string code = "--?--";
 			lock (m_statusAttributes)
 			{
-				if (m_statusAttributes.ContainsKey(statusCode))
+				BusinessModelAttributeData statusData;
+				if (m_statusAttributes.TryGetValue(statusCode, out statusData))
 				{
-					m_statusAttributes[statusCode].GetAttributeValue(DateTime.MaxValue, "Category", out code);
+					statusData.GetAttributeValue(DateTime.MaxValue, "Category", out code);
 				}
 			}
 			return code;
@@ -305,9 +307,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             string code = "--?--";
             lock (m_statusAttributes)
             {
-                if (m_statusAttributes.ContainsKey(statusCode))
+                BusinessModelAttributeData statusData;
+                if (m_statusAttributes.TryGetValue(statusCode, out statusData))
                 {
-                    m_statusAttributes[statusCode].GetAttributeValue(DateTime.MaxValue, "Type", out code);
+                    statusData.GetAttributeValue(DateTime.MaxValue, "Type", out code);
                 }
             }
             return code;
@@ -341,10 +344,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         void PopulateStatesAttributeHierarchy(long majorReferenceGroupVersion)
         {
-            // A new dictionary replaces the old one instead of being cleared. Readers holding the
-            // old reference keep a consistent snapshot, but they lock a different object than
-            // later readers.
-            m_statusAttributes = new Dictionary<string, BusinessModelAttributeData>();
+            // A new dictionary is filled and then replaces the old one instead of being cleared.
+            // Readers holding the old reference keep a consistent snapshot, but they lock a
+            // different object than later readers.
+            var statusAttributes = new Dictionary<string, BusinessModelAttributeData>();
 			
             IReferenceGroup refGroupUntyped = null;
 
@@ -355,6 +358,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             if (dataTokenGroupState == null)
             {
                 MMDebug.Assert(false, "No STATUS reference group defined");
+                m_statusAttributes = statusAttributes;
                 return;
             }
 
@@ -452,15 +456,16 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                 // Token codes repeated in the group replace the earlier entry instead of throwing
                 // on Add.
-                if (m_statusAttributes.ContainsKey(hierarchyCode))
+                if (statusAttributes.ContainsKey(hierarchyCode))
                 {
-                    m_statusAttributes[hierarchyCode] = hierarchyAttributeData;
+                    statusAttributes[hierarchyCode] = hierarchyAttributeData;
                 }
                 else
                 {
-                    m_statusAttributes.Add(hierarchyCode, hierarchyAttributeData);
+                    statusAttributes.Add(hierarchyCode, hierarchyAttributeData);
                 }
             }
+            m_statusAttributes = statusAttributes;
         }
 
 
@@ -474,11 +479,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             attributeValue = null;
             lock (m_statusAttributes)
             {
-                if (!m_statusAttributes.ContainsKey(statusCode))
+                BusinessModelAttributeData statusData;
+                if (!m_statusAttributes.TryGetValue(statusCode, out statusData))
                 {
                     return false;
                 }
-                return m_statusAttributes[statusCode].GetAttributeValue(DateTime.MaxValue, attributeValueName, out attributeValue);
+                return statusData.GetAttributeValue(DateTime.MaxValue, attributeValueName, out attributeValue);
             }
         }
 
@@ -493,11 +499,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             attributeValue = Color.Transparent;
             lock (m_statusAttributes)
             {
-                if (!m_statusAttributes.ContainsKey(statusCode))
+                BusinessModelAttributeData statusData;
+                if (!m_statusAttributes.TryGetValue(statusCode, out statusData))
                 {
                     return false;
                 }
-                if ( ! m_statusAttributes[statusCode].GetAttributeValue(DateTime.MaxValue, attributeValueName, out attributeValue))
+                if ( ! statusData.GetAttributeValue(DateTime.MaxValue, attributeValueName, out attributeValue))
                 {
                     return false;
                 }
