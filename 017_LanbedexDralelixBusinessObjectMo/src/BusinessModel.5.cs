@@ -375,10 +375,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     }
                     else
                     {
-                        // Add would throw on an existing key; this branch is only reached for a
-                        // new key because an older in-flight entry with the same key also reaches
-                        // here and would throw, which the batch method's catch logs.
-                        m_eventsCurrentlyBeingProcessedIntoBusinessModelQueues.Add(ep.EventKey, ep);
+                        // Reached for a new key, or for a newer edit of an in-flight key, whose
+                        // older entry is replaced.
+                        m_eventsCurrentlyBeingProcessedIntoBusinessModelQueues[ep.EventKey] = ep;
                     }
                 }
             }
@@ -662,11 +661,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                         {
                             foreach (EventPacket ep in events)
                             {
-                                // Add throws if the key is still marked as processing;
-                                // RemoveEventsAlreadyInModel keeps such keys out of the queues,
-                                // but this relies on the entry being cleared when processing
-                                // completes.
-                                m_eventsCurrentlyBeingProcessed.Add(ep.EventKey, ep.EditTimestamp);
+                                // A key still marked as processing is overwritten with this edit's
+                                // timestamp; RemoveEventsAlreadyInModel keeps most such keys out
+                                // of the queues.
+                                m_eventsCurrentlyBeingProcessed[ep.EventKey] = ep.EditTimestamp;
                             }
                             Int64 c = m_eventsCurrentlyBeingProcessed.Count;
                             Interlocked.Exchange(ref m_currentProcessingEventQueueSize, c);
