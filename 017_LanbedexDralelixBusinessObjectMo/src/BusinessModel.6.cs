@@ -433,9 +433,18 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // Go through all BOs of the Model and mark all BOEvents as deleted:
             List<IBusinessObject> allBOs = new List<IBusinessObject>();
 
-            allBOs.AddRange(m_personBusinessObjects.Values);
-            allBOs.AddRange(m_equipmentBusinessObjects.Values);
-            allBOs.AddRange(m_locationBusinessObjects.Values);
+            lock (m_personBusinessObjects)
+            {
+                allBOs.AddRange(m_personBusinessObjects.Values);
+            }
+            lock (m_equipmentBusinessObjects)
+            {
+                allBOs.AddRange(m_equipmentBusinessObjects.Values);
+            }
+            lock (m_locationBusinessObjects)
+            {
+                allBOs.AddRange(m_locationBusinessObjects.Values);
+            }
 
             foreach (BusinessObject bo in allBOs)
             {
