@@ -359,10 +359,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// </summary>
         public override bool RemoveEvent(long eventHashCode, ref DateTime eventDateTime)
         {
-            foreach (EventTimeLookupHashTable events in m_attributeEvents.Values)
+            lock (m_attributeEvents)
             {
-                if (events.ContainsKey(eventHashCode))
-                    eventDateTime = ((AttributeValueEvent)(events[eventHashCode])).EventDateTime;
+                foreach (EventTimeLookupHashTable events in m_attributeEvents.Values)
+                {
+                    if (events.ContainsKey(eventHashCode))
+                        eventDateTime = ((AttributeValueEvent)(events[eventHashCode])).EventDateTime;
+                }
             }
 
             var result = RemoveEvent(eventHashCode);
@@ -505,9 +508,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             long result = 0;
             // The returned count adds the events trimmed from each attribute table to the
             // discarded entries pruned below.
-            foreach (var hashTable in m_attributeEvents.Values)
+            lock (m_attributeEvents)
             {
-                result += hashTable.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+                foreach (var hashTable in m_attributeEvents.Values)
+                {
+                    result += hashTable.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+                }
             }
             // Prune Discarded events
             lock (m_attributeEvents)
@@ -535,12 +541,15 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public void GetLatestEventForAllAttributeTypes(out Dictionary<string, AttributeValueEvent> changeEvents)
         {
             changeEvents = new Dictionary<string, AttributeValueEvent>();
-            foreach (var kvp in m_attributeEvents)
+            lock (m_attributeEvents)
             {
-                var ibevent = kvp.Value.GetPreviousElementByTimestamp(DateTime.MaxValue);
-                var aevent = ibevent as AttributeValueEvent;
-                if (aevent != null)
-                    changeEvents.Add(kvp.Key, aevent);
+                foreach (var kvp in m_attributeEvents)
+                {
+                    var ibevent = kvp.Value.GetPreviousElementByTimestamp(DateTime.MaxValue);
+                    var aevent = ibevent as AttributeValueEvent;
+                    if (aevent != null)
+                        changeEvents.Add(kvp.Key, aevent);
+                }
             }
         }
         #endregion Shared Methods - Static Query Data
