@@ -141,7 +141,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // the period restarts after the save finishes.
                 m_businessModelSnapshotTimer.Change(Timeout.Infinite, Timeout.Infinite);
                 SerialiseRealTimeBusinessModelOut();
-                m_businessModelSnapshotTimer.Change(m_serialiseTimerInterval, m_serialiseTimerInterval);
+                if (m_serialiseTimerInterval > 0)
+                    m_businessModelSnapshotTimer.Change(m_serialiseTimerInterval, m_serialiseTimerInterval);
                 return;
             }
 
