@@ -153,6 +153,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 			MeasureReading tmpDerivedReading;
 			List<string> tmpDerivedMeasureCodes;
 			int tmpIndex;
+			List<MeasureReading> tmpDerivedReadings = new List<MeasureReading>();
 
 			foreach (EventTimeLookupHashTable tmpHash in m_measureReadings.Values)
 			{
@@ -189,16 +190,17 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 										measure.EditTimeStamp,
 										measure.SubmittingClient);
 
-								tmpIndex = returnList.BinarySearch(tmpDerivedReading);
+								tmpIndex = tmpDerivedReadings.FindIndex(r => r.MeasureCode == code && r.EventHashCode == tmpDerivedReading.EventHashCode);
 								if (tmpIndex >= 0)
 								{
 									MMTrace.TraceInformation(TraceCategory.BusinessObjectModelBusinessObjectModelMeasure, "Summing derived measure " + code + " for source measure " + measure.MeasureCode);
-									((MeasureReading)returnList[tmpIndex]).MeasureValue += tmpDerivedReading.MeasureValue;
+									tmpDerivedReadings[tmpIndex].MeasureValue += tmpDerivedReading.MeasureValue;
 								}
 								else
 								{
 									MMTrace.TraceInformation(TraceCategory.BusinessObjectModelBusinessObjectModelMeasure, "Adding derived measure " + code + " for source measure " + measure.MeasureCode);
 									returnList.Add(tmpDerivedReading);
+									tmpDerivedReadings.Add(tmpDerivedReading);
 
 								}
 							}
@@ -259,18 +261,24 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     {
       bool retVal = false;
       // Every table is searched, and the result is true if the hash was removed from any of them.
-      foreach (EventTimeLookupHashTable tmpHash in m_measureReadings.Values)
+      lock (m_measureReadings)
       {
-        if (RemoveItemFromHashTable(tmpHash, eventHashCode))
+        foreach (EventTimeLookupHashTable tmpHash in m_measureReadings.Values)
         {
-          retVal = true;
+          if (RemoveItemFromHashTable(tmpHash, eventHashCode))
+          {
+            retVal = true;
+          }
         }
       }
-      foreach (EventTimeLookupHashTable tmpHash in m_measureCalibrations.Values)
+      lock (m_measureCalibrations)
       {
-        if (RemoveItemFromHashTable(tmpHash, eventHashCode))
+        foreach (EventTimeLookupHashTable tmpHash in m_measureCalibrations.Values)
         {
-          retVal = true;
+          if (RemoveItemFromHashTable(tmpHash, eventHashCode))
+          {
+            retVal = true;
+          }
         }
       }
       return retVal;
@@ -282,18 +290,24 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     /// </summary>
     public override bool RemoveEvent(long eventHashCode, ref DateTime eventDateTime)
     {
-      foreach (EventTimeLookupHashTable tmpHash in m_measureReadings.Values)
+      lock (m_measureReadings)
       {
-        if (tmpHash.ContainsKey(eventHashCode))
+        foreach (EventTimeLookupHashTable tmpHash in m_measureReadings.Values)
         {
-          eventDateTime = (tmpHash[eventHashCode] as MeasureReading).EventDateTime;
+          if (tmpHash.ContainsKey(eventHashCode))
+          {
+            eventDateTime = (tmpHash[eventHashCode] as MeasureReading).EventDateTime;
+          }
         }
       }
-      foreach (EventTimeLookupHashTable tmpHash in m_measureCalibrations.Values)
+      lock (m_measureCalibrations)
       {
-        if (tmpHash.ContainsKey(eventHashCode))
+        foreach (EventTimeLookupHashTable tmpHash in m_measureCalibrations.Values)
         {
-          eventDateTime = (tmpHash[eventHashCode] as MeasureCalibration).EventDateTime;
+          if (tmpHash.ContainsKey(eventHashCode))
+          {
+            eventDateTime = (tmpHash[eventHashCode] as MeasureCalibration).EventDateTime;
+          }
         }
       }
       return RemoveEvent(eventHashCode);
@@ -505,18 +519,33 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
       }
 
       MeasureReading tmpMeasure = null;
-      readings = rawReadings;
+      readings = new EventTimeLookupHashTable();
       // A derived reading keeps the EventHashCode of its source reading. When a derived value
       // shares a hash with a raw reading of the same code, the two values are summed into one
       // reading instead of being stored twice.
-      foreach (MeasureReading measureReading in derivedReadings.Values)
+      foreach (MeasureReading rawReading in rawReadings.Values)
       {
-        if (readings.ContainsKey(measureReading.EventHashCode))
+        if (derivedReadings.ContainsKey(rawReading.EventHashCode))
         {
-          tmpMeasure = readings[measureReading.EventHashCode] as MeasureReading;
-          tmpMeasure.MeasureValue += measureReading.MeasureValue;
+          tmpMeasure = derivedReadings[rawReading.EventHashCode] as MeasureReading;
+          readings.Add(rawReading.EventHashCode, new MeasureReading(
+              rawReading.EventHashCode,
+              rawReading.EventDateTime,
+              rawReading.IsLocallyGeneratedEvent,
+              rawReading.MeasureCode,
+              rawReading.MeasureValue + tmpMeasure.MeasureValue,
+              rawReading.IsEditedEvent,
+              rawReading.EditTimeStamp,
+              rawReading.SubmittingClient));
         }
         else
+        {
+          readings.Add(rawReading.EventHashCode, rawReading);
+        }
+      }
+      foreach (MeasureReading measureReading in derivedReadings.Values)
+      {
+        if (!readings.ContainsKey(measureReading.EventHashCode))
         {
           readings.Add(measureReading.EventHashCode, measureReading);
         }
@@ -638,6 +667,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     private void AddDerivedCodes(string sourceCode, List<string> measureCodes)
     {
       List<string> tmpCodes = null;
+      if (m_generateMeasures == null)
+        return;
       m_generateMeasures.GetDerivedMeasureCodes(sourceCode, out tmpCodes);
 
       foreach (string code in tmpCodes)
@@ -653,14 +684,20 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     public override Int64 TrimEvents(DateTime previousProtectedShiftEnd, DateTime startDateTime)
     {
       Int64 eventCounter = 0;
-      foreach (EventTimeLookupHashTable hash in m_measureReadings.Values)
+      lock (m_measureReadings)
       {
-        // The total is the number of events trimmed across both stores.
-        eventCounter += hash.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+        foreach (EventTimeLookupHashTable hash in m_measureReadings.Values)
+        {
+          // The total is the number of events trimmed across both stores.
+          eventCounter += hash.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+        }
       }
-      foreach (EventTimeLookupHashTable hash in m_measureCalibrations.Values)
+      lock (m_measureCalibrations)
       {
-        eventCounter += hash.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+        foreach (EventTimeLookupHashTable hash in m_measureCalibrations.Values)
+        {
+          eventCounter += hash.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+        }
       }
       return eventCounter;
     }
