@@ -377,11 +377,14 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             IBusinessEvent dumpEvent = null;
             
             //-- get earliest relevant dump time
-            foreach (EventTimeLookupHashTable movements in m_dumpMovementsDumpedBy.Values)
+            lock (m_dumpMovementsDumpedBy)
             {
-                dumpEvent = movements.GetPreviousElementByTimestamp(startDateTime);
-                if ((dumpEvent != null) && (dumpEvent.EventDateTime < protectedTime))
-                    protectedTime = dumpEvent.EventDateTime;
+                foreach (EventTimeLookupHashTable movements in m_dumpMovementsDumpedBy.Values)
+                {
+                    dumpEvent = movements.GetPreviousElementByTimestamp(startDateTime);
+                    if ((dumpEvent != null) && (dumpEvent.EventDateTime < protectedTime))
+                        protectedTime = dumpEvent.EventDateTime;
+                }
             }
 
             Int64 returnValue = 0;
@@ -440,6 +443,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             double returnValue = 0.0;
             if (m_currentShift != null)
             {
+                if (currentShiftChanged)
+                {
+                    lock (m_loadsForCurrentShift)
+                    {
+                        m_loadsForCurrentShift.Clear();
+                    }
+                }
                 lock (m_dumpsForCurrentShift)
                 {
                     if (currentShiftChanged)
@@ -487,6 +497,14 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             double returnValue = 0.0;
             if (m_currentShift != null)
             {
+                if (currentShiftChanged)
+                {
+                    lock (m_dumpsForCurrentShift)
+                    {
+                        m_dumpsForCurrentShift.Clear();
+                        m_timeOfLastEventOnServer = DateTime.MinValue;
+                    }
+                }
                 lock (m_loadsForCurrentShift)
                 {
                     if (currentShiftChanged)
@@ -668,10 +686,17 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             totalMovementsByMeasureCode = new Dictionary<string, double>();
             List<MaterialMovementCycle> cycles = null;
-            // "--?--" is passed as the measure code. GetCycles returns nothing only when the code
-            // is null, so this sums whatever cycles that code yields, grouped by each cycle's own
+            // Cycles are gathered for every possible measure code and grouped by each cycle's own
             // MeasureCode.
-            GetCycles("--?--", locationCodes, destnCodes, loadingEquipmentCodes, materialCodes, startDateTime, endDateTime, out cycles);
+            List<string> possibleMeasureCodes = null;
+            GetPossibleMeasureCodes(out possibleMeasureCodes);
+            cycles = new List<MaterialMovementCycle>();
+            foreach (string possibleCode in possibleMeasureCodes)
+            {
+                List<MaterialMovementCycle> tempCycles = null;
+                GetCycles(possibleCode, locationCodes, destnCodes, loadingEquipmentCodes, materialCodes, startDateTime, endDateTime, out tempCycles);
+                cycles.AddRange(tempCycles);
+            }
             foreach (MaterialMovementCycle cycle in cycles)
             {
                 if (!(totalMovementsByMeasureCode.ContainsKey(cycle.MeasureCode)))
@@ -825,11 +850,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                         newLoad.LoadQuantity = 0.0;
                     }
                     newCycle.Loads.Add(newLoad);
-                    // The prior dump time only advances in this no-load branch. Cycles that have
-                    // loads keep the PreviousDumpTime of the last load-less dump, and this widens
-                    // the set-quantity search in CalculateCorrectQuantityForCycle.
-                    priorDumpEventTime = newCycle.DumpTime;
                 }
+                // The prior dump time advances with every dump.
+                priorDumpEventTime = newCycle.DumpTime;
                 // There is always at least one load here, because the synthetic one is added when
                 // none matched. The first load's location becomes the cycle's source.
                 newCycle.SourceLocationCode = newCycle.Loads[0].LoadingLocation;
@@ -1005,10 +1028,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 GetActualMovementsDumped(measureCode, startDateTime, endDateTime, out actuals);
                 EventTimeLookupHashTable derivedMvmts = null;
                 GetDerivedMovementsDumped(measureCode, startDateTime, endDateTime, out derivedMvmts);
-                // When both tables have entries, derived quantities are added into the actual
-                // entries that share a hash code. Those actual entries are the same objects stored
-                // in m_dumpMovementsDumpedBy if GetElementsWithinTimeRange copies references, so
-                // each call would then add to the stored quantity again.
+                // When both tables have entries, an actual entry that shares a hash code with a
+                // derived one is replaced in the result by a copy holding both quantities, so the
+                // stored event keeps its own quantity.
                 if (actuals.Count == 0)
                 {
                     movements = derivedMvmts;
@@ -1026,7 +1048,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                         if (movements.ContainsKey(movementDerived.EventHashCode))
                         {
                             currentMovement = ((MovementDumped)movements[movementDerived.EventHashCode]);
-                            currentMovement.Quantity = currentMovement.Quantity + movementDerived.Quantity;
+                            movements[movementDerived.EventHashCode] = new MovementDumped(currentMovement.EventHashCode, currentMovement.EventDateTime, currentMovement.IsLocallyGeneratedEvent, currentMovement.IsEditedEvent, currentMovement.HaulingUnitObject.Code, currentMovement.DestinationObject.Code, currentMovement.MeasureCode, currentMovement.Quantity + movementDerived.Quantity, currentMovement.EditTimeStamp, currentMovement.SubmittingClient);
                         }
                         else
                         {
@@ -1202,7 +1224,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                         if (quantityEvents.ContainsKey(quantityDerived.EventHashCode))
                         {
                             currentQuantity = ((MeasureReading)quantityEvents[quantityDerived.EventHashCode]);
-                            currentQuantity.MeasureValue += quantityDerived.MeasureValue;
+                            quantityEvents[quantityDerived.EventHashCode] = new MeasureReading(currentQuantity.EventHashCode, currentQuantity.EventDateTime, currentQuantity.IsLocallyGeneratedEvent, currentQuantity.MeasureCode, currentQuantity.MeasureValue + quantityDerived.MeasureValue, currentQuantity.IsEditedEvent, currentQuantity.EditTimeStamp, currentQuantity.SubmittingClient);
                         }
                         else
                         {
@@ -1274,6 +1296,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     m_dumpsForCurrentShiftLock.AcquireWriterLock(60000);
 
                     // Rebuild cache.
+                    bool rebuildFailed = false;
                     try
                     {
                         // Do a complete rebuild when no incremental start is known.
@@ -1290,8 +1313,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                                 startTime = this.m_currentShiftDumpEventsDirtyFrom;
                             }
 
-                            // After a successful rebuild, dumpEvents holds only the events fetched
-                            // in this pass, not the whole cache.
+                            // The events fetched in this pass are merged into the cache, and the
+                            // whole cache is returned.
                             GetDumpEvents(startTime, currentShift.ShiftEndDateTime, out dumpEvents);
 
                             foreach (MovementDumped md in dumpEvents)
@@ -1304,17 +1327,18 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                                     this.m_dumpEventsForCurrentShift.Add(md);
                                 }
                             }
+                            dumpEvents = this.m_dumpEventsForCurrentShift;
                         }
                     }
-                    catch(Exception)
+                    catch(Exception e)
                     {
+                        MMTrace.TraceError("Error in BusinessModelMovementData.GetDumpEventsForCurrentShift: " + e.ToString());
+                        rebuildFailed = true;
                     }
 
                     MMTrace.TraceInformation("Dump cache rebuilt");
-                    // The flag is cleared even when the rebuild threw, since the inner catch
-                    // swallows the error. The cache can then stay incomplete until the next dump
-                    // is added or removed or the shift changes.
-                    m_currentShiftDumpEventsIsDirty = false; // Next time we go in, will find all available data.
+                    // The flag stays set when the rebuild threw, so the next call rebuilds again.
+                    m_currentShiftDumpEventsIsDirty = rebuildFailed; // Next time we go in, will find all available data.
 
                     // The writer lock is released only on this path. Any throw between acquire and
                     // release that reaches the outer catch would leave it held.
@@ -1332,11 +1356,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         }
 
         /// <summary>
-        /// DirtyFrom is not reset here. If an earlier add left it set, the next rebuild starts from
-        /// that time instead of clearing and reloading from the new shift's start.
+        /// DirtyFrom is reset here, so the next rebuild clears the cache and reloads from the new
+        /// shift's start.
         /// </summary>
         public void NotifyCurrentShiftChanged()
         {
+            this.m_currentShiftDumpEventsDirtyFrom = DateTime.MinValue;
             this.m_currentShiftDumpEventsIsDirty = true;
         }
 
@@ -1668,10 +1693,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // we only care about loads after the prior dump
                 DateTime startOfLoadSearch = priorDump.EventDateTime;
                 EventTimeLookupHashTable loadedMovements = null;
-                // Only the derived loads are queried here, and GetDerivedMovementsLoaded always
-                // returns an empty table. The list therefore stays empty, and GetCurrentLoadMass
-                // returns 0.0.
-                GetDerivedMovementsLoaded(measureCode, startOfLoadSearch, queryTime, out loadedMovements);
+                // Actual and derived loads after the prior dump are queried here.
+                GetMovementsLoaded(measureCode, startOfLoadSearch, queryTime, out loadedMovements);
                 foreach (MovementLoaded m in loadedMovements.Values)
                 {
                     loads.Add(m);
