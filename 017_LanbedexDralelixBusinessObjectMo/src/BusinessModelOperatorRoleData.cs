@@ -15,8 +15,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     {
         /// <summary>
         /// Role events keyed by event hash code and looked up by timestamp; all access except
-        /// TrimEvents, GetLatestRoleEvent and the containment check in RemoveEvent goes through a
-        /// lock on this table.
+        /// GetLatestRoleEvent goes through a lock on this table.
         /// </summary>
         private EventTimeLookupHashTable m_roleEvents;
         private bool m_isLightweight = false;
@@ -74,9 +73,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // okay, RemoveEvent calls RemoveItemFromHashTable.  RemoveItemFromHashTable calls the aotonote module, which might
             // store some events in this business object type, so we need to check if the event time has been updated.
 
-            if (m_roleEvents.ContainsKey(eventHashCode))
+            lock (m_roleEvents)
             {
-                eventDateTime = ((OperatorRoleEvent)m_roleEvents[eventHashCode]).EventDateTime;
+                if (m_roleEvents.ContainsKey(eventHashCode))
+                {
+                    eventDateTime = ((OperatorRoleEvent)m_roleEvents[eventHashCode]).EventDateTime;
+                }
             }
 
             return RemoveEvent(eventHashCode);
@@ -104,9 +106,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		/// </summary>
 		public override long TrimEvents(DateTime previousProtectedShiftEnd, DateTime startDateTime)
 		{
-			// The final argument is passed as true to the table's trim; the lock is not taken
-			// here.
-			return m_roleEvents.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+			// The final argument is passed as true to the table's trim.
+			lock (m_roleEvents)
+			{
+				return m_roleEvents.TrimEvents(previousProtectedShiftEnd, startDateTime, true);
+			}
 		}
 
         /// <summary>
