@@ -256,6 +256,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             int positionsToReturn = maxPositions;
             allPositionReadings = new Dictionary<string, List<PositionReading>>();
             List<PositionReading> positionsForPositionsystem = new List<PositionReading>();
+            lock (m_positionsBySystem)
+            {
             foreach (KeyValuePair<string, EventTimeLookupHashTable> keyvaluepair in m_positionsBySystem)
             {
                 positionsToReturn = maxPositions;
@@ -273,6 +275,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     positionsForPositionsystem.Add(castEvent.PositionReading);
                 }
                 allPositionReadings.Add(keyvaluepair.Key, positionsForPositionsystem);
+            }
             }
         }
         
@@ -654,9 +657,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     // Discard positions with identical times that could not be cleanly inserted into the collection
                     if (m_existingPositionTimes.Contains(position.EventTime))
                     {
-                        if (!m_discardedPositionEvents.ContainsKey(position.EventHashCode))
-                            m_discardedPositionEvents.Add(position.EventHashCode, position.EventTime);
-                        MMTrace.TraceInformation("QRS: Ignored a position, " + m_discardedPositionEvents.Count + " ignored so far for Client Id: " + clientId.Identifier);
+                        lock (m_discardedPositionEvents)
+                        {
+                            if (!m_discardedPositionEvents.ContainsKey(position.EventHashCode))
+                                m_discardedPositionEvents.Add(position.EventHashCode, position.EventTime);
+                            MMTrace.TraceInformation("QRS: Ignored a position, " + m_discardedPositionEvents.Count + " ignored so far for Client Id: " + clientId.Identifier);
+                        }
                     }
                     else
                     {
@@ -892,6 +898,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             List<IGridTransformation> transformations = new List<IGridTransformation>();
 
+            if (m_gridTransformations == null)
+                return null;
 
             // Get transformations.
             // Create them if not there already.
@@ -903,7 +911,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 }
                 else
                 {
-                    // m_gridTransformations is not null-checked here, unlike in
+                    // m_gridTransformations has been null-checked above, as in
                     // GetDerivedPositions.
                     m_gridTransformations.RetreivegridTransformationsByToGridSystem(requiredPositionSystem, out transformations);
                     m_gridTransformationsByPosition.Add(requiredPositionSystem, transformations);
@@ -954,14 +962,18 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 conversionObject.GPSLat = transformedPositionReading.YPosition;
                 conversionObject.GPSHeight = transformedPositionReading.ZPosition;
 
-                // When conversion fails the copy is still returned with the required position
-                // system but unconverted coordinates.
+                // When conversion fails no position is returned.
                 if (selectedTransformation.ConvertGridCoordinates(ref conversionObject, out errorMessage))
                 {
                     // Update the values to be set in the data model.
                     transformedPositionReading.XPosition = conversionObject.LocalEasting;
                     transformedPositionReading.YPosition = conversionObject.LocalNorthing;
                     transformedPositionReading.ZPosition = conversionObject.LocalHeight;
+                }
+                else
+                {
+                    MMTrace.TraceInformation("Grid conversion error: " + errorMessage);
+                    return null;
                 }
                 return transformedPositionReading;
                 
@@ -974,12 +986,15 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             List<PositionReading> currentPositions = null;
             try
             {
-                // Keys are read without the positions lock; GetRecordedPositions takes it per
+                // Keys are read under the positions lock; GetRecordedPositions re-enters it per
                 // system.
-                foreach (string positionSystem in m_positionsBySystem.Keys)
+                lock (m_positionsBySystem)
                 {
-                    GetRecordedPositions(positionSystem, startDate, endDate, Int32.MaxValue, out currentPositions);
-                    readings.AddRange(currentPositions);
+                    foreach (string positionSystem in m_positionsBySystem.Keys)
+                    {
+                        GetRecordedPositions(positionSystem, startDate, endDate, Int32.MaxValue, out currentPositions);
+                        readings.AddRange(currentPositions);
+                    }
                 }
                 
                 
