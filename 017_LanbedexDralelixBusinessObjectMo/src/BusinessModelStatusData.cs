@@ -705,8 +705,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 		{
 			changeEvents = new Dictionary<string,StatusChangeEvent>();
 
-			// This loop runs without locking m_statusReadings, so it is not protected against
+			// This loop runs under the m_statusReadings lock, so it is protected against
 			// concurrent adds.
+			lock (m_statusReadings)
+			{
 			foreach (KeyValuePair<string, EventTimeLookupHashTable> statusCategory in m_statusReadings)
 			{
 				IBusinessEvent businessEvent = statusCategory.Value.GetPreviousElementByTimestamp(DateTime.MaxValue);
@@ -715,6 +717,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 				{
 					changeEvents.Add(statusCategory.Key, status);
 				}
+			}
 			}
 		}
 
