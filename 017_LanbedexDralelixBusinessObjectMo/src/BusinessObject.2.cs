@@ -453,7 +453,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 					}
 					// DESTINATION
 					bool destCompatibleWithThisZone = m_zoneManager.IsAssignedDestinationAllowedInZone(DestinationInZoneDescription, containedZone);
-					if (destCompatibleWithThisZone)
+					if (!destCompatibleWithThisZone)
 					{
 						destinationExclusionZoneAlarms.Add(containedZone);
 					}
