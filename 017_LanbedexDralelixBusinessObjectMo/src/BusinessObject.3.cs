@@ -342,7 +342,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // time.
             if ( shiftQuery.QueryDateTime == DateTime.MaxValue )
             {
-                m_shiftRosterManager.GetCurrentShift(m_parentBusinessModel.CurrentShiftRosterCode, out currShift);           
+                m_shiftRosterManager.GetCurrentShift(rosterCode, out currShift);           
             }
             else
             {
@@ -672,6 +672,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     break;
                 case BusinessObjectQueryType.equipmentBeingLoaded:
                     queryObject = new BusinessObjectQueryEquipmentBeingLoaded();
+                    break;
+                case BusinessObjectQueryType.measureOnEquipmentBeingLoaded:
+                    queryObject = new BusinessObjectQueryMeasureOnEquipmentBeingLoaded();
                     break;
                 case BusinessObjectQueryType.attributeChangeEvents:
                     // The query is limited to this object by default. An empty list would make it
