@@ -160,9 +160,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             Allocation next = null;
 
-            DateTime futureStop = eventDateTime;
-            // With no later allocation, futureStop equals eventDateTime, so only objects allocated
-            // at that instant are visited.
+            DateTime futureStop = DateTime.MaxValue;
+            // With no later allocation, futureStop is DateTime.MaxValue, so every object allocated
+            // from eventDateTime onwards is visited.
             if (this.m_primaryAllocations.GetNextAllocationObject(eventDateTime.AddSeconds(1), out next))
                 futureStop = next.EventDateTime;
 
@@ -269,10 +269,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             if (m_primaryAllocations.RemoveEvent(eventHashCode, ref eventDateTime))
             {
                 IBusinessObject bo = null;
-                DateTime nextAllocChanged = eventDateTime;
+                DateTime nextAllocChanged = DateTime.MaxValue;
                 Allocation nextAlloc = null;
                 // nextAllocChanged tells listeners how far the removed allocation's effect
-                // reached. With no later allocation, it equals the deleted event's own time.
+                // reached. With no later allocation, it is DateTime.MaxValue, as in AddAllocation.
                 if (m_primaryAllocations.GetNextAllocationObject(eventDateTime.AddSeconds(1), out nextAlloc))
                     nextAllocChanged = nextAlloc.EventDateTime;
 
