@@ -91,6 +91,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     { 
                         // Do nothing but accept the default 1.0
                     }
+                    catch (System.FormatException)
+                    {
+                        // Do nothing but accept the default 1.0
+                    }
                 }
             }
 
@@ -792,7 +796,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// <returns></returns>
         public bool GetInitialRepairState(out CodeDescriptionPair initialState)
         {
-            // The cached result is computed once under the lock and reused; the lock keeps two
+            // The cached result is computed under the lock and reused once found; the lock keeps two
             // threads from filling the cache at the same time. The cache is never reset here, so
             // later status or group changes do not affect it.
             initialState = CodeDescriptionPair.NullCDP;
@@ -803,14 +807,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     if (m_initialRepairState == null)
                     {
-                        // The cache is set to NullCDP before the search, so a failed or empty
-                        // search is cached as "not found" and not retried.
-                        m_initialRepairState = CodeDescriptionPair.NullCDP;
+                        // The search result starts as NullCDP, meaning "not found".
+                        CodeDescriptionPair foundState = CodeDescriptionPair.NullCDP;
 
                         //Get the list of the valid repair states.
                         List<CodeDescriptionPair> allRepairStates = null;
                         // GetValidRepairStates returns nothing unless the object is currently in
-                        // the "DOWN" group. The first call decides the cached value for good.
+                        // the "DOWN" group.
                         GetValidRepairStates(out allRepairStates);
 
                         IDataTokenReferenceGroup statusGroup = null;
@@ -832,7 +835,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                                     {
                                         if (currentSequence < lastSequence)
                                         {
-                                            m_initialRepairState = cdp;         //We need the code, the description and abbreviation.
+                                            foundState = cdp;         //We need the code, the description and abbreviation.
 
                                             lastSequence = currentSequence;
                                         }
@@ -840,10 +843,16 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                                 }
                             }
                         }
-                    }
-                }
 
-                initialState = m_initialRepairState;
+                        // Only a found state is cached, so an empty search is tried again on the next call.
+                        if (foundState.Code != "--?--")
+                        {
+                            m_initialRepairState = foundState;
+                        }
+                    }
+
+                    initialState = m_initialRepairState ?? CodeDescriptionPair.NullCDP;
+                }
             }
             catch (System.Exception exp)
             {
@@ -851,10 +860,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 MMDebug.Assert(false);
             }
 
-            // Success is measured against the cached value, not against initialState. If an
-            // exception is thrown before the cache is filled, m_initialRepairState may be null and
-            // this line would throw.
-            return m_initialRepairState.Code != "--?--";
+            // Success is measured against initialState, which stays NullCDP when no state is found
+            // or an exception is thrown.
+            return initialState.Code != "--?--";
         }
         /// <summary>
         /// Gets the valid states.
