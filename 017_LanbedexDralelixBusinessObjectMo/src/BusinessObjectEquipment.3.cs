@@ -113,9 +113,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 return false;
             }
 
-            // Queueing is inferred only while the reported speed is above the velocity threshold.
-            // At or below it this returns false.
-            if (GetSpeed(configuration.QueueingPositionSystem, queryTime) <= configuration.QueueingVelocityThreshold)
+            // Queueing is inferred only while the reported speed is at or below the velocity threshold.
+            // Above it this returns false.
+            if (GetSpeed(configuration.QueueingPositionSystem, queryTime) > configuration.QueueingVelocityThreshold)
             {
                 return false;
             }
