@@ -746,7 +746,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     {
                         loadTime = loads[0].LoadTime;
                     }
-                    if (loadTime < startTime)
+                    if (loadTime > startTime)
                     {
                         cycleTimes.Add(loadTime);
                     }
