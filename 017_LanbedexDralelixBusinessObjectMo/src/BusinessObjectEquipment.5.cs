@@ -628,6 +628,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
           for (; currentEvent < dumpEvents.Count; currentEvent++)
           {
             if (dumpEvents[currentEvent].EventDateTime > nextQueryTime) break;
+            if (dumpEvents[currentEvent].EventDateTime <= startDate) continue;
             cumDigMass += dumpEvents[currentEvent].Quantity;
           }
 
@@ -652,7 +653,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
           for (; currentStatus < statusEvents.Count; currentStatus++)
           {
             if (statusEvents[currentStatus].EventDateTime > nextQueryTime) break;
-            if (statusEvents[currentStatus].EventDateTime < prevOperatingMeasureStart.AddTicks(1)) break;
+            if (statusEvents[currentStatus].EventDateTime < prevOperatingMeasureStart.AddTicks(1)) continue;
             ConvertCodeToDescriptionAbbreviation(
                                                   "STATUS",
                                                   statusEvents[currentStatus].StatusCode,
