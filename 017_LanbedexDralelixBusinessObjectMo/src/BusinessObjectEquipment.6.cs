@@ -54,10 +54,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 						eventDateTimes.Add(a.EventDateTime);
 				}
 
-				// The end time is added without a Contains check, so an end time equal to the
-				// start time or to an allocation time makes the Add into allocatedUnitTrace throw
-				// on the duplicate key.
-				eventDateTimes.Add(endDateTime);
+				// The end time is added only if it is not already in the list, since the event
+				// times become keys of allocatedUnitTrace.
+				if (false == eventDateTimes.Contains(endDateTime))
+					eventDateTimes.Add(endDateTime);
 
 				List<IBusinessObjectEquipment> allocatedEquipment = null;
 
@@ -133,9 +133,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 						eventDateTimes.Add(m.EventDateTime);
 				}
 
-				// The end time is added last without a Contains check. If it equals startDateTime
-				// or a reading time, the Add into rateTrace throws on the duplicate key.
-				eventDateTimes.Add(endDateTime);
+				// The end time is added last, only if it is not already in the list, since the
+				// event times become keys of rateTrace.
+				if (false == eventDateTimes.Contains(endDateTime))
+					eventDateTimes.Add(endDateTime);
 
 				foreach (DateTime dateTime in eventDateTimes)
 				{
