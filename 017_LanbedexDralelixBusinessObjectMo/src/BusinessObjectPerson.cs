@@ -536,7 +536,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 //the operator is in the same place from the previous shift
 
                 //carry on with last event
-                if (prevAllocation.EventDateTime > startDateTime)
+                if (prevAllocation.EventDateTime > startDateTime && !prevAllocation.IsDeallocation)
                 {
                     deltaTime = endDateTime - prevAllocation.EventDateTime;
                     totalTimeOperating += deltaTime;
@@ -699,7 +699,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                             if (measures.Contains(measure.MeasureCode))
                             {
                                 smuValue = m_measureData.GetAbsoluteReading(measure);
-                                SMUReadings.Add(measure.EventDateTime, new SMUMeasure(measure.EventDateTime, measure.MeasureCode, measure.MeasureValue, smuValue));
+                                SMUReadings[measure.EventDateTime] = new SMUMeasure(measure.EventDateTime, measure.MeasureCode, measure.MeasureValue, smuValue);
                             }
                             parentTransaction.SMUReadings = SMUReadings;
                         }
@@ -725,20 +725,19 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 {
                     ConstructAlloctnTransactionObject(businessEvent, out prevRecordAdded);
 
-                    if (recordToAdd.DeallocationEventDateTime == DateTime.MaxValue && recordToAdd.AllocationEventDateTime != DateTime.MinValue)
-                    {
-                        recordToAdd.DeallocationEventDateTime = prevRecordAdded.AllocationEventDateTime;
-                    }
-
                     if (prevRecordAdded.ShKey != recordToAdd.ShKey ||
                         prevRecordAdded.Equipment != recordToAdd.Equipment ||
                         prevRecordAdded.Location != recordToAdd.Location ||
                         prevRecordAdded.PersonRole != recordToAdd.PersonRole)
                     {
-                        alloctnMeasureTransactions.Add(prevRecordAdded);
-                    }
+                        if (recordToAdd.DeallocationEventDateTime == DateTime.MaxValue && recordToAdd.AllocationEventDateTime != DateTime.MinValue)
+                        {
+                            recordToAdd.DeallocationEventDateTime = prevRecordAdded.AllocationEventDateTime;
+                        }
 
-                    recordToAdd = prevRecordAdded;
+                        alloctnMeasureTransactions.Add(prevRecordAdded);
+                        recordToAdd = prevRecordAdded;
+                    }
                 }
 #endif
 
