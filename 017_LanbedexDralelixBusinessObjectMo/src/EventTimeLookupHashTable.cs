@@ -83,9 +83,28 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         public IBusinessEvent this[long key]
         {
             get { return m_events[key]; }
-            // The setter replaces only the dictionary entry. Time lookups still use the time index
-            // as it was.
-            set { m_events[key] = value; }
+            // The setter replaces the dictionary entry and moves its time index entry. A different
+            // key at the new time is evicted, as in Add.
+            set
+            {
+                lock (this)
+                {
+                    IBusinessEvent oldEvent;
+                    if (m_events.TryGetValue(key, out oldEvent) && oldEvent != null &&
+                        m_eventsByDate.ContainsKey(oldEvent.EventDateTime) &&
+                        m_eventsByDate[oldEvent.EventDateTime] == key)
+                    {
+                        m_eventsByDate.Remove(oldEvent.EventDateTime);
+                    }
+                    long cachedEventKey;
+                    if (m_eventsByDate.TryGetValue(value.EventDateTime, out cachedEventKey) && cachedEventKey != key)
+                    {
+                        m_events.Remove(cachedEventKey);
+                    }
+                    m_events[key] = value;
+                    m_eventsByDate[value.EventDateTime] = key;
+                }
+            }
         }
 #endregion Properties
 
