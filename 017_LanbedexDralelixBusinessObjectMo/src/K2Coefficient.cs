@@ -276,7 +276,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             m_storedCoefficient[38].Add(32.5, 0.964);
             m_storedCoefficient[38].Add(35, 0.98);
             m_storedCoefficient[38].Add(37.5, 0.997);
-            m_storedCoefficient[38].Add(40, 1.103);
+            m_storedCoefficient[38].Add(40, 1.013);
             m_storedCoefficient[38].Add(42.5, 1.03);
             m_storedCoefficient[38].Add(45, 1.046);
 
@@ -291,7 +291,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             m_storedCoefficient[40].Add(32.5, 0.966);
             m_storedCoefficient[40].Add(35, 0.981);
             m_storedCoefficient[40].Add(37.5, 0.997);
-            m_storedCoefficient[40].Add(40, 1.103);
+            m_storedCoefficient[40].Add(40, 1.013);
             m_storedCoefficient[40].Add(42.5, 1.028);
             m_storedCoefficient[40].Add(45, 1.044);
 
