@@ -179,6 +179,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                 m_validTruckRadius = Convert.ToInt32(dConfigVal);
             }
 
+            // Get valid primary status setting
+            if (businessModel.GetBMSettingValue(EVENT_GENERATOR_NAME, CONFIG_VALID_PRIMARY_STATUS, out sConfigVal) == true)
+            {
+                m_validPrimaryStatus = sConfigVal;
+            }
+
             // Get position system setting
             if (businessModel.GetBMSettingValue(EVENT_GENERATOR_NAME, CONFIG_POSITION_SYSTEM, out sConfigVal) == true)
             {
