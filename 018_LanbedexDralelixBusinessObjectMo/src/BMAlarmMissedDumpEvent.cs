@@ -19,12 +19,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
         #region Public Static methods
 
         /// <summary>
-        /// Builds the same string as AlarmId only if AlarmType.ToString() returns "MDmp"; otherwise
-        /// the two ids differ. Example: 42 and zone "Z1" give "MDmp-42-Z1".
+        /// Builds the same string as AlarmId: the alarm type name, the source event id and the
+        /// zone code, joined by "-".
         /// </summary>
         public static string ConstructAlarmId(long sourceEventId, string zoneCode)
         {
-            return "MDmp-" + sourceEventId.ToString() + "-" + zoneCode;
+            return BMAlarmType.missedDumpEvent.ToString() + "-" + sourceEventId.ToString() + "-" + zoneCode;
         }
 
         #endregion
