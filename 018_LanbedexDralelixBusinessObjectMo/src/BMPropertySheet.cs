@@ -53,7 +53,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
         /// <summary>
         /// Loads the sheet definition, builds the rows and boxes, subscribes to model and
         /// reference-data changes and starts a polling thread. Any failure is traced and rethrown.
-        /// Each call adds the handlers again and starts another thread.
+        /// Each call starts another thread.
         /// </summary>
         public void Initialise(string propertySheetId, IReferenceDataReader referenceDataStore,
                                IBusinessModelReader businessModel, string currentLocale)
@@ -110,10 +110,15 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
 
                 // Register interest in changes to business objects
                 // =================================================
+                m_businessModel.OnBusinessObjectChangedBulk -=
+                    new OnBusinessObjectChangedBulkDelegate(OnBusinessObjectChanged);
                 m_businessModel.OnBusinessObjectChangedBulk +=
                     new OnBusinessObjectChangedBulkDelegate(OnBusinessObjectChanged);
 
                 // Register interest in changes to reference group objects
+                m_referenceDataStore.OnReferenceGroupObjectChanged -=
+                    new Lanbedex.Dralelix.ReferenceDataStore.Interfaces.OnReferenceGroupObjectChangedDelegate(
+                        OnReferenceGroupObjectChanged);
                 m_referenceDataStore.OnReferenceGroupObjectChanged +=
                     new Lanbedex.Dralelix.ReferenceDataStore.Interfaces.OnReferenceGroupObjectChangedDelegate(
                         OnReferenceGroupObjectChanged);
@@ -249,8 +254,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
             {
                 try
                 {
-                    // Initialise subscribes again and starts another polling thread each time it
-                    // runs.
+                    // Initialise starts another polling thread each time it runs.
                     Initialise(m_propertySheetId, m_referenceDataStore, m_businessModel, m_currentLocale);
 
                     if (OnStructureChanged != null)
