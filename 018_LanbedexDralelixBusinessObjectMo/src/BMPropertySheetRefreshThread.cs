@@ -62,7 +62,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
 
         {
 
-            m_polling = true;
+            m_polling = !m_waitObject.WaitOne(0, false);
 
 
 
@@ -88,7 +88,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
 
                 // The wait ends early when StopPolling signals, so the loop exits without sitting
                 // out the full interval.
-                m_waitObject.WaitOne(m_intervalMilliseconds, false);
+                if (m_waitObject.WaitOne(m_intervalMilliseconds, false))
+                    m_polling = false;
 
             }
 
@@ -110,8 +111,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
 
 
 
-            // The event is never reset, so after one stop a later StartPolling would not wait
-            // between refreshes.
+            // The event is never reset, so after one stop a later StartPolling returns without
+            // polling.
             m_waitObject.Set();
 
         }
