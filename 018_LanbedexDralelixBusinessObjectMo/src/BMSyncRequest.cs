@@ -102,6 +102,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
             {
                 MMDebug.Assert(false, "Error deserialising BMSyncRequestData: " + ex.ToString());
                 MMTrace.TraceError("Error deserialising BMSyncRequestData: " + ex.ToString());
+                throw;
             }
         }
 
