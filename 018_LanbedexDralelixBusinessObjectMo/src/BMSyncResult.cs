@@ -304,6 +304,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
         {
             MMDebug.Assert(false, "Error deserialising BMSyncResult Data: " + e.ToString());
             MMTrace.TraceError("Error deserialising BMSyncResult Data: " + e.ToString());
+            throw;
         }
     }
 #endregion
