@@ -358,10 +358,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
 
         {
 
-            // The clears take no lock, so they can run alongside an add that holds the lock.
-            m_businessModelQueries.Clear();
+            // The clears take the same lock as the adds, so they cannot run alongside an add.
+            lock (m_syncLock)
+            {
+                m_businessModelQueries.Clear();
 
-            m_businessObjectQueries.Clear();
+                m_businessObjectQueries.Clear();
+            }
 
         }
 
