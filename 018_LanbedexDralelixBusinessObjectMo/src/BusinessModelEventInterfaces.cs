@@ -479,8 +479,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
 
         {
 
-            // AlarmId builds its prefix from the AlarmType enum name, not the "DZon" literal, so
-            // the two ids match only if that name equals "DZon".
+            // AlarmId builds its prefix from the same "DZon" literal, so the two ids match.
             return "DZon" + "-" + sourceEventId.ToString() + "-" + zoneCode;
 
         }
@@ -501,9 +500,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
 
         {
 
-            // The id joins the alarm type, the source event id and the zone code. For example,
-            // event 42 in zone Z1 gives "<type>-42-Z1".
-            get { return AlarmType + "-" + m_sourceEventId.ToString() + "-" + m_zoneCode; }
+            // The id joins the "DZon" prefix, the source event id and the zone code. For example,
+            // event 42 in zone Z1 gives "DZon-42-Z1".
+            get { return ConstructAlarmId(m_sourceEventId, m_zoneCode); }
 
         }
 
