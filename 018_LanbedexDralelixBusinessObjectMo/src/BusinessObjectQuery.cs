@@ -420,14 +420,15 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
          // Reverse process described above in Serialise...
          if (m_queryResultDataType == BusinessModelDataTypeEnum.arrayList)
          {
-            // If the sender wrote a NullObjectPlaceHolder under an arrayList data type, this cast
-            // throws. Serialise only writes an array when the result is non-null, so a null result
+            // If the sender wrote a NullObjectPlaceHolder under an arrayList data type, this yields
+            // null. Serialise only writes an array when the result is non-null, so a null result
             // under arrayList produces a placeholder and not an array.
-            object[] returnedObjectArray = (object[]) parent.Deserialize(stream);
-            // When the array is null, m_queryResult keeps whatever value it held before
-            // deserialisation.
+            object[] returnedObjectArray = parent.Deserialize(stream) as object[];
+            // When the array is null, the result is null, as in the branch below.
             if (returnedObjectArray != null)
                m_queryResult = new ArrayList(returnedObjectArray);
+            else
+               m_queryResult = null;
          }
          else
          {
