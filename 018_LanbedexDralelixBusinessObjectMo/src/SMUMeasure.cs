@@ -117,7 +117,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                 if (result == 0)
                 {
                     // compare on measure code
-                    result = MeasureCode.CompareTo(meas.MeasureCode);
+                    result = string.Compare(MeasureCode, meas.MeasureCode);
 
                 }
             }
