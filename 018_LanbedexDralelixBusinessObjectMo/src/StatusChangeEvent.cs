@@ -63,7 +63,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
         public string Comment
         {
             get { return m_comment; }
-            set { m_comment = ""; }
+            set { m_comment = value; }
         }
 
         #region Data Members
