@@ -22,7 +22,7 @@ trap stop EXIT
 
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll 14330 run/ClientDatabase > run/sqlserver.log 2>&1 &
 pids+=($!)
-echo $! > "$SERVICE_PID_DIR/MSSQL\$127.0.0.1,14330.pid"
+echo $! > "$SERVICE_PID_DIR/MSSQL.pid"
 until grep -q listening run/sqlserver.log; do kill -0 "${pids[0]}" || { cat run/sqlserver.log; exit 1; }; sleep 0.2; done
 cat run/sqlserver.log
 

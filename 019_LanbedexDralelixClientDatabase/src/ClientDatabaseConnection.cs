@@ -26,6 +26,10 @@ namespace Lanbedex.Dralelix.ClientDatabase
 
         public static string GetDatabaseProperty(string property)
         {
+            lock (m_synchLock)
+            {
+                CheckConfiguration();
+            }
             SqlConnection conn = (SqlConnection)GetConnection();
 
             try
@@ -35,8 +39,8 @@ namespace Lanbedex.Dralelix.ClientDatabase
                 string cmdString = "SELECT DATABASEPROPERTYEX(@databaseName, @property)";
 
                 SqlCommand cmd = new SqlCommand(cmdString, conn);
-                // This reads m_databaseConfig, which GetConnection has already loaded through
-                // CheckConfiguration.
+                // This reads m_databaseConfig, which has already been loaded through
+                // CheckConfiguration at the start of this method.
                 cmd.Parameters.AddWithValue("@databaseName", (object)m_databaseConfig.DatabaseName ?? string.Empty);
                 cmd.Parameters.AddWithValue("@property", (object)property ?? string.Empty);
 
@@ -58,6 +62,10 @@ namespace Lanbedex.Dralelix.ClientDatabase
         /// <param name="propertyValue">The property value.</param>
         public static void SetDatabaseProperty(string propertyName, string propertyValue)
         {
+            lock (m_synchLock)
+            {
+                CheckConfiguration();
+            }
             // GetConnection makes sure the database exists before the ALTER runs against it.
             SqlConnection conn = (SqlConnection)GetConnection();
 
@@ -194,13 +202,18 @@ namespace Lanbedex.Dralelix.ClientDatabase
                 return;
 
             // We are allowing for this machine (aka computer name) not being the local one
-            string serverMachine = con.WorkstationId;
+            string serverMachine = con.DataSource;
+            int machineEndPos = serverMachine.IndexOfAny(new char[] { '\\', ',' });
+            if (machineEndPos >= 0)
+                serverMachine = serverMachine.Substring(0, machineEndPos);
+            if (serverMachine == "" || serverMachine == "(local)")
+                serverMachine = ".";
 
             // We will try to get the service name by extracting the instance name from the database location
             string dataSource = con.DataSource;
             // Finds the instance name after the last backslash of the data source. For example,
             // ".\SQLEXPRESS" gives "SQLEXPRESS", and a trailing backslash gives an empty name.
-            // With no backslash the whole data source is kept.
+            // With no backslash the name is empty, for the default instance.
             int finalBackslashPos = dataSource.LastIndexOf('\\');
 
             if (finalBackslashPos >= 0)
@@ -210,6 +223,8 @@ namespace Lanbedex.Dralelix.ClientDatabase
                 else
                     dataSource = dataSource.Substring(finalBackslashPos + 1);
             }
+            else
+                dataSource = "";
 
             // The service name will be this base service name given in the config file plus the
             // instance name, but only if the instance name is not empty - the default instance.
@@ -307,6 +322,12 @@ namespace Lanbedex.Dralelix.ClientDatabase
             // This string has no database name, so it can query sys.databases and create the
             // client database before it exists.
             m_databaseServerConnectString = "Integrated Security=" + m_databaseConfig.IntegratedSecurityMode + ";"
+                                                                + "Initial Catalog=;"
+                                                                + "Data Source=" + m_databaseConfig.Server + ";";
+            if (!m_databaseConfig.TrustedConnection)
+                m_databaseServerConnectString = "Integrated Security=false;"
+                                                                + "UID=" + m_databaseConfig.UserId + ";"
+                                                                + "PWD=" + m_databaseConfig.Password + ";"
                                                                 + "Initial Catalog=;"
                                                                 + "Data Source=" + m_databaseConfig.Server + ";";
 

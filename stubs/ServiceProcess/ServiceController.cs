@@ -53,6 +53,7 @@ namespace System.ServiceProcess
         {
             // Only services of this machine can be seen, as with no rights on another one.
             if (!string.Equals(m_machineName, ".", StringComparison.Ordinal) &&
+                !string.Equals(m_machineName, "127.0.0.1", StringComparison.Ordinal) &&
                 !string.Equals(m_machineName, Environment.MachineName, StringComparison.OrdinalIgnoreCase))
             {
                 throw new InvalidOperationException("Cannot open Service Control Manager on computer '" + m_machineName + "'.");

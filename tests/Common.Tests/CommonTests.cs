@@ -37,7 +37,7 @@ public class CommonTests : IClassFixture<CommonTests.SqlServerStandIn>
             config.Server = "127.0.0.1," + sql.StandardOutput.ReadLine().Split(',')[1].Split(' ')[0];
             ConfigurationManager.SetMachineConfiguration(config, "");
             Environment.SetEnvironmentVariable("SERVICE_PID_DIR", folder);
-            File.WriteAllText(Path.Combine(folder, "MSSQL$" + config.Server + ".pid"), sql.Id.ToString());
+            File.WriteAllText(Path.Combine(folder, "MSSQL.pid"), sql.Id.ToString());
         }
 
         public void Dispose()

@@ -46,7 +46,7 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         {
             // 019 waits for the SQL Server service: a process with a pid file.
             Environment.SetEnvironmentVariable("SERVICE_PID_DIR", root);
-            File.WriteAllText(Path.Combine(root, "MSSQL$127.0.0.1," + port + ".pid"), sql.Id.ToString());
+            File.WriteAllText(Path.Combine(root, "MSSQL.pid"), sql.Id.ToString());
             ConfigurationManager.SetMachineConfiguration(new ClientDatabaseConnectionConfiguration { Server = "127.0.0.1," + port, TrustedConnection = false,
                 IntegratedSecurityMode = "false", AsynchronousProcessing = false, DatabasePath = root }, "");
             RefGroupRequest firstStart;

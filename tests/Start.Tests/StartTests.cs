@@ -61,7 +61,7 @@ public class StartTests : IDisposable
         database.Server = "127.0.0.1," + sql.Split(',')[1].Split(' ')[0];
         ConfigurationManager.SetMachineConfiguration(database, "");
         Environment.SetEnvironmentVariable("SERVICE_PID_DIR", m_folder);
-        File.WriteAllText(Path.Combine(m_folder, "MSSQL$" + database.Server + ".pid"), m_standIns[0].Id.ToString());
+        File.WriteAllText(Path.Combine(m_folder, "MSSQL.pid"), m_standIns[0].Id.ToString());
 
         // The servers publish the reference data of a folder of the test's own, to change it below.
         string referenceFolder = Path.Combine(m_folder, "ReferenceData");

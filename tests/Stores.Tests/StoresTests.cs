@@ -46,7 +46,7 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
             config.Server = "127.0.0.1," + m_sql.StandardOutput.ReadLine().Split(',')[1].Split(' ')[0];
             ConfigurationManager.SetMachineConfiguration(config, "");
             Environment.SetEnvironmentVariable("SERVICE_PID_DIR", folder);
-            File.WriteAllText(Path.Combine(folder, "MSSQL$" + config.Server + ".pid"), m_sql.Id.ToString());
+            File.WriteAllText(Path.Combine(folder, "MSSQL.pid"), m_sql.Id.ToString());
         }
 
         public void Dispose() { m_sql.Kill(); }
