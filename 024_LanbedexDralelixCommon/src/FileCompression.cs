@@ -225,7 +225,11 @@ namespace Lanbedex.Dralelix.Common
               bufferPrevious.CopyTo(buffer, 0);
 
             // read in the new bytes from the  stream
-            int bytesRead = stream.Read(buffer, bufferSize - bufferSizeStep, bufferSizeStep);
+            int bytesRead = 0;
+            int n;
+            while (bytesRead < bufferSizeStep &&
+                   (n = stream.Read(buffer, bufferSize - bufferSizeStep + bytesRead, bufferSizeStep - bytesRead)) > 0)
+              bytesRead += n;
 
             totalBytesRead += bytesRead;
 
@@ -233,9 +237,9 @@ namespace Lanbedex.Dralelix.Common
             bufferPrevious = new byte[bufferSize];
             buffer.CopyTo(bufferPrevious, 0);
 
-            // A short read ends the loop. A stream that returns fewer bytes than asked for before
-            // its end stops the loop early. Data that is an exact multiple of the step needs one
-            // more pass that reads 0 bytes.
+            // A short read ends the loop. Each step is read until it is full or the stream ends,
+            // so a short count means the end was reached. Data that is an exact multiple of the
+            // step needs one more pass that reads 0 bytes.
             if (bytesRead < bufferSizeStep)
             {
               break;
