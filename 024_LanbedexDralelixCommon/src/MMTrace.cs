@@ -314,6 +314,7 @@ namespace Lanbedex.Dralelix.Common
       get { return m_categoryCommunications; }
       set
       {
+        EnsureTraceSettingsRead();
         m_categoryCommunications = value;
         // Every category change is saved immediately to the shared machine configuration.
         SaveTraceSettings();
@@ -328,6 +329,7 @@ namespace Lanbedex.Dralelix.Common
       get { return m_categoryBusinessModel; }
       set 
       { 
+        EnsureTraceSettingsRead();
         m_categoryBusinessModel = value;
         SaveTraceSettings();
       }
@@ -341,6 +343,7 @@ namespace Lanbedex.Dralelix.Common
       get { return m_categoryEventEditor; }
       set
       {
+        EnsureTraceSettingsRead();
         m_categoryEventEditor = value;
         SaveTraceSettings();
       }
@@ -354,6 +357,7 @@ namespace Lanbedex.Dralelix.Common
       get { return m_categoryBlockModelLookup; }
       set
       {
+        EnsureTraceSettingsRead();
         m_categoryBlockModelLookup = value;
         SaveTraceSettings();
       }
@@ -367,6 +371,7 @@ namespace Lanbedex.Dralelix.Common
       get { return m_categoryDataAcquisition; }
       set
       {
+        EnsureTraceSettingsRead();
         m_categoryDataAcquisition = value;
         SaveTraceSettings();
       }
@@ -380,6 +385,7 @@ namespace Lanbedex.Dralelix.Common
       get { return m_categoryDbWriter; }
       set
       {
+        EnsureTraceSettingsRead();
         m_categoryDbWriter = value;
         SaveTraceSettings();
       }
@@ -390,6 +396,7 @@ namespace Lanbedex.Dralelix.Common
       get { return m_categorySubscriptionWriter; }
       set
       {
+        EnsureTraceSettingsRead();
         m_categorySubscriptionWriter = value;
         SaveTraceSettings();
       }
@@ -400,6 +407,7 @@ namespace Lanbedex.Dralelix.Common
       get { return m_categoryGeneral; }
       set
       {
+        EnsureTraceSettingsRead();
         m_categoryGeneral = value;
         SaveTraceSettings();
       }
@@ -410,6 +418,7 @@ namespace Lanbedex.Dralelix.Common
       get { return m_categoryMdu; }
       set
       {
+        EnsureTraceSettingsRead();
         m_categoryMdu = value;
         SaveTraceSettings();
       }
@@ -420,6 +429,7 @@ namespace Lanbedex.Dralelix.Common
       get { return m_categoryEventGenerator; }
       set
       {
+        EnsureTraceSettingsRead();
         m_categoryEventGenerator = value;
         SaveTraceSettings();
       }
@@ -430,6 +440,7 @@ namespace Lanbedex.Dralelix.Common
       get { return m_categoryEventPlayback; }
       set
       {
+        EnsureTraceSettingsRead();
         m_categoryEventPlayback = value;
         SaveTraceSettings();
       }
@@ -679,6 +690,7 @@ namespace Lanbedex.Dralelix.Common
         CategoryMDU = true;
         CategoryBusinessModel = true;
         CategoryDataAcquisition = true;
+        CategoryEventEditor = true;
         CategoryEventGenerator = true;
         CategoryEventPlayback = true;
         CategoryBlockModelLookup = true;
@@ -874,6 +886,15 @@ namespace Lanbedex.Dralelix.Common
       ConfigurationManager.SetMachineConfiguration(tracing, "");
     }
 
+    private static void EnsureTraceSettingsRead()
+    {
+      if (!m_configFileRead)
+      {
+        ApplyTracingSettings();
+        m_configFileRead = true;
+      }
+    }
+
     private static object fileUpdateLock = new object();
 
     /// <summary>
@@ -884,29 +905,39 @@ namespace Lanbedex.Dralelix.Common
     {
       if (m_enableTraceListenerEventLog)
       {
-        AddEventLogTraceListener();
+        if (m_indexTraceListenerEventLog == -1)
+        {
+          AddEventLogTraceListener();
+        }
       }
       else
       {
         // The range check keeps RemoveAt from throwing when the stored index is past the end of
         // the collection.
-        if (m_indexTraceListenerEventLog > -1 && Trace.Listeners.Count > m_indexTraceListenerEventLog)
+        if (m_indexTraceListenerEventLog > -1 && Trace.Listeners.Count > m_indexTraceListenerEventLog
+            && Trace.Listeners[m_indexTraceListenerEventLog] is EventLogTraceListener)
         {
           Trace.Listeners.RemoveAt(m_indexTraceListenerEventLog);
         }
+        m_indexTraceListenerEventLog = -1;
       }
 
       if (m_enableTraceListenerTextFile)
       {
-        AddTextFileTraceListener();
+        if (m_indexTraceListenerTextFile == -1)
+        {
+          AddTextFileTraceListener();
+        }
       }
       else
       {
         // The same range check applies as for the event log listener.
-        if (m_indexTraceListenerTextFile > -1 && Trace.Listeners.Count > m_indexTraceListenerTextFile)
+        if (m_indexTraceListenerTextFile > -1 && Trace.Listeners.Count > m_indexTraceListenerTextFile
+            && Trace.Listeners[m_indexTraceListenerTextFile] is TextWriterTraceListener)
         {
           Trace.Listeners.RemoveAt(m_indexTraceListenerTextFile);
         }
+        m_indexTraceListenerTextFile = -1;
       }
     }
 
@@ -995,7 +1026,7 @@ namespace Lanbedex.Dralelix.Common
         // Name must be unique between client & server
         element.Name = traceOutput;
         element.TraceOutputOptions = TraceOptions.DateTime | TraceOptions.ThreadId;
-        Trace.Listeners.Add(element);
+        m_indexTraceListenerTextFile = Trace.Listeners.Add(element);
 
         // This writes a marker line and flushes so the file shows when the listener was attached.
         System.Diagnostics.Trace.Write("Text File listener added");
@@ -1104,6 +1135,7 @@ namespace Lanbedex.Dralelix.Common
             storedRolloverTraces =
               new List<TraceMessageTriple>(m_storedRolloverTraces);
             m_storedRolloverTraces.Clear();
+            m_performingRollover = false;
           }
 
           // Replay goes through Trace directly, not the MMTrace methods, so it does not re-enter
@@ -1150,7 +1182,6 @@ namespace Lanbedex.Dralelix.Common
             }
           }
 
-          m_performingRollover = false;
         }
 
         // We have to exit here so that TraceError is not called again, if it is
