@@ -93,7 +93,9 @@ namespace Lanbedex.Dralelix.Common
             item.m_timeIn.Add(System.DateTime.Now);
             // Difference is read here only after this branch has added a reply, so m_timeIn is
             // never empty at this point. If the key first arrived as an incoming message,
-            // m_timeOut is still empty and this call throws.
+            // m_timeOut is still empty and no timing is logged.
+            if (item.m_timeOut.Count == 0)
+              return;
             MMTrace.TraceInformation("^^^^^^^^^^ Time taken is " + item.Difference.ToString(), TraceCategory.Communications);
 
             // The warning threshold is strictly greater than 10 whole seconds, so 10.9 seconds
