@@ -14,6 +14,7 @@ namespace LorbeRio
 		private BinaryReader BR;
 		private Stream _stream;
 		private ISerializer _DefaultGenericSer = null;
+		private bool _typeByteRead = false;
 		
 		public DralelixCommsPacketsFS()
 		{
@@ -2183,6 +2184,8 @@ namespace LorbeRio
 					return ObjType.CHAR;
 				case ("System.Double"):
 					return ObjType.DOUBLE;
+				case ("System.Single"):
+					return ObjType.FLOAT;
 				case ("System.Int32"):
 					return ObjType.INT;
 				case ("System.UInt32"):
@@ -2501,7 +2504,8 @@ namespace LorbeRio
 		{
 			ArrayList al = new ArrayList();
 
-			byte b = BR.ReadByte();
+			byte b = _typeByteRead ? (byte)ObjType.ARRAYLIST : BR.ReadByte();
+			_typeByteRead = false;
 			int elements = BR.ReadInt32();
 			for (int i = 0; i < elements; i++)
 			{
@@ -2556,7 +2560,8 @@ namespace LorbeRio
 		private Hashtable DeSerializeHashtable()
 		{
 			Hashtable ht = new Hashtable();
-			byte b = BR.ReadByte();
+			byte b = _typeByteRead ? (byte)ObjType.HASHTABLE : BR.ReadByte();
+			_typeByteRead = false;
 			int elements = BR.ReadInt32();
 			for (int i = 0; i < elements; i++)
 			{
@@ -2639,7 +2644,8 @@ namespace LorbeRio
 		public object DeSerializeDataTable()
 		{
 			DataTable dt = new DataTable();
-			byte B = BR.ReadByte();
+			byte B = _typeByteRead ? (byte)ObjType.DATATABLE : BR.ReadByte();
+			_typeByteRead = false;
 			int rowC = BR.ReadInt32();
 			dt.TableName = BR.ReadString();
 			int colC = BR.ReadInt32();
@@ -3045,17 +3051,17 @@ namespace LorbeRio
 				case (ObjType.DATETIME):
 					return DeSerializeDateTime();
 				case (ObjType.ARRAYLIST):
-					_stream.Position -= 1;
+					_typeByteRead = true;
 					return DeSerializeArrayList();
 				case (ObjType.HASHTABLE):
-					_stream.Position -= 1;
+					_typeByteRead = true;
 					return DeSerializeHashtable();
 				case (ObjType.GUID):
 					return DeSerialGuid();
 				case (ObjType.DBNULL):
 					return DBNull.Value;
 				case (ObjType.DATATABLE):
-					_stream.Position -= 1;
+					_typeByteRead = true;
 					return DeSerializeDataTable();
 				case (ObjType.GENERIC):
 					return DeSerializeGeneric();
@@ -3202,8 +3208,7 @@ namespace LorbeRio
 				throw new Exception("DeSerializeGeneric:Generic serializer not set");
 
 			int size = ReadLength();
-			byte[] B = new byte[size];
-			BR.Read(B, 0, size);
+			byte[] B = BR.ReadBytes(size);
 			MemoryStream mm = new MemoryStream(B);
 			return _DefaultGenericSer.DeSerialize(mm);
 		}
@@ -3220,8 +3225,7 @@ namespace LorbeRio
 		private object DeSerialDecimal()
 		{
 			int[] parts = new int[4];
-			byte[] bytes = new byte[16];
-			BR.Read(bytes, 0, 16);
+			byte[] bytes = BR.ReadBytes(16);
 
 			Buffer.BlockCopy(bytes, 0, parts, 0, 16);
 			decimal Data = new decimal(parts);
@@ -3239,8 +3243,7 @@ namespace LorbeRio
 		private object DeSerialGuid()
 		{
 			int t = ReadLength();
-			byte[] b = new byte[t];
-			BR.Read(b, 0, t);
+			byte[] b = BR.ReadBytes(t);
 			return new Guid(b);
 		}
 
