@@ -45,7 +45,10 @@ namespace Lanbedex.Dralelix.Common.Communications.MessageQueue
             // Indexing throws KeyNotFoundException for a client that has never been locked.
             // Callers must call LockClientQueue first, which also creates the queue. The same
             // applies to the two getters below.
-            return m_pendingQueue[clientId];
+            lock (m_syncLock)
+            {
+                return m_pendingQueue[clientId];
+            }
         }
 
         /// <summary>
@@ -59,7 +62,10 @@ namespace Lanbedex.Dralelix.Common.Communications.MessageQueue
         /// <returns>The awaiting queue for the client with the given id.</returns>
         protected override System.Collections.Specialized.OrderedDictionary GetAwaitingQueue(uint clientId)
         {
-            return m_awatingQueue[clientId];
+            lock (m_syncLock)
+            {
+                return m_awatingQueue[clientId];
+            }
         }
 
         /// <summary>
@@ -75,7 +81,10 @@ namespace Lanbedex.Dralelix.Common.Communications.MessageQueue
         /// <returns>The expired queue for the client with the given id.</returns>
         protected override System.Collections.Specialized.OrderedDictionary GetExpiredQueue(uint clientId)
         {
-            return m_expiredQueue[clientId];
+            lock (m_syncLock)
+            {
+                return m_expiredQueue[clientId];
+            }
         }
 
 
