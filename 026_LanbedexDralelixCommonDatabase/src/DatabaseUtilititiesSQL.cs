@@ -43,9 +43,9 @@ namespace Lanbedex.Dralelix.Common.Database
                 for (int i = 0; i < dataSet.Tables.Count; i++)
                 {
                     // Each table is copied into its own DataSet so the builders below see exactly
-                    // one table. Copy() keeps columns, constraints and extended properties, so
-                    // relations to other tables still resolve through the copied foreign key
-                    // constraints.
+                    // one table. Copy() keeps columns and extended properties but drops foreign
+                    // key constraints to other tables, so constraints are built from the original
+                    // DataSet after this loop.
                     tempSet = new DataSet();
                     tempSet.Tables.Add(dataSet.Tables[i].Copy());
 
@@ -75,11 +75,12 @@ namespace Lanbedex.Dralelix.Common.Database
                     // after all CREATE TABLE statements. A foreign key can then reference a table
                     // that comes later in the DataSet, since that table exists by the time the
                     // ALTER runs.
-                    arrayConstraintStrings.Add(BuildSQLConstraintString(tempSet));
                     arrayIndexStrings.Add(BuildSQLIndexString(tempSet));
                 }
 
-                // Each element is the list returned for one table, so the nesting is table, then
+                arrayConstraintStrings.Add(BuildSQLConstraintString(dataSet));
+
+                // Each element is a list of statements, so the nesting is list, then
                 // statement. Constraints run before indexes.
                 foreach (ArrayList array in arrayConstraintStrings)
                 {
@@ -217,10 +218,9 @@ namespace Lanbedex.Dralelix.Common.Database
         /// <returns>SQL datetime formatted string</returns>
         public static string ConvertToSQLInsertFormat(DateTime dateTime)
         {
-            // Building the value from Ticks alone leaves its Kind as Unspecified, and
-            // ToUniversalTime then treats it as local time. A value that is already UTC is
-            // therefore shifted again by the local offset.
-            DateTime tempDateTime = new DateTime(dateTime.Ticks);
+            // The value keeps its Kind, so a value that is already UTC is not shifted again;
+            // ToUniversalTime treats an Unspecified value as local time.
+            DateTime tempDateTime = new DateTime(dateTime.Ticks, dateTime.Kind);
             tempDateTime = tempDateTime.ToUniversalTime();
             DateTime goodMax = new DateTime(2100, 12, 31);
             // After conversion the value is clamped into 2000-01-01 to 2100-12-31, so every
@@ -462,13 +462,17 @@ namespace Lanbedex.Dralelix.Common.Database
                     tableScript = tableScript + "[" + colName + "] ";
                     tableScript = tableScript + "[" + colType + "] ";
                     // A size is added only when MaxLength is set; columns other than strings and
-                    // byte arrays keep -1. An unbounded string column has -1 too, so it gets plain
-                    // [nvarchar], which SQL Server treats as length 1. For example, MaxLength 50
+                    // byte arrays keep -1. An unbounded string column has -1 too, so it gets
+                    // [nvarchar] (max). For example, MaxLength 50
                     // gives [Name] [nvarchar] (50)  NULL,
                     if (colSize != -1)
                     {
                         tableScript = tableScript + "(" + (colSize.ToString()) + ") ";
                         tableScript = tableScript + " " + colDefault + " ";
+                    }
+                    else if (column.DataType == typeof(string))
+                    {
+                        tableScript = tableScript + "(max) ";
                     }
                     tableScript = tableScript + colNullable + ", ";
                 }
@@ -763,9 +767,8 @@ namespace Lanbedex.Dralelix.Common.Database
 
             if (col.DataType == Type.GetType("System.String"))
             {
-                // An unbounded string has MaxLength -1, so the result is "(-1)", which SQL Server
-                // rejects.
-                retVal = retVal + " (" + col.MaxLength.ToString() + ") ";
+                // An unbounded string has MaxLength -1, so the result is "(max)".
+                retVal = retVal + " (" + (col.MaxLength == -1 ? "max" : col.MaxLength.ToString()) + ") ";
             }
 
             if (col.AllowDBNull)
@@ -819,6 +822,7 @@ namespace Lanbedex.Dralelix.Common.Database
             string selectStructureSql = "SELECT * FROM " + table.TableName;
             SqlCommand command = new SqlCommand(selectStructureSql, connection);
             SqlDataAdapter adapter = new SqlDataAdapter(command);
+            adapter.MissingSchemaAction = MissingSchemaAction.AddWithKey;
 
             adapter.Fill(selectStructureTable);
 
