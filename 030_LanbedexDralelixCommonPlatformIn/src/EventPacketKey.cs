@@ -51,7 +51,7 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
 			// "0000005000" + "0007", which is 1200000050000007.
 			string uniqueKeyPortion = tmpClientIdentifier +
 				millisecondsPortion +
-				eventSequenceId.ToString("0000");
+				(eventSequenceId % 10000).ToString("0000");
 
 			m_eventKey = Convert.ToInt64( uniqueKeyPortion );
 		}
