@@ -99,9 +99,17 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
                 return base.Equals(obj);
             }
 
-            // Equality is decided by comparing hash codes, so two keys are equal whenever their
-            // client, message id and create time strings produce the same hash.
-            return (obj.GetHashCode() == this.GetHashCode());
+            // Equality is decided by comparing the client id text, message id and create time
+            // string of both keys.
+            LogMessagePacketKey other = obj as LogMessagePacketKey;
+            if (other == null)
+            {
+                return false;
+            }
+
+            return m_clientId.ToString() == other.m_clientId.ToString()
+                && m_messageId == other.m_messageId
+                && m_createTimeString == other.m_createTimeString;
         }
 
         /// <summary>
