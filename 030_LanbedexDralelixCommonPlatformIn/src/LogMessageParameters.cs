@@ -232,9 +232,8 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
         /// <returns>Hash code for current object</returns>
         public override int GetHashCode()
         {
-            // The hash is built from the time ticks followed by the message code, e.g. ticks 600
-            // and code "A1" hash the text "600A1".
-            return (m_clientTime.Ticks.ToString() + m_messageCode).GetHashCode();
+            // The hash is built from the client identifier, the same value that Equals compares.
+            return m_clientId.Identifier.GetHashCode();
         }
         #endregion
     }
