@@ -386,7 +386,7 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
 				bearing = bearing - 180;
 			}
 
-			if ((deltaX > 0) && (deltaY < 0)) {
+			if ((deltaX >= 0) && (deltaY < 0)) {
 				bearing = bearing + 180;
 			}
 
