@@ -556,7 +556,7 @@ public class ClientRequestId : IComparable
                 ClientId cId = (ClientId)parent.Deserialize(stream);
                 long requestPacketKey = (long)parent.Deserialize(stream);
                 object subscriptionTypeKey = (object)parent.Deserialize(stream);
-                string tag = (string)parent.Deserialize(stream).ToString();
+                string tag = (string)parent.Deserialize(stream);
 
                 // This constructor draws a fresh key and advances the shared sequence. The stored
                 // key then replaces it.
