@@ -27,7 +27,11 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
 
         public override bool Equals(object obj)
         {
-            ShiftId si = (ShiftId)obj;
+            ShiftId si = obj as ShiftId;
+            if ((object)si == null)
+            {
+                return false;
+            }
             return si.Name == this.m_name;
         }
 
