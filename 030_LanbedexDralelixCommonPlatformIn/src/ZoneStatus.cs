@@ -186,11 +186,11 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
 
         public int CompareTo(object obj)
         {
-            // Returns 1 only when both are the same instance and 0 otherwise, so this is an
-            // identity test and not an ordering; sorting with it does not order by time.
-            if (this == (ZoneStatus)obj)
+            // Orders by event time, with a null argument sorting first.
+            ZoneStatus other = (ZoneStatus)obj;
+            if (other == null)
                 return 1;
-            return 0;
+            return m_eventTime.CompareTo(other.m_eventTime);
         }
 
     }
