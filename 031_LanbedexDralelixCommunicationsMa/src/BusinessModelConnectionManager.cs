@@ -56,9 +56,9 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 			// Headroom left for new transport packets. For example, MaxQueueSize 100,
 			// restrictQueueSizeByThisMuch 10 and 30 already queued leaves room for 60.
 			int maxPacketsToRemove = m_transmitQueueConfiguration.MaxQueueSize - restrictQueueSizeByThisMuch - modelTxQueueCount;
-			if(maxPacketsToRemove == 0)
+			if(maxPacketsToRemove <= 0)
 			{
-				return 0;
+				return modelTxQueueCount;
 			}
 
 			// Queries and enquiries are each limited to maxPacketsToRemove on their own, so
