@@ -290,7 +290,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 		{
 			try
 			{
-				lock(m_txQueue)
+				lock(m_txQueue.SyncRoot)
 				{
 					for(int i = 0; i < transportPackets.Count; i++)
 					{
