@@ -141,6 +141,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				// Set before connecting so that StatusHandler's error branch releases the wait
 				// below.
 				this.m_connectionState = ConnectionState.AttemptingToConnect;
+				this.m_connectWaitEvent.Reset();
                 // Host names are not supported - need to resolve to IP address
                 string ipAddress = GetIPAddress();
 				m_Client.Connect(ipAddress, this.m_configInfo.PortNumber);
@@ -183,6 +184,10 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					{
 						this.CheckForDisconnectionTasks();
 					}
+				}
+				else if(this.m_connectionState != ConnectionState.Disconnected)
+				{
+					this.CheckForDisconnectionTasks();
 				}
 				return !m_Client.IsConnected  ;
 			}
@@ -704,6 +709,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 		/// </summary>
 		private void CheckForDisconnectionTasks()
 		{					
+			bool stillConnected = false;
 			try
 			{
 				MMTrace.TraceInformation(m_name+" CheckForDisconnectionTasks called");
@@ -711,6 +717,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				if(this.m_connectionState == ConnectionState.ConnectedAndReady && this.m_Client.IsConnected==true)
 				{
 					MMTrace.TraceInformation(m_name+" CheckForDisconnectionTasks called while still connected", TraceCategory.FrameWork);
+					stillConnected = true;
 					return ;
 				}
 
@@ -742,7 +749,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 			}
 			finally
 			{			
-				if((this.m_configInfo.EnablePolling == true)&&(m_started==true))
+				if((stillConnected == false)&&(this.m_configInfo.EnablePolling == true)&&(m_started==true))
 				{
 					MMTrace.TraceInformation(TraceCategory.FrameWork,m_name+" Starting the ConnectionPollingTimer");
 					this.m_ConnectionPollingTimer.Change(m_configInfo.PollTimeMilliseconds, m_configInfo.PollTimeMilliseconds);		
@@ -809,6 +816,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				hasLockedMonitor = true ;
 			
 				this.m_connectionState = ConnectionState .PollingConnection ;
+				this.m_pollingWaitEvent.Reset();
 
 				this.m_ConnectionPollingTimer.Change(Timeout.Infinite,Timeout.Infinite);
 				
