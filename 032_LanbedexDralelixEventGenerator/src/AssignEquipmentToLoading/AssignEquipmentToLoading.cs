@@ -422,8 +422,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
 
         /// <summary>
         /// Among operating loaders inside ValidTruckRadius, the truck's current primary allocation
-        /// wins at once. Otherwise the closest one is chosen. Loaders are only considered when the
-        /// truck already has a primary allocation, so a truck with none never finds a loader.
+        /// wins at once. Otherwise the closest one is chosen.
         /// </summary>
         private bool FindLoadingUnit(IBusinessObjectReader readerObject, DateTime eventTime, out IBusinessObjectEquipment loader)
         {
@@ -461,24 +460,21 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
                                 distance = readerPosition.Get2DDistance(loadingUnitPos);
                                 if (distance < m_assignConfiguration.ValidTruckRadius)
                                 {
-                                    if (currentLoaderAllocation != null)
+                                    if ((currentLoaderAllocation != null) && (currentLoaderAllocation.Code == busReader.Code))
                                     {
-                                        if (currentLoaderAllocation.Code == busReader.Code)
+                                        tempLoader = busReader;
+                                        found = true;
+                                        // Stops at the allocated loader even if a closer
+                                        // loader was already recorded.
+                                        break;
+                                    }
+                                    else
+                                    {
+                                        if (distance < minimumDistance)
                                         {
+                                            minimumDistance = distance;
                                             tempLoader = busReader;
                                             found = true;
-                                            // Stops at the allocated loader even if a closer
-                                            // loader was already recorded.
-                                            break;
-                                        }
-                                        else
-                                        {
-                                            if (distance < minimumDistance)
-                                            {
-                                                minimumDistance = distance;
-                                                tempLoader = busReader;
-                                                found = true;
-                                            }
                                         }
                                     }
                                 }
