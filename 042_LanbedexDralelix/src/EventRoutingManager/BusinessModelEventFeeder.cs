@@ -254,9 +254,9 @@ namespace Lanbedex.Dralelix.EventRoutingManager
         {
             if (obj is BusinessModelEventFeeder)
             {
-                // Compares the model with the other feeder object itself, not with that feeder's
-                // model; any other type of object sorts after this one.
-                return ((IComparable)m_businessModel).CompareTo(obj);
+                // Compares the model with the other feeder's model; any other type of object
+                // sorts after this one.
+                return ((IComparable)m_businessModel).CompareTo(((BusinessModelEventFeeder)obj).m_businessModel);
             }
             else
             {
