@@ -637,7 +637,9 @@ namespace Lanbedex.Dralelix.EventRoutingManager
             // Custom feeders are added to the routing list, and any events they raise are fed back
             // in through SubmitEvent as local events.
             EventFeeder customEventFeeder = new EventFeeder(false, m_genServices);
-            m_eventFeeders.Add(customEventFeeder);
+            List<EventFeeder> eventFeeders = new List<EventFeeder>(m_eventFeeders);
+            eventFeeders.Add(customEventFeeder);
+            m_eventFeeders = eventFeeders;
 
             customEventFeeder.OnRaiseEventPacket += new OnEventPacketRaisedDelegate(OnEventFeederRaiseEventPacket);
             
@@ -774,7 +776,16 @@ namespace Lanbedex.Dralelix.EventRoutingManager
             while (m_isPolling)
             {
                 // Keep looking (and working) until the queue is empty...
-                if (m_eventRoutingManager.ProcessServerEventQueue() == 0)
+                long eventsProcessed = 0;
+                try
+                {
+                    eventsProcessed = m_eventRoutingManager.ProcessServerEventQueue();
+                }
+                catch (Exception e)
+                {
+                    MMTrace.TraceError("Exception thrown in EventQueueProcessorThread.StartPolling: " + e.ToString());
+                }
+                if (eventsProcessed == 0)
                 {
                     // Wait for an event to add to the queue, or the finish event, or timeout after two seconds
 
