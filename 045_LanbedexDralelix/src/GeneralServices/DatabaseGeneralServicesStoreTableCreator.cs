@@ -119,7 +119,6 @@ namespace Lanbedex.Dralelix.GeneralServices
             col.AllowDBNull = false;
             col.MaxLength = 50;
             col.DefaultValue = (Common.MessageProcessedStateConstants.MessageProcessedState.Unprocessed).ToString();
-            col.DefaultValue = 0;
             messageLogTable.Columns.Add(col);
 
 
