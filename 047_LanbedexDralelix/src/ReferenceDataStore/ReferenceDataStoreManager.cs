@@ -1084,13 +1084,12 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                         m_refDataStore.DeleteReferenceGroup(deleteStrings, tableDefinition);
                         replaceRefGrp = true;
                     }
-                    // we want to perform this operation in a non-blocking fashion, as this could take a little while
+                    // this operation runs to completion before the insert flag is cleared, even though it could take a little while
                     MMTrace.TraceInformation("ReferenceDataStoreManager : Inserting reference group " + newRefGroup.ReferenceGroupName, TraceCategory.Debug);
-                    // The insert runs asynchronously through BeginInvoke, and nothing waits for it
-                    // or calls EndInvoke. The cache below is updated before the database write has
-                    // finished, and any exception from the insert is not seen here.
+                    // The insert runs synchronously, so the cache below is updated after the
+                    // database write has finished, and any exception from the insert is caught here.
                     InsertNewReferenceGroupDelegate insertDelegate = m_refDataStore.InsertNewReferenceGroup;
-                    insertDelegate.BeginInvoke(newRefGroup, refSerialisation, null, null);
+                    insertDelegate.Invoke(newRefGroup, refSerialisation);
                     CheckNewReferenceGroupForDependices(newRefGroup);
 
                     lock (m_referenceGroups)
@@ -1224,14 +1223,14 @@ namespace Lanbedex.Dralelix.ReferenceDataStore
                                     m_mappingVersion.SetCompletedState(srcKey, true);
                                     // store the mapping
                                     m_refDataStore.StoreReferenceVersionMapping(mappingWrapper.VersionMapping, m_refSerialManager, m_requiredReferenceGroups);
+                                    // Setting the cached major version to -1 makes
+                                    // GetMajorVersion(out, DateTime) read the database again
+                                    // on its next call. Its "majorVersion > 0" fast path only
+                                    // accepts positive cached values. The reset happens
+                                    // whether or not there is a subscriber.
+                                    System.Threading.Interlocked.Exchange(ref m_majorVersion, -1);
                                     if (OnReferenceGroupMajorVersionPublished != null)
                                     {
-                                        // Setting the cached major version to -1 makes
-                                        // GetMajorVersion(out, DateTime) read the database again
-                                        // on its next call. Its "majorVersion > 0" fast path only
-                                        // accepts positive cached values. The reset only happens
-                                        // when there is a subscriber.
-                                        System.Threading.Interlocked.Exchange(ref m_majorVersion, -1);
                                         OnReferenceGroupMajorVersionPublished(mappingWrapper.VersionMapping.MajorVersion, mappingWrapper.VersionMapping.ActivationDateTime);
                                     }
                                     // don't create a key, let the objects create on demand
