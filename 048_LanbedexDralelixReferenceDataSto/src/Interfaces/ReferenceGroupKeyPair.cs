@@ -53,8 +53,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore.Interfaces
         #region IComparable Members
 
         /// <summary>
-        /// This is an equality test, not an ordering: it never returns a consistent sign for
-        /// unequal pairs, so it must not drive sorting.
+        /// Orders pairs by name, then by type, using ordinal comparison of the upper-cased values.
         /// </summary>
         public int CompareTo(object obj)
         {
@@ -67,15 +66,11 @@ namespace Lanbedex.Dralelix.ReferenceDataStore.Interfaces
             }
             else
             {
-                // A name mismatch always yields -1 whatever the order of the operands, so a sorted
-                // collection built on this can misplace entries.
-                if (ReferenceName != pair.ReferenceName)
+                // Names decide the order first; types break ties between equal names.
+                ret = string.CompareOrdinal(ReferenceName, pair.ReferenceName);
+                if (ret == 0)
                 {
-                    ret = -1;
-                }
-                else if (ReferenceType != pair.ReferenceType)
-                {
-                    ret = 1;
+                    ret = string.CompareOrdinal(ReferenceType, pair.ReferenceType);
                 }
             }
 
