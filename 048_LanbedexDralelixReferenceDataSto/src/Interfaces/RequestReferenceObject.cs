@@ -160,7 +160,7 @@ namespace Lanbedex.Dralelix.ReferenceDataStore.Interfaces
         /// </summary>
         public string UniqueString
         {
-            get { return CreateUniqueString(m_requestType, m_parameters);  }
+            get { return CreateUniqueString(m_requestType, GetParamterByIndex(0));  }
         }
 
     
