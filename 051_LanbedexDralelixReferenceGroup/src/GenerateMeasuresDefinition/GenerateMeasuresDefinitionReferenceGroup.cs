@@ -173,7 +173,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GenerateMeasuresDefinition
                 // Export writes this time in UTC (see CreateMetaDataTable), so it is turned back
                 // to local time here. Local time then goes to UTC on export and back to local on
                 // import.
-                m_lastUpdateDate = DateTime.Parse(importTable.Rows[0]["ReferenceGroupLastUpdate"].ToString()).ToLocalTime();
+                m_lastUpdateDate = DateTime.SpecifyKind(Convert.ToDateTime(importTable.Rows[0]["ReferenceGroupLastUpdate"]), DateTimeKind.Utc).ToLocalTime();
             }
             else
             {
