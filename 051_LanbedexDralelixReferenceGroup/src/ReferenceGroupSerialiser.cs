@@ -283,10 +283,10 @@ namespace Lanbedex.Dralelix.ReferenceGroup
             string tableName = "";
             string statement = "";
 
-            // SortedList orders the entries by table name, not by the order they are added. If the
-            // caller runs them in key order, Definition and Metadata would be deleted before their
-            // children.
-            deleteStatements = new SortedList();
+            // The SortedList orders the entries by the order the table names are added below, so
+            // the children come before Definition and Metadata.
+            ArrayList tableOrder = new ArrayList();
+            deleteStatements = new SortedList(new DeleteOrderComparer(tableOrder));
 
             ArrayList tableTypes = new ArrayList();
             tableTypes.Add(GenerateMeasuresConstants.GenerateMeasuresTable.measureMapping);
@@ -300,6 +300,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup
                 tableName = GenerateMeasuresConstants.GetTableName(table);
                 statement = " Delete FROM " + tableName;
                 statement += " WHERE " + GenerateMeasuresConstants.FIELDNAME_GROUPVERSION + " = " + referenceVersion;
+                tableOrder.Add(tableName);
                 deleteStatements.Add(tableName, statement);  
             }
         }
@@ -344,5 +345,20 @@ namespace Lanbedex.Dralelix.ReferenceGroup
         }
 
         #endregion
+
+        private class DeleteOrderComparer : IComparer
+        {
+            private readonly ArrayList order;
+
+            public DeleteOrderComparer(ArrayList order)
+            {
+                this.order = order;
+            }
+
+            public int Compare(object x, object y)
+            {
+                return order.IndexOf(x).CompareTo(order.IndexOf(y));
+            }
+        }
     }
 }
