@@ -57,6 +57,9 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GridTransformationGroup
                 m_plane.SetToGridPoint1(toGridPt1East, toGridPt1North);
                 m_plane.SetToGridPoint2(toGridPt2East, toGridPt2North);
 
+                SetBearingOffset(fromGridPt1East, fromGridPt1North, fromGridPt2East, fromGridPt2North,
+                                 toGridPt1East, toGridPt1North, toGridPt2East, toGridPt2North);
+
                 m_datum.SetMajorSemiAxisMetres(majorSemiAxisMetres);
                 m_datum.SetFlattening(flattening);
                 m_datum.SetDeltaXMetres(deltaX);
@@ -213,6 +216,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GridTransformationGroup
         /// </summary>
         public void Initialise()
         {
+            m_initialised = false;
             m_plane = new PlaneClass();
             m_geographic = new GeographicClass();
             m_datum = new DatumClass();
