@@ -218,6 +218,8 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
             m_displaySequence = displaySequence;
             m_displayText = displayText;
             m_displayBitmap = displayBitmap;
+            m_localisedDisplayNames = new SortedList<string, string>();
+            m_localisedDisplayImages = new SortedList<string, Bitmap>();
 
             m_hideMenuItem = hideMenuItem;
             m_shortcutSequence = shortcutSequence;
