@@ -116,9 +116,9 @@ namespace Lanbedex.Dralelix.ReferenceGroup.StatusClassDefinition
                         newRow[StatusClassConstants.MAIN_FIELDNAME_DATATOKENGROUPNAME] = statusDefinition.GetDataTokenGroupName(className);
                         dt.Rows.Add(newRow);
                     }
-                    // This method returns false even when all rows were written; success is shown
-                    // by the absence of an exception.
-                    retVal = false;
+                    // This method returns true when all rows were written; any failure throws
+                    // instead.
+                    retVal = true;
                 }
             }
             catch (Exception theExc)
@@ -238,7 +238,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.StatusClassDefinition
                 // Only the first header row is read; an empty header table throws.
                 m_groupVersionNumber = Convert.ToInt64(mainDataTable.Rows[0]["ReferenceGroupVersion"].ToString());
                 // The header time is held in UTC and converted to local time for the group.
-                m_groupVersionDate = DateTime.Parse(mainDataTable.Rows[0]["ReferenceGroupLastUpdate"].ToString()).ToLocalTime();
+                m_groupVersionDate = DateTime.SpecifyKind(Convert.ToDateTime(mainDataTable.Rows[0]["ReferenceGroupLastUpdate"]), DateTimeKind.Utc).ToLocalTime();
             }
             else
             {
