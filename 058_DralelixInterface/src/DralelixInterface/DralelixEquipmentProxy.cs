@@ -45,10 +45,11 @@ namespace DralelixInterface
         /// </summary>
         protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (disposing)
+            if (disposing && this.m_pCriticalSection != null)
             {
                 Module1.DeleteCriticalSection(this.m_pCriticalSection);
                 Module1.delete((void*)this.m_pCriticalSection);
+                this.m_pCriticalSection = null;
             }
         }
         public void Dispose()
