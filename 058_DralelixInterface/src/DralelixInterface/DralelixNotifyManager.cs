@@ -129,12 +129,16 @@ namespace DralelixInterface
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsDataLoaded()
         {
+            // m_tags holds the tags of requests still loading (LoadHistoricData adds, OnSyncStateChanged
+            // removes the finished ones), so an empty list means the requested data is loaded.
             return m_tags.Count == 0;
         }
 
         //--------------------------------------------------------------
         public void DoHistoricNotify(DateTime startTime, DateTime endTime)
         {
+            m_startTime = startTime;
+            m_endTime = endTime;
             const int kAll = 16;
             DoNotifyAll(kAll);
         }
@@ -462,7 +466,7 @@ namespace DralelixInterface
         //--------------------------------------------------------------
         private void Destruct()
         {
-            if (m_bLiveData)
+            if (m_bLiveData || m_bNotify)
             {
                 // Unhooking happens while holding m_destructorLock. Callbacks that try the lock
                 // with a zero timeout then return instead of running during teardown.
