@@ -43,9 +43,10 @@ namespace Lanbedex.Dralelix.Common.Resources.ResourceInterface
             var message = "";
             try
             {
-                // The culture parameter is not passed here, so the text comes from the current UI
-                // culture, or from Culture when that has been set.
-                message = Lanbedex.Dralelix.Common.Resources.ReferenceDataService.ReferenceDataServiceResources.ResourceManager.GetString(messageCode);
+                // The text comes from the requested culture; when none is given it comes from the
+                // current UI culture.
+                message = Lanbedex.Dralelix.Common.Resources.ReferenceDataService.ReferenceDataServiceResources.ResourceManager.GetString(messageCode,
+                    string.IsNullOrEmpty(culture) ? null : new System.Globalization.CultureInfo(culture));
                 if (string.IsNullOrEmpty(message))
                 {
                     // An unknown code is returned as its own message, so callers always get a
