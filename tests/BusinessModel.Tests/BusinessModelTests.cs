@@ -160,6 +160,24 @@ public class BusinessModelTests
     }
 
     [Fact]
+    public void AllocationChangeIsNotifiedDownToUnitsAllocatedLaterInTheTree()
+    {
+        IBusinessModelManager manager = StartManager(10);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        Apply(model, Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK02", "TRK01", "PIT", Start.AddMinutes(5), null),
+            Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK03", "TRK02", "PIT", Start.AddMinutes(10), null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+        List<DateTime> seen = new List<DateTime>();
+        model.OnBusinessObjectChanged += (sender, n) => { if (sender.Code == "TRK03" && n.HasDataElementChanged(BusinessModelDataElement.primaryAllocation)) lock (seen) seen.Add(n.ChangedEventDateTime); };
+
+        // TRK01 moves to the pit from before both allocations: TRK02 and, below it, TRK03 go with it.
+        Apply(model, Other.Allocation.CreateAllocationEventEquipmentToLocation("TRK01", "PIT1", "PIT", Start, null));
+
+        Assert.True(WaitFor(() => { lock (seen) return seen.Contains(Start.AddMinutes(10)); }));
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
     public void ClearingAWindowKeepsOnlyTheLatestEquipmentAllocationInIt()
     {
         IBusinessModelManager manager = StartManager(7);
@@ -175,6 +193,21 @@ public class BusinessModelTests
 
         Assert.Equal("--?--", truck.GetPrimaryAllocation(Start.AddMinutes(5)).Code);
         Assert.Equal("TRK02", truck.GetPrimaryAllocation(Start.AddMinutes(11)).Code);
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
+    public void AllocatedUnitTraceEndingAtAnAllocationHasOnePointThere()
+    {
+        IBusinessModelManager manager = StartManager(9);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        Apply(model, Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK02", "TRK01", "PIT", Start.AddMinutes(10), null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+
+        Dictionary<DateTime, List<CodeDescriptionPair>> trace;
+        ((BusinessObjectEquipment)Equipment(model, "TRK01")).GetAllocatedSecondaryOperatingEquipmentTrace(Start, Start.AddMinutes(10), out trace);
+
+        Assert.Equal("TRK02", Assert.Single(trace[Start.AddMinutes(10)]).Code);
         manager.CloseDownBusinessModel();
     }
 
@@ -213,6 +246,30 @@ public class BusinessModelTests
     }
 
     [Fact]
+    public void MeasureOnTheEquipmentBeingLoadedIsQueriedOnTheLoader()
+    {
+        IBusinessModelManager manager = StartManager(8);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        Apply(model, Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK02", "TRK01", "PIT", Start, null),
+            Other.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK02", "LOADING", "CYCLE", "PIT", Start, null),
+            Other.Measure.CreateMeasureEventSummedMeasureAgainstEquipment("TRK02", "TONNES", 80, "PIT", Start, null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+
+        IBusinessObjectEquipment loader = Equipment(model, "TRK01");
+        BusinessObjectQuery query = loader.CreateQueryObject(BusinessObjectQueryType.measureOnEquipmentBeingLoaded);
+        query.SetParameter(BusinessObjectQueryParameters.measureCode, "TONNES");
+        query.SetParameter(BusinessObjectQueryParameters.queryDateTime, Start.AddMinutes(1));
+        query.StartDateTime = Start.AddMinutes(-1);
+        query.EndDateTime = Start.AddMinutes(1);
+        loader.SubmitQuery(query);
+        double measure = 0;
+        query.GetResult(ref measure);
+
+        Assert.Equal(80, measure);
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
     public void SnapshotTakenAtCloseDownIsRestoredAtTheNextStart()
     {
         IBusinessModelManager first = StartManager(3);
@@ -224,6 +281,20 @@ public class BusinessModelTests
         IBusinessModelManager second = StartManager(3);
         Assert.Equal("DELAY", Equipment(second.GetRealTimeBusinessModel(), "TRK03").GetPrimaryStatus().Code);
         second.CloseDownBusinessModel();
+    }
+
+    [Fact]
+    public void AnEventStoredAgainUnderItsKeyIsFoundAtItsNewTime()
+    {
+        EventTimeLookupHashTable events = new EventTimeLookupHashTable();
+        events.Add(1, new Allocation(Start, false, 1, false, "PIT1", BusinessObjectType.location, false, 0, new ClientId(99)));
+        events.Add(2, new Allocation(Start.AddMinutes(20), false, 2, false, "PIT1", BusinessObjectType.location, false, 0, new ClientId(99)));
+
+        // As AddAllocation does for a repeated event key: the stored event is replaced.
+        events[1] = new Allocation(Start.AddMinutes(10), false, 1, false, "PIT1", BusinessObjectType.location, false, 1, new ClientId(99));
+
+        Assert.Equal(Start.AddMinutes(10), events.GetNextElementByTimestamp(Start.AddMinutes(5)).EventDateTime);
+        Assert.Equal(Start.AddMinutes(10), events.GetEarliestEvent().EventDateTime);
     }
 
     [Fact]
