@@ -685,7 +685,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				this.m_generalServicesManager.GetClientIdUpdate( out clientIdParameters );
 				if (clientIdParameters != null)
 				{
-					lock (this.m_txQueue)
+					lock (this.m_txQueue.SyncRoot)
 					{
 						m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.ClientUpdate, clientIdParameters ) );
 					}
