@@ -179,6 +179,50 @@ public class EventsTests
         router.Dispose();
     }
 
+    // A loading truck with no primary allocation yet is allocated to the operating loader in range.
+    [Fact]
+    public void LoadingTruckWithoutAllocationIsAllocatedToTheLoaderInRange()
+    {
+        PositionReading here = new PositionReading();
+        IBusinessObjectEquipment loader = new Fake<IBusinessObjectEquipment>("get_Code", "LDR01", "GetPosition", here, "GetPrimaryStatusGroup", Pair("OPERATING")).Object;
+        IBusinessObjectEquipment truck = new Fake<IBusinessObjectEquipment>("get_Code", "TRK01", "GetPosition", here, "GetPrimaryStatusGroup", Pair("OPERATING")).Object;
+        IBusinessModel model = new Fake<IBusinessModel>("GetBusinessObject", (Do)(a => (a[a.Length - 1] = truck) != null),
+            "GetLoadingEquipment", (Do)(a => a[0] = new List<IBusinessObjectEquipment> { loader }),
+            "get_AutomatedLoadingConfiguration", new AssignEquipLoadingConfiguration { AssignToLoadingUnit = true, ValidTruckRadius = 100, PositionSystem = "GRID" }).Object;
+        Fake<IEventStoreManager> store = new Fake<IEventStoreManager>();
+        IEventRoutingManager router = Router("BUSINESSMODELSERVER", model, store, "032");
+
+        router.SubmitEvent(PacketFactory().Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK01", "LOADING", "CYCLE", "PIT", Now, null));
+
+        Assert.Contains("LDR01", store.Calls.Select(c => (EventPacket)c[0]).Single(ep => ep.EventType.EventTypeCode == EventTypeCode.ALLOCATE_EQUIPMENT_TO_EQUIPMENT)
+            .DataElement.Select(d => d.ValueText));
+        router.Dispose();
+    }
+
+    // A server batch the model fails on is dropped and the worker goes on to the next one.
+    [Fact]
+    public void ServerEventsAreRoutedAfterTheModelFailsOnABatch()
+    {
+        List<EventPacket> fed = new List<EventPacket>();
+        ManualResetEvent failed = new ManualResetEvent(false);
+        EventPacket bad = ShiftEnd(Now), good = ShiftEnd(Now.AddSeconds(1));
+        IBusinessModel model = new Fake<IBusinessModel>("get_CanAcceptEvents", true, "ValidateEventPacket", true, "ProcessEventPacketBatch", (Do)(a =>
+        {
+            if (((EventPacketSet)a[0]).Contains(bad)) { failed.Set(); throw new InvalidOperationException("model failed"); }
+            lock (fed) fed.AddRange(((EventPacketSet)a[0]).Cast<EventPacket>());
+            return null;
+        })).Object;
+        IEventRoutingManager router = Router("MDU", model, new Fake<IEventStoreManager>());
+        router.GetRealTimeEventFeeder().RegisterBusinessModel(model);
+
+        router.SubmitServerEvent(bad);
+        Assert.True(failed.WaitOne(5000));
+        router.SubmitServerEvent(good);
+
+        Assert.True(WaitFor(() => { lock (fed) return fed.Contains(good); }));
+        router.Dispose();
+    }
+
     // The group the servers' stand-in publishes under that type and name (run/ReferenceData/Mapping.xml), brought
     // back through its own plug-in from the run layout, as the store imports it.
     static object Published(object[] a)
