@@ -20,9 +20,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
         /// </summary>
         public static string ConstructAlarmId(long sourceEventId, string zoneCode)
         {
-            // Builds ids in the form "MZon-{event}-{zone}", for example event 42 and zone "Z1"
-            // give "MZon-42-Z1".
-            string m_constructedAlarmCode = "MZon-" + sourceEventId.ToString() + "-" + zoneCode;
+            // Builds the same string as AlarmId, for example event 42 and zone "Z1" give
+            // "materialZoneAlarm-42-Z1".
+            string m_constructedAlarmCode = BMAlarmType.materialZoneAlarm.ToString() + "-" + sourceEventId.ToString() + "-" + zoneCode;
 
             MMTrace.TraceInformation("BMAlarmMaterialZoneEntry: Constructing alarm ID for Material Zone Entry alarm. Alarm ID is: " + m_constructedAlarmCode, TraceCategory.MiningModel);
             return m_constructedAlarmCode;
@@ -49,8 +49,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
         {
             get
             {
-                // This uses the AlarmType enum name as the prefix, not "MZon", so it is not
-                // guaranteed to equal ConstructAlarmId for the same event and zone.
+                // The AlarmType enum name is the prefix, as in ConstructAlarmId.
                 return AlarmType + "-" + m_sourceEventId + "-" + m_zoneCode;
             }
         }
