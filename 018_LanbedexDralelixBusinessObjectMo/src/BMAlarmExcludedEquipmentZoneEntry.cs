@@ -42,9 +42,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
         {
             get
             {
-                // This uses the AlarmType enum name as the prefix, not "EqZon", so it is not
-                // guaranteed to equal ConstructAlarmId for the same event and zone.
-                return AlarmType + "-" + m_sourceEventId + "-" + m_zoneCode;
+                // The same "EqZon" id as ConstructAlarmId for the same event and zone.
+                return ConstructAlarmId(m_sourceEventId, m_zoneCode);
             }
         }
 
