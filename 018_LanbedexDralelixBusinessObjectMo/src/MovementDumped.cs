@@ -67,9 +67,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
             if ((timeComp == 0)&&(obj is MovementDumped))
             {
                 MovementDumped comp = obj as MovementDumped;
-                // Throws if this event's MeasureCode is null. A null code on the other event sorts
-                // before any string.
-                return MeasureCode.CompareTo(comp.MeasureCode);
+                // A null code on either event sorts before any string.
+                return string.Compare(MeasureCode, comp.MeasureCode);
             }
 
             return timeComp;
