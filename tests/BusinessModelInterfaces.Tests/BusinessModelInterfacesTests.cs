@@ -123,6 +123,16 @@ public class BusinessModelInterfacesTests
     }
 
     [Fact]
+    public void ZoneAlarmIdsMatchTheirIdBuilders()
+    {
+        var now = new DateTime(2024, 5, 1, 6, 0, 0);
+        Assert.Equal(BMAlarmMissedDumpEvent.ConstructAlarmId(42, "Z1"),
+            new BMAlarmMissedDumpEvent(null, 42, "Z1", "Truck 1", "Dump 1", "Zone 1", now, BMAlarmPriority.Medium, 0, 0).AlarmId);
+        Assert.Equal(BMAlarmDestinationZoneEntry.ConstructAlarmId(42, "Z1"),
+            new BMAlarmDestinationZoneEntry(null, 42, "Z1", "Truck 1", "Dump 1", "Zone 1", now, BMAlarmPriority.High, 0, 0).AlarmId);
+    }
+
+    [Fact]
     public void PropertySheetRowTakesTextParametersFromItsDefinition()
     {
         // A sheet definition as the property sheet reference group hands it out: text values as strings.
@@ -154,6 +164,31 @@ public class BusinessModelInterfacesTests
     }
 
     [Fact]
+    public void PropertySheetRebuildsOnceForEachDefinitionChange()
+    {
+        var details = new ArrayList();
+        var boxes = new List<IPropertySheetBox>();
+        var definition = new Mock<IPropertySheetDefinition>();
+        definition.Setup(d => d.GetDetailRowDefinitions(out details));
+        definition.Setup(d => d.GetBoxes(out boxes));
+        IPropertySheetDefinition sheet = definition.Object;
+        var group = new Mock<IPropertySheetReferenceGroup>();
+        group.Setup(g => g.GetPropertySheetDefinition("TRUCK", out sheet)).Returns(true);
+        IReferenceGroup referenceGroup = group.Object;
+        var store = new Mock<IReferenceDataReader>();
+        store.Setup(s => s.GetReferenceGroup("PropertySheetDefinitionGroup", "PropertySheetDefinitionGroup", It.IsAny<long>(), out referenceGroup)).Returns(true);
+        var propertySheet = new BMPropertySheet();
+        propertySheet.Initialise("TRUCK", store.Object, new Mock<IBusinessModelReader>().Object, "en");
+        int rebuilds = 0;
+        propertySheet.OnStructureChanged += () => rebuilds++;
+
+        store.Raise(s => s.OnReferenceGroupObjectChanged += null, "PropertySheetDefinitionGroup", "PropertySheetDefinitionGroup", 2L);
+        store.Raise(s => s.OnReferenceGroupObjectChanged += null, "PropertySheetDefinitionGroup", "PropertySheetDefinitionGroup", 3L);
+
+        Assert.Equal(2, rebuilds);
+    }
+
+    [Fact]
     public void AlarmDescriptionsComeFromTheEmbeddedResources()
     {
         var now = new DateTime(2024, 5, 1, 6, 0, 0);
@@ -161,6 +196,22 @@ public class BusinessModelInterfacesTests
             new BMAlarmNoPrimaryOperator(null, 42, "Truck 1", now, BMAlarmPriority.High, 0, 0).AlarmDescription);
         Assert.StartsWith("Stockpile ROM level 5 is below",
             new BMAlarmStockpileLevel(null, 43, "ROM", "ROM", 10, 100, 5, now, BMAlarmPriority.Low, 0, 0).AlarmDescription);
+    }
+
+    [Fact]
+    public void NullListQueryResultIsStillNullAfterTransport()
+    {
+        var stream = new MemoryStream();
+        var formatter = new BinaryFormatter();
+        new ListQuery().SerialiseInternalData(formatter, stream);
+        stream.Position = 0;
+        var received = new ListQuery();
+        received.SetResult(new ArrayList { "stale" });
+        received.DeSerialiseInternalData(formatter, stream);
+
+        object result = "unset";
+        received.GetResult(ref result);
+        Assert.Null(result);
     }
 
     // The smallest query: a text result, as the business model's text queries have.
@@ -171,6 +222,24 @@ public class BusinessModelInterfacesTests
             string value = null;
             GetParameter(parameter, ref value);
             return value;
+        }
+
+        protected override void SetDefaultValues()
+        {
+        }
+
+        public override void SetResult(object result)
+        {
+            m_queryResult = result;
+        }
+    }
+
+    // A query whose result is a list, as the business model's position and queued-truck queries have.
+    private class ListQuery : BusinessObjectQuery
+    {
+        public ListQuery()
+        {
+            m_queryResultDataType = BusinessModelDataTypeEnum.arrayList;
         }
 
         protected override void SetDefaultValues()
