@@ -99,9 +99,17 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
                 return base.Equals(obj);
             }
 
-            // Equality is decided by comparing hash codes of client, notification id and create
-            // time string.
-            return (obj.GetHashCode() == this.GetHashCode());
+            // Equality is decided by comparing the client id text, notification id and create
+            // time string of both keys.
+            NotificationPacketKey other = obj as NotificationPacketKey;
+            if (other == null)
+            {
+                return false;
+            }
+
+            return m_clientId.ToString() == other.m_clientId.ToString()
+                && m_notificationId == other.m_notificationId
+                && m_createTimeString == other.m_createTimeString;
         }
 
         /// <summary>
