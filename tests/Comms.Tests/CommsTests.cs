@@ -181,4 +181,18 @@ public class CommsTests
         Assert.True(zones.IsZoneStatusEqual(back));
         Assert.Equal(zones.EventDateTime, back.EventDateTime);
     }
+
+    [Fact]
+    public void FloatsTravelThroughCommsSerializer()
+    {
+        var serializer = new DralelixCommsPacketsFS();
+        var stream = new MemoryStream();
+
+        serializer.Serialize(stream, new ArrayList { 1.5f, new[] { 2.5f, -4f } });
+        stream.Position = 0;
+        var back = (ArrayList)serializer.DeSerialize(stream);
+
+        Assert.Equal(1.5f, back[0]);
+        Assert.Equal(new[] { 2.5f, -4f }, back[1]);
+    }
 }
