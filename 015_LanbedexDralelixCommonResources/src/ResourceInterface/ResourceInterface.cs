@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Resources;
 
 
@@ -17,13 +18,15 @@ namespace Lanbedex.Dralelix.Common.Resources.ResourceInterface
         }
 
         /// <summary>
-        /// The culture argument is never read; lookup uses the current UI culture.
+        /// The text comes from the requested culture; when none is given it comes from the
+        /// current UI culture.
         /// </summary>
         public static string GetString(string messageCode, string[] messageParams, string culture)
         {
             string result = "";
             try {
-                result = Lanbedex.Dralelix.Common.Resources.GeneralServicesService.GeneralServicesServiceResources.ResourceManager.GetString(messageCode);
+                result = Lanbedex.Dralelix.Common.Resources.GeneralServicesService.GeneralServicesServiceResources.ResourceManager.GetString(messageCode,
+                    string.IsNullOrEmpty(culture) ? null : CultureInfo.GetCultureInfo(culture));
                 // A missing or empty resource falls back to the code itself.
                 if (string.IsNullOrEmpty(result)) {
                     result = messageCode;
