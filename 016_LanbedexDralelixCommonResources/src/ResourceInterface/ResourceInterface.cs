@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Lanbedex.Dralelix.Common.Resources.ResourceInterface
 {
@@ -22,7 +23,8 @@ namespace Lanbedex.Dralelix.Common.Resources.ResourceInterface
 
             try
             {
-                result = Mdu.MduResources.ResourceManager.GetString(messageCode);
+                result = Mdu.MduResources.ResourceManager.GetString(messageCode,
+                    string.IsNullOrEmpty(culture) ? null : CultureInfo.GetCultureInfo(culture));
 
                 // A missing key gives null, and an empty value is treated the same way. Both fall
                 // back to the code itself, so callers always get displayable text.
