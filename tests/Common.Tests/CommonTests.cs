@@ -99,6 +99,21 @@ public class CommonTests : IClassFixture<CommonTests.SqlServerStandIn>
     }
 
     [Fact]
+    public void StringColumnWithNoLengthTakesAText()
+    {
+        DataTable note = new DataSet().Tables.Add("ShiftNote");
+        note.Columns.Add("Token", typeof(string)).MaxLength = 20;
+        note.Columns.Add("Text", typeof(string));
+        IDbConnection connection = DatabaseConnection.GetConnection();
+        Assert.True(DatabaseUtilititiesSQL.CreateTable(connection, note.DataSet));
+
+        connection.Open();
+        IDbCommand insert = DatabaseCommand.GetDatabaseCommand("INSERT INTO ShiftNote (Token, Text) VALUES ('T1', 'Loader down at PIT2')", connection);
+        Assert.Equal(1, insert.ExecuteNonQuery());
+        connection.Close();
+    }
+
+    [Fact]
     public void TraceSwitchIsSavedMachineWideAndEveryCategoryHasOne()
     {
         MMTrace.CategoryMDU = false;

@@ -21,6 +21,8 @@ public class Calculator : MarshalByRefObject
     public int Add(int a, int b) { return a + b; }
 }
 
+public class TonnageCalculator : Calculator { }
+
 // Server side of the poll contract: echoes each message back and confirms its id.
 public class EchoPollServer : MarshalByRefObject, IPollServerCommunicationsRemoteObject
 {
@@ -83,6 +85,26 @@ public class CommsTests
     }
 
     [Fact]
+    public void RemoteCallOfAMethodTheServerObjectInheritsIsAnswered()
+    {
+        int port = FreePort();
+        using (var server = new RPCServer(null))
+        {
+            new ServerRPCexecuter(server, new TonnageCalculator());
+            server.Listen("127.0.0.1", port);
+            var client = new RPCClient(null);
+            client.StatsHandler += delegate { };
+            client.Connect("127.0.0.1", port);
+            Assert.True(SpinWait.SpinUntil(() => client.IsConnected, 5000));
+
+            var calculator = (TonnageCalculator)new Proxy_(typeof(TonnageCalculator), new RemoteClient(client)).GetTransparentProxy();
+
+            Assert.Equal(5, calculator.Add(2, 3));
+            client.Dispose();
+        }
+    }
+
+    [Fact]
     public void RemoteCallThroughTheCompressionSinks()
     {
         int port = FreePort();
@@ -135,6 +157,32 @@ public class CommsTests
             Assert.Contains(status.connect, statuses);
             client.Dispose();
         }
+    }
+
+    [Fact]
+    public void PacketWhoseHeaderArrivesInTwoPiecesIsReceived()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var received = new List<object>();
+        var client = new AsyncSockClient(null);
+        client.RegisterSerializer(typeof(BinSerial));
+        client.StatsHandler += delegate { };
+        client.DataReceivedHandler += delegate { lock (received) received.Add(client.GetReceivedObject()); };
+        client.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+        using (Socket server = listener.AcceptSocket())
+        {
+            server.NoDelay = true;
+            byte[] frame = client.SerializeObjectFull(new SerializerHolder(client._RegisteredSerTypes), null, "PIT2");
+            server.Send(frame, 0, 5, SocketFlags.None);
+            Thread.Sleep(200);
+            server.Send(frame, 5, frame.Length - 5, SocketFlags.None);
+
+            Assert.True(SpinWait.SpinUntil(() => { lock (received) return received.Count == 1; }, 5000));
+            Assert.Equal("PIT2", received[0]);
+        }
+        client.Dispose();
+        listener.Stop();
     }
 
     [Fact]
