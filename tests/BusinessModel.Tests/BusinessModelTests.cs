@@ -331,4 +331,57 @@ public class BusinessModelTests
         Assert.Equal("C1", current.ShiftCrew);
         manager.CloseDownBusinessModel();
     }
+
+    [Fact]
+    public void CurrentLoadIsWhatWasLoadedSinceTheLastDump()
+    {
+        BusinessModelMovementData movements = new BusinessModelMovementData();
+        movements.AddMovementDumpedByHaulUnit(new MovementDumped(1, Start, false, false, "TRK01", "DUMP1", "TONNES", 90, 0, null));
+        movements.AddMovementLoadedOnToHaulUnit(new MovementLoaded(2, Start.AddMinutes(5), false, false, "LDR01", "TONNES", 40, 0, null));
+        movements.AddMovementLoadedOnToHaulUnit(new MovementLoaded(3, Start.AddMinutes(6), false, false, "LDR01", "TONNES", 45, 0, null));
+
+        Assert.Equal(85, movements.GetCurrentLoadMass(Start.AddMinutes(10), "TONNES"));
+    }
+
+    [Fact]
+    public void DumpsOfTheShiftStayAllListedAfterANewDump()
+    {
+        BusinessModelMovementData movements = new BusinessModelMovementData();
+        movements.SetGenerateMeasuresManager(new BMGenerateMeasures());
+        Shift shift = new Shift(Start.AddHours(-1), Start.AddHours(11), 'A', 1, null, "C1");
+        List<MovementDumped> dumps;
+        movements.AddMovementDumpedByHaulUnit(new MovementDumped(1, Start, false, false, "TRK01", "DUMP1", "TONNES", 90, 0, null));
+        movements.GetDumpEventsForCurrentShift(shift, out dumps);
+
+        movements.AddMovementDumpedByHaulUnit(new MovementDumped(2, Start.AddMinutes(20), false, false, "TRK01", "DUMP1", "TONNES", 95, 0, null));
+        movements.GetDumpEventsForCurrentShift(shift, out dumps);
+
+        Assert.Equal(2, dumps.Count);
+    }
+
+    [Fact]
+    public void AReadingSummedWithADerivedOneIsTheSameAtEachQuery()
+    {
+        IBusinessModelManager manager = StartManager(8);
+        List<string> sources = new List<string> { "LOADS" };
+        List<GenerateMeasureRule> rules = new List<GenerateMeasureRule>();
+        Mock<IGenerateMeasureDefinition> definition = new Mock<IGenerateMeasureDefinition>();
+        definition.Setup(d => d.DerivedMeasure).Returns("TONNES");
+        definition.Setup(d => d.GetSourceMeasureCodes(out sources));
+        definition.Setup(d => d.GetRuleSet("LOADS", out rules)).Returns(true);
+        List<IGenerateMeasureDefinition> definitions = new List<IGenerateMeasureDefinition> { definition.Object };
+        Mock<IGenerateMeasuresReferenceGroup> group = new Mock<IGenerateMeasuresReferenceGroup>();
+        group.Setup(g => g.GetGenerateMeasureDefinitions(out definitions));
+        BMGenerateMeasures generate = new BMGenerateMeasures();
+        generate.SetGenerateMeasureReferenceGroup(group.Object);
+        BusinessModelMeasureData measures = new BusinessModelMeasureData(Equipment(manager.GetRealTimeBusinessModel(), "TRK01"));
+        measures.SetGenerateMeasuresReferenceData(generate);
+        // One event's readings: TONNES is also derived from its LOADS.
+        measures.AddMeasure(new MeasureReading(1, Start, false, "TONNES", 100, false, 0, null));
+        measures.AddMeasure(new MeasureReading(1, Start, false, "LOADS", 2, false, 0, null));
+
+        Assert.Equal(102, measures.GetTotalSummedMeasure("TONNES", Start.AddMinutes(-1), Start.AddMinutes(1)));
+        Assert.Equal(102, measures.GetTotalSummedMeasure("TONNES", Start.AddMinutes(-1), Start.AddMinutes(1)));
+        manager.CloseDownBusinessModel();
+    }
 }
