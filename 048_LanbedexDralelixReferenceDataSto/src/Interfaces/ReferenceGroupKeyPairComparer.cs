@@ -10,24 +10,11 @@ namespace Lanbedex.Dralelix.ReferenceDataStore.Interfaces
         #region IComparer<ReferenceGroupKeyPair> Members
 
         /// <summary>
-        /// Like CompareTo, this only separates equal from unequal. Null arguments throw because the
-        /// properties are read directly.
+        /// The same order as CompareTo: by name, then by type. A null x throws.
         /// </summary>
         public int Compare(ReferenceGroupKeyPair x, ReferenceGroupKeyPair y)
         {
-            int ret = 0;
-
-            if (x.ReferenceName != y.ReferenceName)
-            {
-                ret = -1;
-            }
-
-            else if (x.ReferenceType != y.ReferenceType)
-            {
-                ret = 1;
-            }
-
-            return ret;
+            return x.CompareTo(y);
             
         }
 
