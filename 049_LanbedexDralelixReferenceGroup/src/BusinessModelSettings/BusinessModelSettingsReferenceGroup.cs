@@ -218,7 +218,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 m_referenceGroupVersion = Convert.ToInt64(metaDataTable.Rows[0]["ReferenceGroupVersion"].ToString());
                 // The last update time was written as UTC on export and is turned back into local
                 // time here.
-                m_lastUpdateDate = DateTime.Parse(metaDataTable.Rows[0]["ReferenceGroupLastUpdate"].ToString());
+                m_lastUpdateDate = DateTime.SpecifyKind(Convert.ToDateTime(metaDataTable.Rows[0]["ReferenceGroupLastUpdate"]), DateTimeKind.Utc);
                 m_lastUpdateDate = m_lastUpdateDate.ToLocalTime();
             }
             else
