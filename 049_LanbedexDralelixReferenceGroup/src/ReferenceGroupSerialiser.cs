@@ -348,10 +348,10 @@ namespace Lanbedex.Dralelix.ReferenceGroup
         {
             deleteStatements = null;
             string queryString = "";
-            // A SortedList orders its keys, so the statements run in table name order (metadata
-            // first), not parent before child. Adding the same table twice would throw.
-            deleteStatements = new SortedList();
+            // The SortedList orders its keys by their place in tableList, last first, so the
+            // children are deleted before their parents. Adding the same table twice would throw.
             List<string> tableList = new List<string>();
+            deleteStatements = new SortedList(new DeleteOrderComparer(tableList));
 
             tableList.Add(BusinessModelSettingsConstants.TableNames.METADATA);
             tableList.Add(BusinessModelSettingsConstants.TableNames.ATTRIBUTEVALUE);
@@ -433,5 +433,24 @@ namespace Lanbedex.Dralelix.ReferenceGroup
         }
 
         #endregion
+
+        /// <summary>
+        /// Orders the delete statements children first: the tables are listed parents first, so
+        /// the later a table is listed, the sooner it is deleted.
+        /// </summary>
+        private class DeleteOrderComparer : IComparer
+        {
+            private readonly IList order;
+
+            public DeleteOrderComparer(IList order)
+            {
+                this.order = order;
+            }
+
+            public int Compare(object x, object y)
+            {
+                return order.IndexOf(y).CompareTo(order.IndexOf(x));
+            }
+        }
     }
 }
