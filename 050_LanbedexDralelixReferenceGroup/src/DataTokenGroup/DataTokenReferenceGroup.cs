@@ -1576,7 +1576,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
                 DateTime templastUpdate = DateTime.Parse(metaDataTable.Rows[0]["ReferenceGroupLastUpdate"].ToString());
                 
                 MMTrace.TraceInformation("Reference Group Last Update Time UTC : " + templastUpdate.ToShortDateString() + " " + templastUpdate.ToShortTimeString());
-                this.m_lastUpdateDate = DateTime.Parse(metaDataTable.Rows[0]["ReferenceGroupLastUpdate"].ToString());
+                this.m_lastUpdateDate = DateTime.SpecifyKind(Convert.ToDateTime(metaDataTable.Rows[0]["ReferenceGroupLastUpdate"]), DateTimeKind.Unspecified);
                 MMTrace.TraceInformation("Reference Group Last Update Time Local : " + this.m_lastUpdateDate.ToShortDateString() + " " + this.m_lastUpdateDate.ToShortTimeString());
             }
             else
