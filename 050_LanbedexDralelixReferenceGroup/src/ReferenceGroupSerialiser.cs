@@ -588,14 +588,14 @@ namespace Lanbedex.Dralelix.ReferenceGroup
             string tableName = "";
             string deleteQuery = "";
 
-            deleteStatements = new SortedList();
+            ArrayList tableOrder = new ArrayList();
+            deleteStatements = new SortedList(new DeleteOrderComparer(tableOrder));
 
             /* 1. Build the statement to delete the referene group. */
             /* 1.1. Create a list of tables involved in the reference group being deleted. */
             List<DataTokenConstants.DataTokenGroupTable> tableList = new List<DataTokenConstants.DataTokenGroupTable>();
-            // This list order is not kept in the result. A SortedList orders its entries by key,
-            // which here is the table name, so the statements come back in name order rather than
-            // parent or child order.
+            // The tables are listed parents first; the SortedList gives them back in the reverse
+            // order, so children are deleted before their parents.
             tableList.Add(DataTokenConstants.DataTokenGroupTable.metadataTable);
             tableList.Add(DataTokenConstants.DataTokenGroupTable.masterTable);
             tableList.Add(DataTokenConstants.DataTokenGroupTable.localisedDescription);
@@ -616,6 +616,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup
                 deleteQuery = " Delete FROM " + tableName + " WHERE ReferenceGroupVersion = " + referenceVersion;
                 // SortedList.Add throws ArgumentException on a duplicate key, so two table kinds
                 // that resolve to the same name would stop the build here.
+                tableOrder.Add(tableName);
                 deleteStatements.Add(tableName, deleteQuery);
             }
         }
@@ -626,6 +627,25 @@ namespace Lanbedex.Dralelix.ReferenceGroup
             // A data token group has no default rows, so an empty list is returned rather than
             // null.
             insertStatements = new List<string>();
+        }
+
+        /// <summary>
+        /// Orders the delete statements children first: the tables are listed parents first, so
+        /// the later a table is listed, the sooner it is deleted.
+        /// </summary>
+        private class DeleteOrderComparer : IComparer
+        {
+            private readonly IList order;
+
+            public DeleteOrderComparer(IList order)
+            {
+                this.order = order;
+            }
+
+            public int Compare(object x, object y)
+            {
+                return order.IndexOf(y).CompareTo(order.IndexOf(x));
+            }
         }
     }
 }
