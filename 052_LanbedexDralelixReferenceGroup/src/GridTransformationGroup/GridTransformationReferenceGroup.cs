@@ -139,7 +139,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.GridTransformationGroup
 				m_groupVersion = Convert.ToInt64(tempTable.Rows[0]["ReferenceGroupVersion"].ToString());
 				// In memory the time is held as local time, while every table stores it as UTC.
 				// Each read converts with ToLocalTime and each write with ToUniversalTime.
-				m_lastPublishedTime = DateTime.Parse(tempTable.Rows[0]["ReferenceGroupLastUpdate"].ToString()).ToLocalTime();
+				m_lastPublishedTime = DateTime.SpecifyKind(Convert.ToDateTime(tempTable.Rows[0]["ReferenceGroupLastUpdate"]), DateTimeKind.Utc).ToLocalTime();
 			}
 			else {
 				retval = false;
