@@ -599,7 +599,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
                 m_groupVersion = Convert.ToInt64(table.Rows[0]["ReferenceGroupVersion"].ToString());
                 // The publish time is exported in UTC and converted back to local time here.
                 // Checksum and the metadata row turn it back into UTC.
-                m_lastPublishedTime = DateTime.Parse(table.Rows[0]["ReferenceGroupLastUpdate"].ToString()).ToLocalTime();
+                m_lastPublishedTime = DateTime.SpecifyKind(Convert.ToDateTime(table.Rows[0]["ReferenceGroupLastUpdate"]), DateTimeKind.Utc).ToLocalTime();
             }
             else
             {
