@@ -270,10 +270,10 @@ namespace Lanbedex.Dralelix.ReferenceGroup
             string tableName = "";
             string tableQueryString = "";
 
-            // A SortedList keeps its entries ordered by key, here the table name, and not in the
-            // order they are added. Anyone running these deletes in list order gets alphabetical
-            // table order, not parent-child order.
-            deleteStatements = new SortedList();
+            // The tables are listed parents first; the SortedList gives them back in the reverse
+            // order, so children are deleted before their parents.
+            ArrayList tableOrder = new ArrayList();
+            deleteStatements = new SortedList(new DeleteOrderComparer(tableOrder));
 
             // This list must name the same tables as GetQueryStatements, so that a version can be
             // fully removed as well as read.
@@ -302,6 +302,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup
                 tableQueryString = deleteFromStatement + tableName + " WHERE ReferenceGroupVersion = " + referenceVersion;
                 // SortedList.Add throws ArgumentException on a duplicate key, so each table type
                 // may appear only once in the list.
+                tableOrder.Add(tableName);
                 deleteStatements.Add(tableName, tableQueryString);
             }
         }
@@ -706,6 +707,25 @@ namespace Lanbedex.Dralelix.ReferenceGroup
             // DefaultDisplayName are required by the table layout.
             insertStatements.Add("INSERT INTO RD_MAINMENU_MainMenu(ReferenceGroupVersion,MenuName,DefaultDisplayName, ConfigurationName, ConfirmConfigurationName) VALUES (1, 'LoaderMenu', 'Loader Menu', null, null)");
             insertStatements.Add("INSERT INTO RD_MAINMENU_MainMenu(ReferenceGroupVersion,MenuName,DefaultDisplayName, ConfigurationName, ConfirmConfigurationName) VALUES (1, 'TruckMenu', 'Truck Menu', null, null)");
+        }
+
+        /// <summary>
+        /// Orders the delete statements children first: the tables are listed parents first, so
+        /// the later a table is listed, the sooner it is deleted.
+        /// </summary>
+        private class DeleteOrderComparer : IComparer
+        {
+            private readonly IList order;
+
+            public DeleteOrderComparer(IList order)
+            {
+                this.order = order;
+            }
+
+            public int Compare(object x, object y)
+            {
+                return order.IndexOf(y).CompareTo(order.IndexOf(x));
+            }
         }
     }
 }
