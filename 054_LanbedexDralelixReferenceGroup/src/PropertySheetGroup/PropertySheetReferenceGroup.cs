@@ -960,7 +960,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup
                 DataTable metaDataTable = referenceData.Tables["RerefernceGroupMetaData"].Copy();
                 m_referenceGroupName = "PropertySheetDefinitionGroup";
                 m_referenceGroupVersion = Convert.ToInt64(metaDataTable.Rows[0]["ReferenceGroupVersion"].ToString());
-                m_lastUpdateDate = (DateTime.Parse(metaDataTable.Rows[0]["ReferenceGroupLastUpdate"].ToString())).ToLocalTime();
+                m_lastUpdateDate = (DateTime.SpecifyKind(Convert.ToDateTime(metaDataTable.Rows[0]["ReferenceGroupLastUpdate"]), DateTimeKind.Utc)).ToLocalTime();
             }
             else
             {
