@@ -297,11 +297,10 @@ namespace Lanbedex.Dralelix.ReferenceGroup
         {
             deleteStatements = null;
             string sqlDelete = "";
-            // A SortedList orders the statements by table name, not by the order added, so the
-            // metadata table's delete is not run first.
-            deleteStatements = new System.Collections.SortedList();
-
+            // The SortedList orders the statements by their place in tableNameList, last first,
+            // so the children are deleted before their parents.
             System.Collections.ArrayList tableNameList = new System.Collections.ArrayList();
+            deleteStatements = new System.Collections.SortedList(new DeleteOrderComparer(tableNameList));
             tableNameList.Add(ShiftDefinitionConstants.METADATA_TABLE_NAME);
             tableNameList.Add(ShiftDefinitionConstants.TABLENAME_SHIFTROSTER);
             tableNameList.Add(ShiftDefinitionConstants.TABLENAME_SHIFTROSTERLOCALISED);
@@ -343,6 +342,25 @@ namespace Lanbedex.Dralelix.ReferenceGroup
             }
             catch (Exception)
             {
+            }
+        }
+
+        /// <summary>
+        /// Orders the delete statements children first: the tables are listed parents first, so
+        /// the later a table is listed, the sooner it is deleted.
+        /// </summary>
+        private class DeleteOrderComparer : System.Collections.IComparer
+        {
+            private readonly System.Collections.IList order;
+
+            public DeleteOrderComparer(System.Collections.IList order)
+            {
+                this.order = order;
+            }
+
+            public int Compare(object x, object y)
+            {
+                return order.IndexOf(y).CompareTo(order.IndexOf(x));
             }
         }
     }
