@@ -254,7 +254,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.ShiftDefinition
                 // Only the first metadata row is read; an empty metadata table throws here.
                 m_referenceGroupName = dtMeta.Rows[0]["ReferenceGroupName"].ToString();
                 m_referenceGroupVersion = Convert.ToInt64(dtMeta.Rows[0]["ReferenceGroupVersion"].ToString());
-                m_lastUpdateDate = DateTime.Parse(dtMeta.Rows[0]["ReferenceGroupLastUpdate"].ToString()).ToLocalTime();
+                m_lastUpdateDate = DateTime.SpecifyKind(Convert.ToDateTime(dtMeta.Rows[0]["ReferenceGroupLastUpdate"]), DateTimeKind.Utc).ToLocalTime();
             }
             else
                 bSuccess = false;
