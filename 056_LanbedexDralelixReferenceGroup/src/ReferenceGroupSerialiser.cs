@@ -170,9 +170,10 @@ namespace Lanbedex.Dralelix.ReferenceGroup
             string deleteSQL = "";
             string tableName = "";
 
-            // SortedList orders by key, so the deletes come out in table-name order: Metadata
-            // sorts before StatusClassDefinition.
-            deleteStatements = new SortedList();
+            // The tables are listed parents first; the SortedList gives them back in the reverse
+            // order, so StatusClassDefinition is deleted before Metadata.
+            ArrayList tableOrder = new ArrayList();
+            deleteStatements = new SortedList(new DeleteOrderComparer(tableOrder));
             ArrayList tables = new ArrayList();
             tables.Add(StatusClassConstants.StatusClassTables.metadataTable);
             tables.Add(StatusClassConstants.StatusClassTables.statusClassDefinitionTable);
@@ -181,6 +182,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup
                 tableName = StatusClassConstants.GetTableName(table);
                 // Unlike the select, the table name here is not bracketed.
                 deleteSQL = " Delete FROM " + tableName + " WHERE ReferenceGroupVersion = " + referenceVersion;
+                tableOrder.Add(tableName);
                 deleteStatements.Add(tableName, deleteSQL);
             }
         }
@@ -258,6 +260,25 @@ namespace Lanbedex.Dralelix.ReferenceGroup
             }
             catch (Exception)
             {
+            }
+        }
+
+        /// <summary>
+        /// Orders the delete statements children first: the tables are listed parents first, so
+        /// the later a table is listed, the sooner it is deleted.
+        /// </summary>
+        private class DeleteOrderComparer : IComparer
+        {
+            private readonly IList order;
+
+            public DeleteOrderComparer(IList order)
+            {
+                this.order = order;
+            }
+
+            public int Compare(object x, object y)
+            {
+                return order.IndexOf(y).CompareTo(order.IndexOf(x));
             }
         }
     }
