@@ -159,6 +159,23 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
     }
 
     [Fact]
+    public void EveryGroupDeletesItsChildTablesBeforeTheirParents()
+    {
+        foreach (string plugin in Directory.GetFiles(Path.Combine(Output, "DynamicAssemblies/ReferenceDataGroupAssemblies"), "*.dll"))
+        {
+            IReferenceGroupSerialiser serialiser = (IReferenceGroupSerialiser)Assembly.LoadFrom(plugin).CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupSerialiser");
+            DataSet tables = new DataSet();
+            serialiser.GetTableDefinition("EQUIPMENT", ref tables);
+            SortedList deletes;
+            serialiser.GetDeleteQueryStrings("EQUIPMENT", 1, out deletes);
+            // The store runs the statements in the list's order: a child table's rows must go before its parent's.
+            List<object> order = deletes.Keys.Cast<object>().ToList();
+            foreach (DataRelation relation in tables.Relations)
+                Assert.True(order.IndexOf(relation.ChildTable.TableName) < order.IndexOf(relation.ParentTable.TableName), relation.RelationName);
+        }
+    }
+
+    [Fact]
     public void AMajorVersionRequestIsHandedOutOnceAndClearedWhenProcessed()
     {
         List<RequestReferenceObject> requests;
@@ -171,6 +188,14 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         db.Seeded.IsReferenceVersionLoaded(5, true);
         db.Seeded.GetReferenceRequestsByType(out requests, RequestReferenceObject.RequestType.RequestMajorVersion);
         Assert.Single(requests);
+    }
+
+    [Fact]
+    public void KeyPairsOrderOneWayOnly()
+    {
+        ReferenceGroupKeyPair equipment = new ReferenceGroupKeyPair("DataTokenGroup", "EQUIPMENT"), person = new ReferenceGroupKeyPair("DataTokenGroup", "PERSON");
+        Assert.Equal(new[] { -1, 1, 0 }, new[] { Math.Sign(equipment.CompareTo(person)), Math.Sign(person.CompareTo(equipment)),
+                                                 new ReferenceGroupKeyPair("datatokengroup", "equipment").CompareTo(equipment) });
     }
 
     [Fact]
@@ -299,5 +324,13 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         Assert.Equal(new[] { 3, 3, 4 }, new[] { image.Width, items[1].DisplayImage.Width, localised.Width });
         Assert.Equal(new[] { "BusinessModelSettingsGroup", "ShiftDefinition" },
                      new[] { "BusinessModelSettingsGroup", "ShiftDefinition" }.Select(g => Export(Group<IReferenceGroup>(db.Seeded, g)).ReferenceDataSet.Tables["RerefernceGroupMetaData"].Rows[0]["ReferenceGroupType"]));
+    }
+
+    [Fact]
+    public void AnUpdateWithinASecondKeepsTheChecksumThroughExportAndImport()
+    {
+        IReferenceGroup measures = RoundTrip<IReferenceGroup>(Group<IReferenceGroup>(db.Seeded, "GenerateMeasuresDefinitionGroup"));
+        measures.ReferenceGroupVersionDate = new DateTime(2024, 5, 1, 6, 0, 0, 250);
+        Assert.Equal(measures.Checksum, RoundTrip<IReferenceGroup>(measures).Checksum);
     }
 }
