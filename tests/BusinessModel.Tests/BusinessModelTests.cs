@@ -316,6 +316,24 @@ public class BusinessModelTests
     }
 
     [Fact]
+    public void AShiftStartedAgainAfterAnotherShiftStartsAtItsLatestStart()
+    {
+        IBusinessModelManager manager = StartManager(9);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        DateTime day = DateTime.Now.AddMinutes(-10).Date;
+
+        Apply(model, Other.System.CreateSystemShiftStartEvent("PIT", day.AddMinutes(1), 'A', 1, "C1"),
+            Other.System.CreateSystemShiftStartEvent("PIT", day.AddMinutes(2), 'A', 2, "C2"),
+            Other.System.CreateSystemShiftStartEvent("PIT", day.AddMinutes(3), 'A', 1, "C3"));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+
+        Shift current;
+        model.GetCurrentShift('A', out current);
+        Assert.Equal(day.AddMinutes(3), current.ShiftStartDateTime);
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
     public void ShiftStartEventIsSeenByShiftListeners()
     {
         IBusinessModelManager manager = StartManager(5);
@@ -382,6 +400,25 @@ public class BusinessModelTests
 
         Assert.Equal(102, measures.GetTotalSummedMeasure("TONNES", Start.AddMinutes(-1), Start.AddMinutes(1)));
         Assert.Equal(102, measures.GetTotalSummedMeasure("TONNES", Start.AddMinutes(-1), Start.AddMinutes(1)));
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
+    public void AutomaticShiftStartsOfTwoRostersAtOneTimeAreBothRaised()
+    {
+        IBusinessModelManager manager = StartManager(8);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        List<string> rosters = new List<string>();
+        model.OnRaiseEventPacket += ep => { lock (rosters) rosters.Add(ep.PrimaryToken); };
+        AutomatedShiftStartThread starts = new AutomatedShiftStartThread(Other, (BusinessModel)model);
+        DateTime at = DateTime.Now.AddMinutes(-2);
+        starts.SubmitShiftDefinitions(Start, new List<ShiftDefinition> {
+            new ShiftDefinition('A', 1, at, at.AddHours(8), "Day", true), new ShiftDefinition('B', 1, at, at.AddHours(8), "Day", true) });
+
+        new Thread(starts.StartPolling) { IsBackground = true }.Start();
+
+        Assert.True(WaitFor(() => { lock (rosters) return rosters.Contains("A") && rosters.Contains("B"); }));
+        starts.StopPolling();
         manager.CloseDownBusinessModel();
     }
 }
