@@ -160,6 +160,24 @@ public class BusinessModelTests
     }
 
     [Fact]
+    public void AllocationChangeIsNotifiedDownToUnitsAllocatedLaterInTheTree()
+    {
+        IBusinessModelManager manager = StartManager(10);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        Apply(model, Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK02", "TRK01", "PIT", Start.AddMinutes(5), null),
+            Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK03", "TRK02", "PIT", Start.AddMinutes(10), null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+        List<DateTime> seen = new List<DateTime>();
+        model.OnBusinessObjectChanged += (sender, n) => { if (sender.Code == "TRK03" && n.HasDataElementChanged(BusinessModelDataElement.primaryAllocation)) lock (seen) seen.Add(n.ChangedEventDateTime); };
+
+        // TRK01 moves to the pit from before both allocations: TRK02 and, below it, TRK03 go with it.
+        Apply(model, Other.Allocation.CreateAllocationEventEquipmentToLocation("TRK01", "PIT1", "PIT", Start, null));
+
+        Assert.True(WaitFor(() => { lock (seen) return seen.Contains(Start.AddMinutes(10)); }));
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
     public void ClearingAWindowKeepsOnlyTheLatestEquipmentAllocationInIt()
     {
         IBusinessModelManager manager = StartManager(7);
@@ -175,6 +193,21 @@ public class BusinessModelTests
 
         Assert.Equal("--?--", truck.GetPrimaryAllocation(Start.AddMinutes(5)).Code);
         Assert.Equal("TRK02", truck.GetPrimaryAllocation(Start.AddMinutes(11)).Code);
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
+    public void AllocatedUnitTraceEndingAtAnAllocationHasOnePointThere()
+    {
+        IBusinessModelManager manager = StartManager(9);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        Apply(model, Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK02", "TRK01", "PIT", Start.AddMinutes(10), null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+
+        Dictionary<DateTime, List<CodeDescriptionPair>> trace;
+        ((BusinessObjectEquipment)Equipment(model, "TRK01")).GetAllocatedSecondaryOperatingEquipmentTrace(Start, Start.AddMinutes(10), out trace);
+
+        Assert.Equal("TRK02", Assert.Single(trace[Start.AddMinutes(10)]).Code);
         manager.CloseDownBusinessModel();
     }
 
@@ -213,6 +246,30 @@ public class BusinessModelTests
     }
 
     [Fact]
+    public void MeasureOnTheEquipmentBeingLoadedIsQueriedOnTheLoader()
+    {
+        IBusinessModelManager manager = StartManager(8);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        Apply(model, Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK02", "TRK01", "PIT", Start, null),
+            Other.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK02", "LOADING", "CYCLE", "PIT", Start, null),
+            Other.Measure.CreateMeasureEventSummedMeasureAgainstEquipment("TRK02", "TONNES", 80, "PIT", Start, null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+
+        IBusinessObjectEquipment loader = Equipment(model, "TRK01");
+        BusinessObjectQuery query = loader.CreateQueryObject(BusinessObjectQueryType.measureOnEquipmentBeingLoaded);
+        query.SetParameter(BusinessObjectQueryParameters.measureCode, "TONNES");
+        query.SetParameter(BusinessObjectQueryParameters.queryDateTime, Start.AddMinutes(1));
+        query.StartDateTime = Start.AddMinutes(-1);
+        query.EndDateTime = Start.AddMinutes(1);
+        loader.SubmitQuery(query);
+        double measure = 0;
+        query.GetResult(ref measure);
+
+        Assert.Equal(80, measure);
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
     public void SnapshotTakenAtCloseDownIsRestoredAtTheNextStart()
     {
         IBusinessModelManager first = StartManager(3);
@@ -224,6 +281,20 @@ public class BusinessModelTests
         IBusinessModelManager second = StartManager(3);
         Assert.Equal("DELAY", Equipment(second.GetRealTimeBusinessModel(), "TRK03").GetPrimaryStatus().Code);
         second.CloseDownBusinessModel();
+    }
+
+    [Fact]
+    public void AnEventStoredAgainUnderItsKeyIsFoundAtItsNewTime()
+    {
+        EventTimeLookupHashTable events = new EventTimeLookupHashTable();
+        events.Add(1, new Allocation(Start, false, 1, false, "PIT1", BusinessObjectType.location, false, 0, new ClientId(99)));
+        events.Add(2, new Allocation(Start.AddMinutes(20), false, 2, false, "PIT1", BusinessObjectType.location, false, 0, new ClientId(99)));
+
+        // As AddAllocation does for a repeated event key: the stored event is replaced.
+        events[1] = new Allocation(Start.AddMinutes(10), false, 1, false, "PIT1", BusinessObjectType.location, false, 1, new ClientId(99));
+
+        Assert.Equal(Start.AddMinutes(10), events.GetNextElementByTimestamp(Start.AddMinutes(5)).EventDateTime);
+        Assert.Equal(Start.AddMinutes(10), events.GetEarliestEvent().EventDateTime);
     }
 
     [Fact]
@@ -245,6 +316,24 @@ public class BusinessModelTests
     }
 
     [Fact]
+    public void AShiftStartedAgainAfterAnotherShiftStartsAtItsLatestStart()
+    {
+        IBusinessModelManager manager = StartManager(9);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        DateTime day = DateTime.Now.AddMinutes(-10).Date;
+
+        Apply(model, Other.System.CreateSystemShiftStartEvent("PIT", day.AddMinutes(1), 'A', 1, "C1"),
+            Other.System.CreateSystemShiftStartEvent("PIT", day.AddMinutes(2), 'A', 2, "C2"),
+            Other.System.CreateSystemShiftStartEvent("PIT", day.AddMinutes(3), 'A', 1, "C3"));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+
+        Shift current;
+        model.GetCurrentShift('A', out current);
+        Assert.Equal(day.AddMinutes(3), current.ShiftStartDateTime);
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
     public void ShiftStartEventIsSeenByShiftListeners()
     {
         IBusinessModelManager manager = StartManager(5);
@@ -258,6 +347,78 @@ public class BusinessModelTests
         Shift current;
         model.GetCurrentShift('A', out current);
         Assert.Equal("C1", current.ShiftCrew);
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
+    public void CurrentLoadIsWhatWasLoadedSinceTheLastDump()
+    {
+        BusinessModelMovementData movements = new BusinessModelMovementData();
+        movements.AddMovementDumpedByHaulUnit(new MovementDumped(1, Start, false, false, "TRK01", "DUMP1", "TONNES", 90, 0, null));
+        movements.AddMovementLoadedOnToHaulUnit(new MovementLoaded(2, Start.AddMinutes(5), false, false, "LDR01", "TONNES", 40, 0, null));
+        movements.AddMovementLoadedOnToHaulUnit(new MovementLoaded(3, Start.AddMinutes(6), false, false, "LDR01", "TONNES", 45, 0, null));
+
+        Assert.Equal(85, movements.GetCurrentLoadMass(Start.AddMinutes(10), "TONNES"));
+    }
+
+    [Fact]
+    public void DumpsOfTheShiftStayAllListedAfterANewDump()
+    {
+        BusinessModelMovementData movements = new BusinessModelMovementData();
+        movements.SetGenerateMeasuresManager(new BMGenerateMeasures());
+        Shift shift = new Shift(Start.AddHours(-1), Start.AddHours(11), 'A', 1, null, "C1");
+        List<MovementDumped> dumps;
+        movements.AddMovementDumpedByHaulUnit(new MovementDumped(1, Start, false, false, "TRK01", "DUMP1", "TONNES", 90, 0, null));
+        movements.GetDumpEventsForCurrentShift(shift, out dumps);
+
+        movements.AddMovementDumpedByHaulUnit(new MovementDumped(2, Start.AddMinutes(20), false, false, "TRK01", "DUMP1", "TONNES", 95, 0, null));
+        movements.GetDumpEventsForCurrentShift(shift, out dumps);
+
+        Assert.Equal(2, dumps.Count);
+    }
+
+    [Fact]
+    public void AReadingSummedWithADerivedOneIsTheSameAtEachQuery()
+    {
+        IBusinessModelManager manager = StartManager(8);
+        List<string> sources = new List<string> { "LOADS" };
+        List<GenerateMeasureRule> rules = new List<GenerateMeasureRule>();
+        Mock<IGenerateMeasureDefinition> definition = new Mock<IGenerateMeasureDefinition>();
+        definition.Setup(d => d.DerivedMeasure).Returns("TONNES");
+        definition.Setup(d => d.GetSourceMeasureCodes(out sources));
+        definition.Setup(d => d.GetRuleSet("LOADS", out rules)).Returns(true);
+        List<IGenerateMeasureDefinition> definitions = new List<IGenerateMeasureDefinition> { definition.Object };
+        Mock<IGenerateMeasuresReferenceGroup> group = new Mock<IGenerateMeasuresReferenceGroup>();
+        group.Setup(g => g.GetGenerateMeasureDefinitions(out definitions));
+        BMGenerateMeasures generate = new BMGenerateMeasures();
+        generate.SetGenerateMeasureReferenceGroup(group.Object);
+        BusinessModelMeasureData measures = new BusinessModelMeasureData(Equipment(manager.GetRealTimeBusinessModel(), "TRK01"));
+        measures.SetGenerateMeasuresReferenceData(generate);
+        // One event's readings: TONNES is also derived from its LOADS.
+        measures.AddMeasure(new MeasureReading(1, Start, false, "TONNES", 100, false, 0, null));
+        measures.AddMeasure(new MeasureReading(1, Start, false, "LOADS", 2, false, 0, null));
+
+        Assert.Equal(102, measures.GetTotalSummedMeasure("TONNES", Start.AddMinutes(-1), Start.AddMinutes(1)));
+        Assert.Equal(102, measures.GetTotalSummedMeasure("TONNES", Start.AddMinutes(-1), Start.AddMinutes(1)));
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
+    public void AutomaticShiftStartsOfTwoRostersAtOneTimeAreBothRaised()
+    {
+        IBusinessModelManager manager = StartManager(8);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        List<string> rosters = new List<string>();
+        model.OnRaiseEventPacket += ep => { lock (rosters) rosters.Add(ep.PrimaryToken); };
+        AutomatedShiftStartThread starts = new AutomatedShiftStartThread(Other, (BusinessModel)model);
+        DateTime at = DateTime.Now.AddMinutes(-2);
+        starts.SubmitShiftDefinitions(Start, new List<ShiftDefinition> {
+            new ShiftDefinition('A', 1, at, at.AddHours(8), "Day", true), new ShiftDefinition('B', 1, at, at.AddHours(8), "Day", true) });
+
+        new Thread(starts.StartPolling) { IsBackground = true }.Start();
+
+        Assert.True(WaitFor(() => { lock (rosters) return rosters.Contains("A") && rosters.Contains("B"); }));
+        starts.StopPolling();
         manager.CloseDownBusinessModel();
     }
 }

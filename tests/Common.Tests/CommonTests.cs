@@ -37,7 +37,7 @@ public class CommonTests : IClassFixture<CommonTests.SqlServerStandIn>
             config.Server = "127.0.0.1," + sql.StandardOutput.ReadLine().Split(',')[1].Split(' ')[0];
             ConfigurationManager.SetMachineConfiguration(config, "");
             Environment.SetEnvironmentVariable("SERVICE_PID_DIR", folder);
-            File.WriteAllText(Path.Combine(folder, "MSSQL$" + config.Server + ".pid"), sql.Id.ToString());
+            File.WriteAllText(Path.Combine(folder, "MSSQL.pid"), sql.Id.ToString());
         }
 
         public void Dispose()
@@ -96,6 +96,21 @@ public class CommonTests : IClassFixture<CommonTests.SqlServerStandIn>
         // The row changed since the stale copy was read: the UPDATE matches no row and is refused.
         stale.Rows[0]["Payload"] = 90;
         Assert.Throws<DBConcurrencyException>(() => DatabaseCommand.UpdateDataAdapter(adapter, stale));
+    }
+
+    [Fact]
+    public void StringColumnWithNoLengthTakesAText()
+    {
+        DataTable note = new DataSet().Tables.Add("ShiftNote");
+        note.Columns.Add("Token", typeof(string)).MaxLength = 20;
+        note.Columns.Add("Text", typeof(string));
+        IDbConnection connection = DatabaseConnection.GetConnection();
+        Assert.True(DatabaseUtilititiesSQL.CreateTable(connection, note.DataSet));
+
+        connection.Open();
+        IDbCommand insert = DatabaseCommand.GetDatabaseCommand("INSERT INTO ShiftNote (Token, Text) VALUES ('T1', 'Loader down at PIT2')", connection);
+        Assert.Equal(1, insert.ExecuteNonQuery());
+        connection.Close();
     }
 
     [Fact]
