@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts the program from the run folder that ./build.sh lays out: the stand-ins it needs (the SQL
 # Server stand-in on the port in Configuration/ClientDatabaseConnectionConfiguration.xml, registered as
-# the service 019 waits for, and the four Dralelix servers on the ports in
+# the service ClientDatabase waits for, and the four Dralelix servers on the ports in
 # Configuration/ClientConnectionConfigurationRemoting.xml), then the host example under Mono.
 # Arguments go to the host: a number of seconds to run (none: until Enter). The stand-ins stop with it.
 set -euo pipefail

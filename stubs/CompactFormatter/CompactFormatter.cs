@@ -1,6 +1,6 @@
 // Stand-in for the outside CompactFormatter library (CompactFormatter.dll, not served by NuGet):
 // CompactFormatter(CFormatterMode), Serialize(Stream, object), Deserialize(Stream), CompactSerializer
-// as called by LorbeRio CSerial and 017 (the attribute is in Attributes/SerializableAttribute.cs).
+// as called by LorbeRio CSerial and BusinessObjectModel (the attribute is in Attributes/SerializableAttribute.cs).
 // The stream is self-describing (a type tag before each value, no field labels), so Deserialize needs no type.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the Dralelix business model server (not in the tree): hosts the project's own
-// business model (017, a full model with the event processor plug-ins 034-040, loaded by 017 from
+// business model (BusinessObjectModel, a full model with the event processor plug-ins, loaded by BusinessObjectModel from
 // its DynamicAssemblies\EventProcessorAssemblies\ folder), feeds it every event set the event
 // server accepts and answers the clients' async queries and synchronisation requests with what
 // the model computes, carrying each request's ClientRequestId back. The model has no processing
@@ -180,7 +180,7 @@ namespace DralelixServers
         /// <summary>
         /// The general services and reference data members the model calls: the server's client
         /// id (0, so no client's events count as its own) and the reference data server's
-        /// published major version and groups, built by the data token group plug-in (050).
+        /// published major version and groups, built by the data token group plug-in (ReferenceGroup.DataTokenGroup).
         /// </summary>
         public class ModelServices
         {

@@ -1,8 +1,8 @@
 // Stand-in for the server side of the Dralelix polling remoting transport (the servers are not in
-// the tree): one remote object a URI, implementing 025's IPollServerCommunicationsRemoteObject.
+// the tree): one remote object a URI, implementing Common.Communications's IPollServerCommunicationsRemoteObject.
 // Each poll confirms what the client received last time, takes the client's new messages (each
 // handled once, however often the client resends it), confirms them and hands back the client's
-// waiting messages from 025's ServerMessageQueue.
+// waiting messages from Common.Communications's ServerMessageQueue.
 using System;
 using System.Collections.Generic;
 using Lanbedex.Dralelix.Common.Communications;

@@ -1,6 +1,6 @@
 // Stand-in for the outside COM grid converter GRDCONVERTERLib (GrdConverter COM server, Windows only,
 // not served): the coclasses PlaneClass, GeographicClass, DatumClass, AngleConverterClass and the members
-// that 052 GridTransformationUtility calls, doing the real maths.
+// that ReferenceGroup.GridTransformationGroup GridTransformationUtility calls, doing the real maths.
 //  - AngleConverter: degrees to radians.
 //  - Datum: three-parameter geocentric shift from WGS84 to the local ellipsoid. The deltas are the local
 //    datum's shift to WGS84 (as a TOWGS84 triple), so WGS84 to local takes them off.
@@ -127,7 +127,7 @@ namespace GRDCONVERTERLib
 
     public class PlaneClass : Plane
     {
-        /// <summary>The only method 052 sets: a fit through two points common to both grids.</summary>
+        /// <summary>The only method ReferenceGroup.GridTransformationGroup sets: a fit through two points common to both grids.</summary>
         private const int TWO_COMMON_POINTS = 3;
 
         private int m_method;

@@ -1,4 +1,4 @@
-// Stand-in for the exceptions of the outside Genuine Channels library that 031 catches
+// Stand-in for the exceptions of the outside Genuine Channels library that CommunicationsManager catches
 // (namespace Belikov.GenuineChannels.GenuineExceptions).
 using System;
 using System.Runtime.Serialization;

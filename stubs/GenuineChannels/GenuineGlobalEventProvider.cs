@@ -1,5 +1,5 @@
 // Stand-in for the global connection events of the outside Genuine Channels library
-// (GenuineGlobalEventProvider, GenuineEventArgs, GenuineEventType, HostInformation) that 031 subscribes to.
+// (GenuineGlobalEventProvider, GenuineEventArgs, GenuineEventType, HostInformation) that CommunicationsManager subscribes to.
 // The framework TcpChannel underneath reports no connection events, so none is raised.
 using System;
 using Belikov.GenuineChannels.TransportContext;

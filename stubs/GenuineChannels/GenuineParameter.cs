@@ -1,5 +1,5 @@
 // Stand-in for Belikov.GenuineChannels.Parameters.GenuineParameter of the outside Genuine Channels
-// library: the channel-property keys 025 GenuineChannelsUtils sets.
+// library: the channel-property keys Common.Communications GenuineChannelsUtils sets.
 namespace Belikov.GenuineChannels.Parameters
 {
     public enum GenuineParameter

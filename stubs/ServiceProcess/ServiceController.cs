@@ -1,6 +1,6 @@
 // Stand-in for System.ServiceProcess.ServiceController (the Windows service control manager client),
 // whose Mono build throws NotImplementedException on Linux: ServiceController(name, machineName),
-// Refresh(), Status and ServiceControllerStatus, as called by 019's ClientDatabaseConnection.
+// Refresh(), Status and ServiceControllerStatus, as called by ClientDatabase's ClientDatabaseConnection.
 // On Linux a service is a process that left its pid in "<name>.pid" in the folder named by
 // SERVICE_PID_DIR (default /run), as daemons do; it is Running while that process is alive.
 using System;

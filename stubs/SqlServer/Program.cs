@@ -1,5 +1,5 @@
-// Stands in for Microsoft SQL Server (Express), a host that Linux lacks, for the client database (019/026),
-// the event store (006) and the general services store (045): a TDS server on 127.0.0.1 that accepts what
+// Stands in for Microsoft SQL Server (Express), a host that Linux lacks, for the client database (ClientDatabase, Common.Database),
+// the event store (EventStore) and the general services store (GeneralServices): a TDS server on 127.0.0.1 that accepts what
 // System.Data.SqlClient sends and keeps each database in one SQLite file of the database folder.
 // Usage: dotnet SqlServer.dll <port|0> <database folder>   (0 picks a free port; the port is printed)
 using System;

@@ -29,8 +29,9 @@ public class BusinessModelTests
         LocalMachineInformation.DynamicAssemblyFolder = Root;
         // The run layout: the event processor plug-ins in DynamicAssemblies\EventProcessorAssemblies\.
         string folder = Directory.CreateDirectory(Root + "\\DynamicAssemblies\\EventProcessorAssemblies\\").FullName;
-        foreach (string part in new[] { "034", "035", "036", "037", "038", "039", "040" })
-            foreach (string dll in Directory.GetFiles(Directory.GetDirectories(AppDomain.CurrentDomain.BaseDirectory + "/../../../../", part + "_*")[0] + "/bin/Debug", "*Events.dll"))
+        foreach (string part in new[] { "EventProcessors.AlarmEvents", "EventProcessors.AllocationEvents", "EventProcessor.AttributeEvents", "EventProcessors.MeasureEvents",
+            "EventProcessors.PositionEvents", "EventProcessor.StatusEvents", "EventProcessor.SystemEvents" })
+            foreach (string dll in Directory.GetFiles(Directory.GetDirectories(AppDomain.CurrentDomain.BaseDirectory + "/../../../../", "Lanbedex.Dralelix." + part)[0] + "/bin/Debug", "*Events.dll"))
                 File.Copy(dll, Path.Combine(folder, Path.GetFileName(dll)));
         Other = Packets(Services(99));
     }

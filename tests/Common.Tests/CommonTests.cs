@@ -17,7 +17,7 @@ public class CommonTests : IClassFixture<CommonTests.SqlServerStandIn>
     static readonly string Output = AppDomain.CurrentDomain.BaseDirectory;
 
     // The shipped settings in the configuration folder, and the SQL Server stand-in on a free port,
-    // registered as the service 019 waits for.
+    // registered as the service ClientDatabase waits for.
     public class SqlServerStandIn : IDisposable
     {
         public static readonly ClientDatabaseConnectionConfiguration Shipped = new ClientDatabaseConnectionConfiguration();

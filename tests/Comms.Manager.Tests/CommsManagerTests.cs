@@ -182,7 +182,7 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         Within30s(cleared);
     }
 
-    // The servers stand-in answers with its 017 model, fed through its event server.
+    // The servers stand-in answers with its BusinessObjectModel model, fed through its event server.
     [Fact]
     public void BusinessModelQueryIsAnsweredByTheServersModel()
     {
@@ -196,7 +196,7 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         sender.Start();
         Within30s(stored);
 
-        // The client's lightweight model (no plug-ins) hands its query to 031.
+        // The client's lightweight model (no plug-ins) hands its query to CommunicationsManager.
         var gsm = new Mock<IGeneralServicesManager>();
         var manager = Connect("LOADER4", gsm);
         Directory.CreateDirectory((LocalMachineInformation.DynamicAssemblyFolder = LocalMachineInformation.ApplicationFolder) + @"\DynamicAssemblies\EventProcessorAssemblies\");

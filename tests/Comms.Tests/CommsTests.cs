@@ -139,7 +139,7 @@ public class CommsTests
             server.RegisterSerializer(typeof(BinSerial));
             server.StatsHandler += delegate { if (server._CurrStatMess.Status == status.serializerset) handshakeDone.Set(); };
             server.Listen("127.0.0.1", port);
-            var client = new AsyncSockClient(null);   // registered as 031 DotNetRemotingTransportLayer does
+            var client = new AsyncSockClient(null);   // registered as CommunicationsManager DotNetRemotingTransportLayer does
             client.RegisterSerializer(typeof(DralelixCommsPacketsFS));
             client.RegisterSerializer(typeof(BinSerial));
             client.RegisterSerializer(typeof(CSerial));

@@ -23,21 +23,22 @@ public class EventProcessorsTests
     static IGeneralServicesManager Services = new Fake<IGeneralServicesManager>("GetClientId", new ClientId(7)).Object;
     static IEventPacketFactory F = new EventPacketFactoryInstanceManager().GetEventPacketFactoryForShift(Services, new ShiftId("S1"), (out long major, DateTime t) => { major = 1; return 0; });
 
-    // The plug-ins in DynamicAssemblies\EventProcessorAssemblies\, loaded by 017's manager.
+    // The plug-ins in DynamicAssemblies\EventProcessorAssemblies\, loaded by BusinessObjectModel's manager.
     static EventProcessorGroupManager Load()
     {
         string root = AppDomain.CurrentDomain.BaseDirectory + "/../../../../";
         LocalMachineInformation.ApplicationFolder = LocalMachineInformation.DynamicAssemblyFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         string folder = Directory.CreateDirectory(LocalMachineInformation.DynamicAssemblyFolder + @"\DynamicAssemblies\EventProcessorAssemblies\").FullName;
-        foreach (string part in new[] { "034", "035", "036", "037", "038", "039", "040" })
-            foreach (string dll in Directory.GetFiles(Directory.GetDirectories(root, part + "_*")[0] + "/bin/Debug", "*Events.dll"))
+        foreach (string part in new[] { "EventProcessors.AlarmEvents", "EventProcessors.AllocationEvents", "EventProcessor.AttributeEvents", "EventProcessors.MeasureEvents",
+            "EventProcessors.PositionEvents", "EventProcessor.StatusEvents", "EventProcessor.SystemEvents" })
+            foreach (string dll in Directory.GetFiles(Directory.GetDirectories(root, "Lanbedex.Dralelix." + part)[0] + "/bin/Debug", "*Events.dll"))
                 File.Copy(dll, Path.Combine(folder, Path.GetFileName(dll)));
         var manager = new EventProcessorGroupManager();
         manager.LoadAssemblies();
         return manager;
     }
 
-    // As 017's model does: all groups validate, then all process; the model double hands out the fakes by token.
+    // As BusinessObjectModel's model does: all groups validate, then all process; the model double hands out the fakes by token.
     static Model Apply(EventPacket ep, params object[] pairs)
     {
         var objects = new Dictionary<object, object>();
@@ -90,7 +91,7 @@ public class EventProcessorsTests
         Assert.Equal(100.0, truck.Arg<MeasureReading>("SetCurrentMovementQuantity").MeasureValue);
     }
 
-    // 017's real model, loading the plug-ins itself, with an EQUIPMENT group of 050.
+    // BusinessObjectModel's real model, loading the plug-ins itself, with an EQUIPMENT group of ReferenceGroup.DataTokenGroup.
     [Fact]
     public void StatusAndPositionChangeTheRealModel()
     {

@@ -57,7 +57,7 @@ public class EventsTests
         LocalMachineInformation.DynamicAssemblyFolder = Path.Combine(Temp, applicationType + generators.Length);
         string folder = Directory.CreateDirectory(LocalMachineInformation.DynamicAssemblyFolder + "\\DynamicAssemblies\\EventGeneratorAssemblies").FullName;
         foreach (string part in generators)
-            foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory + "/../../../../" + part + "_LanbedexDralelixEventGenerator/bin/Debug", "*.Assign*.dll"))
+            foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory + "/../../../../Lanbedex.Dralelix.EventGenerator." + part + "/bin/Debug", "*.Assign*.dll"))
                 File.Copy(dll, Path.Combine(folder, Path.GetFileName(dll)));
         ICommunicationsManager comms = Comms.Object;
         IClientSubscriptionManager subscriptions = null;
@@ -170,7 +170,7 @@ public class EventsTests
             "GetLoadingEquipment", (Do)(a => a[0] = new List<IBusinessObjectEquipment> { loader }),
             "get_AutomatedLoadingConfiguration", new AssignEquipLoadingConfiguration { AssignToLoadingUnit = true, ValidTruckRadius = 100, PositionSystem = "GRID" }).Object;
         Fake<IEventStoreManager> store = new Fake<IEventStoreManager>();
-        IEventRoutingManager router = Router(applicationType, model, store, "007", "011", "032");
+        IEventRoutingManager router = Router(applicationType, model, store, "AssignLoadingLocation", "AssignTruckDestination", "AssignEquipmentToLoading");
 
         router.SubmitEvent(PacketFactory().Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK01", "LOADING", "CYCLE", "PIT", Now, null));
 
@@ -190,7 +190,7 @@ public class EventsTests
             "GetLoadingEquipment", (Do)(a => a[0] = new List<IBusinessObjectEquipment> { loader }),
             "get_AutomatedLoadingConfiguration", new AssignEquipLoadingConfiguration { AssignToLoadingUnit = true, ValidTruckRadius = 100, PositionSystem = "GRID" }).Object;
         Fake<IEventStoreManager> store = new Fake<IEventStoreManager>();
-        IEventRoutingManager router = Router("BUSINESSMODELSERVER", model, store, "032");
+        IEventRoutingManager router = Router("BUSINESSMODELSERVER", model, store, "AssignEquipmentToLoading");
 
         router.SubmitEvent(PacketFactory().Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK01", "LOADING", "CYCLE", "PIT", Now, null));
 
@@ -240,7 +240,7 @@ public class EventsTests
     }
 
     // A loader's model and router joined as the client layer joins them (MDU), on the run layout's plug-ins and the
-    // published reference data: its business model settings switch 007 on, so LDR01 starting to dig in ZBENCH1 is
+    // published reference data: its business model settings switch EventGenerator.AssignLoadingLocation on, so LDR01 starting to dig in ZBENCH1 is
     // allocated to BENCH1.
     [Fact]
     public void PublishedSettingsHaveTheRoutersGeneratorAllocateADiggingLoaderToItsZonesLocation()

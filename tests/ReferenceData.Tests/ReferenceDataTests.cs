@@ -19,7 +19,7 @@ using Moq;
 using Xunit;
 using static Lanbedex.Dralelix.ReferenceDataStore.Interfaces.ReferenceGroupRequestResult;
 
-// The store from 047's factory, plug-ins from the run layout, the database on the SQL Server stand-in.
+// The store from ReferenceDataStore's factory, plug-ins from the run layout, the database on the SQL Server stand-in.
 public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
 {
     static readonly string Output = AppDomain.CurrentDomain.BaseDirectory;
@@ -44,7 +44,7 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
 
         void Prepare(string root, string port)
         {
-            // 019 waits for the SQL Server service: a process with a pid file.
+            // ClientDatabase waits for the SQL Server service: a process with a pid file.
             Environment.SetEnvironmentVariable("SERVICE_PID_DIR", root);
             File.WriteAllText(Path.Combine(root, "MSSQL.pid"), sql.Id.ToString());
             ConfigurationManager.SetMachineConfiguration(new ClientDatabaseConnectionConfiguration { Server = "127.0.0.1," + port, TrustedConnection = false,

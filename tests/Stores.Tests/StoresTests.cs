@@ -18,14 +18,14 @@ using Lanbedex.Dralelix.GeneralServices.Interfaces;
 using Xunit;
 using static Lanbedex.Dralelix.Common.MessageProcessedStateConstants;
 
-// The event store, general services and subscription manager, loaded from their plug-ins as 020
+// The event store, general services and subscription manager, loaded from their plug-ins as ClientLayerObjectBuilder
 // loads them, on the client database kept by the SQL Server stand-in.
 public class StoresTests : IClassFixture<StoresTests.StandIn>
 {
     static readonly string Output = AppDomain.CurrentDomain.BaseDirectory;
     static uint s_nextClientId = 100;
 
-    // The SQL Server stand-in on a free port, registered as the service 019 waits for.
+    // The SQL Server stand-in on a free port, registered as the service ClientDatabase waits for.
     public class StandIn : IDisposable
     {
         readonly Process m_sql;
@@ -52,7 +52,7 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
         public void Dispose() { m_sql.Kill(); }
     }
 
-    // As 020 loads a plug-in: the factory type by name, keyed by the full name of the interface it serves.
+    // As ClientLayerObjectBuilder loads a plug-in: the factory type by name, keyed by the full name of the interface it serves.
     static T Load<T>(string part) where T : class
     {
         Assembly assembly = Assembly.LoadFrom(Path.Combine(Output, "DynamicAssemblies", "ClientComponentAssemblies", "Lanbedex.Dralelix." + part + ".dll"));
@@ -222,7 +222,7 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
         Assert.True(gsm.SubmitNotificationPacket(packet));
         Assert.Single(gsm.GetNotifications(true, MessageProcessedState.Unprocessed, 10));
 
-        // As 031 does on the server's reply: state first, then the acknowledgement with no failed list.
+        // As CommunicationsManager does on the server's reply: state first, then the acknowledgement with no failed list.
         List<NotificationPacketKey> keys = new List<NotificationPacketKey> { packet.Key };
         gsm.SetNotificationProccessState(keys, MessageProcessedState.Processed);
         gsm.HandleCommsNotificationAckRecieved(keys, null);
