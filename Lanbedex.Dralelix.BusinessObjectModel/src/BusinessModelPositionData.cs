@@ -34,7 +34,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         SortedList<long, DateTime> m_discardedPositionEvents;
         [NonSerialized()]
         List<DateTime> m_existingPositionTimes;
-        //sysmgmt #230 recorded positions v reference group
+        // Grid transformations from reference data; they convert recorded positions into other position systems.
         [NonSerialized()]
         private IGridTransformationReferenceGroup m_gridTransformations = null;
         [NonSerialized()]
@@ -210,7 +210,6 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // looked up again.
             m_gridTransformationsByPosition = new Dictionary<string, List<IGridTransformation>>();
         }
-        //sysmgmt #230 recorded positions v reference group
         /// <summary>
         /// Receives a reference datastore IDataToken that represents the group "OffsetVector" and pull out the values from there.
         /// </summary>
@@ -595,7 +594,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     }
                     positions = positions.GetRange(cutoff, positions.Count - cutoff);
 
-                    //sysmgmt #230 recorded positions v reference group
+                    // The converted readings are stored as recorded readings of the target position system.
                     lock (m_positionsBySystem)
                     {
                         if (!m_positionsBySystem.ContainsKey(positionSystem))

@@ -329,7 +329,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     }
                 }
             }
-            // CR7 Items as return copies changed to return references – hence need to sort here
+            // The events are handed back as references, not copies, and sorted here by time
             elements.Sort();
         }
 
@@ -349,7 +349,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     }
                 }
             }
-            // CR7 Items as return copies changed to return references – hence need to sort here
+            // The events are handed back as references, not copies, and sorted here by time
             elements.Sort();
         }
 
