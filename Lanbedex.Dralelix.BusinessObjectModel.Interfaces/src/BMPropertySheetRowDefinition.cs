@@ -15,7 +15,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
     /// </summary>
     public class BMPropertySheetRowDefinition
     {
-        private PropertySheetValueChangedDelegate ff;
+        private PropertySheetValueChangedDelegate m_onRowChanged;
 
         /// <summary>
         /// The accessors are synchronized so handlers can be added or removed from several threads
@@ -24,9 +24,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
         public event PropertySheetValueChangedDelegate OnRowChanged
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { ff = (PropertySheetValueChangedDelegate)Delegate.Combine(ff, value); }
+            add { m_onRowChanged = (PropertySheetValueChangedDelegate)Delegate.Combine(m_onRowChanged, value); }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { ff = (PropertySheetValueChangedDelegate)Delegate.Remove(ff, value); }
+            remove { m_onRowChanged = (PropertySheetValueChangedDelegate)Delegate.Remove(m_onRowChanged, value); }
         }
 
         private int m_rowNumber;
@@ -625,7 +625,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                     m_rawQueryResult = queryResult;
                     // This throws a NullReferenceException if no OnRowChanged handler is attached.
                     // Any exception is logged and rethrown to the caller.
-                    ff(m_rowNumber, this.RowDisplayName, this.DisplayedResult);
+                    m_onRowChanged(m_rowNumber, this.RowDisplayName, this.DisplayedResult);
                 }
             }
             catch (Exception processException)

@@ -32,22 +32,22 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
       measureValue = 0.0;
       try
       {
-        bool flag = true;
+        bool refreshDue = true;
         lock (this.m_syncLock)
         {
           if (this.m_lastUpdateTimeByMeasureCode.ContainsKey(measureCode))
-            flag = this.m_lastUpdateTimeByMeasureCode[measureCode].AddSeconds(60.0) < DateTime.Now;
-          if (flag)
+            refreshDue = this.m_lastUpdateTimeByMeasureCode[measureCode].AddSeconds(60.0) < DateTime.Now;
+          if (refreshDue)
           {
-            double num = this.m_bm.GetTotalMovementsForCurrentShift(measureCode);
+            double shiftTotal = this.m_bm.GetTotalMovementsForCurrentShift(measureCode);
             if (this.m_lastUpdateTimeByMeasureCode.ContainsKey(measureCode))
               this.m_lastUpdateTimeByMeasureCode[measureCode] = DateTime.Now;
             else
               this.m_lastUpdateTimeByMeasureCode.Add(measureCode, DateTime.Now);
             if (this.m_shiftTotalByMeasureCode.ContainsKey(measureCode))
-              this.m_shiftTotalByMeasureCode[measureCode] = num;
+              this.m_shiftTotalByMeasureCode[measureCode] = shiftTotal;
             else
-              this.m_shiftTotalByMeasureCode.Add(measureCode, num);
+              this.m_shiftTotalByMeasureCode.Add(measureCode, shiftTotal);
           }
           measureValue = this.m_shiftTotalByMeasureCode[measureCode];
         }

@@ -30,12 +30,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             totalsByMeasureCode = new Dictionary<string, double>();
             try
             {
-                bool flag = true;
+                bool refreshDue = true;
                 lock (m_syncLock)
                 {
                     // MinValue from the constructor makes the first call refresh.
-                    flag = m_lastUpdateTime.AddSeconds(180.0) < DateTime.Now;
-                    if (flag)
+                    refreshDue = m_lastUpdateTime.AddSeconds(180.0) < DateTime.Now;
+                    if (refreshDue)
                     {
                         // With no current shift, the old totals are kept but the timestamp still
                         // advances, so the next refresh waits another 180 seconds.
