@@ -39,8 +39,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     {
                         // With no current shift, the old totals are kept but the timestamp still
                         // advances, so the next refresh waits another 180 seconds.
-                        if ((Shift)null != currentShift)
-                            m_bo.MoveData.GetTotalQuantityOfDumpsLoadedButNotDumpedByMe("--?--", (ArrayList)null, (ArrayList)null, currentShift.ShiftStartDateTime, DateTime.MaxValue, out m_shiftTotalByMeasureCode);
+                        if (null != currentShift)
+                            m_bo.MoveData.GetTotalQuantityOfDumpsLoadedButNotDumpedByMe("--?--", null, null, currentShift.ShiftStartDateTime, DateTime.MaxValue, out m_shiftTotalByMeasureCode);
                         m_lastUpdateTime = DateTime.Now;
                     }
                     // Returns a copy so callers cannot change the cache.

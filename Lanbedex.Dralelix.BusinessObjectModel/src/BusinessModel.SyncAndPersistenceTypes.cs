@@ -65,7 +65,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// </summary>
         public bool ProcessSyncRequest(BMSyncRequest request, out BMSyncResult result)
         {
-            result = (BMSyncResult)null;
+            result = null;
             try
             {
                 BusinessObjectId requestingBusinessObject = request.RequestingBusinessObject;
@@ -91,7 +91,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
         public bool ProcessSyncRequest(ClientId requestingClient, string equipmentCode, DateTime timeOfLastRequest, out BMSyncResult result)
         {
-            result = (BMSyncResult)null;
+            result = null;
             bool add = false;
             try
             {
@@ -133,9 +133,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             result = new BMSyncResult(DateTime.Now, shift);
             // Falls back to the most recently ended shift, so clients still receive shift events
             // between shifts.
-            if (this.CurrentShift == (Shift)null)
+            if (this.CurrentShift == null)
                 this.m_shiftRosterManager.GetLastEndedShift(DateTime.Now, this.CurrentShiftRosterCode, out shift);
-            if (shift != (Shift)null)
+            if (shift != null)
             {
                 List<ShiftStartBusinessEvent> forEventsStartingIn;
                 List<ShiftEndBusinessEvent> forEventsEndingIn;
@@ -145,7 +145,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 foreach (ShiftEndBusinessEvent shiftEndEvent in forEventsEndingIn)
                     result.AddShiftEndEvent(shiftEndEvent);
             }
-            IBusinessObjectEquipment boEquip = (IBusinessObjectEquipment)null;
+            IBusinessObjectEquipment boEquip = null;
             // An unknown equipment code leaves only the shift events in the result and returns
             // false.
             if (this.GetBusinessObject(equipCode, ref boEquip))
@@ -198,7 +198,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             notifications = new List<BusinessModelChangeNotification>();
             try
             {
-                IBusinessObject boOut = (IBusinessObject)null;
+                IBusinessObject boOut = null;
                 if (!this.GetBusinessObject(boType, tokenCode, ref boOut))
                     return;
                 (boOut as BusinessObject).GetHistoricChangeNotifications(startDateTime, endDateTime, requiredElements, out notifications);
@@ -255,7 +255,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             properties = new List<IBMProperty>();
             try
             {
-                List<IBMProperty> supportedProperties = (List<IBMProperty>)null;
+                List<IBMProperty> supportedProperties = null;
                 if (tokenType != BusinessObjectType.haulUnit)
                     return;
                 lock (this.m_equipmentBusinessObjects)

@@ -388,7 +388,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
           {
             // Alarms are raised only for local events less than five minutes old. Older or remote
             // events are logged without an alarm.
-            if (eventTime.AddMinutes((double)5) > DateTime.Now)
+            if (eventTime.AddMinutes(5) > DateTime.Now)
             {
               aep = m_parentBusinessModel.EventPacketFactory.Alarm.
                 CreateOperatorQualificationViolationAlarmEvent(this.Code,
@@ -417,7 +417,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
           {
             if (isLocalEvent)
             {
-              if (eventTime.AddMinutes((double)5) > DateTime.Now)
+              if (eventTime.AddMinutes(5) > DateTime.Now)
               {
                 aep = m_parentBusinessModel.EventPacketFactory.Alarm.
                   CreateOperatorQualificationViolationAlarmEvent(this.Code, 
@@ -585,7 +585,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
           // The rate is cumulative over the shift. Operating hours and dug mass from shift start
           // up to startDate are counted before sampling begins.
           oph = this.GetOperatingTime(shift.ShiftStartDateTime, startDate);
-          hoursOperating = ((double) oph.TotalSeconds / (double) 3600.0);
+          hoursOperating = (oph.TotalSeconds / 3600.0);
           cumDigMass = this.GetMeasure(
                           digRateMeasureCode,
                           shift.ShiftStartDateTime,
@@ -635,7 +635,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
           // One tick is added to the previous sample time so the boundary instant is not counted
           // in two consecutive intervals.
           oph = this.GetOperatingTime(prevOperatingMeasureStart.AddTicks(1), nextQueryTime);
-          hoursOperating += ((double) oph.TotalSeconds / (double) 3600.0);
+          hoursOperating += (oph.TotalSeconds / 3600.0);
           // With no operating time yet, the rate is 0 rather than a division by zero.
           if (hoursOperating == 0)
           {

@@ -40,7 +40,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
     public override void GetResult(ref CodeDescriptionPair result)
     {
       if (this.m_queryResult == null)
-        result = (CodeDescriptionPair) null;
+        result = null;
       else if (this.m_queryResult is CodeDescriptionPair)
       {
         result = this.m_queryResult as CodeDescriptionPair;

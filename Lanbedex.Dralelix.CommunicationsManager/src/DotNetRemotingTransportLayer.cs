@@ -381,7 +381,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					MMTrace.TraceInformation("Creating AsyncSockClient for the 1st time");
 				}
 			
-				m_Client = new AsyncSockClient((Control)null);
+				m_Client = new AsyncSockClient(null);
 				m_Client.RegisterSerializer(typeof(DralelixCommsPacketsFS));
 				m_Client.RegisterSerializer(typeof(BinSerial));
 				m_Client.RegisterSerializer(typeof(CSerial));

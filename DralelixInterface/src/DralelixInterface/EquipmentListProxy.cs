@@ -25,7 +25,7 @@ namespace DralelixInterface
         public unsafe void OnBusinessObjectAdded(IBusinessModel model, BusinessObjectType classification, IBusinessObjectReader businessObject)
         {
             // Only equipment is forwarded; other object types are ignored.
-            if ((int)classification == (int)BusinessObjectType.haulUnit)
+            if (classification == BusinessObjectType.haulUnit)
             {
                 // The pointer is read once, so the null check and the call use the same value.
                 DralelixEquipmentList* parent = this.m_pParent;

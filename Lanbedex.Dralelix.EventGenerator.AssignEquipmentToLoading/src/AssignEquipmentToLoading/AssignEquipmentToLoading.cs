@@ -105,7 +105,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
         private void AssignTruckToSurfaceMiner(EventPacket packetToGenerateFrom, ref EventPacketSet packetSet)
         {
             // Only position events drive surface miner assignment.
-            if ((int)packetToGenerateFrom.EventType.EventTypeCode == (int)EventTypeCode.RECORD_EQUIPMENT_POSITION)
+            if (packetToGenerateFrom.EventType.EventTypeCode == EventTypeCode.RECORD_EQUIPMENT_POSITION)
             {
                 // Events more than an hour old are ignored, so replayed or late data does not
                 // create assignments. An event stamped 09:00 is processed up to 09:59:59 local
@@ -335,7 +335,7 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignEquipmentToLoading
         {
             // Only status events drive loading unit assignment, and only a CYCLE/LOADING status
             // qualifies, which includes the status this generator emits for surface miners.
-            if ((int)packetToGenerateFrom.EventType.EventTypeCode == (int)EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT)
+            if (packetToGenerateFrom.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT)
             {
                 if (packetToGenerateFrom.EventTime.AddHours(1.0) > System.DateTime.Now)
                 {

@@ -16,7 +16,7 @@ namespace Lanbedex.Dralelix.EventProcessors.MeasureEvents {
         #region Private methods
 
         private bool ShouldProcessEvent(EventPacket eventPacket) {
-            if ((int)eventPacket.EventType.EventTypeCode == (int)EventTypeCode.RECORD_SET_MATERIAL_MOVEMENT_QUANTITY_ON_EQUIPMENT)
+            if (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_SET_MATERIAL_MOVEMENT_QUANTITY_ON_EQUIPMENT)
                 return true;
 
             return false;
