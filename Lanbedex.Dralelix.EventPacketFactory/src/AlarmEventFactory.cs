@@ -37,9 +37,9 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket result = null;
             try
             {
-                // Equipment-scoped alarm clear; the location-scoped clear uses 2825, so the token
-                // reference group and the code must change together.
-                const int eventType = 2817;
+                // Equipment-scoped alarm clear; the location-scoped clear has its own code, so the
+                // token reference group and the code must change together.
+                const int eventType = (int)EventTypeCode.ALARM_CLEAR_EQUIPMENT_ALARM;
                 DataElement[] dataElements = new DataElement[1];
                 dataElements[0] = new DataElement("ALARMID", alarmId);
 
@@ -72,7 +72,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             {
                 // Location-scoped alarm clear, sent with the "LOCATION" reference group so the
                 // token code is read as a location rather than equipment.
-                const int eventType = 2825;
+                const int eventType = (int)EventTypeCode.ALARM_CLEAR_LOCATION_ALARM;
                 DataElement[] dataElements = new DataElement[1];
                 dataElements[0] = new DataElement("ALARMID", alarmId);
 
@@ -107,7 +107,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket result = null;
             try
             {
-                const int eventTypeCode = 2818;
+                const int eventTypeCode = (int)EventTypeCode.ALARM_EQUIPMENT_MATERIAL_ZONE;
                 DataElement[] dataElements = new DataElement[4];
                 dataElements[0] = new DataElement("ZONE", zone);
                 dataElements[1] = new DataElement("MATERIAL", equipmentMaterial);
@@ -146,7 +146,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket result = null;
             try
             {
-                const int eventTypeCode = 2824;
+                const int eventTypeCode = (int)EventTypeCode.ALARM_STOCKPILE_LEVEL_VIOLATION;
                 DataElement[] dataElements = new DataElement[3];
                 // Min, max and current levels are passed through as given; no check is made that
                 // current lies outside min to max, or that min is not above max.
@@ -183,7 +183,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket result = null;
             try
             {
-                const int eventTypeCode = 2821;
+                const int eventTypeCode = (int)EventTypeCode.ALARM_EQUIPMENT_DESTINATION_ZONE;
                 DataElement[] dataElements = new DataElement[4];
                 dataElements[0] = new DataElement("ZONE", zone);
                 dataElements[1] = new DataElement("DESTINATION", equipmentDestn);
@@ -219,7 +219,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket result = null;
             try
             {
-                const int eventTypeCode = 2822;
+                const int eventTypeCode = (int)EventTypeCode.ALARM_EQUIPMENT_EXCLUSION_ZONE;
                 DataElement[] dataElements = new DataElement[3];
                 dataElements[0] = new DataElement("ZONE", zone);
                 dataElements[1] = new DataElement("SOURCEEVENTID", (double)sourceEventKey);
@@ -254,7 +254,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket result = null;
             try
             {
-                const int eventTypeCode = 2820;
+                const int eventTypeCode = (int)EventTypeCode.ALARM_EQUIPMENT_MISSED_DUMP_EVENT;
                 DataElement[] dataElements = new DataElement[4];
                 dataElements[0] = new DataElement("ZONE", zone);
                 dataElements[1] = new DataElement("DESTINATION", dumpLocation);
@@ -291,7 +291,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket result = null;
             try
             {
-                const int eventTypeCode = 2819;
+                const int eventTypeCode = (int)EventTypeCode.ALARM_EQUIPMENT_NO_PRIMARY_OPERATOR;
                 DataElement[] dataElements = new DataElement[2];
                 dataElements[0] = new DataElement("SOURCEEVENTID", (double)sourceEventKey);
                 dataElements[1] = new DataElement("ALARMID", alarmId);
@@ -334,7 +334,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             EventPacket result = null;
             try
             {
-                const int eventTypeCode = 2823;
+                const int eventTypeCode = (int)EventTypeCode.ALARM_OPERATOR_QUALIFICATION_VIOLATION;
                 DataElement[] dataElements = new DataElement[4];
                 dataElements[0] = new DataElement("SOURCEEVENTID", (double)sourceEventKey);
                 dataElements[1] = new DataElement("ALARMID", alarmId);

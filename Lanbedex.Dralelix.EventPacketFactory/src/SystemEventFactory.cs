@@ -71,7 +71,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 // Shift events have no position, so null is passed as the reading. The roster
                 // character, turned into a string, serves as the token code; for example 'A' gives
                 // the token "A".
-                const int eventType = 2561;
+                const int eventType = (int)EventTypeCode.SHIFT_START;
                 DataElement[] dataElements = new DataElement[3];
                 dataElements[0] = new DataElement("SHIFTNUMBER", shiftNumber);
                 // The roster is stored as a char element here, while the token code uses its
@@ -105,7 +105,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 // The shift end event has no CREW element, unlike the shift start event.
-                const int eventType = 2562;
+                const int eventType = (int)EventTypeCode.SHIFT_END;
                 DataElement[] dataElements = new DataElement[2];
                 dataElements[0] = new DataElement("SHIFTNUMBER", shiftNumber);
                 dataElements[1] = new DataElement("SHIFTROSTER", rosterCode);
@@ -138,7 +138,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 // The unit is stored as the enum name, so renaming a DistanceMeasures member
                 // changes the stored text. The source location is both the token and the LOCATION
                 // element.
-                const int eventType = 2563;
+                const int eventType = (int)EventTypeCode.SYSTEM_CALIBRATE_HAUL_DISTANCE;
                 DataElement[] dataElements = new DataElement[4];
                 dataElements[0] = new DataElement("LOCATION", sourceLocation);
                 dataElements[1] = new DataElement("DESTINATION", destnLocation);

@@ -111,15 +111,15 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
                 return;
             }
 
-            // 1034 starts a load cycle and 1035 ends one. Any other code is ignored.
-            if ((int)packetToGenerateFrom.EventType.EventTypeCode == 1034)
+            // A continuous loading cycle start or end is handled; any other code is ignored.
+            if (packetToGenerateFrom.EventType.EventTypeCode == EventTypeCode.RECORD_START_CONTINUOUS_LOADING_CYCLE)
             {
                GenerateStartLoadCycleEvents(packetToGenerateFrom, ref generatedEvents);
                 
                 return;
             }
             
-            if ((int)packetToGenerateFrom.EventType.EventTypeCode == 1035)
+            if (packetToGenerateFrom.EventType.EventTypeCode == EventTypeCode.RECORD_END_CONTINUOUS_LOADING_CYCLE)
             {
                 GenerateEndLoadCycleEvents(packetToGenerateFrom, ref generatedEvents);                
             }
@@ -335,9 +335,9 @@ namespace Lanbedex.Dralelix.EventGenerator.AssignLoadingLocation
         /// <param name="GeneratedEvents"></param>
         private void GenerateFixedLoaderEvents(EventPacket packetToGenerateFrom, ref EventPacketSet generatedEvents)
         {
-            // 1025 is the status-change packet. Only CYCLE-class statuses listed in DigStates
-            // trigger an allocation.
-            if ((int)packetToGenerateFrom.EventType.EventTypeCode == 1025)
+            // Only an exclusive status change is looked at, and only CYCLE-class statuses listed
+            // in DigStates trigger an allocation.
+            if (packetToGenerateFrom.EventType.EventTypeCode == EventTypeCode.RECORD_EXCLUSIVE_STATUS_AGAINST_EQUIPMENT)
             {
                 // This is the same one-hour freshness rule as for surface miners, written the
                 // other way round. An event exactly one hour old is dropped by both paths.
