@@ -148,7 +148,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
                 m_pulseTimer = new System.Threading.Timer(OnPulse);
                 // The pulse runs in every kind of model: first at once, then every 10 seconds.
-                m_pulseTimer.Change(0, 10000);
+                m_pulseTimer.Change(0, PULSETIMERINTERVAL);
             }
             catch (Exception ex)
             {

@@ -44,21 +44,21 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // stays 1.0.
             switch(transactionObject)
             {
-                case 0: transactionCheckObject = null;
+                case GenerateMeasureRule.GENMEAS_NOTRANSACTIONOBJECT: transactionCheckObject = null;
                     break;
 
-                case 1: GetAssignedLocation(eventTime, ref location);
+                case GenerateMeasureRule.GENMEAS_SOURCE: GetAssignedLocation(eventTime, ref location);
                     transactionCheckObject = location as IBusinessObject;
                     break;
 
-                case 3: if (!(this is BusinessObjectEquipment))
+                case GenerateMeasureRule.GENMEAS_EQUIPMENT: if (!(this is BusinessObjectEquipment))
                     {
                         break;
                     }
                     transactionCheckObject = this as IBusinessObject;
                     break;
 
-                case 4: if (!(this is BusinessObjectEquipment))
+                case GenerateMeasureRule.GENMEAS_PRIMARYEQUIPMENT: if (!(this is BusinessObjectEquipment))
                     {
                         break;
                     }
@@ -71,7 +71,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     }
                     break;
 
-                case 2:
+                case GenerateMeasureRule.GENMEAS_DESTN:
 
                 default: transactionCheckObject = null;
                     break;

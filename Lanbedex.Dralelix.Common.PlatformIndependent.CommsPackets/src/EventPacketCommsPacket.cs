@@ -34,25 +34,25 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
         public EventPacketCommsPacket(EventPacket eventPacket, int targetCommsVersion)
         {
             m_data = new object[11];
-            m_data[0] = new ClientIdCommsPacket(eventPacket.ClientId, targetCommsVersion);
-            m_data[1] = eventPacket.PrimaryToken;
-            m_data[2] = eventPacket.PrimaryTokenReferenceGroup;
-            m_data[3] = eventPacket.ReferenceDataVersion;
-            m_data[4] = new EventTypeCommsPacket(eventPacket.EventType, targetCommsVersion);
-            m_data[5] = eventPacket.EventSource;
-            m_data[6] = new EventPacketKeyCommsPacket(eventPacket.Key, targetCommsVersion);
-            m_data[7] = eventPacket.HasBeenDeleted;
-            m_data[8] = new PositionReadingCommsPacket(eventPacket.PositionReading, targetCommsVersion);
+            m_data[INDEX_CLIENTID] = new ClientIdCommsPacket(eventPacket.ClientId, targetCommsVersion);
+            m_data[INDEX_PRIMARYTOKEN] = eventPacket.PrimaryToken;
+            m_data[INDEX_PRIMARYTOKENREFERENCEGROUP] = eventPacket.PrimaryTokenReferenceGroup;
+            m_data[INDEX_REFERENCEDATAVERSION] = eventPacket.ReferenceDataVersion;
+            m_data[INDEX_EVENTTYPE] = new EventTypeCommsPacket(eventPacket.EventType, targetCommsVersion);
+            m_data[INDEX_EVENTSOURCE] = eventPacket.EventSource;
+            m_data[INDEX_KEY] = new EventPacketKeyCommsPacket(eventPacket.Key, targetCommsVersion);
+            m_data[INDEX_HASBEENDELETED] = eventPacket.HasBeenDeleted;
+            m_data[INDEX_POSITIONREADING] = new PositionReadingCommsPacket(eventPacket.PositionReading, targetCommsVersion);
 			m_data[INDEX_EDITTIMESTAMP] = eventPacket.EditTimestamp;
 
             if (eventPacket.DataElement == null)
             {
-                m_data[9] = null;
+                m_data[INDEX_DATAELEMENTS] = null;
             }
             else
             {
                 DataElementCommsPacket[] dataElements = new DataElementCommsPacket[eventPacket.DataElement.Length];
-                m_data[9] = dataElements;
+                m_data[INDEX_DATAELEMENTS] = dataElements;
                 for (int index = 0; index < eventPacket.DataElement.Length; index++)
                 {
                     dataElements[index] = new DataElementCommsPacket(eventPacket.DataElement[index], targetCommsVersion);
@@ -68,10 +68,10 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
         ///    
         public EventPacket CreateEventPacket(int sourceCommsVersion)
         {
-            ClientIdCommsPacket clientIdCommsPacket = m_data[0] as ClientIdCommsPacket;
-            EventTypeCommsPacket eventTypeCommsPacket = m_data[4] as EventTypeCommsPacket;
-            EventPacketKeyCommsPacket eventPacketKeyCommsPacket = m_data[6] as EventPacketKeyCommsPacket;
-            PositionReadingCommsPacket positionReadingCommsPacket = m_data[8] as PositionReadingCommsPacket;
+            ClientIdCommsPacket clientIdCommsPacket = m_data[INDEX_CLIENTID] as ClientIdCommsPacket;
+            EventTypeCommsPacket eventTypeCommsPacket = m_data[INDEX_EVENTTYPE] as EventTypeCommsPacket;
+            EventPacketKeyCommsPacket eventPacketKeyCommsPacket = m_data[INDEX_KEY] as EventPacketKeyCommsPacket;
+            PositionReadingCommsPacket positionReadingCommsPacket = m_data[INDEX_POSITIONREADING] as PositionReadingCommsPacket;
 
 
 

@@ -58,13 +58,13 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
             // system, cumulative distance.
             m_data = new object[6];
 
-            m_data[0] = pr.XPosition;
-            m_data[1] = pr.YPosition;
-            m_data[2] = pr.ZPosition;
-            m_data[3] = pr.VisibleSatellites;
+            m_data[INDEX_XPOSITION] = pr.XPosition;
+            m_data[INDEX_YPOSITION] = pr.YPosition;
+            m_data[INDEX_ZPOSITION] = pr.ZPosition;
+            m_data[INDEX_VISIBLESATELLITES] = pr.VisibleSatellites;
             // Position system must be a string, as the receiver casts slot 4 to string.
-            m_data[4] = pr.PositionSystem;
-            m_data[5] = pr.CumulativeDistance;
+            m_data[INDEX_POSITIONSYSTEM] = pr.PositionSystem;
+            m_data[INDEX_CUMULATIVEDISTANCE] = pr.CumulativeDistance;
         }
 
         /// <summary>
@@ -78,8 +78,8 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
             // Only the six packed fields travel; the four zero arguments and the false flag are
             // fixed values on every rebuilt reading.
             Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects.PositionReading pr =
-                new Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects.PositionReading((double)m_data[0],
-                (double)m_data[1], (double)m_data[2], (int)m_data[3], (string)m_data[4], 0, 0, 0, 0, (double)m_data[5], false);
+                new Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects.PositionReading((double)m_data[INDEX_XPOSITION],
+                (double)m_data[INDEX_YPOSITION], (double)m_data[INDEX_ZPOSITION], (int)m_data[INDEX_VISIBLESATELLITES], (string)m_data[INDEX_POSITIONSYSTEM], 0, 0, 0, 0, (double)m_data[INDEX_CUMULATIVEDISTANCE], false);
             return pr;
         }
     }//class PositionReadingCommsPacket

@@ -291,7 +291,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 object val = null;
                 // Type code 3 selects AttributeValueDateTime. Conversion errors are caught below
                 // and give false.
-                if (GetValue(businessModelModule, attributeName, 3, out val))
+                if (GetValue(businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_DATETIME, out val))
                 {
                     dateValue = Convert.ToDateTime(val);
                     return true;
@@ -318,7 +318,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             try
             {
                 object val = null;
-                if (GetValue(businessModelModule, attributeName, 0, out val))
+                if (GetValue(businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_TEXT, out val))
                 {
                     // A DBNull cell gives an empty string here and still returns true.
                     textValue = val.ToString();
@@ -346,7 +346,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             try
             {
                 object val = null;
-                if (GetValue(businessModelModule, attributeName, 1, out val))
+                if (GetValue(businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_NUMERIC, out val))
                 {
                     numericValue = Convert.ToDouble(val);
                     return true;
@@ -372,7 +372,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             try
             {
                 object val = null;
-                if (GetValue(businessModelModule, attributeName, 2, out val))
+                if (GetValue(businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_BOOLEAN, out val))
                 {
                     // Convert.ToBoolean throws on DBNull, and the catch turns that into false.
                     booleanValue = Convert.ToBoolean(val);
@@ -399,7 +399,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             try
             {
                 object val = null;
-                if (GetValue(businessModelModule, attributeName, 4, out val))
+                if (GetValue(businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_LIST, out val))
                 {
                     // Returns false, with a null list, when no items are stored or when the stored
                     // element type is not string, because the as cast then gives null.
@@ -426,7 +426,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             {
                 // Errors while writing are only logged, never rethrown, so a caller cannot tell
                 // whether the value was stored.
-                SetValue(businessModelModule, attributeName, 3, (object)dateValue);
+                SetValue(businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_DATETIME, (object)dateValue);
             }
             catch (Exception ex)
             {
@@ -444,7 +444,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
         {
             try
             {
-                SetValue(businessModelModule, attributeName, 0, (object)textValue);
+                SetValue(businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_TEXT, (object)textValue);
             }
             catch (Exception ex)
             {
@@ -462,7 +462,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
         {
             try
             {
-                SetValue(businessModelModule, attributeName, 1, (object)numericValue);
+                SetValue(businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_NUMERIC, (object)numericValue);
             }
             catch (Exception ex)
             {
@@ -480,7 +480,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
         {
             try
             {
-                SetValue(businessModelModule, attributeName, 2, (object)booleanValue);
+                SetValue(businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_BOOLEAN, (object)booleanValue);
             }
             catch (Exception ex)
             {
@@ -500,7 +500,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             {
                 // An empty or null list still creates the main row for the attribute. A null list
                 // then throws inside SetListValues, and that error is logged here.
-                SetValue(businessModelModule, attributeName, 4, (object)arrayOfStringValues);
+                SetValue(businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_LIST, (object)arrayOfStringValues);
             }
             catch (Exception ex)
             {
@@ -530,7 +530,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 object val = null;
                 // This goes through the equipment reader, which falls back to the module-wide
                 // value when this equipment has no override.
-                if (GetValue(equipmentCode,businessModelModule, attributeName, 3, out val))
+                if (GetValue(equipmentCode,businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_DATETIME, out val))
                 {
                     dateValue = Convert.ToDateTime(val);
                     return true;
@@ -556,7 +556,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             try
             {
                 object val = null;
-                if (GetValue(equipmentCode, businessModelModule, attributeName, 0, out val))
+                if (GetValue(equipmentCode, businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_TEXT, out val))
                 {
                     textValue = val.ToString();
                     return true;
@@ -582,7 +582,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             try
             {
                 object val = null;
-                if (GetValue(equipmentCode, businessModelModule, attributeName, 1, out val))
+                if (GetValue(equipmentCode, businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_NUMERIC, out val))
                 {
                     numericValue = Convert.ToDouble(val);
                     return true;
@@ -608,7 +608,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             try
             {
                 object val = null;
-                if (GetValue(equipmentCode, businessModelModule, attributeName, 2, out val))
+                if (GetValue(equipmentCode, businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_BOOLEAN, out val))
                 {
                     booleanValue = Convert.ToBoolean(val);
                     return true;
@@ -634,7 +634,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             try
             {
                 object val = null;
-                if (GetValue(equipmentCode, businessModelModule, attributeName, 4, out val))
+                if (GetValue(equipmentCode, businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_LIST, out val))
                 {
                     // Because of the fallback, this list may be the module-wide list when the
                     // equipment has no row of its own.
@@ -661,7 +661,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             {
                 // Writing an equipment value also seeds the module-wide default when there is none
                 // yet.
-                SetValue(equipmentCode, businessModelModule, attributeName, 3, (object)dateValue);
+                SetValue(equipmentCode, businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_DATETIME, (object)dateValue);
             }
             catch (Exception ex)
             {
@@ -679,7 +679,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
         {
             try
             {
-                SetValue(equipmentCode,businessModelModule, attributeName, 0, (object)textValue);
+                SetValue(equipmentCode,businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_TEXT, (object)textValue);
             }
             catch (Exception ex)
             {
@@ -697,7 +697,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
         {
             try
             {
-                SetValue(equipmentCode, businessModelModule, attributeName, 1, (object)numericValue);
+                SetValue(equipmentCode, businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_NUMERIC, (object)numericValue);
             }
             catch (Exception ex)
             {
@@ -715,7 +715,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
         {
             try
             {
-                SetValue(equipmentCode, businessModelModule, attributeName, 2, (object)booleanValue);
+                SetValue(equipmentCode, businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_BOOLEAN, (object)booleanValue);
             }
             catch (Exception ex)
             {
@@ -735,7 +735,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             {
                 // Items go to the equipment list table. The module-wide list is seeded only when
                 // no module-wide row exists.
-                SetValue(equipmentCode, businessModelModule, attributeName, 4, (object)arrayOfStringValues);
+                SetValue(equipmentCode, businessModelModule, attributeName, BusinessModelSettingsConstants.DataType.DATATYPE_LIST, (object)arrayOfStringValues);
             }
             catch (Exception ex)
             {
@@ -765,16 +765,16 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             string retFieldName = "AttributeValueText";
             switch (dataType)
             {
-                case 0:
+                case BusinessModelSettingsConstants.DataType.DATATYPE_TEXT:
                     retFieldName = "AttributeValueText";
                     break;
-                case 1:
+                case BusinessModelSettingsConstants.DataType.DATATYPE_NUMERIC:
                     retFieldName = "AttributeValueNumeric";
                     break;
-                case 3:
+                case BusinessModelSettingsConstants.DataType.DATATYPE_DATETIME:
                     retFieldName = "AttributeValueDateTime";
                     break;
-                case 2:
+                case BusinessModelSettingsConstants.DataType.DATATYPE_BOOLEAN:
                     retFieldName = "AttributeValueBoolean";
                     break;
                 default:
@@ -802,7 +802,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 // For a list, the main row only marks that the attribute exists. The items
                 // themselves are in RD_BMSETTINGS_ATTRIBUTEVALUE_LIST, and when that table has no
                 // rows for the attribute, value stays null.
-                if (dataType == 4)
+                if (dataType == BusinessModelSettingsConstants.DataType.DATATYPE_LIST)
                 {
                     //Get the AttributeValues from BMSETTINGS_ATTRIBUTEVALUE_LIST
                     IList list = null;
@@ -847,7 +847,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                     // The equipment row exists, but for a list its items come only from the
                     // equipment list table. Missing items there give a null list, with no fallback
                     // to the module-wide list.
-                    if (dataType == 4)
+                    if (dataType == BusinessModelSettingsConstants.DataType.DATATYPE_LIST)
                     {
                         //Get the AttributeValues from BMSETTINGS_EQUIPMENTATTRIBUTEVALUE_LIST
                         IList list = null;
@@ -887,19 +887,19 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 newRow["AttributeDataType"] = dataType;
                 // A list row carries no scalar value. Its items are written to the list table
                 // below.
-                if(dataType != 4)
+                if(dataType != BusinessModelSettingsConstants.DataType.DATATYPE_LIST)
                 newRow[GetValueFieldNameFromDataType(dataType)] = value;
                 table.Rows.Add(newRow);
             }
             else
             {
-                if (dataType != 4)
+                if (dataType != BusinessModelSettingsConstants.DataType.DATATYPE_LIST)
                     rows[0][GetValueFieldNameFromDataType(dataType)] = value;
             }
 
             // The list items are rewritten on every list write, whether the row was just created
             // or already existed.
-            if (dataType == 4)
+            if (dataType == BusinessModelSettingsConstants.DataType.DATATYPE_LIST)
             {
                 //Set the AttributeValues from BMSETTINGS_ATTRIBUTEVALUE_LIST
                 SetListValues(businessModelModule, attributeName, (IList)value);
@@ -925,20 +925,20 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 row.Delete();
             }
             //Once all rows that match the select statement are deleted, can add the new list-items to the table.
-            int attrDataType = 0; //String.
+            int attrDataType = BusinessModelSettingsConstants.DataType.DATATYPE_TEXT;
             // The item type code comes from the runtime list type. Any list other than double,
             // bool or DateTime is stored as text, type code 0.
             if (value is List<double>)
             {
-                attrDataType = 1;
+                attrDataType = BusinessModelSettingsConstants.DataType.DATATYPE_NUMERIC;
             }
             else if (value is List<bool>)
             {
-                attrDataType = 2;
+                attrDataType = BusinessModelSettingsConstants.DataType.DATATYPE_BOOLEAN;
             }
             else if (value is List<DateTime>)
             {
-                attrDataType = 3;
+                attrDataType = BusinessModelSettingsConstants.DataType.DATATYPE_DATETIME;
             }
 
             DataRow newRow = null;
@@ -974,18 +974,18 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 row.Delete();
             }
             //Once all rows that match the select statement are deleted, can add the new list-items to the table.
-            int attrDataType = 0; //String.
+            int attrDataType = BusinessModelSettingsConstants.DataType.DATATYPE_TEXT;
             if (value is List<double>)
             {
-                attrDataType = 1;
+                attrDataType = BusinessModelSettingsConstants.DataType.DATATYPE_NUMERIC;
             }
             else if (value is List<bool>)
             {
-                attrDataType = 2;
+                attrDataType = BusinessModelSettingsConstants.DataType.DATATYPE_BOOLEAN;
             }
             else if (value is List<DateTime>)
             {
-                attrDataType = 3;
+                attrDataType = BusinessModelSettingsConstants.DataType.DATATYPE_DATETIME;
             }
 
             DataRow newRow = null;
@@ -1022,19 +1022,19 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             // If the stored type code is none of 0 to 3, value is still null at this point and Add
             // throws. The public getter's catch logs this and returns false.
             int attrDataType = Convert.ToInt32(rows[0]["AttributeDataType"]);
-            if (attrDataType == 0)
+            if (attrDataType == BusinessModelSettingsConstants.DataType.DATATYPE_TEXT)
             {
                 value = new List<String>();
             }
-            else if (attrDataType == 1)
+            else if (attrDataType == BusinessModelSettingsConstants.DataType.DATATYPE_NUMERIC)
             {
                 value = new List<double>();
             }
-            else if (attrDataType == 2)
+            else if (attrDataType == BusinessModelSettingsConstants.DataType.DATATYPE_BOOLEAN)
             {
                 value = new List<bool>();
             }
-            else if (attrDataType == 3)
+            else if (attrDataType == BusinessModelSettingsConstants.DataType.DATATYPE_DATETIME)
             {
                 value = new List<DateTime>();
             }
@@ -1062,19 +1062,19 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
             DataRow[] rows = table.Select(queryString);
             if (rows.GetLength(0) == 0) return; //To return if never even gotten attributes for this. Gets default then.
             int attrDataType = Convert.ToInt32(rows[0]["AttributeDataType"]);
-            if (attrDataType == 0)
+            if (attrDataType == BusinessModelSettingsConstants.DataType.DATATYPE_TEXT)
             {
                 value = new List<String>();
             }
-            else if (attrDataType == 1)
+            else if (attrDataType == BusinessModelSettingsConstants.DataType.DATATYPE_NUMERIC)
             {
                 value = new List<double>();
             }
-            else if (attrDataType == 2)
+            else if (attrDataType == BusinessModelSettingsConstants.DataType.DATATYPE_BOOLEAN)
             {
                 value = new List<bool>();
             }
-            else if (attrDataType == 3)
+            else if (attrDataType == BusinessModelSettingsConstants.DataType.DATATYPE_DATETIME)
             {
                 value = new List<DateTime>();
             }
@@ -1114,17 +1114,17 @@ namespace Lanbedex.Dralelix.ReferenceGroup.BusinessModelSettings
                 newRow["ModuleName"] = businessModelModule;
                 newRow["EquipmentCode"] = equipmentCode;
                 newRow["AttributeDataType"] = dataType;
-                if (dataType != 4)
+                if (dataType != BusinessModelSettingsConstants.DataType.DATATYPE_LIST)
                   newRow[GetValueFieldNameFromDataType(dataType)] = value;
                 table.Rows.Add(newRow);
             }
             else
             {
-                if (dataType != 4)
+                if (dataType != BusinessModelSettingsConstants.DataType.DATATYPE_LIST)
                   rows[0][GetValueFieldNameFromDataType(dataType)] = value;
             }
 
-            if (dataType == 4)
+            if (dataType == BusinessModelSettingsConstants.DataType.DATATYPE_LIST)
             {
                 //Set the AttributeValues from BMSETTINGS_EQUIPMENTATTRIBUTEVALUE_LIST
                 SetListValues(equipmentCode, businessModelModule, attributeName, (IList)value);
