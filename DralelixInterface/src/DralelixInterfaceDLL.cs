@@ -47,7 +47,7 @@ namespace DralelixInterface
     // One equipment of a list: its business object (as a GCHandle) and its managed partners.
     internal unsafe struct DralelixEquipment
     {
-        public void* m_pBusinessPerson;     // GCHandle of the IBusinessObjectReader
+        public void* m_pBusinessObject;     // GCHandle of the IBusinessObjectReader
         public IntPtr m_data;               // gcroot<EquipmentData>
         public IntPtr m_proxy;              // gcroot<DralelixEquipmentProxy>
         public _RTL_CRITICAL_SECTION* m_pCriticalSection;
@@ -55,7 +55,7 @@ namespace DralelixInterface
 
         public IBusinessObjectReader BusinessObject
         {
-            get { return (IBusinessObjectReader)GCHandle.FromIntPtr(new IntPtr(m_pBusinessPerson)).Target; }
+            get { return (IBusinessObjectReader)GCHandle.FromIntPtr(new IntPtr(m_pBusinessObject)).Target; }
         }
 
         // flags: 1 property-sheet definition, 2 properties, 4 a property-sheet row value, 16 all
@@ -252,7 +252,7 @@ namespace DralelixInterface
         }
 
         // Adds an equipment the business model holds to a list and tells the host.
-        public static void ni(DralelixEquipmentList* pList, IBusinessObjectReader businessObject)
+        public static void AddEquipment(DralelixEquipmentList* pList, IBusinessObjectReader businessObject)
         {
             lock (Target(pList->m_proxy))
             {
@@ -265,7 +265,7 @@ namespace DralelixInterface
                 }
                 DralelixEquipment* pEquipment = (DralelixEquipment*)@new(sizeof(DralelixEquipment));
                 pEquipment->m_pList = pList;
-                pEquipment->m_pBusinessPerson = GCHandle.ToIntPtr(GCHandle.Alloc(businessObject)).ToPointer();
+                pEquipment->m_pBusinessObject = GCHandle.ToIntPtr(GCHandle.Alloc(businessObject)).ToPointer();
                 pEquipment->m_proxy = GcRoot(new DralelixEquipmentProxy(pEquipment));
                 pEquipment->m_data = GcRoot(new EquipmentData(pEquipment, true));
                 pList->m_equipment.push_back(pEquipment);
@@ -279,7 +279,7 @@ namespace DralelixInterface
             FreeGcRoot(pEquipment->m_data);
             ((DralelixEquipmentProxy)Target(pEquipment->m_proxy)).Dispose();
             FreeGcRoot(pEquipment->m_proxy);
-            GcHandleWrapper.ReleaseHandle((GcHandleWrapper*)&pEquipment->m_pBusinessPerson);
+            GcHandleWrapper.ReleaseHandle((GcHandleWrapper*)&pEquipment->m_pBusinessObject);
             delete(pEquipment);
         }
     }

@@ -439,9 +439,9 @@ namespace DralelixInterface
             m_bLiveData = bLive;
             m_bNotify = false;
             m_bmPropSheet = null;
-            // m_pBusinessPerson holds a GCHandle as an integer. The handle must still be allocated
+            // m_pBusinessObject holds a GCHandle as an integer. The handle must still be allocated
             // here, because FromIntPtr turns it back into the business object.
-            m_businessObject = (IBusinessObjectReader)GCHandle.FromIntPtr(new IntPtr(pEquipment->m_pBusinessPerson)).Target;
+            m_businessObject = (IBusinessObjectReader)GCHandle.FromIntPtr(new IntPtr(pEquipment->m_pBusinessObject)).Target;
             m_notificationList = null;
             m_pPropertyMap = new Dictionary<string, AttributeValues>();
             // One value history for each property the business object supports.

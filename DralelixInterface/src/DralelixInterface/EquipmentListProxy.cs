@@ -31,7 +31,7 @@ namespace DralelixInterface
                 DralelixEquipmentList* parent = this.m_pParent;
                 if (parent != null)
                 {
-                    Module1.ni(parent, businessObject);
+                    Module1.AddEquipment(parent, businessObject);
                 }
             }
         }
