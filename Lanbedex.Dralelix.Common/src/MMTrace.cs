@@ -607,11 +607,7 @@ namespace Lanbedex.Dralelix.Common
       {
         // Settings load lazily on the first read or write. The file watcher clears
         // m_configFileRead, so the next access reloads them.
-        if (!m_configFileRead)
-        {
-          ApplyTracingSettings();
-          m_configFileRead = true;
-        }
+        EnsureTraceSettingsRead();
 
         return m_applicationTracing;
       }
@@ -619,11 +615,7 @@ namespace Lanbedex.Dralelix.Common
       {
         // The file is read before the new value is stored, so the save below writes the current
         // machine-wide values for all other settings.
-        if (!m_configFileRead)
-        {
-          ApplyTracingSettings();
-          m_configFileRead = true;
-        }
+        EnsureTraceSettingsRead();
 
         m_applicationTracing = value;
         SaveTraceSettings();
@@ -634,21 +626,13 @@ namespace Lanbedex.Dralelix.Common
     {
       get
       {
-        if (!m_configFileRead)
-        {
-          ApplyTracingSettings();
-          m_configFileRead = true;
-        }
+        EnsureTraceSettingsRead();
 
         return m_remoteClientTracing;
       }
       set
       {
-        if (!m_configFileRead)
-        {
-          ApplyTracingSettings();
-          m_configFileRead = true;
-        }
+        EnsureTraceSettingsRead();
 
         m_remoteClientTracing = value;
         SaveTraceSettings();
