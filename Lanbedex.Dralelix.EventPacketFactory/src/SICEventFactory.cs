@@ -97,8 +97,8 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 // the SIC_RECORD_TASK_WORKPLAN case in GetRequiredDataElements.
                 int eventType = (int)EventTypeCode.SIC_RECORD_TASK_WORKPLAN;
                 DataElement[] dataElementArray = new DataElement[3];
-                // The task id goes into a float data element, so the long is converted to single
-                // precision. For example, 16777217 is stored as 16777216.
+                // The task id goes into a numeric data element, which holds a double, so the long
+                // is converted to double precision.
                 dataElementArray[0] = new DataElement("SICTaskID", (double)taskId);
                 dataElementArray[1] = new DataElement("SHIFTKEY", shiftKey);
                 dataElementArray[2] = new DataElement("SICPlanValue", planValue);
@@ -170,7 +170,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                 DataElement[] dataElementArray = new DataElement[4];
                 dataElementArray[0] = new DataElement("SICTaskID", (double)taskId);
                 dataElementArray[1] = new DataElement("SHIFTKEY", shiftKey);
-                // The interval id is also sent as a float, like the task id.
+                // The interval id is also sent as a double, like the task id.
                 dataElementArray[2] = new DataElement("SICIntervalID", (double)intervalId);
                 // The plan value is passed as a double without conversion, unlike the ids.
                 dataElementArray[3] = new DataElement("SICPlanValue", planValue);
