@@ -9,8 +9,8 @@ using Lanbedex.Dralelix.EventProcessors.Interfaces;
 namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
 {
     /// <summary>
-    /// Handles ordinary status and cycle-change events for the three PIT_ families, mapping each
-    /// family to the business object kind whose token the packet carries.
+    /// Handles non-exclusive status record and remove events for equipment, locations and persons,
+    /// mapping each to the business object kind whose token the packet carries.
     /// </summary>
     class EPNonExclusiveStatusEvents : EPAbstractBaseClass
     {
@@ -148,7 +148,8 @@ namespace Lanbedex.Dralelix.EventProcessor.StatusEvents
                 eventPacket.GetDataElementValue("STATUS", ref statusName);
                 eventPacket.GetDataElementValue("STATUSCLASS", ref statusClass);
 
-                // Only the *_STATUS codes mark a cycle start; the *_CYCLECHANGE codes pass false.
+                // The RECORD_* codes set the status and pass true; the REMOVE_* codes clear it and
+                // pass false.
                 bool cycleStart = ((eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_EQUIPMENT) ||
                     (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_PERSON) ||
                     (eventPacket.EventType.EventTypeCode == EventTypeCode.RECORD_NONEXCLUSIVE_STATUS_AGAINST_LOCATION));
