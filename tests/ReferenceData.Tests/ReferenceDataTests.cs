@@ -327,6 +327,25 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
     }
 
     [Fact]
+    public void ALocalisedMenuImageComesBackThroughExportAndImportWhenTheMenuNameHoldsAnUnderscore()
+    {
+        IMainMenuItemReferenceGroup menus = NewGroup<IMainMenuItemReferenceGroup>("MainMenuGroup", "MainMenuGroup");
+        IMainMenu menu = menus.CreateNewMainMenu("Truck_Menu");
+        menu.DefaultMenuDisplayName = "Truck Menu";
+        IMainMenuItem item = menu.CreateNewMenuItem(1);
+        item.DefaultDisplayText = "Dump";
+        item.SetLocalisedDisplayImage("en-AU", new Bitmap(4, 2));
+        menu.AddMenuItem(item);
+        Assert.True(menus.StoreMainMenuObject(menu));
+        Assert.True(RoundTrip<IMainMenuItemReferenceGroup>(menus).GetMainMenuObject("Truck_Menu", out menu));
+        SortedList<long, IMainMenuItem> items;
+        menu.GetAllMenuItems(out items);
+        Bitmap localised;
+        items[1].GetLocalisedDisplayImage("en-AU", out localised);
+        Assert.Equal(4, localised.Width);
+    }
+
+    [Fact]
     public void AnUpdateWithinASecondKeepsTheChecksumThroughExportAndImport()
     {
         IReferenceGroup measures = RoundTrip<IReferenceGroup>(Group<IReferenceGroup>(db.Seeded, "GenerateMeasuresDefinitionGroup"));

@@ -865,11 +865,13 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
                     if (param.Type == MENU_ITEM_LOCAL_TYPE)
                     {
                         // Split the parameter identifier;
+                        // The last two parts are the display sequence and locale; the menu
+                        // name before them may hold underscores.
                         string[] splitItems = param.Identifier.Split('_');
                         
-                        searchCritieria = "MenuName = '" + splitItems[0] + "'"
-                           + " and DisplaySequence = '" + splitItems[1] + "'"
-                           + " and Locale = '" + splitItems[2] + "'"
+                        searchCritieria = "MenuName = '" + String.Join("_", splitItems, 0, splitItems.Length - 2) + "'"
+                           + " and DisplaySequence = '" + splitItems[splitItems.Length - 2] + "'"
+                           + " and Locale = '" + splitItems[splitItems.Length - 1] + "'"
                            + " and ReferenceGroupVersion = '" + m_groupVersion.ToString() + "'";
                         DataRow[] row = m_objectDataSet.Tables[tableName].Select(searchCritieria);
                         if (row.Length > 0)
