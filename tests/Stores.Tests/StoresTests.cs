@@ -120,6 +120,14 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
     }
 
     [Fact]
+    public void AKeyListTheServerRejectsIsReportedForTheProcessedStateAsForTheOthers()
+    {
+        IEventStoreManager store = StartEventStore();
+        Assert.ThrowsAny<Exception>(() => store.SetMessageProcessedState(new List<EventPacketKey>(), MessageProcessedState.FailedToProcessAtServer));
+        Assert.ThrowsAny<Exception>(() => store.SetMessageProcessedState(new List<EventPacketKey>(), MessageProcessedState.Processed));
+    }
+
+    [Fact]
     public void EventsTheServerFailedOrLeftPendingAreRequeued()
     {
         IEventStoreManager store = StartEventStore();

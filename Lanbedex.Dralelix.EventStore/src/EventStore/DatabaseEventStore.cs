@@ -609,9 +609,10 @@ namespace Lanbedex.Dralelix.EventStore
 						}
 						catch (Exception)
 						{
-							// A failed bulk delete is rolled back here and is not rethrown, so the
-							// caller sees no error.
+							// A failed bulk delete is rolled back and passed on, so the caller sees
+							// that the events remain.
 							transObj.Rollback();
+							throw;
 						}
 					}
 					else
