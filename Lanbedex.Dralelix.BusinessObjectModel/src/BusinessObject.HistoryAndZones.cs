@@ -617,77 +617,77 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 
             lock (m_realTimeServerState)
             {
-            }
-            try
-            {
-
-                Shift shift = CurrentShift;
-
-                m_realTimeServerState.ObjectType = objectType;
-
-                // add the latest statuses
-                Dictionary<string, StatusChangeEvent> latestStatuses;
-                m_statusData.GetLatestEventForAllStatusClasses(out latestStatuses);
-                foreach (KeyValuePair<string, StatusChangeEvent> statusClassType in latestStatuses)
+                try
                 {
-                    m_realTimeServerState.AddStatusChangeEvent(statusClassType.Key, statusClassType.Value);
-                }
 
-                // add the latest attribute values
-                Dictionary<string, AttributeValueEvent> latestAttributeValueEvents;
-                m_attributeData.GetLatestEventForAllAttributeTypes(out latestAttributeValueEvents);
-                foreach (KeyValuePair<string, AttributeValueEvent> keyAttributeValue in latestAttributeValueEvents)
+                    Shift shift = CurrentShift;
+
+                    m_realTimeServerState.ObjectType = objectType;
+
+                    // add the latest statuses
+                    Dictionary<string, StatusChangeEvent> latestStatuses;
+                    m_statusData.GetLatestEventForAllStatusClasses(out latestStatuses);
+                    foreach (KeyValuePair<string, StatusChangeEvent> statusClassType in latestStatuses)
+                    {
+                        m_realTimeServerState.AddStatusChangeEvent(statusClassType.Key, statusClassType.Value);
+                    }
+
+                    // add the latest attribute values
+                    Dictionary<string, AttributeValueEvent> latestAttributeValueEvents;
+                    m_attributeData.GetLatestEventForAllAttributeTypes(out latestAttributeValueEvents);
+                    foreach (KeyValuePair<string, AttributeValueEvent> keyAttributeValue in latestAttributeValueEvents)
+                    {
+                        m_realTimeServerState.AddAttributeValueChange(keyAttributeValue.Key, keyAttributeValue.Value);
+                    }
+
+                    // get the latest allocations
+                    Allocation allocationDefault = null;
+                    // Asking at DateTime.MaxValue gives the latest allocation on record; the result
+                    // may be null.
+                    m_primaryAllocations.GetAllocationObject(DateTime.MaxValue, ref allocationDefault);
+                    m_realTimeServerState.AddPrimaryAllocationEvent(allocationDefault);
+
+                    // get the latest destination (secondary) allocations
+                    Allocation allocationSecondary = null;
+                    m_destinationAllocations.GetAllocationObject(DateTime.MaxValue, ref allocationSecondary);
+                    m_realTimeServerState.AddDestinationAllocationEvent(allocationSecondary);
+
+                    // get the latest positions
+                    Dictionary<string, List<PositionReading>> latestPositions;
+                    // At most 20 latest position readings are kept per key.
+                    m_positionData.GetLatestPositions(20, out latestPositions);
+                    m_realTimeServerState.AddAllPositionReadings(latestPositions);
+
+                    // Only store the satistics for the unit if it has all this data
+                    if (m_shiftRosterManager != null && shift != null)
+                    {
+                        // get the latest measures/measure calibrations
+                        // get the latest measures from this shift
+                        List< MeasureReading > currentShiftMeasures = null;
+                        m_measureData.GetMeasureReadings(shift.ShiftStartDateTime, shift.ShiftEndDateTime, out currentShiftMeasures);
+
+                        foreach (MeasureReading measure in currentShiftMeasures)
+                            m_realTimeServerState.AddMeasure(measure);
+
+                        // get the latest measure calibrations from this shift
+                        List< MeasureCalibration > currentShiftMeasureCalibrations = null;
+                        m_measureData.GetMeasureCalibrations(shift.ShiftStartDateTime, shift.ShiftEndDateTime, out currentShiftMeasureCalibrations);
+
+                        foreach (MeasureCalibration mcal in currentShiftMeasureCalibrations)
+                            m_realTimeServerState.AddMeasureCalibration(mcal);
+                    }
+
+                    lock (m_eventsDeleted)
+                    {
+                        // add list of deleted event hashcodes
+                        m_realTimeServerState.DeletedHashCodes = new List<long>(m_eventsDeleted.Keys);
+                    }
+                }
+                catch (Exception ex)
                 {
-                    m_realTimeServerState.AddAttributeValueChange(keyAttributeValue.Key, keyAttributeValue.Value);
+                    MMDebug.Assert(false, ex.ToString());
+                    MMTrace.TraceError(TraceCategory.All, "Error Setting Real Time State: " + ex.ToString()); 
                 }
-
-                // get the latest allocations
-                Allocation allocationDefault = null;
-                // Asking at DateTime.MaxValue gives the latest allocation on record; the result
-                // may be null.
-                m_primaryAllocations.GetAllocationObject(DateTime.MaxValue, ref allocationDefault);
-                m_realTimeServerState.AddPrimaryAllocationEvent(allocationDefault);
-
-                // get the latest destination (secondary) allocations
-                Allocation allocationSecondary = null;
-                m_destinationAllocations.GetAllocationObject(DateTime.MaxValue, ref allocationSecondary);
-                m_realTimeServerState.AddDestinationAllocationEvent(allocationSecondary);
-
-                // get the latest positions
-                Dictionary<string, List<PositionReading>> latestPositions;
-                // At most 20 latest position readings are kept per key.
-                m_positionData.GetLatestPositions(20, out latestPositions);
-                m_realTimeServerState.AddAllPositionReadings(latestPositions);
-
-                // Only store the satistics for the unit if it has all this data
-                if (m_shiftRosterManager != null && shift != null)
-                {
-                    // get the latest measures/measure calibrations
-                    // get the latest measures from this shift
-                    List< MeasureReading > currentShiftMeasures = null;
-                    m_measureData.GetMeasureReadings(shift.ShiftStartDateTime, shift.ShiftEndDateTime, out currentShiftMeasures);
-
-                    foreach (MeasureReading measure in currentShiftMeasures)
-                        m_realTimeServerState.AddMeasure(measure);
-
-                    // get the latest measure calibrations from this shift
-                    List< MeasureCalibration > currentShiftMeasureCalibrations = null;
-                    m_measureData.GetMeasureCalibrations(shift.ShiftStartDateTime, shift.ShiftEndDateTime, out currentShiftMeasureCalibrations);
-
-                    foreach (MeasureCalibration mcal in currentShiftMeasureCalibrations)
-                        m_realTimeServerState.AddMeasureCalibration(mcal);
-                }
-
-                lock (m_eventsDeleted)
-                {
-                    // add list of deleted event hashcodes
-                    m_realTimeServerState.DeletedHashCodes = new List<long>(m_eventsDeleted.Keys);
-                }
-            }
-            catch (Exception ex)
-            {
-                MMDebug.Assert(false, ex.ToString());
-                MMTrace.TraceError(TraceCategory.All, "Error Setting Real Time State: " + ex.ToString()); 
             }
         }
 
