@@ -319,9 +319,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 					alloc = evt as Allocation;
 
 					// deliberate timestamp difference so we don't get a EventTimeMismatchException
-					if(!alloc.IsDeallocation)
-						m_parentBusinessModel.GetBusinessObject(alloc.AllocType, alloc.AllocCode, ref tempBusinessObject);
-					if (!allocatedBusinessObjects.Contains(tempBusinessObject))
+					if(!alloc.IsDeallocation
+						&& m_parentBusinessModel.GetBusinessObject(alloc.AllocType, alloc.AllocCode, ref tempBusinessObject)
+						&& !allocatedBusinessObjects.Contains(tempBusinessObject))
 						allocatedBusinessObjects.Add(tempBusinessObject);
 				}
 			}

@@ -422,4 +422,22 @@ public class BusinessModelTests
         starts.StopPolling();
         manager.CloseDownBusinessModel();
     }
+
+    [Fact]
+    public void AllocatedObjectsOfAWindowHoldingOnlyADeallocationAreNone()
+    {
+        IBusinessModelManager manager = StartManager(11);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        BusinessModelAllocationData allocations = new BusinessModelAllocationData();
+        allocations.SetParentBusinessModel((BusinessModel)model, (BusinessObject)Equipment(model, "TRK01"), false);
+        // As the deallocation processor stores it: no code, a location type.
+        allocations.AddAllocation(new Allocation(Start, false, 1, false, "", BusinessObjectType.location, true, 0, new ClientId(99)));
+
+        List<IBusinessObject> allocated;
+        allocations.GetAllocatedObjects(Start.AddMinutes(-1), Start.AddMinutes(1), out allocated);
+
+        Assert.Empty(allocated);
+        manager.CloseDownBusinessModel();
+    }
+
 }
