@@ -97,12 +97,13 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
 						{
 							status = businessEvent as StatusChangeEvent;
 							// The override check reads m_statusReadings without taking its own
-							// lock. It relies on this caller already holding that lock. The
-							// returned events are modified in place, so the stored event's
-							// StatusCode is changed as well.
+							// lock. It relies on this caller already holding that lock. An
+							// overridden event is returned as a copy carrying the new StatusCode,
+							// so the stored event keeps its own.
 							if (CheckForStatusOverride(new List<string>(), status, out statusCode) == true)
 							{
-								status.StatusCode = statusCode;
+								status = new StatusChangeEvent(status.EventHashCode, status.EventDateTime, status.IsLocallyGeneratedEvent, status.IsEditedEvent,
+									statusCode, status.StatusCategory, status.SettingStatus, status.EditTimeStamp, status.SubmittingClient) { Comment = status.Comment };
 							}
 							statusEvents.Add(status);
 						}

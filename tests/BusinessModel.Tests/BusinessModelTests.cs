@@ -64,7 +64,7 @@ public class BusinessModelTests
 
     // As the client layer's start does: the model's plug-in factory hands out the manager, which
     // builds the real-time model (a client id of its own per test keeps the snapshots apart).
-    static IBusinessModelManager StartManager(uint clientId)
+    static IBusinessModelManager StartManager(uint clientId, IReferenceGroup statuses = null)
     {
         IClientComponentFactory factory = (IClientComponentFactory)typeof(BusinessModelManager).Assembly
             .CreateInstance("Lanbedex.Dralelix.Factory.ClientComponentFactory");
@@ -76,6 +76,7 @@ public class BusinessModelTests
         Mock<IReferenceDataStore> reference = new Mock<IReferenceDataStore>();
         reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "EQUIPMENT", It.IsAny<long>(), out fleet)).Returns(true);
         reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "LOCATION", It.IsAny<long>(), out locations)).Returns(true);
+        reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "STATUS", It.IsAny<long>(), out statuses)).Returns(statuses != null);
         IReferenceDataStore store = reference.Object;
         IBusinessModelManager manager = (IBusinessModelManager)package;
         manager.Initialise(ref store, false, Packets(services), services, "TEST");
@@ -440,4 +441,35 @@ public class BusinessModelTests
         manager.CloseDownBusinessModel();
     }
 
+    [Fact]
+    public void AStatusShownAsItsLaterOverrideIsItsOwnAgainOnceTheOverrideIsRemoved()
+    {
+        // The PRIMARY status tokens: STANDBY2 has DELAY1 as its parent status, so it overrides a DELAY1 before it.
+        IDataTokenReferenceGroup statuses = (IDataTokenReferenceGroup)Tokens("STATUS");
+        statuses.StoreAttributeDefinition(new DataTokenAttributeDefinition { AttributeName = "ParentStatus", ReferenceGroupName = "STATUS", ReferenceGroupVersion = 1,
+                                                                             AttributeDataType = DataTokenAttributeDefinition.DataType.Text });
+        foreach (string code in new[] { "DELAY1", "STANDBY2" })
+        {
+            IDataToken token = statuses.CreateDataTokenObject(code, code[code.Length - 1] - '0', "STATUS", code, code, 1);
+            token.SetAttributeValue("ParentStatus", code == "STANDBY2" ? "DELAY1" : "");
+            statuses.StoreTokenObject(token);
+        }
+        IBusinessModelManager manager = StartManager(12, (IReferenceGroup)statuses);
+        BusinessModelStatusData data = new BusinessModelStatusData();
+        data.SetParentBusinessModel((BusinessModel)manager.GetRealTimeBusinessModel(), false);
+        data.AddStatusChangeEvent(new StatusChangeEvent(1, Start, false, false, "DELAY1", "PRIMARY", true, 0, null));
+        data.AddStatusChangeEvent(new StatusChangeEvent(2, Start.AddMinutes(10), false, false, "STANDBY2", "PRIMARY", true, 0, null));
+        List<StatusChangeEvent> shown;
+        data.GetAllStatusChangeEvents("PRIMARY", Start.AddMinutes(-1), Start.AddMinutes(11), out shown);
+        Assert.Equal("STANDBY2", shown[0].StatusCode);
+
+        // The overriding event is deleted.
+        data.RemoveEvent(2);
+
+        string status = "";
+        DateTime at;
+        Assert.True(data.GetExclusiveStatus(Start.AddMinutes(1), "PRIMARY", ref status, out at));
+        Assert.Equal("DELAY1", status);
+        manager.CloseDownBusinessModel();
+    }
 }
