@@ -25,6 +25,7 @@ namespace LorbeRio
 
             CommunicationObject resultData = new CommunicationObject();
             resultData.Command = 2;
+            resultData.CommandID = co.CommandID;
 
             object[] resultParams = new object[4];
             resultParams[0] = null;

@@ -18,6 +18,10 @@ namespace LorbeRio
 		private int _TimeOut = 5000;
 
 		protected bool ResponseReceived;
+		//CommandID of the call being waited for, and the reply that carried it back
+		protected int AwaitedCommandID;
+		protected CommunicationObject ReceivedResponse;
+		private static int LastCommandID;
 		private Control ParentWinControl;
 		private int  TimeElapsed;
 		
@@ -32,6 +36,7 @@ namespace LorbeRio
 												bool IgnoreReturn, out bool IsTimeOut)
 		{
 			IsTimeOut = false;
+			AwaitedCommandID = System.Threading.Interlocked.Increment(ref LastCommandID);
 			ResponseReceived = false;
 
 			//If the IgnoreReturn Flag is set the method will send a command with IgnoreReturn set
@@ -64,7 +69,7 @@ namespace LorbeRio
 			}
 
 			//Otherwise copy the Arguments and the Return values from te received object
-            CommunicationObject tmpCO = GetCommsReceivedObject();
+            CommunicationObject tmpCO = ReceivedResponse;
 			args = (object[])((object[])tmpCO.Params)[2];
 			IsTimeOut= false;
             return ((object[])tmpCO.Params)[3];
@@ -91,6 +96,7 @@ namespace LorbeRio
 		{
 			CommunicationObject co = new CommunicationObject();
 			co.ClientID = ClientID;
+			co.CommandID = AwaitedCommandID;
 			
 			if (IgnoreReturn == true)
 				co.Command = 1;
@@ -135,14 +141,15 @@ namespace LorbeRio
 
 		//This Method Gets Executed Once we Receive the response back from the Server in the Communications
 		//We retreive the Received Communications object into the variable responseReceived of our type
-		//and check whether the Command Issued is a response. If so we reset the ResponseReceived flag
-		//true which exits the Busy Waiting in the SendAndWaitForResponse Method
+		//and check whether the Command Issued is a response carrying the CommandID of the call being waited for.
+		//If so we keep it and reset the ResponseReceived flag true which exits the Busy Waiting in the SendAndWaitForResponse Method
 		private void Client_RpcHandler(object sender, EventArgs e)
 		{
 			CommunicationObject co = GetCommsReceivedObject();
 			if(co == null) return;
 
-			if(co.Command == 2){
+			if(co.Command == 2 && co.CommandID == AwaitedCommandID){
+                ReceivedResponse = co;
                 ResponseReceived = true;
             }
         }
@@ -171,16 +178,17 @@ namespace LorbeRio
 
 		//This Method Gets Executed Once we Receive the response back from the Server in the Communications
 		//We retreive the Received Communications object into the variable responseReceived of our type
-		//and check whether the Command Issued is a response. If so we reset the ResponseReceived flag
-		//true which exits the Busy Waiting in the SendAndWaitForResponse Method
+		//and check whether the Command Issued is a response carrying the CommandID of the call being waited for.
+		//If so we keep it and reset the ResponseReceived flag true which exits the Busy Waiting in the SendAndWaitForResponse Method
 		private void _AsyncSockServer_RpcHandler(object sender, EventArgs e)
 		{
 
 			CommunicationObject co = GetCommsReceivedObject();
 			if (co == null) return;
 
-			if(co.Command == 2)
+			if(co.Command == 2 && co.CommandID == AwaitedCommandID)
 			{
+                ReceivedResponse = co;
                 ResponseReceived = true;
 			}
         }

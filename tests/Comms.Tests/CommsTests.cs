@@ -23,6 +23,12 @@ public class Calculator : MarshalByRefObject
 
 public class TonnageCalculator : Calculator { }
 
+// Answers after the given delay, as a slow server method does.
+public class SlowEcho : MarshalByRefObject
+{
+    public int Echo(int value, int delayMs) { Thread.Sleep(delayMs); return value; }
+}
+
 // Server side of the poll contract: echoes each message back and confirms its id.
 public class EchoPollServer : MarshalByRefObject, IPollServerCommunicationsRemoteObject
 {
@@ -100,6 +106,28 @@ public class CommsTests
             var calculator = (TonnageCalculator)new Proxy_(typeof(TonnageCalculator), new RemoteClient(client)).GetTransparentProxy();
 
             Assert.Equal(5, calculator.Add(2, 3));
+            client.Dispose();
+        }
+    }
+
+    [Fact]
+    public void AReplyArrivingAfterItsCallTimedOutIsNotTakenAsTheNextCallsReply()
+    {
+        int port = FreePort();
+        using (var server = new RPCServer(null))
+        {
+            new ServerRPCexecuter(server, new SlowEcho());
+            server.Listen("127.0.0.1", port);
+            var client = new RPCClient(null);
+            client.StatsHandler += delegate { };
+            client.Connect("127.0.0.1", port);
+            Assert.True(SpinWait.SpinUntil(() => client.IsConnected, 5000));
+            var proxy = new Proxy_(typeof(SlowEcho), new RemoteClient(client), 100);
+            var echo = (SlowEcho)proxy.GetTransparentProxy();
+
+            Assert.ThrowsAny<Exception>(() => echo.Echo(1, 1000));
+            proxy.RPCTimeOut = 5000;
+            Assert.Equal(2, echo.Echo(2, 0));
             client.Dispose();
         }
     }
