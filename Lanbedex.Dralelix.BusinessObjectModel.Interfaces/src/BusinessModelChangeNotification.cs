@@ -346,8 +346,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                 if (GetParameterInternal(paramName, ref paramVal))
                 {
                     paramValue = paramVal.ToString();
+                    found = true;
                 }
-                found = true;
             }
             catch (Exception e)
             {

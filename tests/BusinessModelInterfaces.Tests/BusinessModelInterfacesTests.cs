@@ -214,6 +214,14 @@ public class BusinessModelInterfacesTests
         Assert.Null(result);
     }
 
+    [Fact]
+    public void AStringParameterNeverSetOnAChangeNotificationIsNotFound()
+    {
+        var notification = new BusinessModelChangeNotification(Lanbedex.Dralelix.Common.BusinessModelDataElement.measure, new DateTime(2024, 5, 1, 6, 0, 0), false, false, true, 1);
+        string measureCode = "";
+        Assert.False(notification.GetParameter(BusinessModelChangeNotification.ParameterName.measureCode, ref measureCode));
+    }
+
     // The smallest query: a text result, as the business model's text queries have.
     private class TextQuery : BusinessObjectQuery
     {
