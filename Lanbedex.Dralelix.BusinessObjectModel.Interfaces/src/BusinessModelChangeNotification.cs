@@ -393,8 +393,8 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                         return false ;
                     }
 
+                    found = true;
                 }
-                found = true;
             }
             catch (Exception e)
             {

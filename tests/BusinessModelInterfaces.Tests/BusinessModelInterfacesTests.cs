@@ -222,6 +222,14 @@ public class BusinessModelInterfacesTests
         Assert.False(notification.GetParameter(BusinessModelChangeNotification.ParameterName.measureCode, ref measureCode));
     }
 
+    [Fact]
+    public void ADateTimeParameterNeverSetOnAChangeNotificationIsNotFound()
+    {
+        var notification = new BusinessModelChangeNotification(Lanbedex.Dralelix.Common.BusinessModelDataElement.shift, new DateTime(2024, 5, 1, 6, 0, 0), false, false, true, 1);
+        DateTime endTime = DateTime.MaxValue;
+        Assert.False(notification.GetParameter(BusinessModelChangeNotification.ParameterName.queryEndWindowTime, ref endTime));
+    }
+
     // The smallest query: a text result, as the business model's text queries have.
     private class TextQuery : BusinessObjectQuery
     {
