@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.Data;
@@ -59,6 +61,7 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
             using (MemoryStream ms = new MemoryStream((byte[])m_data[1]))
             {
                 BinaryFormatter bf = new BinaryFormatter();
+                bf.Binder = new DataSetSurrogateBinder();
                 DataSetSurrogate dss = (DataSetSurrogate)bf.Deserialize(ms);
                 if (dss != null)
                 {
@@ -86,6 +89,32 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
             ReferenceGroupGenericObject returnObject = new ReferenceGroupGenericObject(dataSet, (string)m_data[2], parameters);
 
             return returnObject;
+        }
+
+        /// <summary>
+        /// Admits only the types that the constructor above writes into the data set bytes: the
+        /// surrogate, its string and object arrays, and the column values of the reference group
+        /// data sets (strings, numbers, dates, image bytes and DBNull, which travels as a
+        /// UnitySerializationHolder). Any other type in the bytes stops the read.
+        /// </summary>
+        private sealed class DataSetSurrogateBinder : SerializationBinder
+        {
+            private static readonly string[] m_allowedCoreTypes = { "System.Object", "System.String", "System.Byte",
+                "System.Int16", "System.Int32", "System.Int64", "System.Double", "System.DateTime", "System.UnitySerializationHolder" };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                string assembly = new AssemblyName(assemblyName).Name;
+                if (typeName == typeof(DataSetSurrogate).FullName && assembly == typeof(DataSetSurrogate).Assembly.GetName().Name)
+                {
+                    return typeof(DataSetSurrogate);
+                }
+                if (assembly == typeof(object).Assembly.GetName().Name && Array.IndexOf(m_allowedCoreTypes, typeName.Replace("[]", "")) >= 0)
+                {
+                    return typeof(object).Assembly.GetType(typeName, true);
+                }
+                throw new SerializationException("Type " + typeName + " is not allowed in reference group data");
+            }
         }
     }
     
