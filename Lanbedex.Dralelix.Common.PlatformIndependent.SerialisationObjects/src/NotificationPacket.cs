@@ -35,13 +35,14 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
 
             System.DateTime epoch = new DateTime(2006, 1, 1);
             TimeSpan span = notificationTime.Subtract(epoch);
-            // The key is the digits of client id, then seconds since 2006-01-01, then sequence,
-            // joined as text. For example, id 12, 86400 seconds and sequence 5 give 12864005. A
-            // result past Int64, or a time before the epoch adding a minus sign, throws. Different
-            // parts can join into the same digits.
+            // The key is the digits of client id, then seconds since 2006-01-01 as 10 digits, then
+            // the sequence modulo 10000 as 4 digits, joined as text. For example, id 12, 86400
+            // seconds and sequence 5 give 1200000864000005. The fixed widths keep different parts
+            // from joining into the same digits, and the key fits Int64 for client ids up to 92232.
+            // A time before the epoch, adding a minus sign, throws.
             string keyString = this.ClientId.Identifier.ToString() +
-                               Convert.ToInt32(Math.Floor(span.TotalSeconds)).ToString() + // +9 digits
-                               sequenceId.ToString();
+                               Convert.ToInt32(Math.Floor(span.TotalSeconds)).ToString("0000000000") +
+                               (sequenceId % 10000).ToString("0000");
             m_notificationKey = Convert.ToInt64(keyString);
         }
 

@@ -72,4 +72,13 @@ public class CommsPacketConversionTests
         Assert.Equal(BusinessModelServerTransportPacket.MessageType.Enquiry, bm.Message);
         Assert.Equal(new byte[] { 1, 2, 3 }, ((BusinessModelAsyncQueryPacket)bm.Parameters[0]).Bytes);
     }
+
+    [Fact]
+    public void NotificationsWithSevenDigitSequenceIdsGetDistinctKeys()
+    {
+        var raised = new DateTime(2024, 5, 1, 6, 0, 0);
+        var first = new NotificationPacket(NotificationType.displayMessage, new ClientId(4321), raised, "TRK01", "MDU", 1234567, raised.AddHours(1));
+        var second = new NotificationPacket(NotificationType.displayMessage, new ClientId(4321), raised, "TRK01", "MDU", 1234568, raised.AddHours(1));
+        Assert.NotEqual(first.Key.Key, second.Key.Key);
+    }
 }
