@@ -64,12 +64,13 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
             TimeSpan span = eventTime.Subtract(baseDateTime);
 
             // The key is a run of decimal digits: client identifier, then whole seconds since the
-            // base, then sequence. For example, client 7, an event 100 seconds after the base and
-            // sequence 5 give "71005", which becomes 71005.
+            // base as 10 digits, then sequence modulo 10000 as 4 digits. For example, client 7, an
+            // event 100 seconds after the base and sequence 5 give "700000001000005", which becomes
+            // 700000001000005.
             string keyString = this.ClientId.Identifier.ToString()
-                + Convert.ToInt32(Math.Floor(span.TotalSeconds)).ToString() + m_eventSequenceId.ToString();
-            // The joined text is parsed as a long, so the total number of digits must fit within
-            // Int64.
+                + Convert.ToInt32(Math.Floor(span.TotalSeconds)).ToString("0000000000") + (m_eventSequenceId % 10000).ToString("0000");
+            // The joined text is parsed as a long; with the fixed widths it fits Int64 for client
+            // identifiers up to 92232, and different parts cannot join into the same digits.
             m_eventKey = Convert.ToInt64(keyString);
         }
         #endregion

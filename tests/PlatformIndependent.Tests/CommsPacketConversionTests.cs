@@ -81,4 +81,12 @@ public class CommsPacketConversionTests
         var second = new NotificationPacket(NotificationType.displayMessage, new ClientId(4321), raised, "TRK01", "MDU", 1234568, raised.AddHours(1));
         Assert.NotEqual(first.Key.Key, second.Key.Key);
     }
+
+    [Fact]
+    public void ClientInformationKeysWithSevenDigitSequenceIdsAreDistinct()
+    {
+        var time = new DateTime(2024, 5, 1, 6, 0, 0);
+        Assert.NotEqual(new ConnectedClientInformationPacketKey(time, 1234567, new ClientId(4321)).EventKey,
+            new ConnectedClientInformationPacketKey(time, 1234568, new ClientId(4321)).EventKey);
+    }
 }
