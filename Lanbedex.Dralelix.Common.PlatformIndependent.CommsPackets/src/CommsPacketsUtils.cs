@@ -306,6 +306,7 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
             }
             catch(Exception)
             {
+                throw;
             }
         }
 
