@@ -757,13 +757,15 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                             MMTrace.TraceError("DateConversion Error! " + ex.ToString());
                         }
                     }
-                    if (m_pendingGetEventsRequest.Message == EventServerTransportPacket.MessageType.GetEventSetRequest)
+                    if (m_pendingGetEventsRequest.Message == EventServerTransportPacket.MessageType.GetEventSetRequest ||
+                        m_pendingGetEventsRequest.Message == EventServerTransportPacket.MessageType.SynchroniseEventSetRequest)
                     {
                         // For GetEventSet, index 4 holds the keys already omitted in earlier
-                        // chunks. Merging them means every later chunk still excludes everything
-                        // received so far. For example, 500 keys before plus 1000 now gives 1500
-                        // omitted in the next request.
-                        Hashtable alreadyReceivedEvents = ((object[])m_pendingGetEventsRequest.Parameters)[4] as Hashtable;
+                        // chunks, and for SynchroniseEventSet index 1 does. Merging them means
+                        // every later chunk still excludes everything received so far. For
+                        // example, 500 keys before plus 1000 now gives 1500 omitted in the next
+                        // request.
+                        Hashtable alreadyReceivedEvents = ((object[])m_pendingGetEventsRequest.Parameters)[m_pendingGetEventsRequest.Message == EventServerTransportPacket.MessageType.SynchroniseEventSetRequest ? 1 : 4] as Hashtable;
                         if (alreadyReceivedEvents != null)
                         {
                             CombineHashtables(eventKeys, alreadyReceivedEvents);
@@ -1136,8 +1138,8 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
                 if (synchOnly)
                 {
-                    // clear GetExistingEvents
-                    eventKeys = new Hashtable();
+                    // replace GetExistingEvents with the keys from earlier chunks
+                    eventKeys = additionalKnownEvents;
                 }
 
                 EventServerTransportPacket.MessageType messageType = EventServerTransportPacket.MessageType.SynchroniseEventSetRequest;

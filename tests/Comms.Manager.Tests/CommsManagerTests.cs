@@ -148,6 +148,38 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         Within30s(received);
     }
 
+    // The stand-in answers a synchronisation 500 events at a time; each follow-on request leaves out all received so far.
+    [Fact]
+    public void ASynchronisationOfMoreEventsThanTwoChunksEndsWithEachEventReceivedOnce()
+    {
+        var events = Enumerable.Range(1, 1100).Select(i => new EventPacket(DateTime.Now, new ClientId(8), i, "TRUCK1", "EQUIPMENT", 1, new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST", new PositionReading(), new DataElement[0])).ToList();
+        var store = new Mock<IEventStoreManager>();
+        int acknowledged = 0;
+        store.Setup(s => s.SetMessageProcessedState(It.IsAny<List<EventPacketKey>>(), State.Processed)).Callback<List<EventPacketKey>, State>((keys, state) => Interlocked.Add(ref acknowledged, keys.Count));
+        var sender = ConnectEvents("LOADER6", store, new Mock<IClientSubscriptionManager>(), null);
+        store.SetupSequence(s => s.GetEvents(true, State.Unprocessed, It.IsAny<int>())).Returns(new EventPacketSet(events)).Returns(new EventPacketSet());
+        sender.Start();
+        Assert.True(SpinWait.SpinUntil(() => acknowledged >= events.Count, 30000));
+
+        var gsm = new Mock<IGeneralServicesManager>();
+        var receiver = Connect("TRUCK6", gsm);
+        gsm.Setup(g => g.ApplicationType).Returns("BUSINESSMODELSERVER");
+        var subscriptions = new Mock<IClientSubscriptionManager>();
+        subscriptions.Setup(s => s.GetNumberSubscriptions()).Returns(1);
+        subscriptions.SetupSequence(s => s.GetSubscriptions(true, State.Unprocessed)).Returns(new ClientSubscribedItemSet { All }).Returns(new ClientSubscribedItemSet());
+        GetExistingEventsForSyncDelegate none = (out System.Collections.Hashtable keys, DateTime start, DateTime end) => keys = new System.Collections.Hashtable();
+        receiver.EnableEventCommunications(Mock.Of<IEventStoreManager>(s => s.GetEvents(true, State.Unprocessed, It.IsAny<int>()) == new EventPacketSet()), subscriptions.Object, null, null, none, none, true);
+        receiver.SetClientId(gsm.Object.GetClientId());
+        var received = new List<long>();
+        ManualResetEvent synchronised = new(false);
+        receiver.OnIncomingPacketSetBatch += set => { lock (received) received.AddRange(set.Cast<EventPacket>().Select(e => e.EventKey)); };
+        receiver.OnGetEventServerEventsComplete += tags => { if (tags.Contains("AutoSynchTag")) synchronised.Set(); };
+        receiver.Start();
+        Within30s(synchronised);
+        Assert.Subset(new HashSet<long>(received), new HashSet<long>(events.Select(e => e.EventKey)));
+        Assert.Equal(received.Distinct().Count(), received.Count);
+    }
+
     [Fact]
     public void ReferenceDataStoreIsBroughtUpToDate()
     {
