@@ -52,6 +52,19 @@ public class CommsTests
         return port;
     }
 
+    // The server serves the object's methods on a free port; the client returned is connected to it.
+    static RPCClient Serve(RPCServer server, object served)
+    {
+        int port = FreePort();
+        new ServerRPCexecuter(server, served);
+        server.Listen("127.0.0.1", port);
+        var client = new RPCClient(null);
+        client.StatsHandler += delegate { };
+        client.Connect("127.0.0.1", port);
+        Assert.True(SpinWait.SpinUntil(() => client.IsConnected, 5000));
+        return client;
+    }
+
     static object EventPacketWithLocation(string location)
     {
         var evt = new EventPacket(new DateTime(2020, 5, 1, 6, 0, 0), new ClientId(12), 5, "TRUCK01", "EQUIPMENT", 3,
@@ -73,15 +86,9 @@ public class CommsTests
     [Fact]
     public void RemoteCallOverLorbeRioSocket()
     {
-        int port = FreePort();
         using (var server = new RPCServer(null))
         {
-            new ServerRPCexecuter(server, new Calculator());
-            server.Listen("127.0.0.1", port);
-            var client = new RPCClient(null);
-            client.StatsHandler += delegate { };
-            client.Connect("127.0.0.1", port);
-            Assert.True(SpinWait.SpinUntil(() => client.IsConnected, 5000));
+            var client = Serve(server, new Calculator());
 
             var calculator = (Calculator)new Proxy_(typeof(Calculator), new RemoteClient(client)).GetTransparentProxy();
 
@@ -93,15 +100,9 @@ public class CommsTests
     [Fact]
     public void RemoteCallOfAMethodTheServerObjectInheritsIsAnswered()
     {
-        int port = FreePort();
         using (var server = new RPCServer(null))
         {
-            new ServerRPCexecuter(server, new TonnageCalculator());
-            server.Listen("127.0.0.1", port);
-            var client = new RPCClient(null);
-            client.StatsHandler += delegate { };
-            client.Connect("127.0.0.1", port);
-            Assert.True(SpinWait.SpinUntil(() => client.IsConnected, 5000));
+            var client = Serve(server, new TonnageCalculator());
 
             var calculator = (TonnageCalculator)new Proxy_(typeof(TonnageCalculator), new RemoteClient(client)).GetTransparentProxy();
 
@@ -113,15 +114,9 @@ public class CommsTests
     [Fact]
     public void AReplyArrivingAfterItsCallTimedOutIsNotTakenAsTheNextCallsReply()
     {
-        int port = FreePort();
         using (var server = new RPCServer(null))
         {
-            new ServerRPCexecuter(server, new SlowEcho());
-            server.Listen("127.0.0.1", port);
-            var client = new RPCClient(null);
-            client.StatsHandler += delegate { };
-            client.Connect("127.0.0.1", port);
-            Assert.True(SpinWait.SpinUntil(() => client.IsConnected, 5000));
+            var client = Serve(server, new SlowEcho());
             var proxy = new Proxy_(typeof(SlowEcho), new RemoteClient(client), 100);
             var echo = (SlowEcho)proxy.GetTransparentProxy();
 
