@@ -293,6 +293,29 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
     }
 
     [Fact]
+    public void ASheetIsStoredAndReadBackInAGroupWhoseDetailRowsLackTheObjectToQueryColumn()
+    {
+        IPropertySheetReferenceGroup sheets = NewGroup<IPropertySheetReferenceGroup>("PropertySheetGroup", "PropertySheetDefinitionGroup");
+        sheets.ReferenceGroupVersionDate = DateTime.Now;
+        IPropertySheetDefinition sheet = sheets.CreatePropertySheetDefinition("Truck", 1);
+        sheets.StorePropertySheetDefinition(sheet);
+        // As from a server whose detail rows predate the column.
+        ReferenceGroupGenericObject exported = Export(sheets);
+        exported.ReferenceDataSet.Tables["RD_PROPERTYSHEET_DetailRow"].Columns.Remove("ObjectToQuery");
+        IReferenceGroup imported;
+        Assert.True(((IReferenceGroupFactory)sheets.GetType().Assembly.CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupFactory")).CreateReferenceGroup(exported, out imported));
+        sheets = (IPropertySheetReferenceGroup)imported;
+        sheet = sheets.CreatePropertySheetDefinition("Truck", 1);
+        IPropertySheetDetail payload = (IPropertySheetDetail)Activator.CreateInstance(sheets.GetType().Assembly.GetType("Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup.PropertySheetDetail"), "Payload");
+        sheet.StoreDetailRowDefinitions(new ArrayList { payload });
+        sheets.StorePropertySheetDefinition(sheet);
+        ArrayList details;
+        Assert.True(sheets.GetPropertySheetDefinition("Truck", out sheet));
+        sheet.GetDetailRowDefinitions(out details);
+        Assert.Equal("Payload", ((IPropertySheetDetail)Assert.Single(details)).DetailRowName);
+    }
+
+    [Fact]
     public void ExportKeepsTheGroupsImagesAndNamesItsTypeAndImportRestoresTheImages()
     {
         Bitmap picture = new Bitmap(3, 2);

@@ -797,7 +797,11 @@ namespace Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup
                 objDataRow["BusinessModelDataElement"] = detailRow.BusinessQueryObjectCategory;
                 objDataRow["NumericFormat"] = detailRow.NumericFormatString;
                 objDataRow["QuerySource"] = (int)detailRow.QuerySource;
-                objDataRow["ObjectToQuery"] = (int)detailRow.ObjectQueryMode;
+                // The column is optional: the reader allows detail rows without it
+                if (detailRowTable.Columns.Contains("ObjectToQuery"))
+                {
+                    objDataRow["ObjectToQuery"] = (int)detailRow.ObjectQueryMode;
+                }
                 objDataRow["RowLabelFontName"] = detailRow.RowLabelFontName;
                 objDataRow["RowLabelFontSize"] = detailRow.RowLabelFontSize;
                 objDataRow["RowLabelLeftPosition"] = detailRow.RowLabelLeft;
