@@ -668,7 +668,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
             contents = new List<string>();
             SortedList contentList = new SortedList();
             // The SortedList overload returns keys only, so the list is sorted by key, which is
-            // either a token id or a token code.
+            // the token code.
             if (!GetActiveListContents(activeListName, ref contentList))
             {
                 return false;
