@@ -137,9 +137,9 @@ namespace Lanbedex.Dralelix.EventPacketFactory
         }
 
         /// <summary>
-        /// Level alarm for a stockpile, keyed by stockpile code under "LOCATION". It carries no
-        /// ALARMID element, so a later clear cannot be matched through this packet's data; it
-        /// matches the required list for ALARM_STOCKPILE_LEVEL_VIOLATION.
+        /// Level alarm for a stockpile, keyed by stockpile code under "LOCATION". Like the other
+        /// alarms it carries the given alarm id as its ALARMID element; it matches the required
+        /// list for ALARM_STOCKPILE_LEVEL_VIOLATION.
         /// </summary>
         public EventPacket CreateStockpileLevelViolationAlarm(string stockpileCode, double minLevel, double maxLevel, double currentLevel, DateTime eventTime, String alarmId, string eventSource, PositionReading pr)
         {
@@ -147,12 +147,13 @@ namespace Lanbedex.Dralelix.EventPacketFactory
             try
             {
                 const int eventTypeCode = (int)EventTypeCode.ALARM_STOCKPILE_LEVEL_VIOLATION;
-                DataElement[] dataElements = new DataElement[3];
+                DataElement[] dataElements = new DataElement[4];
                 // Min, max and current levels are passed through as given; no check is made that
                 // current lies outside min to max, or that min is not above max.
                 dataElements[0] = new DataElement("MIN_LEVEL", minLevel);
                 dataElements[1] = new DataElement("MAX_LEVEL", maxLevel);
                 dataElements[2] = new DataElement("CURRENT_LEVEL", currentLevel);
+                dataElements[3] = new DataElement("ALARMID", alarmId);
 
                 result = EventPacketCreator.CreateEventPacket(
                     stockpileCode,
@@ -394,6 +395,7 @@ namespace Lanbedex.Dralelix.EventPacketFactory
                         requiredDataElements.Add("MIN_LEVEL");
                         requiredDataElements.Add("MAX_LEVEL");
                         requiredDataElements.Add("CURRENT_LEVEL");
+                        requiredDataElements.Add("ALARMID");
                         break;
                     }
                 // Only the location clear is listed; the equipment clear (2817) and the zone,

@@ -103,6 +103,19 @@ public class EventsTests
     }
 
     [Fact]
+    public void AStockpileLevelAlarmCarriesTheAlarmIdItWasRaisedWith()
+    {
+        IEventPacketFactory factory = PacketFactory();
+        EventPacket alarm = factory.Alarm.CreateStockpileLevelViolationAlarm("DUMP1", 10, 90, 95, Now, "SPLvl-1-DUMP1", "BM", null);
+
+        string alarmId = null;
+        List<string> missing, superfluous;
+        Assert.True(alarm.GetDataElementValue("ALARMID", ref alarmId));
+        Assert.Equal("SPLvl-1-DUMP1", alarmId);
+        Assert.True(factory.ValidateEventPacketDataElements(alarm, out missing, out superfluous));
+    }
+
+    [Fact]
     public void LocalAndServerEventsAreRoutedToTheRegisteredModel()
     {
         List<EventPacket> fed = new List<EventPacket>();
