@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -233,6 +234,33 @@ public class EventsTests
         router.SubmitServerEvent(good);
 
         Assert.True(WaitFor(() => { lock (fed) return fed.Contains(good); }));
+        router.Dispose();
+    }
+
+    // A queued event the model fails on once it can accept events again is dropped, as a routed batch is, and logged.
+    [Fact]
+    public void AQueuedEventTheModelFailsOnWhenItCanAcceptEventsAgainIsLogged()
+    {
+        bool accepting = false;
+        EventVoidDelegate canAcceptEvents = null;
+        IBusinessModel model = new Fake<IBusinessModel>("get_CanAcceptEvents", (Do)(a => accepting), "ValidateEventPacket", true,
+            "add_OnCanAcceptEvents", (Do)(a => canAcceptEvents = (EventVoidDelegate)a[0]),
+            "ProcessEventPacketBatch", (Do)(a => { throw new InvalidOperationException("model failed on the queued batch"); })).Object;
+        IEventRoutingManager router = Router("MDU", model, new Fake<IEventStoreManager>());
+        router.GetRealTimeEventFeeder().RegisterBusinessModel(model);
+        router.SubmitEvent(ShiftEnd(Now));
+        Assert.Equal(1, router.GetRealTimeEventFeeder().GetNumberOfQueuedEvents());
+        ConfigurationManager.SetMachineConfiguration(new MMTrace.TracingConfiguration { ApplicationTracing = true }, "");
+        Assert.True(SpinWait.SpinUntil(() => MMTrace.ApplicationTracing, 5000));
+        StringWriter log = new StringWriter();
+        TraceListener listener = new TextWriterTraceListener(log);
+        Trace.Listeners.Add(listener);
+
+        accepting = true;
+        canAcceptEvents();
+
+        Trace.Listeners.Remove(listener);
+        Assert.Contains("model failed on the queued batch", log.ToString());
         router.Dispose();
     }
 

@@ -35,13 +35,14 @@ namespace Lanbedex.Dralelix.EventRoutingManager
         {
             try
             {
-                // Exceptions are swallowed so a failure while draining never reaches whatever
-                // raised the model's event; queued packets already taken out for that batch are
-                // not put back.
+                // Exceptions are traced, not passed on, so a failure while draining never reaches
+                // whatever raised the model's event; queued packets already taken out for that
+                // batch are not put back.
                 ProcessQueuedEvents();
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                MMTrace.TraceError("Error processing queued events in event feeder: " + exc.ToString());
             }
         }
         #endregion
