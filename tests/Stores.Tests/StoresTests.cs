@@ -120,6 +120,24 @@ public class StoresTests : IClassFixture<StoresTests.StandIn>
     }
 
     [Fact]
+    public void AnEventWithAPositionIsStoredOnADeviceWhoseCultureWritesDecimalCommas()
+    {
+        IEventStoreManager store = StartEventStore();
+        EventPacket located = new EventPacket(DateTime.Now, new ClientId(1), 1, "TRUCK1", "Equipment", 3,
+            new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "Test", new PositionReading { XPosition = 551350.5, YPosition = 7533720.25, PositionSystem = "MINEGRID" },
+            new[] { new DataElement("LOCATION", "PIT1"), new DataElement("TONNES", 12.5) });
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        store.AddEventPacket(located, BusinessLogicState.Pass);
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+
+        EventPacket stored = (EventPacket)Assert.Single(store.GetEvents(true, MessageProcessedState.Unprocessed, 10));
+        Assert.Equal(7533720.25, stored.PositionReading.YPosition);
+        double tonnes = 0;
+        Assert.True(stored.GetDataElementValue("TONNES", ref tonnes));
+        Assert.Equal(12.5, tonnes);
+    }
+
+    [Fact]
     public void AKeyListTheServerRejectsIsReportedForTheProcessedStateAsForTheOthers()
     {
         IEventStoreManager store = StartEventStore();

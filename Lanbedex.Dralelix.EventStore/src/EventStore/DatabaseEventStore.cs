@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
+using System.Globalization;
 using System.Collections.Generic;
 using Lanbedex.Dralelix.Common;
 using Lanbedex.Dralelix.Common.Database;
@@ -1733,16 +1734,16 @@ namespace Lanbedex.Dralelix.EventStore
 					// We already now create the whole list of event packets for insertion. any not in the eventstore we should
 					// really be able to treat it as not deleted.
 					(ep.HasBeenDeleted ? 1 : 0) + comma +
-					ep.PositionReading.XPosition + comma +
-					ep.PositionReading.YPosition + comma +
-					ep.PositionReading.ZPosition + comma +
+					ep.PositionReading.XPosition.ToString(CultureInfo.InvariantCulture) + comma +
+					ep.PositionReading.YPosition.ToString(CultureInfo.InvariantCulture) + comma +
+					ep.PositionReading.ZPosition.ToString(CultureInfo.InvariantCulture) + comma +
 					ep.PositionReading.VisibleSatellites + comma +
 					quote + DatabaseUtilititiesSQL.EncodeSQLStringElement(ep.PositionReading.PositionSystem) + quote + comma +
 					ep.PositionReading.PositionAccuracy + comma +
-					ep.PositionReading.CumulativeDistance + comma +
+					ep.PositionReading.CumulativeDistance.ToString(CultureInfo.InvariantCulture) + comma +
 					PositionReading.ConvertGPSFixToInt(ep.PositionReading.GpsFix) + comma +
-					ep.PositionReading.HorizontalDilutionOfPrecision + comma +
-					ep.PositionReading.VerticalDilutionOfPrecision + comma +
+					ep.PositionReading.HorizontalDilutionOfPrecision.ToString(CultureInfo.InvariantCulture) + comma +
+					ep.PositionReading.VerticalDilutionOfPrecision.ToString(CultureInfo.InvariantCulture) + comma +
 					messageProcessedState.ToString() + comma +
 					businessLogicStateType.ToString() + comma +
 					ep.EditTimestamp + 	// DB2748: Store the timestamp as our checksum
@@ -1804,12 +1805,13 @@ namespace Lanbedex.Dralelix.EventStore
 				valueText = quote + DatabaseUtilititiesSQL.EncodeSQLStringElement(dataElement.ValueText) + quote;
 
 			// The name and text are encoded because they sit inside quotes in the SQL text. The
-			// numeric value is written as its default string form.
+			// numeric value is written in the invariant culture's form, so a decimal comma never
+			// splits it into two values.
 			string sqlInsertValues = " (" + quote + DatabaseUtilititiesSQL.EncodeSQLStringElement(dataElement.Name) + quote + comma + 
 				eventKey + comma +
 				elementDataType + comma + 
 				valueText + comma + 
-				dataElement.ValueNumeric + 
+				dataElement.ValueNumeric.ToString(CultureInfo.InvariantCulture) + 
 				")";
 	 
 			// Combine individual parts to complete a sql insert command
