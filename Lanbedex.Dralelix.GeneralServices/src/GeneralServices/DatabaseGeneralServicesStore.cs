@@ -968,6 +968,7 @@ namespace Lanbedex.Dralelix.GeneralServices
                     if ( resultReader.Read() )
                     {
                         clientId = new ClientId( Convert.ToUInt32( resultReader.GetValue(0) ) );
+                        retVal = true;
                     }
                     else
                     {
