@@ -25,13 +25,13 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.SerialisationObjects
         }
 
         /// <summary>
-        /// Two sets are equal when their first-packet keys are equal. Calling Equals on an empty
-        /// set throws, because its key is null.
+        /// Two sets are equal when their first-packet keys are equal. An empty set's key is null,
+        /// so it equals only another empty set.
         /// </summary>
         public override bool Equals(object obj)
         {
             if (obj is EventPacketSet)
-                return this.EventPacketSetKey.Equals((obj as EventPacketSet).EventPacketSetKey);
+                return Object.Equals(this.EventPacketSetKey, (obj as EventPacketSet).EventPacketSetKey);
             else
                 return base.Equals(obj);
         }

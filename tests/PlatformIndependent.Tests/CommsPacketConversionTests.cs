@@ -40,6 +40,16 @@ public class CommsPacketConversionTests
     }
 
     [Fact]
+    public void AnEmptyEventSetEqualsAnotherEmptySetButNotOneHoldingAnEvent()
+    {
+        var evt = new EventPacket(new DateTime(2020, 5, 1, 6, 0, 0), new ClientId(12), 5, "TRUCK01", "EQUIPMENT", 3,
+            new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST", new PositionReading(), new DataElement[0]);
+
+        Assert.True(new EventPacketSet().Equals(new EventPacketSet()));
+        Assert.False(new EventPacketSet().Equals(new EventPacketSet(new[] { evt })));
+    }
+
+    [Fact]
     public void ReferenceGroupSentToClientKeepsItsTable()
     {
         var ds = new DataSet("Locations");
