@@ -208,7 +208,22 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
                     }
                     else if(theCommsArray[i] is EventPacketSetCompressedCommsPacket || theCommsArray[i] is EventPacketSetCompressedDetailCommsPacket || theCommsArray[i] is EventPacketSetCompressedMasterCommsPacket)
                     {
-                        // compressed event packet sets are left unset here
+                        // a compressed set or master arrives as the event packet set it holds; a detail
+                        // alone has no master part to make an event from, so it arrives as it is
+                        EventPacketSet eventPacketSet = new EventPacketSet();
+                        theTransportArray[i] = eventPacketSet;
+                        if(theCommsArray[i] is EventPacketSetCompressedCommsPacket)
+                        {
+                            ((EventPacketSetCompressedCommsPacket)(theCommsArray[i])).GetEventPackets(ref eventPacketSet, commsVersion);
+                        }
+                        else if(theCommsArray[i] is EventPacketSetCompressedMasterCommsPacket)
+                        {
+                            ((EventPacketSetCompressedMasterCommsPacket)(theCommsArray[i])).AddEventPacketsToSet(ref eventPacketSet, commsVersion);
+                        }
+                        else
+                        {
+                            theTransportArray[i] = theCommsArray[i];
+                        }
                     }
                     else if(theCommsArray[i] is EventTypeCommsPacket)
                     {
@@ -380,7 +395,8 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
                     }
                     else if(theTransportArray[i] is EventPacketSetCompressedCommsPacket || theTransportArray[i] is EventPacketSetCompressedDetailCommsPacket || theTransportArray[i] is EventPacketSetCompressedMasterCommsPacket)
                     {
-                        // compressed event packet sets are left unset here
+                        // compressed event packet sets are already in comms form and go as they are
+                        theCommsArray[i] = theTransportArray[i];
                     }
                     else if(theTransportArray[i] is BusinessModelAsyncQueryPacket)
                     {
@@ -494,6 +510,7 @@ namespace Lanbedex.Dralelix.Common.PlatformIndependent.CommsPackets
             }
             catch(Exception)
             {
+                throw;
             }
         }
     }

@@ -40,6 +40,33 @@ public class CommsPacketConversionTests
     }
 
     [Fact]
+    public void CompressedEventSetSentToClientArrivesAsItsEvents()
+    {
+        var evt = new EventPacket(new DateTime(2020, 5, 1, 6, 0, 0), new ClientId(12), 5, "TRUCK01", "EQUIPMENT", 3,
+            new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST",
+            new PositionReading(100, 200, 10, 0, "NotApplicable", 0, default(GpsFix), 0, 0, 0, false),
+            new[] { new DataElement("LOCATION", "PIT1") });
+        var sent = new EventServerTransportPacket(EventServerTransportPacket.MessageType.EventToClient,
+            new EventPacketSetCompressedCommsPacket(new EventPacketSet(new[] { evt }), CommsVersion.Version));
+
+        var got = RoundTrip<EventServerTransportPacket>(sent);
+
+        var gotEvt = (EventPacket)((EventPacketSet)got.Parameters[0])[0];
+        Assert.Equal(evt.Key, gotEvt.Key);
+        Assert.Equal("TRUCK01", gotEvt.PrimaryToken);
+    }
+
+    [Fact]
+    public void AnEventSetThatCannotBeConvertedIsNotSentWithEmptyParameters()
+    {
+        var noPosition = new EventPacket(new DateTime(2020, 5, 1, 6, 0, 0), new ClientId(12), 5, "TRUCK01", "EQUIPMENT", 3,
+            new EventType(EventTypeCode.ALLOCATE_EQUIPMENT_TO_LOCATION), "TEST", null, new DataElement[0]);
+        var sent = new EventServerTransportPacket(EventServerTransportPacket.MessageType.SubmitEventSet, new EventPacketSet(new[] { noPosition }));
+
+        Assert.ThrowsAny<Exception>(() => CommsPacketsUtils.CreateCommsPacketFromTransportPacket(sent, CommsVersion.Version));
+    }
+
+    [Fact]
     public void AnEmptyEventSetEqualsAnotherEmptySetButNotOneHoldingAnEvent()
     {
         var evt = new EventPacket(new DateTime(2020, 5, 1, 6, 0, 0), new ClientId(12), 5, "TRUCK01", "EQUIPMENT", 3,
