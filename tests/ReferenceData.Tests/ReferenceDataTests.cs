@@ -369,6 +369,27 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
     }
 
     [Fact]
+    public void AMenuItemsFixedDataElementIsReadBackOnceAfterTheMenuIsStoredTwice()
+    {
+        IMainMenuItemReferenceGroup menus = NewGroup<IMainMenuItemReferenceGroup>("MainMenuGroup", "MainMenuGroup");
+        IMainMenu menu = menus.CreateNewMainMenu("TruckMenu");
+        menu.DefaultMenuDisplayName = "Truck Menu";
+        IMainMenuItem item = menu.CreateNewMenuItem(1);
+        item.DefaultDisplayText = "Dump";
+        item.GetType().GetMethod("StoreFixedDataElements").Invoke(item, new object[] { new List<IFixedDataElement> { item.CreateNewFixedDataElement("Material") } });
+        menu.AddMenuItem(item);
+        Assert.True(menus.StoreMainMenuObject(menu));
+        Assert.True(menus.GetMainMenuObject("TruckMenu", out menu));
+        Assert.True(menus.StoreMainMenuObject(menu));
+        Assert.True(menus.GetMainMenuObject("TruckMenu", out menu));
+        SortedList<long, IMainMenuItem> items;
+        menu.GetAllMenuItems(out items);
+        List<IFixedDataElement> elements;
+        items[1].GetAllFixedDataElements(out elements);
+        Assert.Equal("Material", Assert.Single(elements).DataElement);
+    }
+
+    [Fact]
     public void AnUpdateWithinASecondKeepsTheChecksumThroughExportAndImport()
     {
         IReferenceGroup measures = RoundTrip<IReferenceGroup>(Group<IReferenceGroup>(db.Seeded, "GenerateMeasuresDefinitionGroup"));

@@ -1171,6 +1171,7 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
                     newRow["DisplaySequence"] = dataElement.DisplaySequence;
                     newRow["MenuName"] = dataElement.MenuName;
                     newRow["DataElement"] = dataElement.DataElement;
+                    newRow["ReferenceGroupVersion"] = m_groupVersion;
                     newRow["DataElementDataType"] = dataElement.DataElementType;
                     newRow["DataElementValueNumeric"] = dataElement.DataElementNumeric;
                     newRow["DataElementValueText"] = dataElement.DataElementText;
