@@ -390,6 +390,30 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
     }
 
     [Fact]
+    public void AScreensFractionalNumericLimitsAreReadBackUnrounded()
+    {
+        IMainMenuItemReferenceGroup menus = NewGroup<IMainMenuItemReferenceGroup>("MainMenuGroup", "MainMenuGroup");
+        IMainMenuScreen screen = menus.CreateNewMainMenuScreen("Payload");
+        screen.DefaultScreenDisplayName = "Payload";
+        screen.NumericMinimum = 0.5;
+        screen.NumericMaximum = 2.75;
+        Assert.True(menus.StoreMainMenuScreenObject(screen));
+        IMainMenu menu = menus.CreateNewMainMenu("TruckMenu");
+        menu.DefaultMenuDisplayName = "Truck Menu";
+        IMainMenuItem item = menu.CreateNewMenuItem(1);
+        item.DefaultDisplayText = "Dump";
+        item.StoreScreenSequence(new SortedList<long, IMainMenuScreen> { { 1, screen } });
+        menu.AddMenuItem(item);
+        Assert.True(menus.StoreMainMenuObject(menu));
+        Assert.True(menus.GetMainMenuObject("TruckMenu", out menu));
+        SortedList<long, IMainMenuItem> items;
+        menu.GetAllMenuItems(out items);
+        SortedList<long, IMainMenuScreen> screens;
+        items[1].GetAllScreens(out screens);
+        Assert.Equal(new[] { 0.5, 2.75 }, new[] { screens[1].NumericMinimum, screens[1].NumericMaximum });
+    }
+
+    [Fact]
     public void AnUpdateWithinASecondKeepsTheChecksumThroughExportAndImport()
     {
         IReferenceGroup measures = RoundTrip<IReferenceGroup>(Group<IReferenceGroup>(db.Seeded, "GenerateMeasuresDefinitionGroup"));

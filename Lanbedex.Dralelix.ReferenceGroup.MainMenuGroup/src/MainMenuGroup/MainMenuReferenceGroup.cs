@@ -1413,11 +1413,11 @@ namespace Lanbedex.Dralelix.ReferenceGroup.MainMenuGroup
                     string configurationName = "";
                     if (foundResults[0]["NumericMin"] != DBNull.Value)
                     {
-                        numericMin = Convert.ToInt64(foundResults[0]["NumericMin"]);
+                        numericMin = Convert.ToDouble(foundResults[0]["NumericMin"]);
                     }
                     if (foundResults[0]["NumericMax"] != DBNull.Value)
                     {
-                        numericMax = Convert.ToInt64(foundResults[0]["NumericMax"]);
+                        numericMax = Convert.ToDouble(foundResults[0]["NumericMax"]);
                     }
                     if(foundResults[0]["DecimalPlaces"] != DBNull.Value)
                     {
