@@ -187,6 +187,9 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 
                         m_pendingGetEventsRequests = newList;
                     }
+
+                    // A freed send slot goes to the next queued request at once.
+                    CheckPendingGetEvents(requestTag);
                 }
             }
             catch (Exception ex)

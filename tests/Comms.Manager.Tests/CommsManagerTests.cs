@@ -129,6 +129,22 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         Assert.True(SpinWait.SpinUntil(() => progress > 0, 5000));
     }
 
+    // The first request is still in flight when it is cancelled; the second waits in the queue behind it.
+    [Fact]
+    public void AHistoryRequestQueuedBehindACancelledOneIsStillAnswered()
+    {
+        ManualResetEvent answered = new(false);
+        var manager = ConnectEvents("TRUCK7", new Mock<IEventStoreManager>(), new Mock<IClientSubscriptionManager>(), null);
+        manager.OnGetEventServerEventsComplete += tags => { if (tags.Contains("second")) answered.Set(); };
+        manager.Start();
+        Assert.True(SpinWait.SpinUntil(() => manager.IsConnected(ConnectionSubsystem.Events), 30000));
+
+        manager.GetEventServerEvents("first", EventRequestType.REALTIME, DateTime.Now.AddHours(-1), DateTime.Now);
+        manager.GetEventServerEvents("second", EventRequestType.REALTIME, DateTime.Now.AddHours(-1), DateTime.Now);
+        manager.RemoveGetEventsRequest("first");
+        Within30s(answered);
+    }
+
     [Fact]
     public void AnotherClientsEventArrivesLive()
     {
