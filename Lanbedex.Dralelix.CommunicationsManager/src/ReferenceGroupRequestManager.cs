@@ -136,6 +136,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                     else
                     {
                         result = this.m_referenceGroupManager.GetMajorVersionMapping(out latestVersion);
+                        success = result == ReferenceGroupRequestResult.RefGroupRequest.Success;
                     }
                 }
                 else

@@ -230,6 +230,24 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         Within30s(cleared);
     }
 
+    // The store holds the server's major version 1 but cannot read its mapping of it.
+    [Fact]
+    public void AnUnreadableStoredMappingFailsTheReferenceDataUpdate()
+    {
+        var gsm = new Mock<IGeneralServicesManager>();
+        var manager = Connect("TRUCK8", gsm);
+        var store = new Mock<IReferenceDataStore>();
+        long sameVersion = 1;
+        ReferenceVersionMapping none = null;
+        store.Setup(s => s.GetMajorVersion(out sameVersion)).Returns(ReferenceGroupRequestResult.RefGroupRequest.Success);
+        store.Setup(s => s.GetMajorVersionMapping(out none)).Returns(ReferenceGroupRequestResult.RefGroupRequest.Failure);
+        manager.EnableReferenceDataCommunications(store.Object);
+        manager.SetClientId(gsm.Object.GetClientId());
+
+        Assert.Equal(ReferenceGroupRequestResult.RefGroupRequest.Failure, manager.UpdateReferenceDataStore(store.Object));
+        store.Verify(s => s.StoreInitialMapping(It.IsAny<ReferenceVersionMapping>()), Times.Never);
+    }
+
     // The servers stand-in answers with its BusinessObjectModel model, fed through its event server.
     [Fact]
     public void BusinessModelQueryIsAnsweredByTheServersModel()
