@@ -132,6 +132,10 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                             m_referenceGroupManager.RecordVersion(latestVersion);
                             updateRequired = true;
                         }
+                        else
+                        {
+                            result = ReferenceGroupRequestResult.RefGroupRequest.Failure;
+                        }
                     }
                     else
                     {

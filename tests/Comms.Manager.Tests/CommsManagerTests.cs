@@ -230,6 +230,23 @@ public class CommsManagerTests : IClassFixture<ServersFixture>
         Within30s(cleared);
     }
 
+    // The store holds major version 0, the server 1; the connection is lost before the server's mapping comes.
+    [Fact]
+    public void AMappingThatNeverComesFailsTheReferenceDataUpdate()
+    {
+        var gsm = new Mock<IGeneralServicesManager>();
+        var manager = Connect("TRUCK9", gsm);
+        var store = new Mock<IReferenceDataStore>();
+        long noVersion = 0;
+        store.Setup(s => s.GetMajorVersion(out noVersion)).Callback(() => manager.Disconnect(ConnectionSubsystem.ReferenceData))
+            .Returns(ReferenceGroupRequestResult.RefGroupRequest.Success);
+        manager.EnableReferenceDataCommunications(store.Object);
+        manager.SetClientId(gsm.Object.GetClientId());
+
+        Assert.Equal(ReferenceGroupRequestResult.RefGroupRequest.Failure, manager.UpdateReferenceDataStore(store.Object));
+        store.Verify(s => s.GetRequiredReferenceGroups(It.IsAny<ReferenceVersionMapping>(), out It.Ref<List<RequestReferenceGroup>>.IsAny), Times.Never);
+    }
+
     // The store holds the server's major version 1 but cannot read its mapping of it.
     [Fact]
     public void AnUnreadableStoredMappingFailsTheReferenceDataUpdate()
