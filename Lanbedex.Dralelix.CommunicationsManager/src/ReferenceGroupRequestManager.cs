@@ -254,6 +254,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                         = new ReferenceDataServerConnectionManger.SendMajorVersionToClient(
                             this.HandleReceivedMajorVersion);
                     this.m_referenceConnectionManager.OnSendMajorVersionToClient += sendMajorVersionToClient;
+                    this.m_waitObject.Reset();
                     // The state must be set before the request, because HandleReceivedMajorVersion
                     // ignores replies in any other state.
                     this.m_operatingState = OperationState.MajorVersionRequest;
@@ -303,6 +304,7 @@ namespace Lanbedex.Dralelix.CommunicationsManager
                             this.HandleReceivedMajorVersionMapping);
                     this.m_referenceConnectionManager.OnSendMajorVersionMappingToClient +=
                         sendMajorVersionMappingToClient;
+                    this.m_secondWaitObject.Reset();
                     // The state must be set before the request, because
                     // HandleReceivedMajorVersionMapping accepts replies only in
                     // ReferenceMappingRequest.
