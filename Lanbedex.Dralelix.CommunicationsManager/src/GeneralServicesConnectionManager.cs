@@ -721,8 +721,11 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 					if (notificationPacketSet.Count >= this.m_transmitQueueConfiguration.MaxQueueSize)
 					{
 						// datagram is full, add the packet to the tx queue...
-						this.m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.NotificationPacketSubmit, 
-							m_generalServicesManager.GetClientId(), notificationPacketSet ) );
+						lock (this.m_txQueue.SyncRoot)
+						{
+							this.m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.NotificationPacketSubmit, 
+								m_generalServicesManager.GetClientId(), notificationPacketSet ) );
+						}
 
 						// create a new notification packet set  and add the notification packet (of which there was not enough room) to that.
 						notificationPacketSet = new NotificationPacketSet();
@@ -740,8 +743,11 @@ namespace Lanbedex.Dralelix.CommunicationsManager
 				// as long as we have something in the set...
 				if (notificationPacketSet.Count > 0)
 				{
-					this.m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.NotificationPacketSubmit, 
-						m_generalServicesManager.GetClientId(), notificationPacketSet ) );
+					lock (this.m_txQueue.SyncRoot)
+					{
+						this.m_txQueue.Enqueue( new GeneralServicesTransportPacket( GeneralServicesTransportPacket.GeneralMessageType.NotificationPacketSubmit, 
+							m_generalServicesManager.GetClientId(), notificationPacketSet ) );
+					}
 					numberOfPacketsAdded++;
 				}
 			}
