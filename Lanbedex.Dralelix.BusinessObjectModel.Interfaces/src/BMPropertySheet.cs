@@ -53,7 +53,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
         /// <summary>
         /// Loads the sheet definition, builds the rows and boxes, subscribes to model and
         /// reference-data changes and starts a polling thread. Any failure is traced and rethrown.
-        /// Each call starts another thread.
+        /// Each call stops the polling thread of the call before and starts another.
         /// </summary>
         public void Initialise(string propertySheetId, IReferenceDataReader referenceDataStore,
                                IBusinessModelReader businessModel, string currentLocale)
@@ -126,9 +126,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
                 // setup refresh thread
 
                 Console.WriteLine("Start Timer");
+                if (m_propSheetRefreshThread != null)
+                    m_propSheetRefreshThread.StopPolling();
                 // The interval is read once here, so a changed setting takes effect only when
                 // Initialise runs again.
                 BMPropertySheetRefreshThread propSheetRefreshThread = new BMPropertySheetRefreshThread(GetTimerRefreshInterval(),this);
+                m_propSheetRefreshThread = propSheetRefreshThread;
                 ThreadStart threadDelegate = new ThreadStart(propSheetRefreshThread.StartPolling);
                 m_threadObject = new Thread(threadDelegate);
                 m_threadObject.Name = "MobileRefreshThread";
@@ -254,7 +257,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel.Interfaces
             {
                 try
                 {
-                    // Initialise starts another polling thread each time it runs.
+                    // Initialise replaces the polling thread each time it runs.
                     Initialise(m_propertySheetId, m_referenceDataStore, m_businessModel, m_currentLocale);
 
                     if (OnStructureChanged != null)

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
 using System.Xml.Serialization;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces.Managed_Datasets.Schemas;
@@ -186,6 +187,42 @@ public class BusinessModelInterfacesTests
         store.Raise(s => s.OnReferenceGroupObjectChanged += null, "PropertySheetDefinitionGroup", "PropertySheetDefinitionGroup", 3L);
 
         Assert.Equal(2, rebuilds);
+    }
+
+    [Fact]
+    public void APropertySheetRebuiltAfterADefinitionChangeIsNoLongerPolledByItsEarlierThread()
+    {
+        var parameters = new SortedList();
+        var detail = new Mock<IPropertySheetDetail>();
+        detail.Setup(d => d.BusinessQueryObjectType).Returns("totalSummedMeasure");
+        detail.Setup(d => d.BusinessQueryObjectCategory).Returns("MEASURE");
+        detail.Setup(d => d.QuerySource).Returns(BMQuerySource.localBusinessModel);
+        detail.Setup(d => d.GetQueryParametersCollection(out parameters));
+        var details = new ArrayList { detail.Object };
+        var boxes = new List<IPropertySheetBox>();
+        var definition = new Mock<IPropertySheetDefinition>();
+        definition.Setup(d => d.GetDetailRowDefinitions(out details));
+        definition.Setup(d => d.GetBoxes(out boxes));
+        IPropertySheetDefinition sheet = definition.Object;
+        var group = new Mock<IPropertySheetReferenceGroup>();
+        group.Setup(g => g.GetPropertySheetDefinition("TRUCK", out sheet)).Returns(true);
+        IReferenceGroup referenceGroup = group.Object;
+        var store = new Mock<IReferenceDataReader>();
+        store.Setup(s => s.GetReferenceGroup("PropertySheetDefinitionGroup", "PropertySheetDefinitionGroup", It.IsAny<long>(), out referenceGroup)).Returns(true);
+        // The polling thread refreshes the row at once, so its query names the thread that polls.
+        var pollers = new List<Thread>();
+        var model = new Mock<IBusinessModelReader>();
+        model.Setup(m => m.CreateQueryObject(BusinessObjectQueryType.totalSummedMeasure)).Returns(() => new TextQuery());
+        model.Setup(m => m.SubmitQuery(It.IsAny<BusinessObjectQuery>())).Callback(() => { lock (pollers) pollers.Add(Thread.CurrentThread); });
+        new BMPropertySheet().Initialise("TRUCK", store.Object, model.Object, "en");
+        Func<Thread> firstPoller = () => { lock (pollers) return pollers.Count > 0 ? pollers[0] : null; };
+        for (int i = 0; i < 100 && firstPoller() == null; i++) Thread.Sleep(100);
+        Thread first = firstPoller();
+        Assert.NotNull(first);
+
+        store.Raise(s => s.OnReferenceGroupObjectChanged += null, "PropertySheetDefinitionGroup", "PropertySheetDefinitionGroup", 2L);
+
+        Assert.True(first.Join(5000));
     }
 
     [Fact]
