@@ -727,9 +727,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
           // get the description and abbreviation for the id...
           operatingState = alloc.GetCodeDescriptionPair();
-          // Equipment whose primary status group is not OPERATING counts as delayed, whatever its
-          // cycle state.
-          if (alloc.GetPrimaryStatusGroup().Code != "OPERATING")
+          // Equipment whose primary status group at the sample time is not OPERATING counts as
+          // delayed, whatever its cycle state.
+          if (alloc.GetPrimaryStatusGroup(queryDateTime).Code != "OPERATING")
           {
             delayedTrucks[queryDateTime].Add(operatingState);
           }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Threading;
 using Lanbedex.Dralelix.BusinessObjectModel;
 using Lanbedex.Dralelix.BusinessObjectModel.Interfaces;
+using Lanbedex.Dralelix.BusinessObjectModel.Interfaces.Managed_Datasets.Schemas;
 using Lanbedex.Dralelix.ClientComponentFactoryInterface;
 using Lanbedex.Dralelix.ClientPackageInterface;
 using Lanbedex.Dralelix.Common;
@@ -62,9 +63,24 @@ public class BusinessModelTests
         return group;
     }
 
+    // A token group whose tokens each carry one text attribute, given as code, value pairs.
+    static IReferenceGroup Attributed(string name, string attribute, params string[] codesAndValues)
+    {
+        IDataTokenReferenceGroup tokens = (IDataTokenReferenceGroup)Tokens(name);
+        tokens.StoreAttributeDefinition(new DataTokenAttributeDefinition { AttributeName = attribute, ReferenceGroupName = name, ReferenceGroupVersion = 1,
+                                                                           AttributeDataType = DataTokenAttributeDefinition.DataType.Text });
+        for (int i = 0; i < codesAndValues.Length; i += 2)
+        {
+            IDataToken token = tokens.CreateDataTokenObject(codesAndValues[i], i + 1, name, codesAndValues[i], codesAndValues[i], 1);
+            token.SetAttributeValue(attribute, codesAndValues[i + 1]);
+            tokens.StoreTokenObject(token);
+        }
+        return (IReferenceGroup)tokens;
+    }
+
     // As the client layer's start does: the model's plug-in factory hands out the manager, which
     // builds the real-time model (a client id of its own per test keeps the snapshots apart).
-    static IBusinessModelManager StartManager(uint clientId, IReferenceGroup statuses = null)
+    static IBusinessModelManager StartManager(uint clientId, IReferenceGroup statuses = null, params IReferenceGroup[] groups)
     {
         IClientComponentFactory factory = (IClientComponentFactory)typeof(BusinessModelManager).Assembly
             .CreateInstance("Lanbedex.Dralelix.Factory.ClientComponentFactory");
@@ -77,6 +93,12 @@ public class BusinessModelTests
         reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "EQUIPMENT", It.IsAny<long>(), out fleet)).Returns(true);
         reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "LOCATION", It.IsAny<long>(), out locations)).Returns(true);
         reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "STATUS", It.IsAny<long>(), out statuses)).Returns(statuses != null);
+        // Further token groups by their names; an EQUIPMENT among them stands in for the fleet above.
+        foreach (IReferenceGroup group in groups)
+        {
+            IReferenceGroup found = group;
+            reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", found.ReferenceGroupName, It.IsAny<long>(), out found)).Returns(true);
+        }
         IReferenceDataStore store = reference.Object;
         IBusinessModelManager manager = (IBusinessModelManager)package;
         manager.Initialise(ref store, false, Packets(services), services, "TEST");
@@ -472,4 +494,27 @@ public class BusinessModelTests
         Assert.Equal("DELAY1", status);
         manager.CloseDownBusinessModel();
     }
+
+    [Fact]
+    public void ATruckBrokenDownAtASampledTimeIsShownDelayedThereThoughItWorksNow()
+    {
+        // A status's group is read through its category and its type.
+        IBusinessModelManager manager = StartManager(16, Attributed("STATUS", "Category", "BREAKDOWN", "UNPLANNED", "WORKING", "PRODUCTION"),
+            Attributed("STATUSCATEGORY", "Type", "UNPLANNED", "DOWNTIME", "PRODUCTION", "PRODUCTIVE"),
+            Attributed("STATUSTYPE", "Group", "DOWNTIME", "DOWN", "PRODUCTIVE", "OPERATING"));
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        // A shift of the model's own roster, P.
+        Apply(model, Other.System.CreateSystemShiftStartEvent("PIT", Start, 'P', 1, "C1"),
+            Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK02", "TRK01", "PIT", Start, null),
+            Status("TRK02", "BREAKDOWN"),
+            Other.Status.CreateStatusEventRecordExclusiveStatusAgainstEquipment("TRK02", "WORKING", "PRIMARY", "PIT", Start.AddMinutes(20), null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+
+        SortedList<DateTime, List<CodeDescriptionPair>> delayed;
+        Equipment(model, "TRK01").SampleLoaderUtilisationDetailsAtInterval(Start.AddMinutes(10), Start.AddMinutes(10), 10, "TONNES", out _, out _, out _, out _, out _, out _, out _, out delayed);
+
+        Assert.Equal("TRK02", Assert.Single(delayed[Start.AddMinutes(10)]).Code);
+        manager.CloseDownBusinessModel();
+    }
+
 }
