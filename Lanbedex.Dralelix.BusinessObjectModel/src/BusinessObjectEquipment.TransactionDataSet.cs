@@ -1064,7 +1064,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 }
 
                 DataTable movementTable = dataset.Tables["Ref_MovementCode"];
-                table.Copy();
+                CopyDataTableRows(table, movementTable);
             }
             catch (Exception)
             {

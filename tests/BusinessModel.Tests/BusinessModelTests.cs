@@ -496,6 +496,22 @@ public class BusinessModelTests
     }
 
     [Fact]
+    public void AShiftDataSetWithItsReferenceDataDescribesTheMovementCodesOfItsMeasures()
+    {
+        IBusinessModelManager manager = StartManager(13);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        Apply(model, Other.Measure.CreateMeasureEventSummedMeasureAgainstEquipment("TRK01", "TONNES", 100, "PIT", Start, null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+
+        BMSchemaEquipmentTransactions dataset = new BMSchemaEquipmentTransactions();
+        Equipment(model, "TRK01").GetDataSet(new Shift(Start.AddHours(-1), Start.AddHours(11), 'A', 1, null, "C1"), dataset, true);
+
+        Assert.Equal(1, dataset.Tables["Ref_MovementCode"].Rows.Count);
+        Assert.Equal("TONNES", dataset.Tables["Ref_MovementCode"].Rows[0]["MeasureCode"]);
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
     public void ATruckBrokenDownAtASampledTimeIsShownDelayedThereThoughItWorksNow()
     {
         // A status's group is read through its category and its type.
