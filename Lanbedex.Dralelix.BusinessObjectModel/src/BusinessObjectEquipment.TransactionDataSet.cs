@@ -107,8 +107,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 return false;
             }
 
-            // Only equipment whose primary status group is OPERATING can be inferred as queueing.
-            if (GetPrimaryStatusGroup().Code != "OPERATING")
+            // Only equipment whose primary status group at queryTime is OPERATING can be inferred
+            // as queueing.
+            if (GetPrimaryStatusGroup(queryTime).Code != "OPERATING")
             {
                 return false;
             }
