@@ -45,15 +45,14 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         {
             supportedProperties = null;
 
-            // The results collect in one list held by the instance, so repeated calls add to it.
-            // The Contains checks prevent duplicates only if BMProperty defines equality;
-            // otherwise each call appends new entries.
+            // The results collect in one list held by the instance. The Contains checks (BMProperty
+            // equality is by category and name) keep repeated calls from adding a property again.
             GetFixedProperties();
             GetPositionProperties();
             GetMeasureProperties();
             GetStatusProperties();
-            // Attribute properties are added last and without a duplicate check, so an attribute
-            // whose name matches a fixed property can appear twice.
+            // Attribute properties are added last, in their own category, so an attribute whose
+            // name matches a fixed property can appear twice.
             GetAttributeProperties();
 
             supportedProperties = m_supportedProperties;
@@ -304,7 +303,10 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 // The attribute name serves as both the code and the display name, and the
                 // attribute's own Type is kept.
                 newProperty = new BMProperty(m_attachedBusinessObject, attribute.Key, attribute.Key, attribute.Value, BMPropertyCategory.refDataAttribute, 0);
-                m_supportedProperties.Add(newProperty);
+                if (!m_supportedProperties.Contains(newProperty))
+                {
+                    m_supportedProperties.Add(newProperty);
+                }
             }
 
         }

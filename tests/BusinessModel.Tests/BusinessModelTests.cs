@@ -512,6 +512,19 @@ public class BusinessModelTests
     }
 
     [Fact]
+    public void AnAttributeIsListedOnceHoweverOftenTheSupportedPropertiesAreAskedFor()
+    {
+        IBusinessModelManager manager = StartManager(14, null, Attributed("EQUIPMENT", "PIT", "TRK01", "NORTH"));
+        IBusinessObjectEquipment truck = Equipment(manager.GetRealTimeBusinessModel(), "TRK01");
+        List<IBMProperty> properties;
+        truck.Properties.GetSupportedProperties(out properties);
+        truck.Properties.GetSupportedProperties(out properties);
+
+        Assert.Single(properties.FindAll(p => p.PropertyName == "PIT"));
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
     public void ATruckBrokenDownAtASampledTimeIsShownDelayedThereThoughItWorksNow()
     {
         // A status's group is read through its category and its type.
