@@ -847,19 +847,21 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     string abbreviation = "";
                     string measureType = "";
                     double decimalPlaces = 0;
-                    // These are the defaults if the token lacks the attribute and the getter
-                    // leaves the value unchanged.
+                    // These are the defaults if the token lacks the attribute. The getter writes 0
+                    // for a missing attribute, so the three whose default is not 0 are read
+                    // through value and kept only when found.
                     double maximumValue = double.MaxValue;
                     double minimumValue = double.MinValue;
                     double defaultValue = 0;
                     double multiplier = 1;
                     double validateAgainstCalendarHours = 0;
+                    double value = 0;
                     ConvertCodeToDescriptionAbbreviation("MEASURE", measureCode, out description, out abbreviation);
                     dataToken.GetAttributeValue("MeasureType", out measureType);
                     dataToken.GetAttributeValue("DecimalPlaces", out decimalPlaces);
-                    dataToken.GetAttributeValue("Multiplier", out multiplier);
-                    dataToken.GetAttributeValue("MaximumValue", out maximumValue);
-                    dataToken.GetAttributeValue("MinimumValue", out minimumValue);
+                    if (dataToken.GetAttributeValue("Multiplier", out value)) multiplier = value;
+                    if (dataToken.GetAttributeValue("MaximumValue", out value)) maximumValue = value;
+                    if (dataToken.GetAttributeValue("MinimumValue", out value)) minimumValue = value;
                     dataToken.GetAttributeValue("DefaultValue", out defaultValue);
                     dataToken.GetAttributeValue("ValidateAgainstCalendarHours", out validateAgainstCalendarHours);
                     // Decimal places are stored as a double and rounded by Convert.ToInt32.

@@ -530,6 +530,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                 double multiplier = 1;
                 double defaultValue = 0;
                 double validateAgainstHours = 0;
+                double value = 0;
 
                 List<String> measureCodes = null;
 
@@ -578,9 +579,11 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     {
                         tokenObject.GetAttributeValue("MeasureType", out measureType);
                         tokenObject.GetAttributeValue("DecimalPlaces", out decimalPlaces);
-                        tokenObject.GetAttributeValue("Multiplier", out multiplier);
-                        tokenObject.GetAttributeValue("MaximumValue", out maximumValue);
-                        tokenObject.GetAttributeValue("MinimumValue", out minimumValue);
+                        // The getter writes 0 for a missing attribute, so these keep their
+                        // defaults unless found.
+                        if (tokenObject.GetAttributeValue("Multiplier", out value)) multiplier = value;
+                        if (tokenObject.GetAttributeValue("MaximumValue", out value)) maximumValue = value;
+                        if (tokenObject.GetAttributeValue("MinimumValue", out value)) minimumValue = value;
                         tokenObject.GetAttributeValue("DefaultValue", out defaultValue);
                         tokenObject.GetAttributeValue("ValidateAgainstCalendarHours", out validateAgainstHours);
                     }

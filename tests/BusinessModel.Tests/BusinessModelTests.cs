@@ -525,6 +525,24 @@ public class BusinessModelTests
     }
 
     [Fact]
+    public void AMeasureDefinedWithoutLimitsOrMultiplierHasNoMinimumAndAMultiplierOfOne()
+    {
+        IBusinessModelManager manager = StartManager(15, null, Tokens("MEASURE", "TONNES"));
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        BMMeasureDefinition tonnes;
+        Assert.True(model.GetMeasureDefinition("TONNES", out tonnes));
+        List<BMMeasureDefinition> valid;
+        Equipment(model, "TRK01").GetValidMeasureDefinitions(out valid);
+
+        foreach (BMMeasureDefinition definition in new[] { tonnes, Assert.Single(valid) })
+        {
+            Assert.Equal(double.MinValue, definition.MinimumValue);
+            Assert.Equal(1, definition.Multiplier);
+        }
+        manager.CloseDownBusinessModel();
+    }
+
+    [Fact]
     public void ATruckBrokenDownAtASampledTimeIsShownDelayedThereThoughItWorksNow()
     {
         // A status's group is read through its category and its type.
