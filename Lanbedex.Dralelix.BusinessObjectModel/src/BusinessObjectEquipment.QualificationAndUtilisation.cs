@@ -601,6 +601,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
           m_movementData.GetDumpEventsForCurrentShift(shift, out dumpEvents);
         }
 
+        // With no current shift there is no dump list, so no dump is counted.
+        if (dumpEvents == null)
+        {
+          dumpEvents = new List<MovementDumped>();
+        }
+
         // The dump-event cursor below only moves forward, so the events must be in time order.
         dumpEvents.Sort();
 

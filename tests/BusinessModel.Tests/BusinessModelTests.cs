@@ -564,4 +564,21 @@ public class BusinessModelTests
         manager.CloseDownBusinessModel();
     }
 
+    [Fact]
+    public void ALoaderIsSampledBeforeAnyShiftOfTheModelsRosterHasStarted()
+    {
+        IBusinessModelManager manager = StartManager(17);
+        IBusinessModel model = manager.GetRealTimeBusinessModel();
+        Apply(model, Other.Allocation.CreateAllocationEventEquipmentToEquipment("TRK02", "TRK01", "PIT", Start, null));
+        Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
+
+        SortedList<DateTime, double> digRates;
+        SortedList<DateTime, List<CodeDescriptionPair>> delayed;
+        Equipment(model, "TRK01").SampleLoaderUtilisationDetailsAtInterval(Start.AddMinutes(10), Start.AddMinutes(10), 10, "TONNES", out digRates, out _, out _, out _, out _, out _, out _, out delayed);
+
+        Assert.Equal(0, digRates[Start.AddMinutes(10)]);
+        // A truck with no status is not operating.
+        Assert.Equal("TRK02", Assert.Single(delayed[Start.AddMinutes(10)]).Code);
+        manager.CloseDownBusinessModel();
+    }
 }
