@@ -133,17 +133,9 @@ public class BusinessModelInterfacesTests
             new BMAlarmDestinationZoneEntry(null, 42, "Z1", "Truck 1", "Dump 1", "Zone 1", now, BMAlarmPriority.High, 0, 0).AlarmId);
     }
 
-    [Fact]
-    public void PropertySheetRowTakesTextParametersFromItsDefinition()
+    // The reference data a property sheet reads: one TRUCK sheet with the given detail rows and no boxes.
+    static Mock<IReferenceDataReader> SheetStore(ArrayList details)
     {
-        // A sheet definition as the property sheet reference group hands it out: text values as strings.
-        var parameters = new SortedList { { "measureCode", "TONNES" }, { "statusCategory", "Delay" }, { "propertySheetName", "TRUCK" } };
-        var detail = new Mock<IPropertySheetDetail>();
-        detail.Setup(d => d.BusinessQueryObjectType).Returns("totalSummedMeasure");
-        detail.Setup(d => d.BusinessQueryObjectCategory).Returns("MEASURE");
-        detail.Setup(d => d.QuerySource).Returns(BMQuerySource.localBusinessModel);
-        detail.Setup(d => d.GetQueryParametersCollection(out parameters));
-        var details = new ArrayList { detail.Object };
         var boxes = new List<IPropertySheetBox>();
         var definition = new Mock<IPropertySheetDefinition>();
         definition.Setup(d => d.GetDetailRowDefinitions(out details));
@@ -154,6 +146,26 @@ public class BusinessModelInterfacesTests
         IReferenceGroup referenceGroup = group.Object;
         var store = new Mock<IReferenceDataReader>();
         store.Setup(s => s.GetReferenceGroup("PropertySheetDefinitionGroup", "PropertySheetDefinitionGroup", It.IsAny<long>(), out referenceGroup)).Returns(true);
+        return store;
+    }
+
+    // A detail row that sums a measure in the local business model.
+    static IPropertySheetDetail MeasureRow(SortedList parameters)
+    {
+        var detail = new Mock<IPropertySheetDetail>();
+        detail.Setup(d => d.BusinessQueryObjectType).Returns("totalSummedMeasure");
+        detail.Setup(d => d.BusinessQueryObjectCategory).Returns("MEASURE");
+        detail.Setup(d => d.QuerySource).Returns(BMQuerySource.localBusinessModel);
+        detail.Setup(d => d.GetQueryParametersCollection(out parameters));
+        return detail.Object;
+    }
+
+    [Fact]
+    public void PropertySheetRowTakesTextParametersFromItsDefinition()
+    {
+        // A sheet definition as the property sheet reference group hands it out: text values as strings.
+        var parameters = new SortedList { { "measureCode", "TONNES" }, { "statusCategory", "Delay" }, { "propertySheetName", "TRUCK" } };
+        var store = SheetStore(new ArrayList { MeasureRow(parameters) });
         var query = new TextQuery();
         var model = new Mock<IBusinessModelReader>();
         model.Setup(m => m.CreateQueryObject(BusinessObjectQueryType.totalSummedMeasure)).Returns(query);
@@ -167,17 +179,7 @@ public class BusinessModelInterfacesTests
     [Fact]
     public void PropertySheetRebuildsOnceForEachDefinitionChange()
     {
-        var details = new ArrayList();
-        var boxes = new List<IPropertySheetBox>();
-        var definition = new Mock<IPropertySheetDefinition>();
-        definition.Setup(d => d.GetDetailRowDefinitions(out details));
-        definition.Setup(d => d.GetBoxes(out boxes));
-        IPropertySheetDefinition sheet = definition.Object;
-        var group = new Mock<IPropertySheetReferenceGroup>();
-        group.Setup(g => g.GetPropertySheetDefinition("TRUCK", out sheet)).Returns(true);
-        IReferenceGroup referenceGroup = group.Object;
-        var store = new Mock<IReferenceDataReader>();
-        store.Setup(s => s.GetReferenceGroup("PropertySheetDefinitionGroup", "PropertySheetDefinitionGroup", It.IsAny<long>(), out referenceGroup)).Returns(true);
+        var store = SheetStore(new ArrayList());
         var propertySheet = new BMPropertySheet();
         propertySheet.Initialise("TRUCK", store.Object, new Mock<IBusinessModelReader>().Object, "en");
         int rebuilds = 0;
@@ -193,22 +195,7 @@ public class BusinessModelInterfacesTests
     public void APropertySheetRebuiltAfterADefinitionChangeIsNoLongerPolledByItsEarlierThread()
     {
         var parameters = new SortedList();
-        var detail = new Mock<IPropertySheetDetail>();
-        detail.Setup(d => d.BusinessQueryObjectType).Returns("totalSummedMeasure");
-        detail.Setup(d => d.BusinessQueryObjectCategory).Returns("MEASURE");
-        detail.Setup(d => d.QuerySource).Returns(BMQuerySource.localBusinessModel);
-        detail.Setup(d => d.GetQueryParametersCollection(out parameters));
-        var details = new ArrayList { detail.Object };
-        var boxes = new List<IPropertySheetBox>();
-        var definition = new Mock<IPropertySheetDefinition>();
-        definition.Setup(d => d.GetDetailRowDefinitions(out details));
-        definition.Setup(d => d.GetBoxes(out boxes));
-        IPropertySheetDefinition sheet = definition.Object;
-        var group = new Mock<IPropertySheetReferenceGroup>();
-        group.Setup(g => g.GetPropertySheetDefinition("TRUCK", out sheet)).Returns(true);
-        IReferenceGroup referenceGroup = group.Object;
-        var store = new Mock<IReferenceDataReader>();
-        store.Setup(s => s.GetReferenceGroup("PropertySheetDefinitionGroup", "PropertySheetDefinitionGroup", It.IsAny<long>(), out referenceGroup)).Returns(true);
+        var store = SheetStore(new ArrayList { MeasureRow(parameters) });
         // The polling thread refreshes the row at once, so its query names the thread that polls.
         var pollers = new List<Thread>();
         var model = new Mock<IBusinessModelReader>();
