@@ -349,22 +349,35 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
                      new[] { "BusinessModelSettingsGroup", "ShiftDefinition" }.Select(g => Export(Group<IReferenceGroup>(db.Seeded, g)).ReferenceDataSet.Tables["RerefernceGroupMetaData"].Rows[0]["ReferenceGroupType"]));
     }
 
+    // Stores in the group a menu whose one item, "Dump", is filled in by fill.
+    static void StoreMenu(IMainMenuItemReferenceGroup menus, string menuName, Action<IMainMenuItem> fill)
+    {
+        IMainMenu menu = menus.CreateNewMainMenu(menuName);
+        menu.DefaultMenuDisplayName = "Truck Menu";
+        IMainMenuItem item = menu.CreateNewMenuItem(1);
+        item.DefaultDisplayText = "Dump";
+        fill(item);
+        menu.AddMenuItem(item);
+        Assert.True(menus.StoreMainMenuObject(menu));
+    }
+
+    // The first item of the group's menu, as the group reads it back.
+    static IMainMenuItem MenuItem(IMainMenuItemReferenceGroup menus, string menuName)
+    {
+        IMainMenu menu;
+        Assert.True(menus.GetMainMenuObject(menuName, out menu));
+        SortedList<long, IMainMenuItem> items;
+        menu.GetAllMenuItems(out items);
+        return items[1];
+    }
+
     [Fact]
     public void ALocalisedMenuImageComesBackThroughExportAndImportWhenTheMenuNameHoldsAnUnderscore()
     {
         IMainMenuItemReferenceGroup menus = NewGroup<IMainMenuItemReferenceGroup>("MainMenuGroup", "MainMenuGroup");
-        IMainMenu menu = menus.CreateNewMainMenu("Truck_Menu");
-        menu.DefaultMenuDisplayName = "Truck Menu";
-        IMainMenuItem item = menu.CreateNewMenuItem(1);
-        item.DefaultDisplayText = "Dump";
-        item.SetLocalisedDisplayImage("en-AU", new Bitmap(4, 2));
-        menu.AddMenuItem(item);
-        Assert.True(menus.StoreMainMenuObject(menu));
-        Assert.True(RoundTrip<IMainMenuItemReferenceGroup>(menus).GetMainMenuObject("Truck_Menu", out menu));
-        SortedList<long, IMainMenuItem> items;
-        menu.GetAllMenuItems(out items);
+        StoreMenu(menus, "Truck_Menu", item => item.SetLocalisedDisplayImage("en-AU", new Bitmap(4, 2)));
         Bitmap localised;
-        items[1].GetLocalisedDisplayImage("en-AU", out localised);
+        MenuItem(RoundTrip<IMainMenuItemReferenceGroup>(menus), "Truck_Menu").GetLocalisedDisplayImage("en-AU", out localised);
         Assert.Equal(4, localised.Width);
     }
 
@@ -372,20 +385,12 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
     public void AMenuItemsFixedDataElementIsReadBackOnceAfterTheMenuIsStoredTwice()
     {
         IMainMenuItemReferenceGroup menus = NewGroup<IMainMenuItemReferenceGroup>("MainMenuGroup", "MainMenuGroup");
-        IMainMenu menu = menus.CreateNewMainMenu("TruckMenu");
-        menu.DefaultMenuDisplayName = "Truck Menu";
-        IMainMenuItem item = menu.CreateNewMenuItem(1);
-        item.DefaultDisplayText = "Dump";
-        item.GetType().GetMethod("StoreFixedDataElements").Invoke(item, new object[] { new List<IFixedDataElement> { item.CreateNewFixedDataElement("Material") } });
-        menu.AddMenuItem(item);
-        Assert.True(menus.StoreMainMenuObject(menu));
+        StoreMenu(menus, "TruckMenu", item => item.GetType().GetMethod("StoreFixedDataElements").Invoke(item, new object[] { new List<IFixedDataElement> { item.CreateNewFixedDataElement("Material") } }));
+        IMainMenu menu;
         Assert.True(menus.GetMainMenuObject("TruckMenu", out menu));
         Assert.True(menus.StoreMainMenuObject(menu));
-        Assert.True(menus.GetMainMenuObject("TruckMenu", out menu));
-        SortedList<long, IMainMenuItem> items;
-        menu.GetAllMenuItems(out items);
         List<IFixedDataElement> elements;
-        items[1].GetAllFixedDataElements(out elements);
+        MenuItem(menus, "TruckMenu").GetAllFixedDataElements(out elements);
         Assert.Equal("Material", Assert.Single(elements).DataElement);
     }
 
@@ -398,18 +403,9 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         screen.NumericMinimum = 0.5;
         screen.NumericMaximum = 2.75;
         Assert.True(menus.StoreMainMenuScreenObject(screen));
-        IMainMenu menu = menus.CreateNewMainMenu("TruckMenu");
-        menu.DefaultMenuDisplayName = "Truck Menu";
-        IMainMenuItem item = menu.CreateNewMenuItem(1);
-        item.DefaultDisplayText = "Dump";
-        item.StoreScreenSequence(new SortedList<long, IMainMenuScreen> { { 1, screen } });
-        menu.AddMenuItem(item);
-        Assert.True(menus.StoreMainMenuObject(menu));
-        Assert.True(menus.GetMainMenuObject("TruckMenu", out menu));
-        SortedList<long, IMainMenuItem> items;
-        menu.GetAllMenuItems(out items);
+        StoreMenu(menus, "TruckMenu", item => item.StoreScreenSequence(new SortedList<long, IMainMenuScreen> { { 1, screen } }));
         SortedList<long, IMainMenuScreen> screens;
-        items[1].GetAllScreens(out screens);
+        MenuItem(menus, "TruckMenu").GetAllScreens(out screens);
         Assert.Equal(new[] { 0.5, 2.75 }, new[] { screens[1].NumericMinimum, screens[1].NumericMaximum });
     }
 
