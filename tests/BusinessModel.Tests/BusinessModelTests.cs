@@ -80,7 +80,7 @@ public class BusinessModelTests
 
     // As the client layer's start does: the model's plug-in factory hands out the manager, which
     // builds the real-time model (a client id of its own per test keeps the snapshots apart).
-    static IBusinessModelManager StartManager(uint clientId, IReferenceGroup statuses = null, params IReferenceGroup[] groups)
+    static IBusinessModelManager StartManager(uint clientId, params IReferenceGroup[] groups)
     {
         IClientComponentFactory factory = (IClientComponentFactory)typeof(BusinessModelManager).Assembly
             .CreateInstance("Lanbedex.Dralelix.Factory.ClientComponentFactory");
@@ -92,8 +92,7 @@ public class BusinessModelTests
         Mock<IReferenceDataStore> reference = new Mock<IReferenceDataStore>();
         reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "EQUIPMENT", It.IsAny<long>(), out fleet)).Returns(true);
         reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "LOCATION", It.IsAny<long>(), out locations)).Returns(true);
-        reference.Setup(r => r.GetReferenceGroup("DataTokenGroup", "STATUS", It.IsAny<long>(), out statuses)).Returns(statuses != null);
-        // Further token groups by their names; an EQUIPMENT among them stands in for the fleet above.
+        // Token groups given by their names (STATUS, MEASURE, ...); an EQUIPMENT among them stands in for the fleet above.
         foreach (IReferenceGroup group in groups)
         {
             IReferenceGroup found = group;
@@ -514,7 +513,7 @@ public class BusinessModelTests
     [Fact]
     public void AnAttributeIsListedOnceHoweverOftenTheSupportedPropertiesAreAskedFor()
     {
-        IBusinessModelManager manager = StartManager(14, null, Attributed("EQUIPMENT", "PIT", "TRK01", "NORTH"));
+        IBusinessModelManager manager = StartManager(14, Attributed("EQUIPMENT", "PIT", "TRK01", "NORTH"));
         IBusinessObjectEquipment truck = Equipment(manager.GetRealTimeBusinessModel(), "TRK01");
         List<IBMProperty> properties;
         truck.Properties.GetSupportedProperties(out properties);
@@ -527,7 +526,7 @@ public class BusinessModelTests
     [Fact]
     public void AMeasureDefinedWithoutLimitsOrMultiplierHasNoMinimumAndAMultiplierOfOne()
     {
-        IBusinessModelManager manager = StartManager(15, null, Tokens("MEASURE", "TONNES"));
+        IBusinessModelManager manager = StartManager(15, Tokens("MEASURE", "TONNES"));
         IBusinessModel model = manager.GetRealTimeBusinessModel();
         BMMeasureDefinition tonnes;
         Assert.True(model.GetMeasureDefinition("TONNES", out tonnes));
