@@ -349,6 +349,21 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
                      new[] { "BusinessModelSettingsGroup", "ShiftDefinition" }.Select(g => Export(Group<IReferenceGroup>(db.Seeded, g)).ReferenceDataSet.Tables["RerefernceGroupMetaData"].Rows[0]["ReferenceGroupType"]));
     }
 
+    [Fact]
+    public void AnOlderTokenGroupWithoutAnImageTableIsImportedWithItsTokensAndTakesNewOnes()
+    {
+        IDataTokenReferenceGroup tokens = NewGroup<IDataTokenReferenceGroup>("DataTokenGroup", "EQUIPMENT");
+        tokens.StoreTokenObject(tokens.CreateDataTokenObject("T1", 1, "EQUIPMENT", "Truck", "T1", 1));
+        ReferenceGroupGenericObject exported = Export(tokens);
+        exported.ReferenceDataSet.Tables.Remove("RD_DATATOKEN_EQUIPMENT_ImageData");
+        IReferenceGroup imported;
+        Assert.True(((IReferenceGroupFactory)tokens.GetType().Assembly.CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupFactory")).CreateReferenceGroup(exported, out imported));
+        tokens = (IDataTokenReferenceGroup)imported;
+        tokens.StoreTokenObject(tokens.CreateDataTokenObject("T2", 2, "EQUIPMENT", "Truck", "T2", 1));
+        IDataToken token;
+        Assert.True(tokens.GetTokenObject("T1", out token) & tokens.GetTokenObject("T2", out token));
+    }
+
     // Stores in the group a menu whose one item, "Dump", is filled in by fill.
     static void StoreMenu(IMainMenuItemReferenceGroup menus, string menuName, Action<IMainMenuItem> fill)
     {

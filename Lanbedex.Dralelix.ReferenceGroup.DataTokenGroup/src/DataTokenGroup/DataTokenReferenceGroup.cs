@@ -1717,6 +1717,14 @@ namespace Lanbedex.Dralelix.ReferenceGroup.DataTokenGroup
                     m_objectDataSet.Tables.Add(targetTable);
 
                 }
+                else
+                {
+                    // A group older than images has no image table; it gets an empty one, which
+                    // the key setup and the token stores read.
+                    DataTable targetTable = new DataTable(imageKey);
+                    new ReferenceGroupSerialiser().CreateImageDataTable(ref targetTable);
+                    m_objectDataSet.Tables.Add(targetTable);
+                }
                 // Images are restored only when every required table was found. A group exported
                 // without image rows carries an empty or null parameter array and skips this step.
                 if ((retVal) && genericRefObject.GenericParameters != null && genericRefObject.GenericParameters.Length > 0)
