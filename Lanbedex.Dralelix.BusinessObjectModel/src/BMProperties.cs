@@ -65,11 +65,12 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         /// <param name="supportedProperties"></param>
         public void GetSupportedProperties(BMPropertyCategory propertyCategory, out List<IBMProperty> supportedProperties)
         {
-            // This filters only what the parameterless overload has already collected, so it
-            // returns an empty list until that overload has been called.
+            // The full list is collected first, then filtered to the category.
             supportedProperties = new List<IBMProperty>();
+            List<IBMProperty> allProperties;
+            GetSupportedProperties(out allProperties);
 
-            foreach (IBMProperty property in m_supportedProperties)
+            foreach (IBMProperty property in allProperties)
             {
                 if (property.Category == propertyCategory)
                 {

@@ -511,11 +511,14 @@ public class BusinessModelTests
     }
 
     [Fact]
-    public void AnAttributeIsListedOnceHoweverOftenTheSupportedPropertiesAreAskedFor()
+    public void AnAttributeIsListedOnceInItsCategoryAndOnceInAllHoweverOftenTheSupportedPropertiesAreAskedFor()
     {
         IBusinessModelManager manager = StartManager(14, Attributed("EQUIPMENT", "PIT", "TRK01", "NORTH"));
         IBusinessObjectEquipment truck = Equipment(manager.GetRealTimeBusinessModel(), "TRK01");
         List<IBMProperty> properties;
+        // The category is asked for first, before the whole list.
+        truck.Properties.GetSupportedProperties(BMPropertyCategory.refDataAttribute, out properties);
+        Assert.Equal("PIT", Assert.Single(properties).PropertyName);
         truck.Properties.GetSupportedProperties(out properties);
         truck.Properties.GetSupportedProperties(out properties);
 
