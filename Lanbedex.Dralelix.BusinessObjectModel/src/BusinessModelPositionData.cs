@@ -33,7 +33,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         SortedList<string, EventTimeLookupHashTable> m_positionsBySystem;
         SortedList<long, DateTime> m_discardedPositionEvents;
         [NonSerialized()]
-        List<DateTime> m_existingPositionTimes;
+        List<KeyValuePair<string, DateTime>> m_existingPositionTimes;
         // Grid transformations from reference data; they convert recorded positions into other position systems.
         [NonSerialized()]
         private IGridTransformationReferenceGroup m_gridTransformations = null;
@@ -56,7 +56,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             // Deliberately not using OPS
             m_maximumPositionsToStore = Int32.MaxValue;
             m_gridTransformationsByPosition = new Dictionary<string, List<IGridTransformation>>();
-            m_existingPositionTimes = new List<DateTime>();
+            m_existingPositionTimes = new List<KeyValuePair<string, DateTime>>();
             m_offsetVectorLeft = 0d;
             m_offsetVectorForwards = 0d;
             m_offsetVectorDown = 0d;
@@ -73,7 +73,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             m_maximumPositionsToStore = Int32.MaxValue;
             m_positionsBySystem = new SortedList<string, EventTimeLookupHashTable>();
             m_discardedPositionEvents = new SortedList<long, DateTime>();
-            m_existingPositionTimes = new List<DateTime>();
+            m_existingPositionTimes = new List<KeyValuePair<string, DateTime>>();
             m_gridTransformations = null;
             m_gridTransformationsByPosition = new Dictionary<string, List<IGridTransformation>>();
         }
@@ -183,20 +183,21 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
         }
 
         /// <summary>
-        /// Rebuilds the set of stored event times from all systems, which is not serialised, so
+        /// Rebuilds the set of stored event times of each system, which is not serialised, so
         /// this must run after deserialisation before adding readings.
         /// </summary>
         public void Initialise(bool isLightweight, bool ignoreOldEvents)
         {
             m_isLightweight = isLightweight;
             m_ignoreOldEvents = ignoreOldEvents;
-            m_existingPositionTimes = new List<DateTime>();
+            m_existingPositionTimes = new List<KeyValuePair<string, DateTime>>();
             foreach (string key in m_positionsBySystem.Keys)
             {
                 foreach (PositionReadingEvent positionEvent in m_positionsBySystem[key].Values)
                 {
-                    if (!m_existingPositionTimes.Contains(positionEvent.EventDateTime))
-                        m_existingPositionTimes.Add(positionEvent.EventDateTime);
+                    KeyValuePair<string, DateTime> positionTime = new KeyValuePair<string, DateTime>(key, positionEvent.EventDateTime);
+                    if (!m_existingPositionTimes.Contains(positionTime))
+                        m_existingPositionTimes.Add(positionTime);
                 }
             }
         }
@@ -654,7 +655,9 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     }
 
                     // Discard positions with identical times that could not be cleanly inserted into the collection
-                    if (m_existingPositionTimes.Contains(position.EventTime))
+                    // of their position system
+                    KeyValuePair<string, DateTime> positionTime = new KeyValuePair<string, DateTime>(position.PositionSystem, position.EventTime);
+                    if (m_existingPositionTimes.Contains(positionTime))
                     {
                         lock (m_discardedPositionEvents)
                         {
@@ -665,7 +668,7 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
                     }
                     else
                     {
-                        m_existingPositionTimes.Add(position.EventTime);
+                        m_existingPositionTimes.Add(positionTime);
                         m_positionsBySystem[position.PositionSystem].Add(position.EventHashCode, new PositionReadingEvent(position, editTimestamp, clientId));
                     }
 
@@ -733,17 +736,16 @@ namespace Lanbedex.Dralelix.BusinessObjectModel
             {
                 lock (m_discardedPositionEvents)
                 {
-                    foreach (EventTimeLookupHashTable positionEvents in m_positionsBySystem.Values)
+                    foreach (KeyValuePair<string, EventTimeLookupHashTable> positionEvents in m_positionsBySystem)
                     {
-                        if (positionEvents.ContainsKey(eventHashCode))
+                        if (positionEvents.Value.ContainsKey(eventHashCode))
                         {
                             // The event time is looked up before removal so its entry in the set
-                            // of stored times can be released for a later reading.
-                            eventDateTime = positionEvents[eventHashCode].EventDateTime;
+                            // of stored times of its system can be released for a later reading.
+                            eventDateTime = positionEvents.Value[eventHashCode].EventDateTime;
+                            m_existingPositionTimes.Remove(new KeyValuePair<string, DateTime>(positionEvents.Key, eventDateTime));
                         }
                     }
-                    if (m_existingPositionTimes.Contains(eventDateTime)) 
-                        m_existingPositionTimes.Remove(eventDateTime);
                     if (m_discardedPositionEvents.ContainsKey(eventHashCode)) 
                         eventDateTime = m_discardedPositionEvents[eventHashCode];
                 }

@@ -158,9 +158,11 @@ public class BusinessModelTests
         bool updated = false;
         location.OnValueUpdated += (sender, e) => updated = true;
 
+        DateTime now = DateTime.Now;
         Apply(model, Other.Allocation.CreateAllocationEventEquipmentToLocation("TRK02", "PIT1", "PIT", Start, null),
-            // The model keeps no position older than 30 minutes.
-            Other.Position.CreatePositionEventEquipmentPosition("TRK02", "PIT", DateTime.Now, new PositionReading(10, 20, 0, 8, "GRID", 1, GpsFix.Unknown, 1, 1, 0, false)),
+            // The model keeps no position older than 30 minutes. Two position systems read at the same time.
+            Other.Position.CreatePositionEventEquipmentPosition("TRK02", "PIT", now, new PositionReading(10, 20, 0, 8, "GRID", 1, GpsFix.Unknown, 1, 1, 0, false)),
+            Other.Position.CreatePositionEventEquipmentPosition("TRK02", "PIT", now, new PositionReading(30, 40, 0, 8, "LOCAL", 1, GpsFix.Unknown, 1, 1, 0, false)),
             Other.Measure.CreateMeasureEventSummedMeasureAgainstEquipment("TRK02", "TONNES", 100, "PIT", Start, null));
         Assert.True(WaitFor(() => model.GetTotalPendingEventsCount() == 0));
 
@@ -177,7 +179,7 @@ public class BusinessModelTests
         location.GetPropertyValue(out where);
         Assert.Equal("LOCATION PIT1", where);
         Assert.True(WaitFor(() => updated));
-        Assert.Equal(20.0, truck.GetPosition("GRID").YPosition);
+        Assert.Equal(new[] { 20.0, 40.0 }, new[] { truck.GetPosition("GRID").YPosition, truck.GetPosition("LOCAL").YPosition });
         Assert.Equal(100, truck.GetMeasure("TONNES", Start.AddMinutes(-1), Start.AddMinutes(1)));
         manager.CloseDownBusinessModel();
     }
