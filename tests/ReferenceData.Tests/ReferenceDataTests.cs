@@ -105,11 +105,11 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         return exported;
     }
 
-    // Exported and brought back through the plug-in's factory, as the store imports a group from the server.
-    static T RoundTrip<T>(IReferenceGroup group)
+    // Exported (or the export given) and brought back through the plug-in's factory, as the store imports a group from the server.
+    static T RoundTrip<T>(IReferenceGroup group, ReferenceGroupGenericObject exported = null)
     {
         IReferenceGroup imported;
-        Assert.True(((IReferenceGroupFactory)group.GetType().Assembly.CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupFactory")).CreateReferenceGroup(Export(group), out imported));
+        Assert.True(((IReferenceGroupFactory)group.GetType().Assembly.CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupFactory")).CreateReferenceGroup(exported ?? Export(group), out imported));
         return (T)imported;
     }
 
@@ -302,9 +302,7 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         // As from a server whose detail rows predate the column.
         ReferenceGroupGenericObject exported = Export(sheets);
         exported.ReferenceDataSet.Tables["RD_PROPERTYSHEET_DetailRow"].Columns.Remove("ObjectToQuery");
-        IReferenceGroup imported;
-        Assert.True(((IReferenceGroupFactory)sheets.GetType().Assembly.CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupFactory")).CreateReferenceGroup(exported, out imported));
-        sheets = (IPropertySheetReferenceGroup)imported;
+        sheets = RoundTrip<IPropertySheetReferenceGroup>(sheets, exported);
         sheet = sheets.CreatePropertySheetDefinition("Truck", 1);
         IPropertySheetDetail payload = (IPropertySheetDetail)Activator.CreateInstance(sheets.GetType().Assembly.GetType("Lanbedex.Dralelix.ReferenceGroup.PropertySheetGroup.PropertySheetDetail"), "Payload");
         sheet.StoreDetailRowDefinitions(new ArrayList { payload });
@@ -356,9 +354,7 @@ public class ReferenceDataTests : IClassFixture<ReferenceDataTests.Database>
         tokens.StoreTokenObject(tokens.CreateDataTokenObject("T1", 1, "EQUIPMENT", "Truck", "T1", 1));
         ReferenceGroupGenericObject exported = Export(tokens);
         exported.ReferenceDataSet.Tables.Remove("RD_DATATOKEN_EQUIPMENT_ImageData");
-        IReferenceGroup imported;
-        Assert.True(((IReferenceGroupFactory)tokens.GetType().Assembly.CreateInstance("Lanbedex.Dralelix.ReferenceGroup.ReferenceGroupFactory")).CreateReferenceGroup(exported, out imported));
-        tokens = (IDataTokenReferenceGroup)imported;
+        tokens = RoundTrip<IDataTokenReferenceGroup>(tokens, exported);
         tokens.StoreTokenObject(tokens.CreateDataTokenObject("T2", 2, "EQUIPMENT", "Truck", "T2", 1));
         IDataToken token;
         Assert.True(tokens.GetTokenObject("T1", out token) & tokens.GetTokenObject("T2", out token));
